@@ -41,12 +41,12 @@ public class FadeObjects : MonoBehaviour
     }
 
     /// <summary>
-    /// Expects at least two entries, the second being a camera name; only a match to sceneCamera
-    /// reapplies the current view's mask.
+    /// Expects at least two entries, the second being the camera changed to; only a match to
+    /// sceneCamera reapplies the current view's mask.
     /// </summary>
-    public void OnCameraChange(object[] @params)
+    public void OnCameraChanged(object[] @params)
     {
-        if (object.Equals(@params[1], sceneCamera.name))
+        if (object.Equals(((Component)@params[1]).name, sceneCamera.name))
             sceneCamera.cullingMask = views[state].cameraLayerMask;
     }
 

@@ -65,7 +65,7 @@ public class FloorHandlerAlakzatokKirakasa : MonoBehaviour
         {
             clicked = false;
         }
-        else if (Time.time - clickTime > delay)
+        else if (Time.time - clickTime < delay)
         {
             clicked = false;
             // Cleared so the same release does not also reach other input handlers.

@@ -84,7 +84,7 @@ public class LanguageData: kAsset {
 	
 	
 	// Update
-	override public void Update() {
+	virtual public void Update() {
 		UpdateLanguageDataLoad();
 	}
 	
@@ -121,13 +121,13 @@ public class LanguageData: kAsset {
 	/// Uses the currently active language. The overload below checks an explicit id instead, which
 	/// the loaders need because they load languages other than the active one.
 	/// </summary>
-	public override string GetAlternateLanguageText(string _text) {
+	public virtual string GetAlternateLanguageText(string _text) {
 		if (kUtils.StringsEqual(kData.language.id, kConstants.LANGUAGE_SR_LA))
 			_text = kConverter.SerbianCyrillicToLatin(_text); // translit languages
 		return _text;
 	}
 
-	public override string GetAlternateLanguageText(string _langId, string _text) {
+	public virtual string GetAlternateLanguageText(string _langId, string _text) {
 		if (kUtils.StringsEqual(_langId, kConstants.LANGUAGE_SR_LA))
 			_text = kConverter.SerbianCyrillicToLatin(_text); // translit languages
 		return _text;
@@ -135,19 +135,19 @@ public class LanguageData: kAsset {
 
 	
 	// Load secondary language
-	public override void LoadSecondaryLanguage(string langId) {
+	public virtual void LoadSecondaryLanguage(string langId) {
 		DoLoadLanguage(langId, false);
 	} // LoadSecondaryLanguage
 
 	
 	// Load language
-	public override void LoadLanguage(string langId) {
+	public virtual void LoadLanguage(string langId) {
 		DoLoadLanguage(langId, true);
 	} // LoadLanguage
 
 	
 	// Load language
-	public override void DoLoadLanguage(string langId, bool primaryLanguage) {
+	public virtual void DoLoadLanguage(string langId, bool primaryLanguage) {
 		string nextLangId = null;
 		int nextLang = -1, nextLangOrder = -1;
 		int langOrder = -1, lang = -1; 
@@ -184,7 +184,7 @@ public class LanguageData: kAsset {
 
 	
 	// Watch lngauge data load
-	public override void UpdateLanguageDataLoad() {
+	public virtual void UpdateLanguageDataLoad() {
 		int i;
 		bool hasActiveLoadings = true; 
 		// Each call advances only the first entry in load order that is not Done, then breaks.

@@ -84,7 +84,7 @@ public class LogicDragAndDrop : Logic
 		lastMousePosition = Input.mousePosition;
 	}
 	
-	public override void ResetCamera ()
+	public virtual void ResetCamera ()
 	{
 		if (activeCamera) {
 			activeCamera.freezed = false;
@@ -96,7 +96,7 @@ public class LogicDragAndDrop : Logic
 		}
 	}
 	
-	public override void FreezeCamera ()
+	public virtual void FreezeCamera ()
 	{
 		if (activeCamera) {
 			activeCamera.freezed = true;
@@ -264,24 +264,24 @@ public class LogicDragAndDrop : Logic
 		}
 	}
 	
-	public override void UpdateHitPlaneRotation ()
+	public virtual void UpdateHitPlaneRotation ()
 	{
 		for (int i = 0; i < items.Length; i++) {
 			items[i].UpdateHitPlaneRotation ();
 		}
 	}
 	
-	protected override void GetTemporaryTarget ()
+	protected virtual void GetTemporaryTarget ()
 	{
 		temporaryTarget = GameObject.Find ("Main Service/Temporary/" + activeCamera.name + "/Temporary Target");
 	}
 	
-	protected override void UpdateHitplane ()
+	protected virtual void UpdateHitplane ()
 	{
 		UpdateHitplane (selectedItem);
 	}
 	
-	protected override void UpdateHitplane (DragAndDropClick referenceItem)
+	protected virtual void UpdateHitplane (DragAndDropClick referenceItem)
 	{
 		if (settings.hitPlane && minIndex > -1 && referenceItem && activeCamera && IsMouseOnScreen ()) {
 			Vector3 position = referenceItem.GetDesiredPosition ();
@@ -294,7 +294,7 @@ public class LogicDragAndDrop : Logic
 		}
 	}
 	
-	protected override void MoveDraggedItem ()
+	protected virtual void MoveDraggedItem ()
 	{
 		if (draggedItem && draggedItem == selectedItem && IsMouseOnScreen () && hitPlaneIndex > -1) {
 			// The item moves by the same offset the cursor has moved across the hit plane. If the
@@ -315,7 +315,7 @@ public class LogicDragAndDrop : Logic
 		}
 	}
 	
-	protected override void UpdateSelectedItem ()
+	protected virtual void UpdateSelectedItem ()
 	{
 		if (selectedItem) {
 			Vector3 originalPosition = selectedItem.GetOriginalPosition ();
@@ -379,7 +379,7 @@ public class LogicDragAndDrop : Logic
 		}
 	}
 	
-	protected override void UpdateCameraTarget ()
+	protected virtual void UpdateCameraTarget ()
 	{
 		if (IsMouseOnScreen() && activeCamera && activeCamera.target && k.screen) {
 			float factor = 0, dx = 0, dy = 0;
@@ -436,7 +436,7 @@ public class LogicDragAndDrop : Logic
 		}
 	}
 	
-	protected override bool MouseMovingTowardEdges ()
+	protected virtual bool MouseMovingTowardEdges ()
 	{
 		Vector2 center = new Vector2 (Screen.width  * 0.5f, Screen.height * 0.5f);
 		if (k.screen) center.y = kScreen.rect.top + kScreen.rect.height * 0.5f;
@@ -449,7 +449,7 @@ public class LogicDragAndDrop : Logic
 		return currentDistance < deltaDistance ? false : true;
 	}
 
-	public override void UpdateItemCorrectDistance()
+	public virtual void UpdateItemCorrectDistance()
 	{
 		if (activeCamera && activeCamera.target) {
 			// Converts the pixel tolerance into world units at the target's depth. It is measured
@@ -464,7 +464,7 @@ public class LogicDragAndDrop : Logic
 		}
 	}
 	
-	protected override bool IsMouseOnScreen ()
+	protected virtual bool IsMouseOnScreen ()
 	{
 		return (Input.mousePosition.x > 0 &&
 			Input.mousePosition.y > 0 &&
@@ -472,7 +472,7 @@ public class LogicDragAndDrop : Logic
 			Input.mousePosition.y < Screen.height);
 	}
 	
-	protected override void SetSelectionState (LogicDragAndDropSelectionState state)
+	protected virtual void SetSelectionState (LogicDragAndDropSelectionState state)
 	{
 		if (selectionState != state) {
 			if (settings.debug.log) Debug.Log (" -> " + state);
@@ -480,12 +480,12 @@ public class LogicDragAndDrop : Logic
 		}
 	}
 	
-	public override void CreateReferences ()
+	public virtual void CreateReferences ()
 	{
 		items = (DragAndDropClick[]) FindObjectsOfType (typeof(DragAndDropClick));
 	}
 	
-	public override void ResetClickPoints ()
+	public virtual void ResetClickPoints ()
 	{
 		for (int i = 0; i < items.Length; i++) {
 			items[i].SetClickPoint (Vector3.zero);				
@@ -496,7 +496,7 @@ public class LogicDragAndDrop : Logic
 		draggedItemBasePoint = Vector3.zero;
 	}
 
-	public override void SelectItem (DragAndDropClick item, bool checkSelectionTime)
+	public virtual void SelectItem (DragAndDropClick item, bool checkSelectionTime)
 	{
 		// With checkSelectionTime, an item selected within the last selectionTimeGap seconds is
 		// ignored. Every caller shown here passes false.
@@ -520,7 +520,7 @@ public class LogicDragAndDrop : Logic
 		}
 	}
 	
-	public override void DeselectItem (DragAndDropClick item, bool checkSelectionTime)
+	public virtual void DeselectItem (DragAndDropClick item, bool checkSelectionTime)
 	{
 		if (!checkSelectionTime || !(item.GetSelectionTime () >= Time.time - settings.selectionTimeGap)) {
 			if (settings.debug.log) Debug.Log ("deselect - " + item.name);
@@ -532,7 +532,7 @@ public class LogicDragAndDrop : Logic
 		}
 	}
 	
-	public override void DebugDrawCross (Vector3 point, Vector3 normal, float size, Color color)
+	public virtual void DebugDrawCross (Vector3 point, Vector3 normal, float size, Color color)
 	{
 		Quaternion quaternion = Quaternion.LookRotation (normal);
 		
@@ -543,7 +543,7 @@ public class LogicDragAndDrop : Logic
 		Debug.DrawLine (point, point - quaternion * Vector3.right * size, color);
 	}
 
-	public override void DoStartDragAndDrop()
+	public virtual void DoStartDragAndDrop()
 	{
 		if (windowQuiz)
 			(windowQuiz as WindowDragAndDrop).ResetHelp ();
@@ -552,11 +552,11 @@ public class LogicDragAndDrop : Logic
 		InitRandomItems ();
 	}
 
-	public override void DoContinueDragAndDrop()
+	public virtual void DoContinueDragAndDrop()
 	{
 	}
 
-	public override void InitRandomItems ()
+	public virtual void InitRandomItems ()
 	{
 		randomItems = new DragAndDropClick[0];
 		
@@ -646,7 +646,7 @@ public class LogicDragAndDrop : Logic
 		}
 	}
 	
-	public override IEnumerator ItemsPopupOnStart (float delay)
+	public virtual IEnumerator ItemsPopupOnStart (float delay)
 	{
 		// Reveals one item and then waits the delay before the next, so n items take about n times
 		// the delay to appear.
@@ -659,7 +659,7 @@ public class LogicDragAndDrop : Logic
 		}
 	}
 	
-	public override bool IsClickInArray (DragAndDropClick click, DragAndDropClick[] array)
+	public virtual bool IsClickInArray (DragAndDropClick click, DragAndDropClick[] array)
 	{
 		for (int i = 0; i < array.Length; i++) {
 			if (array[i] == click)
@@ -669,7 +669,7 @@ public class LogicDragAndDrop : Logic
 		return false;
 	}
 	
-	public override void ResetClicks ()
+	public virtual void ResetClicks ()
 	{
 		for (int i = 0; i < items.Length; i++)
 			items[i].Reset ();
@@ -692,7 +692,7 @@ public class LogicDragAndDrop : Logic
 		ResetWindowQuiz ();
 	}
 	
-	public override void ResetWindowQuiz ()
+	public virtual void ResetWindowQuiz ()
 	{
 		if (windowQuiz) {
 			windowQuiz.SetQuestion (string.Empty);
@@ -716,7 +716,7 @@ public class LogicDragAndDrop : Logic
 			DoShowQuestion ();
 	}
 	
-	public override void DoShowQuestion ()
+	public virtual void DoShowQuestion ()
 	{
 		if (windowQuiz && gotNodes) {
 			string question = string.Empty, itemName = string.Empty;
@@ -770,7 +770,7 @@ public class LogicDragAndDrop : Logic
 		if (isActive) DoShowScore ();
 	}
 	
-	public override void DoShowScore ()
+	public virtual void DoShowScore ()
 	{
 		if (windowQuiz)
 			windowQuiz.SetScores ((int) logicControl.scores.scoreRight,
@@ -778,7 +778,7 @@ public class LogicDragAndDrop : Logic
 			                      logicControl.scores.current, logicControl.scores.maxQuestion);
 	}
 	
-	public override void OnCameraChanged (object[] @params)
+	public virtual void OnCameraChanged (object[] @params)
 	{
 		// Cleared so that Update looks up the temporary target under the new camera.
 		temporaryTarget = null;

@@ -105,11 +105,11 @@ public class LogicDragAndDropAlphabet : Logic {
 		base.DoExitLogic(needReset);
 	}
 	
-	public override void DebugLogicWindow() {
+	public virtual void DebugLogicWindow() {
 		DebugLogicWindow(true);
 	}
 	
-	public override void DebugLogicWindow(bool debug) {
+	public virtual void DebugLogicWindow(bool debug) {
 		if (windowQuiz) {
 			if (debug) {
 				DoBreakLogic();
@@ -130,7 +130,7 @@ public class LogicDragAndDropAlphabet : Logic {
 	/// minWordLength starts at 100 so the first shorter word replaces it. Because of the else-if, a
 	/// word that sets the maximum is not checked against the minimum.
 	/// </summary>
-	public override void GetMinMaxWordLength() {
+	public virtual void GetMinMaxWordLength() {
 		for (int wordIndex = 0; wordIndex < gameData.words.Length; wordIndex++) {
 			if (gameData.words[wordIndex].letterObjects.Length > maxWordLength)
 				maxWordLength = gameData.words[wordIndex].letterObjects.Length;
@@ -139,7 +139,7 @@ public class LogicDragAndDropAlphabet : Logic {
 		}
 	}
 	
-	public override void StartGame() {
+	public virtual void StartGame() {
 		if (IsActive()) {
 			
 			gameData = gameDataManager.GetCurrentGameData();
@@ -177,7 +177,7 @@ public class LogicDragAndDropAlphabet : Logic {
 		}
 	}
 	
-	public override IEnumerator StartNextWordGame() {
+	public virtual IEnumerator StartNextWordGame() {
 		// The pause keeps the finished word on screen before it is cleared.
 		yield return new WaitForSeconds(1.5f);
 		
@@ -201,12 +201,12 @@ public class LogicDragAndDropAlphabet : Logic {
 		}
 	}
 	
-	public override void DestroyElements() {
+	public virtual void DestroyElements() {
 		DestroyGamePoolElements();
 		DestroyTrayContainerElements();
 	}
 	
-	public override void SetImageName() {
+	public virtual void SetImageName() {
 		string giveName = randomQuestionWords[questionIndex].name;
 		windowQuizAlphabet.GetAllExternalAudio();
 		windowQuizAlphabet.LoadCurrentQuestionImage(giveName);
@@ -217,7 +217,7 @@ public class LogicDragAndDropAlphabet : Logic {
 	/// same array. Arrays of length 0 or 1 come back untouched; the guard is needed because the
 	/// distinct-index loop below could never end for them.
 	/// </summary>
-	public override int[] Randomize(int[] array) {
+	public virtual int[] Randomize(int[] array) {
 		
 		if (array.Length > 1) {
 			for (int i = 0; i < array.Length; i++) {
@@ -241,7 +241,7 @@ public class LogicDragAndDropAlphabet : Logic {
 		
 	}
 	
-	public override void DestroyGamePoolElements() {
+	public virtual void DestroyGamePoolElements() {
 		
 		// Destroying the cubes and then replacing the array keeps stale references out of the next
 		// word.
@@ -252,7 +252,7 @@ public class LogicDragAndDropAlphabet : Logic {
 		
 	}
 	
-	public override void DestroyTrayContainerElements() {
+	public virtual void DestroyTrayContainerElements() {
 		
 		for (int cubeIndex = 0; cubeIndex < trayContainerElements.Length; cubeIndex++)
 			Destroy(trayContainerElements[cubeIndex]);
@@ -261,7 +261,7 @@ public class LogicDragAndDropAlphabet : Logic {
 		
 	}
 	
-	public override void GetQuestions() {
+	public virtual void GetQuestions() {
 		
 		availableWords = new GameDataAlphabetWordClass[0];
 		availableWordIndexes = new int[0];
@@ -290,7 +290,7 @@ public class LogicDragAndDropAlphabet : Logic {
 		GetRandomQuestionsWithEnoughImages();
 	}
 	
-	public override void GetRandomQuestionsWithEnoughImages() {
+	public virtual void GetRandomQuestionsWithEnoughImages() {
 		int i = 0, j = 0;
 		int wordImageCounter = 0;
 		
@@ -346,7 +346,7 @@ public class LogicDragAndDropAlphabet : Logic {
 		}
 	}
 	
-	public override void GetCurrentQuestionCubes() {
+	public virtual void GetCurrentQuestionCubes() {
 		
 		thisCubePoolObjects = new GameObject[randomQuestionWords[questionIndex].letterObjects.Length];
 		
@@ -360,7 +360,7 @@ public class LogicDragAndDropAlphabet : Logic {
 		CreateGamePool();
 	}
 	
-	public override void CreateGamePool() {
+	public virtual void CreateGamePool() {
 		
 	    for (int cubeIndex = 0; cubeIndex < thisCubePoolObjects.Length; cubeIndex++) {
 			
@@ -386,7 +386,7 @@ public class LogicDragAndDropAlphabet : Logic {
 	/// 4-letter word with the default 18 gets up to 14 distractors. Letters whose prefab already
 	/// appears in the word are skipped, so a distractor never duplicates a word letter.
 	/// </summary>
-	public override void CreateRandomCubesToGamePool() {
+	public virtual void CreateRandomCubesToGamePool() {
 		
 		/* Random cubes */
 		int cubeIndex;
@@ -428,7 +428,7 @@ public class LogicDragAndDropAlphabet : Logic {
 	/// colliders removed, the clickParent copies keep colliders but have renderers disabled, so
 	/// clicks land on invisible twins.
 	/// </summary>
-	public override void InstantiateGamePoolElementsToGameReferences() {
+	public virtual void InstantiateGamePoolElementsToGameReferences() {
 		
 		if (dragAndDropHierarchy) {
 			dragAndDropHierarchy.EmptyReferences();
@@ -491,12 +491,12 @@ public class LogicDragAndDropAlphabet : Logic {
 	}
 	
 	
-	public override void DeactivateChildren(Renderer g) {
+	public virtual void DeactivateChildren(Renderer g) {
 		if (g)
 			g.enabled = false;
 	}
 	
-	public override void CreateTray() {
+	public virtual void CreateTray() {
 		
 		DestroyTrayContainerElements();
 		
@@ -523,7 +523,7 @@ public class LogicDragAndDropAlphabet : Logic {
 		SetCubesOriginalPositionToBounds();
 	}
 	
-	public override void SetCubesOnTray() {
+	public virtual void SetCubesOnTray() {
 		for (int i = 0; i < dragAndDropHierarchy.clickObjects.Length; i++) {
 			for (int j = 0; j < thisCubePoolObjects.Length; j++) {
 				if (dragAndDropHierarchy.clickObjects[i].transform.parent.name == j + thisCubePoolObjects[j].name + "_p") {
@@ -545,7 +545,7 @@ public class LogicDragAndDropAlphabet : Logic {
 	/// either copy may fill either tray. This relies on the first clickObjects being the word
 	/// letters in word order.
 	/// </summary>
-	public override void SetCubesOriginalPositionToBounds() {
+	public virtual void SetCubesOriginalPositionToBounds() {
 		int i, j;
 
 		for (i = 0; i < thisCubePoolObjects.Length; i++) {
@@ -563,7 +563,7 @@ public class LogicDragAndDropAlphabet : Logic {
 		DestroyMeshObjectColliders();
 	}
 	
-	public override void DestroyMeshObjectColliders() {
+	public virtual void DestroyMeshObjectColliders() {
 		
 		for (int i = 0; i < dragAndDropHierarchy.meshObjects.Length; i++)
 			Destroy(dragAndDropHierarchy.meshObjects[i].collider);
@@ -571,7 +571,7 @@ public class LogicDragAndDropAlphabet : Logic {
 		SetCameraPosition();
 	}
 	
-	public override void SetCameraPosition() {
+	public virtual void SetCameraPosition() {
 		float interval = camera1.zoomPositionMaximum - camera1.zoomPositionMinimum;
 		// Current zoom as a 0..1 fraction of the zoom range, e.g. min 2, max 10, distance 6 gives
 		// 0.5.
@@ -580,7 +580,7 @@ public class LogicDragAndDropAlphabet : Logic {
 		SetBoundAnimation(scaleDistanceBounds);
 	}
 
-    public override void SetBoundAnimation(float zoomScale) {
+    public virtual void SetBoundAnimation(float zoomScale) {
 		
 		if (boundsAnimation) {
 	      	// The fraction picks a point in the clip; speed 0 together with Sample freezes the

@@ -49,7 +49,7 @@ public partial class RenderPlayer : MonoBehaviour
     [Space(10)]
     public ServiceStartAction startAction = ServiceStartAction.Wait;
     public ServiceQuitAction quitAction = ServiceQuitAction.ExternalApplicationQuitEvent;
-    public ValdatroBookCommunicationMode valdatroBookCommunicationMode = ValdatroBookCommunicationMode.InternalService;
+    public MozaBookCommunicationMode valdatroBookCommunicationMode = MozaBookCommunicationMode.InternalService;
     public RuntimePlatform[] externalDataAccessModes = new RuntimePlatform[0];
     #endregion service ctrl
 
@@ -114,6 +114,7 @@ public partial class RenderPlayer : MonoBehaviour
     public string developmentProjectListApiUrlMain = string.Empty;
     public string developmentProjectListApiUrlSub = string.Empty;
 
+    public string internetTestUrl = "http://www.google.com";
     public string valdatroWebOpenUrl = string.Empty;
     public string valdatroWebOpenUrlLangTemplate = string.Empty;
     public float valdatroWebMultiAppTestInSeconds = 1;
@@ -188,7 +189,7 @@ public partial class RenderPlayer : MonoBehaviour
     {
         if (!IsExternalDataMode())
         {
-            WWW test = new WWW("http://www.google.com");
+            WWW test = new WWW(internetTestUrl);
             yield return test;
             if (!String.IsNullOrEmpty(test.error))
             {
@@ -512,7 +513,7 @@ public partial class RenderPlayer : MonoBehaviour
             // server.
             if (urlBase.StartsWith(developmentBundleBaseUrl))
                 relatedBase = developmentBundleBaseUrl.TrimEnd('/');
-            JsonData valdatroJson = k.jsonDataConverter.ParseServiceStateIntoValdatroBookJson(kData.dbinit, false);
+            JsonData valdatroJson = k.jsonDataConverter.ParseServiceStateIntoMozaBookJson(kData.dbinit, false);
             k.jsonDataConverter.RemoveInitButtonFromValdatroJson(valdatroJson);
             string param = JsonMapper.ToJson(valdatroJson);
             // Splices bundleUrl in as the first key by dropping the leading brace of the
@@ -748,7 +749,7 @@ public partial class RenderPlayer : MonoBehaviour
                                 if (!kUtils.StringEmpty(servicePath))
                                     k.service.SetServicePath(servicePath);
                                 k.jsonDataConverter.printDebugMode = debugJsonConversion;
-                                k.valdatroBookJsonInspector.SetPrintExecuteRequestResult(debugJsonConversion);
+                                k.mozaBookJsonInspector.SetPrintExecuteRequestResult(debugJsonConversion);
                                 EndSuccessfullBundleLoadProcess(mainBundle.bundleInstance, bundleID, k.jsonDataConverter.ParseValdatroBookJsonIntoService(json, serviceJson.text));
                                 loadSuccess = true;
                                 UnityAnalytics.CustomEvent("BundleLoaded", new Dictionary<string, object> { { "bundleId", bundleID }, { "playerMode", playerMode.ToString() } });
@@ -861,7 +862,7 @@ public partial class RenderPlayer : MonoBehaviour
         {
             k.service.startAction = startAction;
             k.service.quitAction = quitAction;
-            k.service.valdatroBookCommunicationMode = valdatroBookCommunicationMode;
+            k.service.mozaBookCommunicationMode = valdatroBookCommunicationMode;
             k.events.AddToReceivers(gameObject, MessageSendingMethod.Broadcast, false);
             k.service.Initialize();
         }
@@ -881,8 +882,8 @@ public partial class RenderPlayer : MonoBehaviour
 
     public void ExecuteValdatroBookRequest(string json)
     {
-        if (k.valdatroBookJsonInspector)
-            k.valdatroBookJsonInspector.ExecuteRequestFunction(json);
+        if (k.mozaBookJsonInspector)
+            k.mozaBookJsonInspector.ExecuteRequestFunction(json);
     }
 
     public void AddDBInitOverrides()

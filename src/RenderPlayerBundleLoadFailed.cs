@@ -52,7 +52,7 @@ public class RenderPlayerBundleLoadFailed : MonoBehaviour
 		RenderPlayer.renderPlayer.AddDBInitOverrides();
 		// Appends a settings override such as {"settings":{"language":"hu"}} to the existing
 		// additive strings before the service is initialized.
-		k.dbinitData.additiveDbInitStrings = (string[])RuntimeServices.AddArrays(typeof(string), k.dbinitData.additiveDbInitStrings, new string[1] { RuntimeServices.op_Addition(RuntimeServices.op_Addition("{\"settings\":{\"language\":\"", language), "\"}}") });
+		k.dbinitData.additiveDbInitJsons = (JsonData[])RuntimeServices.AddArrays(typeof(JsonData), k.dbinitData.additiveDbInitJsons, new JsonData[1] { JsonMapper.ToObject((string)RuntimeServices.op_Addition(RuntimeServices.op_Addition("{\"settings\":{\"language\":\"", language), "\"}}")) });
 		k.service.Initialize();
 	}
 
@@ -64,16 +64,16 @@ public class RenderPlayerBundleLoadFailed : MonoBehaviour
 		this.showLoadFailedDialog = false;
 		yield return new WaitForSeconds(0.5f);
 		service = kData.language.service;
-		if (!((object)service["windows"]["loadFailedDialog"] as System.Collections.IDictionary).Contains(kConstants.WDIALOG_DIALOGMSG))
+		if (!((object)service["windows"][kConstants.WDIALOG_LOAD_FAILED_WINDOW] as System.Collections.IDictionary).Contains(kConstants.WDIALOG_DIALOGMSG))
 		{
-			((object)service["windows"]["loadFailedDialog"] as System.Collections.IDictionary).Add(kConstants.WDIALOG_DIALOGMSG, string.Empty);
+			((object)service["windows"][kConstants.WDIALOG_LOAD_FAILED_WINDOW] as System.Collections.IDictionary).Add(kConstants.WDIALOG_DIALOGMSG, string.Empty);
 		}
 		if (string.IsNullOrEmpty(this.errorId))
 		{
 			this.errorId = "errorUnknown";
 		}
 		// Fails if the error id is not a key under "pluginMessages".
-		service["windows"]["loadFailedDialog"][kConstants.WDIALOG_DIALOGMSG] = service["pluginMessages"][this.errorId];
+		service["windows"][kConstants.WDIALOG_LOAD_FAILED_WINDOW][kConstants.WDIALOG_DIALOGMSG] = service["pluginMessages"][this.errorId];
 		k.windowDialogManager.ShowLoadFailedDialog();
 	}
 

@@ -42,7 +42,7 @@ public class RenderPlayerMenuProjectLogoManager : MonoBehaviour
 	private static T[] AddToArray<T>(T[] array, T item)
 	{
 		T[] result = new T[array.Length + 1];
-		Array.Copy(array, result, array.Length);
+		System.Array.Copy(array, result, array.Length);
 		result[array.Length] = item;
 		return result;
 	}

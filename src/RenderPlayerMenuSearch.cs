@@ -313,7 +313,7 @@ public class RenderPlayerMenuSearch : MonoBehaviour
 	{
 		string langId = (string)@params[0];
 		string oldLangId = (string)@params[1];
-		languageId = oldLangId;
+		languageId = langId;
 	}
 	
 	public virtual void Main()

@@ -21,36 +21,36 @@ public class RenderPlayerModeGroup
 		new RenderPlayerModeGroup(RenderPlayerModeGroups.All, new RenderPlayerMode[]
 		                   {
 								RenderPlayerMode.Development_Android, 
-		                   		RenderPlayerMode.TelriLia_Android, 
-		                   		RenderPlayerMode.GalvoDex_Android, 
+		                   		RenderPlayerMode.ValdatroBook_Android, 
+		                   		RenderPlayerMode.ValdatroWeb_Android, 
 		                   		
 								RenderPlayerMode.Development_Ios,
-		                   		RenderPlayerMode.TelriLia_Ios,
-		                   		RenderPlayerMode.GalvoDex_Ios,
+		                   		RenderPlayerMode.ValdatroBook_Ios,
+		                   		RenderPlayerMode.ValdatroWeb_Ios,
 
 								RenderPlayerMode.Development_Windows,
-		                   		RenderPlayerMode.TelriLia_Windows,
-		                   		RenderPlayerMode.GalvoDex_Windows,
+		                   		RenderPlayerMode.ValdatroBook_Windows,
+		                   		RenderPlayerMode.ValdatroWeb_Windows,
 								
-		                   		RenderPlayerMode.GalvoDex_Mac,
+		                   		RenderPlayerMode.ValdatroWeb_Mac,
 		                   		RenderPlayerMode.Development_Mac
 		}),
 		new RenderPlayerModeGroup(RenderPlayerModeGroups.Android, new RenderPlayerMode[]
 		                                            { 
-		                                            	RenderPlayerMode.TelriLia_Android,
-		                                            	RenderPlayerMode.GalvoDex_Android,
+		                                            	RenderPlayerMode.ValdatroBook_Android,
+		                                            	RenderPlayerMode.ValdatroWeb_Android,
 		                                            	RenderPlayerMode.Development_Android
 		}),
 		new RenderPlayerModeGroup(RenderPlayerModeGroups.Ios, new RenderPlayerMode[]
 		                                            { 
-		                                            	RenderPlayerMode.TelriLia_Ios,
-		                                            	RenderPlayerMode.GalvoDex_Ios,
+		                                            	RenderPlayerMode.ValdatroBook_Ios,
+		                                            	RenderPlayerMode.ValdatroWeb_Ios,
 		                                            	RenderPlayerMode.Development_Ios
 		}),
 		new RenderPlayerModeGroup(RenderPlayerModeGroups.Windows, new RenderPlayerMode[]
 		                                            { 
-		                                            	RenderPlayerMode.TelriLia_Windows,
-		                                            	RenderPlayerMode.GalvoDex_Windows,
+		                                            	RenderPlayerMode.ValdatroBook_Windows,
+		                                            	RenderPlayerMode.ValdatroWeb_Windows,
 		                                            	RenderPlayerMode.Development_Windows
 		}),
 		new RenderPlayerModeGroup(RenderPlayerModeGroups.Linux, new RenderPlayerMode[]
@@ -58,7 +58,7 @@ public class RenderPlayerModeGroup
 		}),
 		new RenderPlayerModeGroup(RenderPlayerModeGroups.Mac, new RenderPlayerMode[]
 		                                            { 
-		                                           		RenderPlayerMode.GalvoDex_Mac,
+		                                           		RenderPlayerMode.ValdatroWeb_Mac,
 		                                            	RenderPlayerMode.Development_Mac
 		}),
 		new RenderPlayerModeGroup(RenderPlayerModeGroups.Development, new RenderPlayerMode[]
@@ -68,18 +68,19 @@ public class RenderPlayerModeGroup
 		                                            	RenderPlayerMode.Development_Windows,
 		                                            	RenderPlayerMode.Development_Mac
 		}),
-		new RenderPlayerModeGroup(RenderPlayerModeGroups.TelriLia, new RenderPlayerMode[]
+		new RenderPlayerModeGroup(RenderPlayerModeGroups.ValdatroBook, new RenderPlayerMode[]
 		                          { 
-		                          	RenderPlayerMode.TelriLia_Android,
-		                          	RenderPlayerMode.TelriLia_Ios,
-		                          	RenderPlayerMode.TelriLia_Windows,
+		                          	RenderPlayerMode.ValdatroBook_Android,
+		                          	RenderPlayerMode.ValdatroBook_Ios,
+		                          	RenderPlayerMode.ValdatroBook_Windows,
 		}),
-		new RenderPlayerModeGroup(RenderPlayerModeGroups.GalvoDex, new RenderPlayerMode[]
+		new RenderPlayerModeGroup(RenderPlayerModeGroups.ValdatroWeb, new RenderPlayerMode[]
 		                          { 
-		                          	RenderPlayerMode.GalvoDex_Android,
-		                          	RenderPlayerMode.GalvoDex_Ios,
-		                          	RenderPlayerMode.GalvoDex_Windows,
-		                          	RenderPlayerMode.GalvoDex_Mac,
+		                          	RenderPlayerMode.ValdatroWeb_Android,
+		                          	RenderPlayerMode.ValdatroWeb_Ios,
+		                          	RenderPlayerMode.ValdatroWeb_Windows,
+		                          	RenderPlayerMode.ValdatroWeb_Mac,
+		                          	RenderPlayerMode.ValdatroWeb_Linux,
 		})
 	};
 

@@ -104,7 +104,7 @@ public class RenderPlayerSelfUpdater : MonoBehaviour
     {
         string[] splittedPlayerMode = RenderPlayer.renderPlayer.playerMode.ToString().Split('_');
 
-        return kUtils.StringsEqual(splittedPlayerMode[0], @"Telrilia");
+        return kUtils.StringsEqual(splittedPlayerMode[0], @"ValdatroBook");
     }
 
     public virtual void DecompressUpdate(string updateFile)

@@ -17,7 +17,7 @@ public class RenderPlayerSetupStruct
 
     public ServiceStartAction		startAction             		= 	ServiceStartAction.Wait;
     public ServiceQuitAction	 	quitAction				    	= 	ServiceQuitAction.ExternalApplicationQuitEvent;
-    public TelriLiaCommunicationMode telriLiaCommunicationMode		=	TelriLiaCommunicationMode.InternalService;
+    public MozaBookCommunicationMode telriLiaCommunicationMode		=	MozaBookCommunicationMode.InternalService;
 
 	public RuntimePlatform[]    	externalDataAccessModes		    =	new RuntimePlatform[0];
 	public bool						useBundleCaching				=	true;

@@ -336,7 +336,7 @@ public class kCameraControl : kModifiedInput {
 	/// <summary>
 	/// Updates the fog settings.
 	/// </summary>
-	public override void UpdateFogSettings() {
+	public virtual void UpdateFogSettings() {
 		// Keeping a copy lets Update detect fog edits by comparison instead of reapplying fog
 		// every frame.
 		this.fogSettings.CopyTo(this.lastFogSettings);
@@ -345,7 +345,7 @@ public class kCameraControl : kModifiedInput {
 	/// <summary>
 	/// Uses the fog settings.
 	/// </summary>
-	public override void UseFogSettings() {
+	public virtual void UseFogSettings() {
 		if (this.fogSettings.overrideRenderSettings) {
 			this.fogSettings.SetRenderSettings();
 		}
@@ -370,7 +370,7 @@ public class kCameraControl : kModifiedInput {
 	/// Sets the position.
 	/// </summary>
 	/// <param name="position">Position vector3</param>
-	public override void SetPosition(Vector3 position) {
+	public virtual void SetPosition(Vector3 position) {
 		transform.position = position;
 	}
 
@@ -455,7 +455,7 @@ public class kCameraControl : kModifiedInput {
 	/// <summary>
 	/// Resets the camera.
 	/// </summary>
-	public override void ResetCamera() {
+	public virtual void ResetCamera() {
 		this.isFlying = false;
 		this.isFading = false;
 
@@ -500,7 +500,7 @@ public class kCameraControl : kModifiedInput {
 	/// Determines whether this instance is enabled.
 	/// </summary>
 	/// <returns><c>true</c> if this instance is enabled; otherwise, <c>false</c>.</returns>
-	public override bool IsEnabled() {
+	public virtual bool IsEnabled() {
 		return(this.enabled && GetComponent<Camera>().enabled);
 	}
 
@@ -508,7 +508,7 @@ public class kCameraControl : kModifiedInput {
 	/// Sets the flying.
 	/// </summary>
 	/// <param name="flying">Whether is flying or not</param>
-	public override void SetFlying(bool flying) {
+	public virtual void SetFlying(bool flying) {
 		this.isFlying = flying;
 	}
 
@@ -516,7 +516,7 @@ public class kCameraControl : kModifiedInput {
 	/// Determines whether this instance is flying.
 	/// </summary>
 	/// <returns><c>true</c> if this instance is flying; otherwise, <c>false</c>.</returns>
-	public override bool IsFlying() {
+	public virtual bool IsFlying() {
 		return this.isFlying;
 	}
 
@@ -524,7 +524,7 @@ public class kCameraControl : kModifiedInput {
 	/// Sets the fading.
 	/// </summary>
 	/// <param name="fading">Whether is fading or not</param>
-	public override void SetFading(bool fading) {
+	public virtual void SetFading(bool fading) {
 		this.isFading = fading;
 	}
 
@@ -532,7 +532,7 @@ public class kCameraControl : kModifiedInput {
 	/// Determines whether this instance is fading.
 	/// </summary>
 	/// <returns><c>true</c> if this instance is fading; otherwise, <c>false</c>.</returns>
-	public override bool IsFading() {
+	public virtual bool IsFading() {
 		return this.isFading;
 	}
 
@@ -540,14 +540,14 @@ public class kCameraControl : kModifiedInput {
 	/// Sets the clear alpha.
 	/// </summary>
 	/// <param name="clear">If set to <c>true</c> clear.</param>
-	public override void SetClearAlpha(bool clear) {
+	public virtual void SetClearAlpha(bool clear) {
 		this.isClearAlpha = clear;
 	}
 
 	/// <summary>
 	/// Determines if is clear alpha
 	/// </summary>
-	public override bool IsClearAlpha() {
+	public virtual bool IsClearAlpha() {
 		return this.isClearAlpha;
 	}
 
@@ -555,7 +555,7 @@ public class kCameraControl : kModifiedInput {
 	/// Gets the originals.
 	/// </summary>
 	/// <returns>The originals</returns>
-	public override CameraOriginalsStruct GetOriginals() {
+	public virtual CameraOriginalsStruct GetOriginals() {
 		return this.originals;
 	}
 
@@ -563,7 +563,7 @@ public class kCameraControl : kModifiedInput {
 	/// Gets the permanent originals.
 	/// </summary>
 	/// <returns>The permanent originals.</returns>
-	public override CameraOriginalsStruct GetPermanentOriginals() {
+	public virtual CameraOriginalsStruct GetPermanentOriginals() {
 		return this.permanentOriginals;
 	}
 
@@ -571,7 +571,7 @@ public class kCameraControl : kModifiedInput {
 	/// Gets the first culling layer.
 	/// </summary>
 	/// <returns>The first culling layer</returns>
-	public override int GetFirstCullingLayer() {
+	public virtual int GetFirstCullingLayer() {
 		// Returns -1 when the mask is empty; otherwise the lowest set bit, so a mask of 0b1100
 		// gives 2.
 		int layerNumber = -1;
@@ -588,7 +588,7 @@ public class kCameraControl : kModifiedInput {
 	/// Gets the updated position.
 	/// </summary>
 	/// <returns>The updated position</returns>
-	public override Vector3 GetUpdatedPosition() {
+	public virtual Vector3 GetUpdatedPosition() {
 		return transform.position;
 	}
 
@@ -596,7 +596,7 @@ public class kCameraControl : kModifiedInput {
 	/// Gets the updated rotation.
 	/// </summary>
 	/// <returns>The updated rotation</returns>
-	public override Quaternion GetUpdatedRotation() {
+	public virtual Quaternion GetUpdatedRotation() {
 		return transform.rotation;
 	}
 
@@ -604,7 +604,7 @@ public class kCameraControl : kModifiedInput {
 	/// Gets the updated original position.
 	/// </summary>
 	/// <returns>The updated original position</returns>
-	public override Vector3 GetUpdatedOriginalPosition() {
+	public virtual Vector3 GetUpdatedOriginalPosition() {
 		return this.originals.cameraTransform.position;
 	}
 
@@ -612,35 +612,35 @@ public class kCameraControl : kModifiedInput {
 	/// Gets the updated original rotation.
 	/// </summary>
 	/// <returns>The updated original rotation</returns>
-	public override Quaternion GetUpdatedOriginalRotation() {
+	public virtual Quaternion GetUpdatedOriginalRotation() {
 		return this.originals.cameraTransform.rotation;
 	}
 
 	/// <summary>
 	/// Updates the camera position originals.
 	/// </summary>
-	public override void UpdateCameraOriginals() {
+	public virtual void UpdateCameraOriginals() {
 		StoreCameraOriginals(this.originals);
 	}
 
 	/// <summary>
 	/// Updates the target originals.
 	/// </summary>
-	public override void UpdateTargetOriginals() {
+	public virtual void UpdateTargetOriginals() {
 		StoreTargetOriginals(this.originals);
 	}
 
 	/// <summary>
 	/// Intentionally empty; subclasses may override it.
 	/// </summary>
-	public override void UpdateDesiredVariables() {
+	public virtual void UpdateDesiredVariables() {
 	}
 
 	/// <summary>
 	/// Determines if has flag.
 	/// </summary>
 	/// <returns><c>true</c> if has flag</returns>
-	public override bool HasFlag(CameraFlag flag) {
+	public virtual bool HasFlag(CameraFlag flag) {
 		// Linear scan; the list stays short because AddFlag rejects duplicates.
 		for (int i = 0; i < flags.Length; i++) {
 			if (flags[i] == flag) {
@@ -655,7 +655,7 @@ public class kCameraControl : kModifiedInput {
 	/// Gets the name.
 	/// </summary>
 	/// <returns>The name</returns>
-	public override string GetName() {
+	public virtual string GetName() {
 		return gameObject.name;
 	}
 
@@ -663,7 +663,7 @@ public class kCameraControl : kModifiedInput {
 	/// Stores the camera originals.
 	/// </summary>
 	/// <param name="struct">Setting to store</param>
-	protected override void StoreCameraOriginals(CameraOriginalsStruct struct_) {
+	protected virtual void StoreCameraOriginals(CameraOriginalsStruct struct_) {
 		struct_.SetCameraTransform(transform);
 		struct_.fieldOfView = GetComponent<Camera>().fieldOfView;
 		struct_.orthographicSize = GetComponent<Camera>().orthographicSize;
@@ -689,7 +689,7 @@ public class kCameraControl : kModifiedInput {
 	/// Restore the camera originals.
 	/// </summary>
 	/// <param name="struct">Setting to restore</param>
-	protected override void RestoreCameraOriginals(CameraOriginalsStruct struct_) {
+	protected virtual void RestoreCameraOriginals(CameraOriginalsStruct struct_) {
 		// World values are written first and local ones after; the local writes win when the
 		// parent has moved since the snapshot.
 		transform.position = struct_.cameraTransform.position;
@@ -723,7 +723,7 @@ public class kCameraControl : kModifiedInput {
 	/// Stores the target originals.
 	/// </summary>
 	/// <param name="struct">Setting to store</param>
-	protected override void StoreTargetOriginals(CameraOriginalsStruct struct_) {
+	protected virtual void StoreTargetOriginals(CameraOriginalsStruct struct_) {
 		if (target) {
 			struct_.SetTargetTransform(target);
 		}
@@ -733,7 +733,7 @@ public class kCameraControl : kModifiedInput {
 	/// Restore the target originals.
 	/// </summary>
 	/// <param name="struct">Setting to restore</param>
-	protected override void RestoreTargetOriginals(CameraOriginalsStruct struct_) {
+	protected virtual void RestoreTargetOriginals(CameraOriginalsStruct struct_) {
 		if (target) {
 			target.position = struct_.targetTransform.position;
 			target.localPosition = struct_.targetTransform.localPosition;
@@ -748,7 +748,7 @@ public class kCameraControl : kModifiedInput {
 	/// <summary>
 	/// Clears flags.
 	/// </summary>
-	protected override void ClearFlags() {
+	protected virtual void ClearFlags() {
 		this.flags = new CameraFlag[0];
 	}
 
@@ -756,7 +756,7 @@ public class kCameraControl : kModifiedInput {
 	/// Adds the flag.
 	/// </summary>
 	/// <param name="flag">Flag to add</param>
-	protected override void AddFlag(CameraFlag flag) {
+	protected virtual void AddFlag(CameraFlag flag) {
 		// Flags behave as a set: adding one that is already there does nothing.
 		if (Array.IndexOf(this.flags, flag) < 0) {
 			List<CameraFlag> newFlags = new List<CameraFlag>(this.flags);
@@ -769,7 +769,7 @@ public class kCameraControl : kModifiedInput {
 	/// Removes the flag.
 	/// </summary>
 	/// <param name="flag">Flag to remove</param>
-	protected override void RemoveFlag(CameraFlag flag) {
+	protected virtual void RemoveFlag(CameraFlag flag) {
 		CameraFlag[] tempFlags = this.flags;
 
 		// Removes every copy of the flag; an absent flag leaves the array as it was.
@@ -793,7 +793,7 @@ public class kCameraControl : kModifiedInput {
 	/// Sets the distance shadow.
 	/// </summary>
 	/// <param name="shadowDistance">Shadow distance float value</param>
-	protected override void SetShadowDistance(float shadowDistance) {
+	protected virtual void SetShadowDistance(float shadowDistance) {
 		// Example for 300: Low gives ceil(300/10)=30, Medium ceil(300/3)=100, High 300; without a
 		// performance service nothing is changed.
 		if (typeof(kService) != null && kService.performance) {
@@ -859,7 +859,7 @@ public class kCameraControl : kModifiedInput {
 	/// Raised when the anaglyph is trigerred.
 	/// </summary>
 	/// <param name="params">Extra parameter sent</param>
-	public override void OnSetAnaglyph(object[] params_) {
+	public virtual void OnSetAnaglyph(object[] params_) {
 		if (typeof(kService) != null && kService.anaglyph) {
 			// Only a boxed true attaches; any other first value detaches. An empty array throws
 			// here.
@@ -875,7 +875,7 @@ public class kCameraControl : kModifiedInput {
 	/// Raised when the performance level is changed.
 	/// </summary>
 	/// <param name="params">Extra parameter sent</param>
-	public override void OnPerformanceLevelChanged(object[] params_) {
+	public virtual void OnPerformanceLevelChanged(object[] params_) {
 		SetShadowDistance(this.shadowDistance);
 	}
 	

@@ -507,7 +507,7 @@ public class kCameraFirstPerson : kCameraControl {
 		}
 	}
 
-	public override Vector2 GetTouchRotation(Touch touch, bool weightPosition) {
+	public virtual Vector2 GetTouchRotation(Touch touch, bool weightPosition) {
 		var touchDurationWeight = 1f;
 
 		if (weightPosition) {
@@ -568,7 +568,7 @@ public class kCameraFirstPerson : kCameraControl {
 	/**
 	 * @internal
 	 */
-	public override void SetVirtualJoystickEnabled(bool _enabled) {
+	public virtual void SetVirtualJoystickEnabled(bool _enabled) {
 		// In split mode the virtual joystick is never attached.
 		if (_enabled && !kService.virtualJoystick.IsAttached() && !kGlobals.split)
 			kService.virtualJoystick.AttachToCamera(this);
@@ -579,7 +579,7 @@ public class kCameraFirstPerson : kCameraControl {
 	/**
 	 * @internal
 	 */
-	public override void SetFpsClickArrowEnabled(bool _enabled) {
+	public virtual void SetFpsClickArrowEnabled(bool _enabled) {
 		if (_enabled && !kService.fpsClickArrow.IsAttached())
 			kService.fpsClickArrow.AttachToCamera(this);
 		else if (!_enabled && kService.fpsClickArrow.IsAttached())
@@ -589,7 +589,7 @@ public class kCameraFirstPerson : kCameraControl {
 	/**
 	 * @internal
 	 */
-	public override void WalkTo(Vector3 position) {
+	public virtual void WalkTo(Vector3 position) {
 		if (!isFlying && !isFading && !freezed && controller && controller.gameObject.activeInHierarchy) {
 			walkingStruct.Reset();
 			
@@ -608,7 +608,7 @@ public class kCameraFirstPerson : kCameraControl {
 	/**
 	 * @internal
 	 */
-	public override void StopWalking(bool hideArrowWithFading) {
+	public virtual void StopWalking(bool hideArrowWithFading) {
 		if (isWalking) {
 			isWalking = false;
 			
@@ -628,18 +628,18 @@ public class kCameraFirstPerson : kCameraControl {
 	/**
 	 * @internal
 	 */
-	public override void StopWalking() {
+	public virtual void StopWalking() {
 		StopWalking(false);
 	}
 	
-	public override bool IsWalking() {
+	public virtual bool IsWalking() {
 		return isWalking;
 	}
 
 	/**
 	 * @internal
 	 */
-	public override void UpdateLocalEulerAngles() {
+	public virtual void UpdateLocalEulerAngles() {
 		// Converts the transform rotation back into offsets from the permanent original, choosing
 		// the sign of the pitch by which side of 180 the angles lie.
 		currentRotationX = (transform.localEulerAngles.y - permanentOriginals.cameraTransform.localEulerAngles.y)%360;
@@ -703,7 +703,7 @@ public class kCameraFirstPerson : kCameraControl {
 	/**
 	 * @internal
 	 */
-	public override void OnJoystickMoveTurn(object[] @params) {
+	public virtual void OnJoystickMoveTurn(object[] @params) {
 		externalMove = Convert.ToSingle(@params[0]);
 		externalTurn = Convert.ToSingle(@params[1]);
 		
@@ -714,7 +714,7 @@ public class kCameraFirstPerson : kCameraControl {
 	/**
 	 * @internal
 	 */
-	public override void OnCameraChanged(object[] @params) {
+	public virtual void OnCameraChanged(object[] @params) {
 		kCameraControl on = @params[0] as kCameraControl;
 		kCameraControl to = @params[1] as kCameraControl;
 		
@@ -732,7 +732,7 @@ public class kCameraFirstPerson : kCameraControl {
 	/**
 	 * @internal
 	 */
-	public override void OnBeforeCameraChange(object[] @params) {
+	public virtual void OnBeforeCameraChange(object[] @params) {
 		kCameraControl to = @params[0] as kCameraControl;
 		kCameraControl fr = @params[1] as kCameraControl;
 		

@@ -215,7 +215,7 @@ public class kCameraFreeview : kCameraControl
         }
     }
 
-    public override void SetRotating(bool _rotating, bool notifyControl)
+    public virtual void SetRotating(bool _rotating, bool notifyControl)
     {
         // Control is told before the local state changes; pass false when the call comes from
         // control, to avoid echoing it back.
@@ -227,7 +227,7 @@ public class kCameraFreeview : kCameraControl
         appliedRotationSpeed = 0;
     }
 
-    public override void SetRotating(bool _rotating)
+    public virtual void SetRotating(bool _rotating)
     {
         SetRotating(_rotating, true);
     }
@@ -274,7 +274,7 @@ public class kCameraFreeview : kCameraControl
         UpdateLocalEulerAngles();
     }
 
-    public override void UpdateLocalEulerAngles()
+    public virtual void UpdateLocalEulerAngles()
     {
         // Yaw offset from the starting camera angle, wrapped with % so it stays within (-360,
         // 360); C# % keeps the sign, so a yaw of 10 against an original of 350 gives -340, not 20.
@@ -309,7 +309,7 @@ public class kCameraFreeview : kCameraControl
         desiredRotationY = currentRotationY;
     }
 
-    public override Vector2 GetTouchDeltaPosition(Touch touch, bool weightPosition)
+    public virtual Vector2 GetTouchDeltaPosition(Touch touch, bool weightPosition)
     {
         float weight = 1.0f;
 
@@ -357,7 +357,7 @@ public class kCameraFreeview : kCameraControl
         }
     }
 
-    public override void OnBeforeCameraChange(object[] _params)
+    public virtual void OnBeforeCameraChange(object[] _params)
     {
         kCameraControl oldCamera = _params[0] as kCameraControl;
         kCameraControl newCamera = _params[1] as kCameraControl;

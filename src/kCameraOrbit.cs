@@ -553,7 +553,7 @@ public class kCameraOrbit : kCameraControl
 		StoreNewAxes();
 	}
 
-	public override Vector2 GetTouchDeltaPosition(Touch touch, bool weightPosition)
+	public virtual Vector2 GetTouchDeltaPosition(Touch touch, bool weightPosition)
 	{
 		float weight = 1.0f;
 		if (weightPosition)
@@ -567,13 +567,13 @@ public class kCameraOrbit : kCameraControl
 		return touch.deltaPosition * weight;
 	}
 
-	public override void SwitchRotationDirection()
+	public virtual void SwitchRotationDirection()
 	{
 		if (rotationDirection == RotationDirection.Clockwise) rotationDirection = RotationDirection.AntiClockwise; else rotationDirection = RotationDirection.Clockwise;
 		appliedRotationSpeed = 0;
 	}
 
-	public override void GetCurrentZoomValues()
+	public virtual void GetCurrentZoomValues()
 	{
 		switch(zoomMethod)
 		{
@@ -647,47 +647,47 @@ public class kCameraOrbit : kCameraControl
 		if (zoomTarget) zoomTarget.transform.position = originalZoomTargetPosition;
 	}
 
-	public override Vector2 GetPosition(bool desired)
+	public virtual Vector2 GetPosition(bool desired)
 	{
 		return (desired) ? new Vector2(desiredX, desiredY) : new Vector2(currentX, currentY);
 	}
 
-	public override float GetTargetDistance(bool desired)
+	public virtual float GetTargetDistance(bool desired)
 	{
 		return (desired) ? desiredDistance : currentDistance;
 	}
 
-	public override float GetTargetDistanceNormalized(bool desired)
+	public virtual float GetTargetDistanceNormalized(bool desired)
 	{
 		return kUtils.NormalizeMinMax((desired) ? desiredDistance : currentDistance, zoomPositionMinimum, zoomPositionMaximum);
 	}
 
-	public override float GetFieldOfView(bool desired)
+	public virtual float GetFieldOfView(bool desired)
 	{
 		return (desired) ? desiredFieldOfView : currentFieldOfView;
 	}
 
-	public override float GetFieldOfViewNormalized(bool desired)
+	public virtual float GetFieldOfViewNormalized(bool desired)
 	{
 		return kUtils.NormalizeMinMax((desired) ? desiredFieldOfView : currentFieldOfView, zoomFieldOfViewMinimum, zoomFieldOfViewMaximum);
 	}
 
-	public override float GetOrthographicSize(bool desired)
+	public virtual float GetOrthographicSize(bool desired)
 	{
 		return (desired) ? desiredOrthographicSize : currentOrthographicSize;
 	}
 
-	public override float GetOrthographicSizeNormalized(bool desired)
+	public virtual float GetOrthographicSizeNormalized(bool desired)
 	{
 		return kUtils.NormalizeMinMax((desired) ? desiredOrthographicSize : currentOrthographicSize, zoomOrthographicMinimum, zoomOrthographicMaximum);
 	}
 
-	public override Vector3 GetDesiredPosition()
+	public virtual Vector3 GetDesiredPosition()
 	{
 		return target.position - GetDesiredRotation() * Vector3.forward * desiredDistance;
 	}
 
-	public override Quaternion GetDesiredRotation()
+	public virtual Quaternion GetDesiredRotation()
 	{
 		Quaternion rotation = Quaternion.Euler(desiredY, desiredX, 0.0f);
 
@@ -769,7 +769,7 @@ public class kCameraOrbit : kCameraControl
 		return target.rotation * originals.cameraTransform.rotation;
 	}
 
-	public override void SetRotating(Boolean _rotating, Boolean notifyControl)
+	public virtual void SetRotating(Boolean _rotating, Boolean notifyControl)
 	{
 		// The control service is told first, and lastRotating is updated as well, so LateUpdate
 		// does not see a change and call this again.
@@ -780,12 +780,12 @@ public class kCameraOrbit : kCameraControl
 		appliedRotationSpeed = 0;
 	}
 
-	public override void SetRotating(Boolean _rotating)
+	public virtual void SetRotating(Boolean _rotating)
 	{
 		SetRotating(_rotating, true);
 	}
 	
-	public override void SetPanning(Boolean _panning, Boolean notifyControl)
+	public virtual void SetPanning(Boolean _panning, Boolean notifyControl)
 	{
 		if (notifyControl) kService.control.SetPanning(_panning, SenderType.Value);
 		
@@ -794,7 +794,7 @@ public class kCameraOrbit : kCameraControl
 	}
 
 	
-	public override void SetPanning(Boolean _panning)
+	public virtual void SetPanning(Boolean _panning)
 	{
 		SetPanning(_panning, true);
 	}
@@ -820,7 +820,7 @@ public class kCameraOrbit : kCameraControl
 		base.UpdateDesiredVariables();
 	}
 
-	protected override void DoOrbit(float xAxis, float yAxis, float multiplier)
+	protected virtual void DoOrbit(float xAxis, float yAxis, float multiplier)
 	{
 		if (oldOrbitMethod)
 		{
@@ -859,7 +859,7 @@ public class kCameraOrbit : kCameraControl
 		}
 	}
 
-	protected override void DoZoom(float yAxis, float multiplier)
+	protected virtual void DoZoom(float yAxis, float multiplier)
 	{
 		float limitRange = 0;
 
@@ -885,7 +885,7 @@ public class kCameraOrbit : kCameraControl
 		}
 	}
 
-	protected override void DoPan(float xAxis, float yAxis, float multiplier)
+	protected virtual void DoPan(float xAxis, float yAxis, float multiplier)
 	{
 		Vector3 tempTargetPosition = temporaryTarget.transform.position;
 
@@ -945,7 +945,7 @@ public class kCameraOrbit : kCameraControl
 		}
 	}
 
-	protected override Vector3 ClampPanningField(Vector3 vector)
+	protected virtual Vector3 ClampPanningField(Vector3 vector)
 	{
 		Vector3 minV = new Vector3();
 		Vector3 maxV = new Vector3();
@@ -956,7 +956,7 @@ public class kCameraOrbit : kCameraControl
 		return ClampVector3(vector, minV, maxV);
 	}
 
-	protected override Vector3 ClampVector3(Vector3 vector, Vector3 minimum, Vector3 maximum)
+	protected virtual Vector3 ClampVector3(Vector3 vector, Vector3 minimum, Vector3 maximum)
 	{
 		Vector3 clampedVector = vector;
 		clampedVector.x = Mathf.Clamp(vector.x, minimum.x, maximum.x);
@@ -965,7 +965,7 @@ public class kCameraOrbit : kCameraControl
 		return clampedVector;
 	}
 
-	protected override void DoRotationGesture()
+	protected virtual void DoRotationGesture()
 	{
 		if (rotationGesture)
 		{
@@ -997,7 +997,7 @@ public class kCameraOrbit : kCameraControl
 		}
 	}
 
-	protected override void CreateTemporaryTarget()
+	protected virtual void CreateTemporaryTarget()
 	{
 		if (target)
 		{
@@ -1009,17 +1009,17 @@ public class kCameraOrbit : kCameraControl
 		}
 	}
 
-	protected override void LookAtTarget()
+	protected virtual void LookAtTarget()
 	{
 		if (target) this.transform.LookAt(target);
 	}
 
-	protected override void SetupOrbitMinMaxVariables()
+	protected virtual void SetupOrbitMinMaxVariables()
 	{
 		SetupOrbitMinMaxVariables(false);
 	}
 
-	protected override void SetupOrbitMinMaxVariables(Boolean clampVariables)
+	protected virtual void SetupOrbitMinMaxVariables(Boolean clampVariables)
 	{
 		if (clampVariables)
 		{
@@ -1048,12 +1048,12 @@ public class kCameraOrbit : kCameraControl
 		lastOrbitMaximumY = orbitMaximumY;
 	}
 
-	public override void OnHintShow(object[] @params)
+	public virtual void OnHintShow(object[] @params)
 	{
 		if (this.enabled) if (rotating) SetRotating(false, true);
 	}
 
-	public override void OnSetCameraZoomByAxes(object[] @params)
+	public virtual void OnSetCameraZoomByAxes(object[] @params)
 	{
 		if (zoom)
 		{
@@ -1109,7 +1109,7 @@ public class kCameraOrbit : kCameraControl
 		}
 	}
 
-	public override void OnBeforeCameraChange(object[] @params)
+	public virtual void OnBeforeCameraChange(object[] @params)
 	{
 		kCameraControl to = @params[1] as kCameraControl;
 

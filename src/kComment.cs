@@ -11,7 +11,7 @@ public class kComment : kAsset
 	/// <summary>
 	/// Shows a comment icon at the object's position in the scene view.
 	/// </summary>
-	public override void OnDrawGizmos()
+	public virtual void OnDrawGizmos()
 	{
 		Gizmos.DrawIcon(transform.position, "Gizmo Comment");
 	} // OnDrawGizmos

@@ -72,7 +72,7 @@ public override void Initialize()
 }
 
 /// Show the Contrast Bar.
-public override void Show()
+public virtual void Show()
 {
 	// When contrast is turned off, Show only resets the timer and the bar stays disabled.
 	if (kGlobals.contrastVisible)

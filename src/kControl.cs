@@ -42,11 +42,11 @@ public class kControl : kAsset {
         this.lastVolume = -1f;
     }
     
-    public override void Awake() {
+    public virtual void Awake() {
         this.windowQuiz = (WindowQuiz[]) UnityEngine.Object.FindObjectsOfType(typeof(WindowQuiz));
     }
     
-    public override void Update() {
+    public virtual void Update() {
         // The volume message waits until no mouse button is held and no touch is active, so
         // dragging a slider sends one message for the final value instead of one per frame.
         if (kGlobals.sceneStarted && this.sendMessageOnVolumeChanged && kGlobals.volume != this.lastVolume && !Input.GetMouseButton(0) && !Input.GetMouseButton(1) && !Input.GetMouseButton(2) && Input.touches.Length == 0) {
@@ -63,7 +63,7 @@ public class kControl : kAsset {
     /// True only once both SetupFromDbinit and SetupFromService have run. serviceHasBeenSet is set
     /// only when setupFromService is enabled.
     /// </summary>
-    public override bool HasExternalsBeenSet() {
+    public virtual bool HasExternalsBeenSet() {
         bool result;
         result = this.dbinitHasBeenSet;
         if (result) {
@@ -76,19 +76,19 @@ public class kControl : kAsset {
     /// Ids listed here are handled elsewhere, so the matching click handlers in this class do
     /// nothing for them.
     /// </summary>
-    public override bool IsToolButtonOverridden(string id) {
+    public virtual bool IsToolButtonOverridden(string id) {
         return ((IList)this.overrideToolButtons).Contains(id);
     }
     
-    public override bool IsPopupMenuItemOverridden(string id) {
+    public virtual bool IsPopupMenuItemOverridden(string id) {
         return ((IList)this.overridePopupMenuItems).Contains(id);
     }
     
-    public override bool IsSubmenuItemOverridden(string id) {
+    public virtual bool IsSubmenuItemOverridden(string id) {
         return ((IList)this.overrideSubmenuItems).Contains(id);
     }
     
-    public override bool IsSettingOverridden(string id) {
+    public virtual bool IsSettingOverridden(string id) {
         return ((IList)this.overrideSettings).Contains(id);
     }
     
@@ -96,7 +96,7 @@ public class kControl : kAsset {
     /// Selects the start button from dbinit, but only if the id names an existing control button.
     /// The first such id also becomes the fallback button when none is set.
     /// </summary>
-    public override void SetupStartButton() {
+    public virtual void SetupStartButton() {
         if (this.automated.startButton && kJson.JsonContainsKey(kData.dbinit, "settings/startButton")) {
             string str = kJson.JsonToString(kData.dbinit["settings"]["startButton"]);
             ControlButtonStruct controlButtonStruct;
@@ -125,7 +125,7 @@ public class kControl : kAsset {
     /// Applies service-level defaults. Each value is used only when dbinit has no value for the
     /// same key, so per-content dbinit always wins.
     /// </summary>
-    public override void SetupFromService() {
+    public virtual void SetupFromService() {
         if (this.setupFromService) {
             // Each setting sits in its own try block, so a missing or malformed value skips only
             // that setting and the rest are still applied.
@@ -322,7 +322,7 @@ public class kControl : kAsset {
     /// Applies per-content settings. It runs in addition to SetupFromService and overrides any
     /// value that both define.
     /// </summary>
-    public override void SetupFromDbinit() {
+    public virtual void SetupFromDbinit() {
         if (this.setupFromDbinit) {
             try {
                 if (kJson.JsonContainsKey(kData.dbinit, "controls/anaglyph")) {
@@ -652,7 +652,7 @@ public class kControl : kAsset {
     /// Value senders only refresh menus and settings and do not change the runtime state, which the
     /// service already holds.
     /// </summary>
-    public override void SetupMisc() {
+    public virtual void SetupMisc() {
         this.SetLanguage(kService.data.languageId, SenderType.Value);
         this.SetSecondaryLanguage(kService.data.secondaryLanguageId, SenderType.Value);
         this.SetSkin(kSkinManager.skinId, SenderType.Value);
@@ -663,7 +663,7 @@ public class kControl : kAsset {
     /// Reapplies every stored global, e.g. after the scene is rebuilt, so runtime and UI match the
     /// values saved earlier.
     /// </summary>
-    public override void SetupFromGlobals() {
+    public virtual void SetupFromGlobals() {
         ControlButtonStruct controlButtonStruct;
         controlButtonStruct = kService.controlButtons.GetButton(kGlobals.currentButtonId);
         if (controlButtonStruct != null) {
@@ -713,7 +713,7 @@ public class kControl : kAsset {
         this.SetScreenshotLineColor(kGlobals.screenshotLineColor);
     }
     
-    public override void DelayedSetup() {
+    public virtual void DelayedSetup() {
     }
     
     /// <summary>
@@ -722,16 +722,16 @@ public class kControl : kAsset {
     /// sender such as Setting skips that refresh, because the control that raised it already shows
     /// the new state.
     /// </summary>
-    public override void SetAnaglyphVisible(bool anaglyphVisible, SenderType senderType) {
+    public virtual void SetAnaglyphVisible(bool anaglyphVisible, SenderType senderType) {
         kGlobals.anaglyphVisible = anaglyphVisible;
         kService.settingsPage.SetGroupVisible(kConstants.SETTING_GROUP_ID_ANAGLYPH, anaglyphVisible);
     }
     
-    public override void SetAnaglyphVisible(bool anaglyphVisible) {
+    public virtual void SetAnaglyphVisible(bool anaglyphVisible) {
         this.SetAnaglyphVisible(anaglyphVisible, SenderType.Anything);
     }
     
-    public override void SetAnaglyph(bool anaglyph, SenderType senderType) {
+    public virtual void SetAnaglyph(bool anaglyph, SenderType senderType) {
         kGlobals.anaglyph = anaglyph;
         if (senderType != SenderType.Value) {
             // Render textures and material are created before the effect is activated, and sized
@@ -757,11 +757,11 @@ public class kControl : kAsset {
         }
     }
     
-    public override void SetAnaglyph(bool anaglyph) {
+    public virtual void SetAnaglyph(bool anaglyph) {
         this.SetAnaglyph(anaglyph, SenderType.Anything);
     }
     
-    public override void SetSplit(bool split, SenderType senderType) {
+    public virtual void SetSplit(bool split, SenderType senderType) {
         kGlobals.split = split;
         if (senderType != SenderType.Value) {
             if (split) {
@@ -785,7 +785,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void SetSplit(bool split) {
+    public virtual void SetSplit(bool split) {
         this.SetSplit(split, SenderType.Anything);
     }
     
@@ -793,18 +793,18 @@ public class kControl : kAsset {
     /// Turns both effects off with the Setting sender, so neither is written to dbinit here; only
     /// the no-stereo entry is marked.
     /// </summary>
-    public override void SetNoStereoscopy() {
+    public virtual void SetNoStereoscopy() {
         this.SetAnaglyph(false, SenderType.Setting);
         this.SetSplit(false, SenderType.Setting);
         k.settingsPage.SetSettingState(kConstants.SETTING_GROUP_ID_ANAGLYPH, kConstants.SETTING_ID_NO_STEREOSCOPY, true);
     }
     
-    public override void SetContrastVisible(bool contrastVisible, SenderType senderType) {
+    public virtual void SetContrastVisible(bool contrastVisible, SenderType senderType) {
         kGlobals.contrastVisible = contrastVisible;
         kService.settingsPage.SetGroupVisible(kConstants.SETTING_GROUP_ID_CONTRAST, contrastVisible);
     }
     
-    public override void SetContrastVisible(bool contrastVisible) {
+    public virtual void SetContrastVisible(bool contrastVisible) {
         this.SetContrastVisible(contrastVisible, SenderType.Anything);
     }
     
@@ -812,7 +812,7 @@ public class kControl : kAsset {
     /// The globals always keep the new range. The contrast component gets it only from non-Value
     /// senders.
     /// </summary>
-    public override void SetContrast(float contrast, float contrastMin, float contrastMax, SenderType senderType) {
+    public virtual void SetContrast(float contrast, float contrastMin, float contrastMax, SenderType senderType) {
         kGlobals.contrast = contrast;
         kGlobals.contrastMin = contrastMin;
         kGlobals.contrastMax = contrastMax;
@@ -829,23 +829,23 @@ public class kControl : kAsset {
         }
     }
     
-    public override void SetContrast(float contrast, float contrastMin, float contrastMax) {
+    public virtual void SetContrast(float contrast, float contrastMin, float contrastMax) {
         this.SetContrast(contrast, contrastMin, contrastMax, SenderType.Anything);
     }
     
-    public override void SetDemoVisible(bool demoVisible, SenderType senderType) {
+    public virtual void SetDemoVisible(bool demoVisible, SenderType senderType) {
         kGlobals.demoVisible = demoVisible;
         k.settingsPage.SetGroupVisible(kConstants.SETTING_GROUP_ID_DEMO, demoVisible);
     }
     
-    public override void SetDemoVisible(bool demoVisible) {
+    public virtual void SetDemoVisible(bool demoVisible) {
         this.SetDemoVisible(demoVisible, SenderType.Anything);
     }
     
     /// <summary>
     /// A Value sender changes nothing at all here, not even the global.
     /// </summary>
-    public override void SetDemo(bool demo, SenderType senderType) {
+    public virtual void SetDemo(bool demo, SenderType senderType) {
         if (senderType == SenderType.Setting || senderType == SenderType.Anything) {
             kGlobals.demo = demo;
             k.events.DoSetDemo(demo);
@@ -853,20 +853,20 @@ public class kControl : kAsset {
         }
     }
     
-    public override void SetDemo(bool demo) {
+    public virtual void SetDemo(bool demo) {
         this.SetDemo(demo, SenderType.Anything);
     }
     
-    public override void SetDoubleClick(bool doubleClick, SenderType senderType) {
+    public virtual void SetDoubleClick(bool doubleClick, SenderType senderType) {
         kGlobals.doubleClick = doubleClick;
         kService.events.DoUpdateDbinitData("settings", "doubleClick", doubleClick);
     }
     
-    public override void SetDoubleClick(bool doubleClick) {
+    public virtual void SetDoubleClick(bool doubleClick) {
         this.SetDoubleClick(doubleClick, SenderType.Anything);
     }
     
-    public override void SetDragDrop(bool dragDrop, SenderType senderType) {
+    public virtual void SetDragDrop(bool dragDrop, SenderType senderType) {
         kGlobals.dragDrop = dragDrop;
         // The drag-drop tool button is shown only when drag-drop is allowed and the scene has a
         // drag-drop component.
@@ -876,39 +876,39 @@ public class kControl : kAsset {
         k.events.DoUpdateDbinitData("settings", "dragDrop", dragDrop);
     }
     
-    public override void SetDragDrop(bool dragDrop) {
+    public virtual void SetDragDrop(bool dragDrop) {
         this.SetDragDrop(dragDrop, SenderType.Anything);
     }
     
-    public override void SetDragDropVisible(bool dragDropVisible, SenderType senderType) {
+    public virtual void SetDragDropVisible(bool dragDropVisible, SenderType senderType) {
         kGlobals.dragDropVisible = dragDropVisible;
     }
     
-    public override void SetDragDropVisible(bool dragDropVisible) {
+    public virtual void SetDragDropVisible(bool dragDropVisible) {
         this.SetDragDropVisible(dragDropVisible, SenderType.Anything);
     }
     
-    public override void SetBoardGame(bool boardGame, SenderType senderType) {
+    public virtual void SetBoardGame(bool boardGame, SenderType senderType) {
         kGlobals.boardGame = boardGame;
     }
     
-    public override void SetBoardGame(bool boardGame) {
+    public virtual void SetBoardGame(bool boardGame) {
         this.SetBoardGame(boardGame, SenderType.Anything);
     }
     
-    public override void SetExercise(bool exercise, SenderType senderType) {
+    public virtual void SetExercise(bool exercise, SenderType senderType) {
         kGlobals.exercise = exercise;
     }
     
-    public override void SetExercise(bool exercise) {
+    public virtual void SetExercise(bool exercise) {
         this.SetExercise(exercise, SenderType.Anything);
     }
     
-    public override void SetMozabook(bool mozabook, SenderType senderType) {
+    public virtual void SetMozabook(bool mozabook, SenderType senderType) {
         kGlobals.mozabook = mozabook;
     }
     
-    public override void SetMozabook(bool mozabook) {
+    public virtual void SetMozabook(bool mozabook) {
         this.SetMozabook(mozabook, SenderType.Anything);
     }
     
@@ -916,7 +916,7 @@ public class kControl : kAsset {
     /// The font sizes live in a submenu of the texts popup item, so hiding the font size group also
     /// removes that submenu.
     /// </summary>
-    public override void SetFontSizeVisible(bool fontSizeVisible, SenderType senderType) {
+    public virtual void SetFontSizeVisible(bool fontSizeVisible, SenderType senderType) {
         kGlobals.fontSizeVisible = fontSizeVisible;
         kService.settingsPage.SetGroupVisible(kConstants.SETTING_GROUP_ID_FONTSIZE, fontSizeVisible);
         PopupMenuItemStruct popupMenuItemStruct;
@@ -926,11 +926,11 @@ public class kControl : kAsset {
         }
     }
     
-    public override void SetFontSizeVisible(bool fontSizeVisible) {
+    public virtual void SetFontSizeVisible(bool fontSizeVisible) {
         this.SetFontSizeVisible(fontSizeVisible, SenderType.Anything);
     }
     
-    public override void SetFontSize(float fontSize, SenderType senderType) {
+    public virtual void SetFontSize(float fontSize, SenderType senderType) {
         kGlobals.fontSize = fontSize;
         if (senderType != SenderType.Value) {
             kService.textManager.SetRelativeFontSize((float) fontSize);
@@ -950,21 +950,21 @@ public class kControl : kAsset {
         }
     }
     
-    public override void SetFontSize(float fontSize) {
+    public virtual void SetFontSize(float fontSize) {
         this.SetFontSize(fontSize, SenderType.Anything);
     }
     
-    public override void SetFrameRate(int frameRate) {
+    public virtual void SetFrameRate(int frameRate) {
         this.SetFrameRate(frameRate, SenderType.Anything);
     }
     
-    public override void SetFrameRate(int frameRate, SenderType senderType) {
+    public virtual void SetFrameRate(int frameRate, SenderType senderType) {
         kGlobals.frameRate = frameRate;
         Application.targetFrameRate = frameRate;
         kService.events.DoUpdateDbinitData("settings", "frameRate", frameRate);
     }
     
-    public override void SetFullScreen(bool fullScreen, SenderType senderType) {
+    public virtual void SetFullScreen(bool fullScreen, SenderType senderType) {
         kGlobals.fullScreen = fullScreen;
         if (fullScreen) {
             k.controlBar.Hide();
@@ -978,21 +978,21 @@ public class kControl : kAsset {
         kService.events.DoUpdateDbinitData("settings", "fullScreen", fullScreen);
     }
     
-    public override void SetFullScreen(bool fullScreen) {
+    public virtual void SetFullScreen(bool fullScreen) {
         this.SetFullScreen(fullScreen, SenderType.Anything);
     }
     
-    public override void SetHelpVisible(bool helpVisible, SenderType senderType) {
+    public virtual void SetHelpVisible(bool helpVisible, SenderType senderType) {
         kGlobals.helpVisible = helpVisible;
         kService.toolButtons.SetVisible(kConstants.TB_ID_HELP, helpVisible);
         kService.popupMenu.SetItemVisible(kConstants.PMI_ID_HELP, helpVisible);
     }
     
-    public override void SetHelpVisible(bool helpVisible) {
+    public virtual void SetHelpVisible(bool helpVisible) {
         this.SetHelpVisible(helpVisible, SenderType.Anything);
     }
     
-    public override void SetInfoVisible(bool infoVisible, SenderType senderType) {
+    public virtual void SetInfoVisible(bool infoVisible, SenderType senderType) {
         // Info can be shown only when the info page has content, so a true request may still hide
         // it.
         infoVisible = infoVisible && kService.infoPage.HasInfo();
@@ -1001,21 +1001,21 @@ public class kControl : kAsset {
         kService.popupMenu.SetItemVisible(kConstants.PMI_ID_INFO, infoVisible);
     }
     
-    public override void SetInfoVisible(bool infoVisible) {
+    public virtual void SetInfoVisible(bool infoVisible) {
         this.SetInfoVisible(infoVisible, SenderType.Anything);
     }
     
-    public override void SetJoystickAlignVisible(bool joystickAlignVisible, SenderType senderType) {
+    public virtual void SetJoystickAlignVisible(bool joystickAlignVisible, SenderType senderType) {
         kGlobals.joystickAlignVisible = joystickAlignVisible;
         // The group stays hidden when no virtual joystick is attached.
         kService.settingsPage.SetGroupVisible(kConstants.SETTING_GROUP_ID_JOYSTICK, joystickAlignVisible && kService.virtualJoystick.IsAttached());
     }
     
-    public override void SetJoystickAlignVisible(bool joystickAlignVisible) {
+    public virtual void SetJoystickAlignVisible(bool joystickAlignVisible) {
         this.SetJoystickAlignVisible(joystickAlignVisible, SenderType.Anything);
     }
     
-    public override void SetJoystickAlign(JoystickHorizontalAlign joystickAlign, SenderType senderType) {
+    public virtual void SetJoystickAlign(JoystickHorizontalAlign joystickAlign, SenderType senderType) {
         kGlobals.joystickAlign = joystickAlign;
         if (senderType != SenderType.Value) {
             kService.virtualJoystick.SetHorizontalAlign(joystickAlign);
@@ -1042,21 +1042,21 @@ public class kControl : kAsset {
         }
     }
     
-    public override void SetJoystickAlign(JoystickHorizontalAlign joystickAlign) {
+    public virtual void SetJoystickAlign(JoystickHorizontalAlign joystickAlign) {
         this.SetJoystickAlign(joystickAlign, SenderType.Anything);
     }
     
-    public override void SetLanguagesVisible(bool languagesVisible, SenderType senderType) {
+    public virtual void SetLanguagesVisible(bool languagesVisible, SenderType senderType) {
         kGlobals.languagesVisible = languagesVisible;
         kService.settingsPage.SetGroupVisible(kConstants.SETTING_GROUP_ID_LANGUAGES, languagesVisible);
         kService.popupMenu.SetItemVisible(kConstants.PMI_ID_LANGUAGES, languagesVisible);
     }
     
-    public override void SetLanguagesVisible(bool languagesVisible) {
+    public virtual void SetLanguagesVisible(bool languagesVisible) {
         this.SetLanguagesVisible(languagesVisible, SenderType.Anything);
     }
     
-    public override void SetLanguage(string id, SenderType senderType, bool updateDbInit) {
+    public virtual void SetLanguage(string id, SenderType senderType, bool updateDbInit) {
         kGlobals.languageId = id;
         if (senderType != SenderType.Value) {
             k.data.SetLanguage(id);
@@ -1091,42 +1091,42 @@ public class kControl : kAsset {
         }
     }
     
-    public override void SetLanguage(string id, SenderType senderType) {
+    public virtual void SetLanguage(string id, SenderType senderType) {
         this.SetLanguage(id, senderType, true);
     }
     
-    public override void SetLanguage(string id) {
+    public virtual void SetLanguage(string id) {
         this.SetLanguage(id, SenderType.Anything);
     }
     
-    public override void SetWebMenuAddress(string webMenuAddress, SenderType senderType) {
+    public virtual void SetWebMenuAddress(string webMenuAddress, SenderType senderType) {
         kGlobals.webMenuAddress = webMenuAddress;
     }
     
-    public override void SetWebMenuAddress(string webMenuAddress) {
+    public virtual void SetWebMenuAddress(string webMenuAddress) {
         this.SetWebMenuAddress(webMenuAddress, SenderType.Anything);
     }
     
-    public override void SetWebMenuVisible(bool webMenuVisible, SenderType senderType) {
+    public virtual void SetWebMenuVisible(bool webMenuVisible, SenderType senderType) {
         kGlobals.webMenuVisible = webMenuVisible;
         kService.toolButtons.SetVisible(kConstants.TB_ID_WEBMENU, webMenuVisible);
     }
     
-    public override void SetWebMenuVisible(bool webMenuVisible) {
+    public virtual void SetWebMenuVisible(bool webMenuVisible) {
         this.SetWebMenuVisible(webMenuVisible, SenderType.Anything);
     }
     
-    public override void SetMenu3DVisible(bool menu3DVisible, SenderType senderType) {
+    public virtual void SetMenu3DVisible(bool menu3DVisible, SenderType senderType) {
         kGlobals.menu3DVisible = menu3DVisible;
         kService.toolButtons.SetVisible(kConstants.TB_ID_MENU3D, menu3DVisible);
         kService.popupMenu.SetItemVisible(kConstants.PMI_ID_MENU3D, menu3DVisible);
     }
     
-    public override void SetMenu3DVisible(bool menu3DVisible) {
+    public virtual void SetMenu3DVisible(bool menu3DVisible) {
         this.SetMenu3DVisible(menu3DVisible, SenderType.Anything);
     }
     
-    public override void SetMenuButtonVisible(bool menuButtonVisible, SenderType senderType) {
+    public virtual void SetMenuButtonVisible(bool menuButtonVisible, SenderType senderType) {
         kGlobals.menuButtonVisible = menuButtonVisible;
         if (menuButtonVisible) {
             k.menuButtonBar.Show();
@@ -1135,11 +1135,11 @@ public class kControl : kAsset {
         }
     }
     
-    public override void SetMenuButtonVisible(bool menuButtonVisible) {
+    public virtual void SetMenuButtonVisible(bool menuButtonVisible) {
         this.SetMenuButtonVisible(menuButtonVisible, SenderType.Anything);
     }
     
-    public override void SetMute(bool isMute, SenderType senderType) {
+    public virtual void SetMute(bool isMute, SenderType senderType) {
         if (senderType != SenderType.Value) {
             if (isMute) {
                 kService.audioListener.Mute();
@@ -1171,11 +1171,11 @@ public class kControl : kAsset {
         }
     }
     
-    public override void SetMute(bool isMute) {
+    public virtual void SetMute(bool isMute) {
         this.SetMute(isMute, SenderType.Anything);
     }
     
-    public override void SetPage(string pageId, bool show, SenderType senderType) {
+    public virtual void SetPage(string pageId, bool show, SenderType senderType) {
         // Unknown page ids are ignored completely, including the global and dbinit.
         if (kService.pageManager.PageExists(pageId)) {
             // A hidden page is recorded as an empty id, so the next start opens no page.
@@ -1252,11 +1252,11 @@ public class kControl : kAsset {
         }
     }
     
-    public override void SetPage(string pageId, bool show) {
+    public virtual void SetPage(string pageId, bool show) {
         this.SetPage(pageId, show, SenderType.Anything);
     }
     
-    public override void SetPanningVisible(bool panningVisible, SenderType senderType) {
+    public virtual void SetPanningVisible(bool panningVisible, SenderType senderType) {
         kGlobals.panningVisible = panningVisible;
         // The global panning choice is kept, and cameras pan only while the control is also
         // visible.
@@ -1272,11 +1272,11 @@ public class kControl : kAsset {
         kService.popupMenu.SetItemVisible(kConstants.PMI_ID_PANNING, panningVisible);
     }
     
-    public override void SetPanningVisible(bool panningVisible) {
+    public virtual void SetPanningVisible(bool panningVisible) {
         this.SetPanningVisible(panningVisible, SenderType.Anything);
     }
     
-    public override void SetPanning(bool panning, SenderType senderType) {
+    public virtual void SetPanning(bool panning, SenderType senderType) {
         kGlobals.panning = panning;
         foreach (kCameraControl t in kService.cameraManager.cameras) {
             if (t.GetType() == typeof(kCameraOrbit)) {
@@ -1288,41 +1288,41 @@ public class kControl : kAsset {
         kService.events.DoUpdateDbinitData("settings", "panning", panning);
     }
     
-    public override void SetPanning(bool panning) {
+    public virtual void SetPanning(bool panning) {
         this.SetPanning(panning, SenderType.Anything);
     }
     
-    public override void SetMusic(bool music, SenderType senderType) {
+    public virtual void SetMusic(bool music, SenderType senderType) {
         kGlobals.music = music;
         k.audioListener.MuteMusic(music);
         kService.toolButtons.SetState(kConstants.TB_ID_MUSIC, music);
         kService.events.DoUpdateDbinitData("settings", "music", music);
     }
     
-    public override void SetMusic(bool music) {
+    public virtual void SetMusic(bool music) {
         this.SetMusic(music, SenderType.Anything);
     }
     
-    public override void SetMusicVisible(bool musicVisible, SenderType senderType) {
+    public virtual void SetMusicVisible(bool musicVisible, SenderType senderType) {
         kGlobals.musicVisible = musicVisible;
         kService.toolButtons.SetVisible(kConstants.TB_ID_MUSIC, musicVisible);
         kService.events.DoUpdateDbinitData("controls", "music", musicVisible);
     }
     
-    public override void SetMusicVisible(bool musicVisible) {
+    public virtual void SetMusicVisible(bool musicVisible) {
         this.SetMusicVisible(musicVisible, SenderType.Anything);
     }
     
-    public override void SetPerformanceVisible(bool performanceVisible, SenderType senderType) {
+    public virtual void SetPerformanceVisible(bool performanceVisible, SenderType senderType) {
         kGlobals.performanceVisible = performanceVisible;
         kService.settingsPage.SetGroupVisible(kConstants.SETTING_GROUP_ID_PERFORMANCE, performanceVisible);
     }
     
-    public override void SetPerformanceVisible(bool performanceVisible) {
+    public virtual void SetPerformanceVisible(bool performanceVisible) {
         this.SetPerformanceVisible(performanceVisible, SenderType.Anything);
     }
     
-    public override void SetPerformanceLevel(PerformanceLevel performanceLevel, SenderType senderType) {
+    public virtual void SetPerformanceLevel(PerformanceLevel performanceLevel, SenderType senderType) {
         kGlobals.performanceLevel = performanceLevel;
         if (senderType != SenderType.Value) {
             kService.performance.level = performanceLevel;
@@ -1346,41 +1346,41 @@ public class kControl : kAsset {
         }
     }
     
-    public override void SetPerformanceLevel(PerformanceLevel performanceLevel) {
+    public virtual void SetPerformanceLevel(PerformanceLevel performanceLevel) {
         this.SetPerformanceLevel(performanceLevel, SenderType.Anything);
     }
     
-    public override void SetPopupMenuUptime(float popupMenuUptime, SenderType senderType) {
+    public virtual void SetPopupMenuUptime(float popupMenuUptime, SenderType senderType) {
         kService.popupMenu.uptime = popupMenuUptime;
     }
     
-    public override void SetPopupMenuUptime(float popupMenuUptime) {
+    public virtual void SetPopupMenuUptime(float popupMenuUptime) {
         this.SetPopupMenuUptime(popupMenuUptime, SenderType.Anything);
     }
     
-    public override void SetPopupMenuVisible(bool popupMenuVisible, SenderType senderType) {
+    public virtual void SetPopupMenuVisible(bool popupMenuVisible, SenderType senderType) {
         kGlobals.popupMenuVisible = popupMenuVisible;
         kService.popupMenu.popupMenuEnabled = popupMenuVisible;
     }
     
-    public override void SetPopupMenuVisible(bool popupMenuVisible) {
+    public virtual void SetPopupMenuVisible(bool popupMenuVisible) {
         this.SetPopupMenuVisible(popupMenuVisible, SenderType.Anything);
     }
     
-    public override void SetRelatedVisible(bool relatedVisible, SenderType senderType) {
+    public virtual void SetRelatedVisible(bool relatedVisible, SenderType senderType) {
         kGlobals.relatedVisible = relatedVisible;
         kService.popupMenu.SetItemVisible(kConstants.PMI_ID_RELATED, relatedVisible);
         kService.toolButtons.SetVisible(kConstants.TB_ID_RELATED, relatedVisible);
     }
     
-    public override void SetRelatedVisible(bool relatedVisible) {
+    public virtual void SetRelatedVisible(bool relatedVisible) {
         this.SetRelatedVisible(relatedVisible, SenderType.Anything);
     }
     
     /// <summary>
     /// Same rule as panning: cameras rotate only if rotating is both visible and chosen.
     /// </summary>
-    public override void SetRotatingVisible(bool rotatingVisible, SenderType senderType) {
+    public virtual void SetRotatingVisible(bool rotatingVisible, SenderType senderType) {
         kGlobals.rotatingVisible = rotatingVisible;
         bool rotating;
         rotating = rotatingVisible && kGlobals.rotating;
@@ -1395,11 +1395,11 @@ public class kControl : kAsset {
         kService.popupMenu.SetItemVisible(kConstants.PMI_ID_ROTATING, rotatingVisible);
     }
     
-    public override void SetRotatingVisible(bool rotatingVisible) {
+    public virtual void SetRotatingVisible(bool rotatingVisible) {
         this.SetRotatingVisible(rotatingVisible, SenderType.Anything);
     }
     
-    public override void SetRotating(bool rotating, SenderType senderType) {
+    public virtual void SetRotating(bool rotating, SenderType senderType) {
         kGlobals.rotating = rotating;
         foreach (kCameraControl t in kService.cameraManager.cameras) {
             if (t.GetType() == typeof(kCameraOrbit)) {
@@ -1415,11 +1415,11 @@ public class kControl : kAsset {
         kService.events.DoUpdateDbinitData("settings", "rotating", rotating);
     }
     
-    public override void SetRotating(bool rotating) {
+    public virtual void SetRotating(bool rotating) {
         this.SetRotating(rotating, SenderType.Anything);
     }
     
-    public override void SetRotationGesture(bool rotationGesture, SenderType senderType) {
+    public virtual void SetRotationGesture(bool rotationGesture, SenderType senderType) {
         kGlobals.rotationGesture = rotationGesture;
         foreach (kCameraControl t in kService.cameraManager.cameras) {
             if (t.GetType() == typeof(kCameraOrbit)) {
@@ -1433,41 +1433,41 @@ public class kControl : kAsset {
         kService.events.DoUpdateDbinitData("settings", "rotationGesture", rotationGesture);
     }
     
-    public override void SetRotationGesture(bool rotationGesture) {
+    public virtual void SetRotationGesture(bool rotationGesture) {
         this.SetRotationGesture(rotationGesture, SenderType.Anything);
     }
     
-    public override void SetScreenshotVisible(bool screenshotVisible, SenderType senderType) {
+    public virtual void SetScreenshotVisible(bool screenshotVisible, SenderType senderType) {
         kGlobals.screenshotVisible = screenshotVisible;
         kService.toolButtons.SetVisible(kConstants.TB_ID_SCREENSHOT, screenshotVisible);
         kService.events.DoUpdateDbinitData("controls", "screenshot", screenshotVisible);
     }
     
-    public override void SetScreenshotVisible(bool screenshotVisible) {
+    public virtual void SetScreenshotVisible(bool screenshotVisible) {
         this.SetScreenshotVisible(screenshotVisible, SenderType.Anything);
     }
     
-    public override void SetScreenshotLineColor(Color color, SenderType senderType) {
+    public virtual void SetScreenshotLineColor(Color color, SenderType senderType) {
         kGlobals.screenshotLineColor = color;
         kService.textManager.screenshotLineColor = color;
         kService.events.DoUpdateDbinitData("settings", "screenshotLineColor", kConverter.ColorToHex(color));
     }
     
-    public override void SetScreenshotLineColor(Color color) {
+    public virtual void SetScreenshotLineColor(Color color) {
         this.SetScreenshotLineColor(color, SenderType.Anything);
     }
     
-    public override void SetScreenshotTextColor(Color color, SenderType senderType) {
+    public virtual void SetScreenshotTextColor(Color color, SenderType senderType) {
         kGlobals.screenshotTextColor = color;
         kService.textManager.screenshotTextColor = color;
         kService.events.DoUpdateDbinitData("settings", "screenshotTextColor", kConverter.ColorToHex(color));
     }
     
-    public override void SetScreenshotTextColor(Color color) {
+    public virtual void SetScreenshotTextColor(Color color) {
         this.SetScreenshotTextColor(color, SenderType.Anything);
     }
     
-    public override void SetSecondaryLanguage(string id, SenderType senderType) {
+    public virtual void SetSecondaryLanguage(string id, SenderType senderType) {
         kGlobals.secondaryLanguageId = id;
         if (senderType != SenderType.Value) {
             kService.data.SetSecondaryLanguage(id);
@@ -1489,57 +1489,57 @@ public class kControl : kAsset {
         }
     }
     
-    public override void SetSecondaryLanguage(string id) {
+    public virtual void SetSecondaryLanguage(string id) {
         this.SetSecondaryLanguage(id, SenderType.Anything);
     }
     
-    public override void SetSecondaryLanguageVisible(bool secondaryLanguageVisible, SenderType senderType) {
+    public virtual void SetSecondaryLanguageVisible(bool secondaryLanguageVisible, SenderType senderType) {
         kGlobals.secondaryLanguageVisible = secondaryLanguageVisible;
         // The languages menu is rebuilt so the secondary-language icons appear or disappear.
         k.popupMenu.ResetLanguages();
     }
     
-    public override void SetSecondaryLanguageVisible(bool secondaryLanguageVisible) {
+    public virtual void SetSecondaryLanguageVisible(bool secondaryLanguageVisible) {
         this.SetSecondaryLanguageVisible(secondaryLanguageVisible, SenderType.Anything);
     }
     
-    public override void SetSettingsVisible(bool settingsVisible, SenderType senderType) {
+    public virtual void SetSettingsVisible(bool settingsVisible, SenderType senderType) {
         kGlobals.settingsVisible = settingsVisible;
         kService.toolButtons.SetVisible(kConstants.TB_ID_SETTINGS, settingsVisible);
         kService.popupMenu.SetItemVisible(kConstants.PMI_ID_SETTINGS, settingsVisible);
     }
     
-    public override void SetSettingsVisible(bool settingsVisible) {
+    public virtual void SetSettingsVisible(bool settingsVisible) {
         this.SetSettingsVisible(settingsVisible, SenderType.Anything);
     }
     
-    public override void SetSkinsVisible(bool skinsVisible, SenderType senderType) {
+    public virtual void SetSkinsVisible(bool skinsVisible, SenderType senderType) {
         kGlobals.skinsVisible = skinsVisible;
         kService.settingsPage.SetGroupVisible(kConstants.SETTING_GROUP_ID_SKINS, skinsVisible);
     }
     
-    public override void SetSkinsVisible(bool skinsVisible) {
+    public virtual void SetSkinsVisible(bool skinsVisible) {
         this.SetSkinsVisible(skinsVisible, SenderType.Anything);
     }
     
-    public override void SetSkinSizeVisible(bool skinSizeVisible, SenderType senderType) {
+    public virtual void SetSkinSizeVisible(bool skinSizeVisible, SenderType senderType) {
         kService.settingsPage.SetGroupVisible(kConstants.SETTING_GROUP_ID_SKINSIZE, skinSizeVisible);
     }
     
-    public override void SetSkinSizeVisible(bool skinSizeVisible) {
+    public virtual void SetSkinSizeVisible(bool skinSizeVisible) {
         this.SetSkinSizeVisible(skinSizeVisible, SenderType.Anything);
     }
     
-    public override void SetSkinSize(float size, SenderType senderType) {
+    public virtual void SetSkinSize(float size, SenderType senderType) {
         k.skinManager.ResizeSkin(size);
         k.events.DoUpdateDbinitData("settings", "skinSize", size);
     }
     
-    public override void SetSkinSize(float size) {
+    public virtual void SetSkinSize(float size) {
         this.SetSkinSize(size, SenderType.Anything);
     }
     
-    public override void SetSkin(string id, SenderType senderType) {
+    public virtual void SetSkin(string id, SenderType senderType) {
         kGlobals.skinId = id;
         if (senderType != SenderType.Value) {
             k.skinManager.SetSkin(id);
@@ -1556,30 +1556,30 @@ public class kControl : kAsset {
         }
     }
     
-    public override void SetSkin(string id) {
+    public virtual void SetSkin(string id) {
         this.SetSkin(id, SenderType.Anything);
     }
     
-    public override void SetTextToSpeech(bool textToSpeech, SenderType senderType) {
+    public virtual void SetTextToSpeech(bool textToSpeech, SenderType senderType) {
         kGlobals.textToSpeech = textToSpeech;
         k.textToSpeech.GetSpeaker().gameObject.SetActive(textToSpeech);
         k.popupMenu.SetItemState(kConstants.PMI_ID_TEXTTOSPEECH, textToSpeech);
     }
     
-    public override void SetTextToSpeech(bool textToSpeech) {
+    public virtual void SetTextToSpeech(bool textToSpeech) {
         this.SetTextToSpeech(textToSpeech, SenderType.Anything);
     }
     
-    public override void SetTextToSpeechVisible(bool textToSpeechVisible, SenderType senderType) {
+    public virtual void SetTextToSpeechVisible(bool textToSpeechVisible, SenderType senderType) {
         kGlobals.textToSpeechVisible = textToSpeechVisible;
         k.popupMenu.SetItemVisible(kConstants.PMI_ID_TEXTTOSPEECH, textToSpeechVisible);
     }
     
-    public override void SetTextToSpeechVisible(bool textToSpeechVisible) {
+    public virtual void SetTextToSpeechVisible(bool textToSpeechVisible) {
         this.SetTextToSpeechVisible(textToSpeechVisible, SenderType.Anything);
     }
     
-    public override void SetTextsVisible(bool textsVisible, SenderType senderType) {
+    public virtual void SetTextsVisible(bool textsVisible, SenderType senderType) {
         kGlobals.textsVisible = textsVisible;
         k.toolButtons.SetVisible(kConstants.TB_ID_TEXTS, textsVisible);
         k.popupMenu.SetItemVisible(kConstants.PMI_ID_TEXTS, textsVisible);
@@ -1590,7 +1590,7 @@ public class kControl : kAsset {
         this.SetExerciseVisible(kGlobals.texts && textsVisible && k.textManager.HasExerciseForTexts(), ExerciseLockType.Text);
     }
     
-    public override void SetTextsVisible(bool textsVisible) {
+    public virtual void SetTextsVisible(bool textsVisible) {
         this.SetTextsVisible(textsVisible, SenderType.Anything);
     }
     
@@ -1598,7 +1598,7 @@ public class kControl : kAsset {
     /// The board game needs enough distinct hinted texts, or any quiz window offering board game
     /// items.
     /// </summary>
-    public override bool HasEnoughItemForBoardGame() {
+    public virtual bool HasEnoughItemForBoardGame() {
         int i;
         int j;
         string[] hints;
@@ -1629,7 +1629,7 @@ public class kControl : kAsset {
         return false;
     }
     
-    public override void SetBoardGameVisible(bool boardGamesVisible) {
+    public virtual void SetBoardGameVisible(bool boardGamesVisible) {
         if (this.HasEnoughItemForBoardGame() && kGlobals.boardGame) {
             for (int i = 0; i < kControlIcons.icons.Length; i++) {
                 if (kControlIcons.icons[i].style == ControlIconStyle.GiveTask) {
@@ -1645,7 +1645,7 @@ public class kControl : kAsset {
     /// Each source (text, info, quiz) holds its own lock. While any source still wants the icon, a
     /// request to hide it is ignored; a request to show it always passes.
     /// </summary>
-    public override void SetExerciseVisible(bool exerciseVisible) {
+    public virtual void SetExerciseVisible(bool exerciseVisible) {
         bool bl;
         bl = false;
         foreach (bool exerciseLock in exerciseLocks) {
@@ -1671,7 +1671,7 @@ public class kControl : kAsset {
     /// Slots: 0 text, 1 info, 2 quiz. The slot is updated before the check, so a source that hides
     /// clears its own lock first.
     /// </summary>
-    public override void SetExerciseVisible(bool exerciseVisible, ExerciseLockType lockType) {
+    public virtual void SetExerciseVisible(bool exerciseVisible, ExerciseLockType lockType) {
         switch (lockType) {
         case ExerciseLockType.Text:
             this.exerciseLocks[0] = exerciseVisible;
@@ -1686,29 +1686,29 @@ public class kControl : kAsset {
         this.SetExerciseVisible(exerciseVisible);
     }
     
-    public override void SetTextModesVisible(bool textModesVisible, SenderType senderType) {
+    public virtual void SetTextModesVisible(bool textModesVisible, SenderType senderType) {
         // Text modes can be shown only while texts are visible.
         textModesVisible = textModesVisible && kGlobals.textsVisible;
         kGlobals.textModesVisible = textModesVisible;
         kService.popupMenu.SetItemVisible(kConstants.PMI_ID_TEXTMODE, textModesVisible);
     }
     
-    public override void SetTextModesVisible(bool textModesVisible) {
+    public virtual void SetTextModesVisible(bool textModesVisible) {
         this.SetTextModesVisible(textModesVisible, SenderType.Anything);
     }
     
-    public override void SetTextGameVisible(bool textGameVisible, SenderType senderType) {
+    public virtual void SetTextGameVisible(bool textGameVisible, SenderType senderType) {
         // The text game is offered only if it can play and texts are visible.
         textGameVisible = kService.textGame.CanPlay() && textGameVisible && kGlobals.textsVisible;
         kGlobals.textGameVisible = textGameVisible;
         kService.popupMenu.SetItemVisible(kConstants.PMI_ID_TEXTGAME, textGameVisible);
     }
     
-    public override void SetTextGameVisible(bool textGameVisible) {
+    public virtual void SetTextGameVisible(bool textGameVisible) {
         this.SetTextGameVisible(textGameVisible, SenderType.Anything);
     }
     
-    public override void SetTexts(bool texts, SenderType senderType) {
+    public virtual void SetTexts(bool texts, SenderType senderType) {
         kGlobals.texts = texts;
         if (texts) {
             k.textManager.ActivateTexts();
@@ -1732,11 +1732,11 @@ public class kControl : kAsset {
         k.events.DoUpdateDbinitData("settings", "texts", texts);
     }
     
-    public override void SetTexts(bool texts) {
+    public virtual void SetTexts(bool texts) {
         this.SetTexts(texts, SenderType.Anything);
     }
     
-    public override void SetTextMode(TextMode textMode, SenderType senderType) {
+    public virtual void SetTextMode(TextMode textMode, SenderType senderType) {
         kGlobals.textMode = textMode;
         if (senderType != SenderType.Value) {
             // Game mode needs texts, so they are switched on first.
@@ -1750,7 +1750,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void UpdatePopupMenuTextMode(TextMode textMode) {
+    public virtual void UpdatePopupMenuTextMode(TextMode textMode) {
         PopupMenuItemStruct popupMenuItemStruct;
         PopupMenuItemStruct popupMenuItemStruct2;
         SubmenuItemStruct submenuItemStruct;
@@ -1801,21 +1801,21 @@ public class kControl : kAsset {
         }
     }
     
-    public override void SetTextMode(TextMode textMode) {
+    public virtual void SetTextMode(TextMode textMode) {
         this.SetTextMode(textMode, SenderType.Anything);
     }
     
-    public override void SetVolumeVisible(bool volumeVisible, SenderType senderType) {
+    public virtual void SetVolumeVisible(bool volumeVisible, SenderType senderType) {
         kGlobals.volumeVisible = volumeVisible;
         kService.toolButtons.SetVisible(kConstants.TB_ID_VOLUME, volumeVisible);
         kService.popupMenu.SetItemVisible(kConstants.PMI_ID_VOLUME, volumeVisible);
     }
     
-    public override void SetVolumeVisible(bool volumeVisible) {
+    public virtual void SetVolumeVisible(bool volumeVisible) {
         this.SetVolumeVisible(volumeVisible, SenderType.Anything);
     }
     
-    public override void SetVolume(float volume, SenderType senderType) {
+    public virtual void SetVolume(float volume, SenderType senderType) {
         this.sendMessageOnVolumeChanged = true;
         kGlobals.volume = volume;
         if (senderType != SenderType.Value) {
@@ -1830,20 +1830,20 @@ public class kControl : kAsset {
         }
     }
     
-    public override void SetVolume(float volume) {
+    public virtual void SetVolume(float volume) {
         this.SetVolume(volume, SenderType.Anything);
     }
     
-    public override void SetZoomVisible(bool zoomVisible, SenderType senderType) {
+    public virtual void SetZoomVisible(bool zoomVisible, SenderType senderType) {
         kGlobals.zoomVisible = zoomVisible;
     }
     
-    public override void SetZoomVisible(bool zoomVisible) {
+    public virtual void SetZoomVisible(bool zoomVisible) {
         this.SetZoomVisible(zoomVisible, SenderType.Anything);
     }
     
     ///////////////////////////////////////////// Events /////////////////////////////////////////////
-    public override void OnLanguageChanged(object[] @params) {
+    public virtual void OnLanguageChanged(object[] @params) {
         if (k.controlBar.initialized) {
             k.controlBar.HideThumbnail();
             k.controlBar.Change();
@@ -1918,7 +1918,7 @@ public class kControl : kAsset {
     /// A language counts as supporting text-to-speech unless the service list says otherwise. An
     /// unlisted language gives true, and an entry without a readable "tts" flag is skipped.
     /// </summary>
-    public override bool HasLanguageTTS(string langId) {
+    public virtual bool HasLanguageTTS(string langId) {
         bool result;
         result = true;
         if (kData.service != null && kJson.JsonContainsKey(kData.service, "supportedLanguages")) {
@@ -1942,7 +1942,7 @@ public class kControl : kAsset {
         return result;
     }
     
-    public override void OnReady(object[] @params) {
+    public virtual void OnReady(object[] @params) {
         // With neither effect on, the no-stereo entry is marked so the settings group always shows
         // a choice.
         if (!kGlobals.anaglyph && !kGlobals.split) {
@@ -1954,7 +1954,7 @@ public class kControl : kAsset {
     /// The bars and the settings page are hidden while the skin changes and shown again in
     /// OnSkinChanged.
     /// </summary>
-    public override void OnSkinReady(object[] @params) {
+    public virtual void OnSkinReady(object[] @params) {
         if (k.controlBar.initialized) {
             k.controlBar.HideThumbnail();
             k.controlBar.Hide();
@@ -1967,7 +1967,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnSkinChanged(object[] @params) {
+    public virtual void OnSkinChanged(object[] @params) {
         if (k.settingsPage.GetGroup(kConstants.SETTING_GROUP_ID_SKINSIZE) != null) {
             // All skin size entries are hidden first, then only the sizes the new skin offers are
             // shown.
@@ -1996,7 +1996,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnDoubleClicked(object[] @params) {
+    public virtual void OnDoubleClicked(object[] @params) {
         // Double-click toggles texts only in common or game mode. Extra modes handle texts
         // themselves.
         if (!kGlobals.runsWithoutExternalData && kGlobals.doubleClick && kGlobals.textsVisible && k.textManager.textMode != TextMode.ExtraVisible && k.textManager.textMode != TextMode.ExtraHidden) {
@@ -2004,7 +2004,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnBeforeCameraChange(object[] @params) {
+    public virtual void OnBeforeCameraChange(object[] @params) {
         if (!kGlobals.runsWithoutExternalData && kGlobals.sceneStarted) {
             kCameraControl fromCamera;
             kCameraControl toCamera;
@@ -2055,7 +2055,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnCameraChanged(object[] @params) {
+    public virtual void OnCameraChanged(object[] @params) {
         if (!kGlobals.runsWithoutExternalData) {
             kCameraControl fromCamera;
             kCameraControl toCamera;
@@ -2107,7 +2107,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnCameraFadedOut(object[] @params) {
+    public virtual void OnCameraFadedOut(object[] @params) {
         if (!kGlobals.runsWithoutExternalData && kGlobals.sceneStarted) {
             kCameraControl fromCamera;
             kCameraControl toCamera;
@@ -2128,7 +2128,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnCameraFadingIn(object[] @params) {
+    public virtual void OnCameraFadingIn(object[] @params) {
         kCameraControl fromCamera;
         kCameraControl toCamera;
         FadingStruct fadeStructure;
@@ -2152,27 +2152,27 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnDragDropAvailableOnCamera(object[] @params) {
+    public virtual void OnDragDropAvailableOnCamera(object[] @params) {
         bool available;
         available = (bool) @params[0];
         kService.dragDrop.SetIconVisible(available);
     }
     
-    public override void OnControlBarShow(object[] @params) {
+    public virtual void OnControlBarShow(object[] @params) {
         kService.watermark.Hide();
     }
     
-    public override void OnControlBarHide(object[] @params) {
+    public virtual void OnControlBarHide(object[] @params) {
         kService.watermark.Show();
     }
     
-    public override void OnRelatedUpdated(object[] @params) {
+    public virtual void OnRelatedUpdated(object[] @params) {
         bool available;
         available = (bool) @params[0];
         this.SetRelatedVisible(available);
     }
     
-    public override void OnControlButtonClick(object[] @params) {
+    public virtual void OnControlButtonClick(object[] @params) {
         ControlButtonStruct button;
         InfoStruct infoStructure;
         if (!kGlobals.runsWithoutExternalData) {
@@ -2210,7 +2210,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnControlIconClick(object[] @params) {
+    public virtual void OnControlIconClick(object[] @params) {
         ControlIconStruct button;
         string selectedText;
         bool hasQuiz;
@@ -2249,7 +2249,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnToolButtonVolumeChange(object[] @params) {
+    public virtual void OnToolButtonVolumeChange(object[] @params) {
         ToolButtonStruct button;
         float value;
         button = (ToolButtonStruct) @params[0];
@@ -2259,7 +2259,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnToolButtonVolumeClick(object[] @params) {
+    public virtual void OnToolButtonVolumeClick(object[] @params) {
         ToolButtonStruct button;
         button = (ToolButtonStruct) @params[0];
         if (button != null && !this.IsToolButtonOverridden(button.id)) {
@@ -2268,7 +2268,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnToolButtonRotatingClick(object[] @params) {
+    public virtual void OnToolButtonRotatingClick(object[] @params) {
         ToolButtonStruct button;
         button = (ToolButtonStruct) @params[0];
         if (button != null && !this.IsToolButtonOverridden(button.id)) {
@@ -2276,7 +2276,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnToolButtonPanningClick(object[] @params) {
+    public virtual void OnToolButtonPanningClick(object[] @params) {
         ToolButtonStruct button;
         button = (ToolButtonStruct) @params[0];
         if (button != null && !this.IsToolButtonOverridden(button.id)) {
@@ -2284,7 +2284,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnToolButtonTextsClick(object[] @params) {
+    public virtual void OnToolButtonTextsClick(object[] @params) {
         ToolButtonStruct button;
         button = (ToolButtonStruct) @params[0];
         if (button != null && !this.IsToolButtonOverridden(button.id)) {
@@ -2292,7 +2292,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnToolButtonInfoClick(object[] @params) {
+    public virtual void OnToolButtonInfoClick(object[] @params) {
         ToolButtonStruct button;
         button = (ToolButtonStruct) @params[0];
         if (button != null && !this.IsToolButtonOverridden(button.id)) {
@@ -2300,7 +2300,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnToolButtonHelpClick(object[] @params) {
+    public virtual void OnToolButtonHelpClick(object[] @params) {
         ToolButtonStruct button;
         button = (ToolButtonStruct) @params[0];
         if (button != null && !this.IsToolButtonOverridden(button.id)) {
@@ -2308,7 +2308,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnToolButtonRelatedClick(object[] @params) {
+    public virtual void OnToolButtonRelatedClick(object[] @params) {
         ToolButtonStruct button;
         button = (ToolButtonStruct) @params[0];
         if (button != null && !this.IsToolButtonOverridden(button.id)) {
@@ -2316,7 +2316,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnToolButtonMenu3DClick(object[] @params) {
+    public virtual void OnToolButtonMenu3DClick(object[] @params) {
         ToolButtonStruct button;
         button = (ToolButtonStruct) @params[0];
         if (button != null && !this.IsToolButtonOverridden(button.id)) {
@@ -2324,7 +2324,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnToolButtonWebMenuClick(object[] @params) {
+    public virtual void OnToolButtonWebMenuClick(object[] @params) {
         ToolButtonStruct button;
         button = (ToolButtonStruct) @params[0];
         if (button != null && !this.IsToolButtonOverridden(button.id)) {
@@ -2332,7 +2332,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnToolButtonSettingsClick(object[] @params) {
+    public virtual void OnToolButtonSettingsClick(object[] @params) {
         ToolButtonStruct button;
         button = (ToolButtonStruct) @params[0];
         if (button != null && !this.IsToolButtonOverridden(button.id)) {
@@ -2340,7 +2340,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnToolButtonDragDropClick(object[] @params) {
+    public virtual void OnToolButtonDragDropClick(object[] @params) {
         ToolButtonStruct button;
         button = (ToolButtonStruct) @params[0];
         // The button state flips before the override check, so it flips even for an overridden
@@ -2359,7 +2359,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnToolButtonScreenshotClick(object[] @params) {
+    public virtual void OnToolButtonScreenshotClick(object[] @params) {
         ToolButtonStruct button;
         button = (ToolButtonStruct) @params[0];
         if (button != null && !this.IsToolButtonOverridden(button.id)) {
@@ -2367,7 +2367,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnToolButtonMusicClick(object[] @params) {
+    public virtual void OnToolButtonMusicClick(object[] @params) {
         ToolButtonStruct button;
         button = (ToolButtonStruct) @params[0];
         if (button != null) {
@@ -2378,7 +2378,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnPopupMenuItemVolumeChange(object[] @params) {
+    public virtual void OnPopupMenuItemVolumeChange(object[] @params) {
         PopupMenuItemStruct item;
         float value;
         item = (PopupMenuItemStruct) @params[0];
@@ -2388,7 +2388,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnPopupMenuItemVolumeClick(object[] @params) {
+    public virtual void OnPopupMenuItemVolumeClick(object[] @params) {
         PopupMenuItemStruct item;
         PopupMenuItemRegion region;
         item = (PopupMenuItemStruct) @params[0];
@@ -2398,7 +2398,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnPopupMenuItemPanningClick(object[] @params) {
+    public virtual void OnPopupMenuItemPanningClick(object[] @params) {
         PopupMenuItemStruct item;
         item = (PopupMenuItemStruct) @params[0];
         if (item != null && !this.IsPopupMenuItemOverridden(item.id)) {
@@ -2406,7 +2406,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnPopupMenuItemRotatingClick(object[] @params) {
+    public virtual void OnPopupMenuItemRotatingClick(object[] @params) {
         PopupMenuItemStruct item;
         item = (PopupMenuItemStruct) @params[0];
         if (item != null && !this.IsPopupMenuItemOverridden(item.id)) {
@@ -2414,7 +2414,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnPopupMenuItemTextToSpeechClick(object[] @params) {
+    public virtual void OnPopupMenuItemTextToSpeechClick(object[] @params) {
         PopupMenuItemStruct item;
         item = (PopupMenuItemStruct) @params[0];
         if (item != null && !this.IsPopupMenuItemOverridden(item.id)) {
@@ -2422,7 +2422,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnPopupMenuItemTextsClick(object[] @params) {
+    public virtual void OnPopupMenuItemTextsClick(object[] @params) {
         PopupMenuItemStruct item;
         PopupMenuItemRegion region;
         item = (PopupMenuItemStruct) @params[0];
@@ -2437,7 +2437,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnPopupMenuItemTextModeClick(object[] @params) {
+    public virtual void OnPopupMenuItemTextModeClick(object[] @params) {
         PopupMenuItemStruct item;
         item = (PopupMenuItemStruct) @params[0];
         if (item != null && !this.IsPopupMenuItemOverridden(item.id)) {
@@ -2445,7 +2445,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnPopupMenuItemTextGameClick(object[] @params) {
+    public virtual void OnPopupMenuItemTextGameClick(object[] @params) {
         PopupMenuItemStruct item;
         item = (PopupMenuItemStruct) @params[0];
         if (item != null && !this.IsPopupMenuItemOverridden(item.id)) {
@@ -2457,7 +2457,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnPopupMenuItemInfoClick(object[] @params) {
+    public virtual void OnPopupMenuItemInfoClick(object[] @params) {
         PopupMenuItemStruct item;
         item = (PopupMenuItemStruct) @params[0];
         if (item != null && !this.IsPopupMenuItemOverridden(item.id)) {
@@ -2465,7 +2465,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnPopupMenuItemHelpClick(object[] @params) {
+    public virtual void OnPopupMenuItemHelpClick(object[] @params) {
         PopupMenuItemStruct item;
         item = (PopupMenuItemStruct) @params[0];
         if (item != null && !this.IsPopupMenuItemOverridden(item.id)) {
@@ -2473,7 +2473,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnPopupMenuItemRelatedClick(object[] @params) {
+    public virtual void OnPopupMenuItemRelatedClick(object[] @params) {
         PopupMenuItemStruct item;
         item = (PopupMenuItemStruct) @params[0];
         if (item != null && !this.IsPopupMenuItemOverridden(item.id)) {
@@ -2481,10 +2481,10 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnPopupMenuItemMenu3DClick(object[] @params) {
+    public virtual void OnPopupMenuItemMenu3DClick(object[] @params) {
     }
     
-    public override void OnPopupMenuItemLanguagesClick(object[] @params) {
+    public virtual void OnPopupMenuItemLanguagesClick(object[] @params) {
         PopupMenuItemStruct item;
         item = (PopupMenuItemStruct) @params[0];
         if (item != null && !this.IsPopupMenuItemOverridden(item.id)) {
@@ -2492,7 +2492,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnPopupMenuItemSettingsClick(object[] @params) {
+    public virtual void OnPopupMenuItemSettingsClick(object[] @params) {
         PopupMenuItemStruct item;
         item = (PopupMenuItemStruct) @params[0];
         if (item != null && !this.IsPopupMenuItemOverridden(item.id)) {
@@ -2500,7 +2500,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnSubmenuItemClick(object[] @params) {
+    public virtual void OnSubmenuItemClick(object[] @params) {
         SubmenuItemStruct item;
         SubmenuItemRegion region;
         // Submenu params: index 1 is the item and index 2 the clicked region.
@@ -2530,7 +2530,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnSubmenuItemTextModeCommonClick(object[] @params) {
+    public virtual void OnSubmenuItemTextModeCommonClick(object[] @params) {
         SubmenuItemStruct item;
         item = (SubmenuItemStruct) @params[1];
         if (item != null && !this.IsSubmenuItemOverridden(item.id)) {
@@ -2538,7 +2538,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnSubmenuItemTextModeExtraClick(object[] @params) {
+    public virtual void OnSubmenuItemTextModeExtraClick(object[] @params) {
         SubmenuItemStruct item;
         SubmenuItemRegion region;
         item = (SubmenuItemStruct) @params[1];
@@ -2554,7 +2554,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnSettingClick(object[] @params) {
+    public virtual void OnSettingClick(object[] @params) {
         SettingStruct item;
         item = (SettingStruct) @params[1];
         if (item != null && !this.IsSettingOverridden(item.id)) {
@@ -2577,7 +2577,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnSettingAnaglyphClick(object[] @params) {
+    public virtual void OnSettingAnaglyphClick(object[] @params) {
         SettingStruct item;
         item = (SettingStruct) @params[1];
         if (item != null && !this.IsSettingOverridden(item.id)) {
@@ -2587,7 +2587,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnSettingSplitClick(object[] @params) {
+    public virtual void OnSettingSplitClick(object[] @params) {
         SettingStruct item;
         item = (SettingStruct) @params[1];
         if (item != null && !this.IsSettingOverridden(item.id)) {
@@ -2596,7 +2596,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnSettingNoStereoscopyClick(object[] @params) {
+    public virtual void OnSettingNoStereoscopyClick(object[] @params) {
         SettingStruct item;
         item = (SettingStruct) @params[1];
         if (item != null && !this.IsSettingOverridden(item.id)) {
@@ -2606,7 +2606,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnSettingDemoClick(object[] @params) {
+    public virtual void OnSettingDemoClick(object[] @params) {
         SettingStruct item;
         item = (SettingStruct) @params[1];
         if (item != null && !this.IsSettingOverridden(item.id)) {
@@ -2614,7 +2614,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnSettingContrastChange(object[] @params) {
+    public virtual void OnSettingContrastChange(object[] @params) {
         SettingStruct item;
         item = (SettingStruct) @params[1];
         if (item != null && !this.IsSettingOverridden(item.id)) {
@@ -2622,7 +2622,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnSettingPerformanceLowClick(object[] @params) {
+    public virtual void OnSettingPerformanceLowClick(object[] @params) {
         SettingStruct item;
         item = (SettingStruct) @params[1];
         if (item != null && !this.IsSettingOverridden(item.id)) {
@@ -2630,7 +2630,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnSettingPerformanceMediumClick(object[] @params) {
+    public virtual void OnSettingPerformanceMediumClick(object[] @params) {
         SettingStruct item;
         item = (SettingStruct) @params[1];
         if (item != null && !this.IsSettingOverridden(item.id)) {
@@ -2638,7 +2638,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnSettingPerformanceHighClick(object[] @params) {
+    public virtual void OnSettingPerformanceHighClick(object[] @params) {
         SettingStruct item;
         item = (SettingStruct) @params[1];
         if (item != null && !this.IsSettingOverridden(item.id)) {
@@ -2646,7 +2646,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnSettingJoystickLeftClick(object[] @params) {
+    public virtual void OnSettingJoystickLeftClick(object[] @params) {
         SettingStruct item;
         item = (SettingStruct) @params[1];
         if (item != null && !this.IsSettingOverridden(item.id)) {
@@ -2654,7 +2654,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnSettingJoystickCenterClick(object[] @params) {
+    public virtual void OnSettingJoystickCenterClick(object[] @params) {
         SettingStruct item;
         item = (SettingStruct) @params[1];
         if (item != null && !this.IsSettingOverridden(item.id)) {
@@ -2662,7 +2662,7 @@ public class kControl : kAsset {
         }
     }
     
-    public override void OnSettingJoystickRightClick(object[] @params) {
+    public virtual void OnSettingJoystickRightClick(object[] @params) {
         SettingStruct item;
         item = (SettingStruct) @params[1];
         if (item != null && !this.IsSettingOverridden(item.id)) {

@@ -320,7 +320,7 @@ public class kControlBar : kGUIBase
 		return iconsRect;
 	}
 
-	public override ControlBarState GetState()
+	public virtual ControlBarState GetState()
 	{
 		return barState;
 	}

@@ -187,7 +187,7 @@ public class ServiceData:kAsset{
 	
 	public ServiceData() {}
 
-	public override void Start(){}
+	public virtual void Start(){}
 
 	public override void Initialize(){
 		
@@ -197,9 +197,9 @@ public class ServiceData:kAsset{
 
 	}
 
-	public override void Update(){}
+	public virtual void Update(){}
 
-	public override IEnumerator LoadService(){
+	public virtual IEnumerator LoadService(){
 
 		k.dataSource.SetLoadingState(DataLoadingState.Service);
 
@@ -385,7 +385,7 @@ public class XMLData:kAsset{
 	
 	public XMLData() {}
 
-	public override void Start(){}
+	public virtual void Start(){}
 	
 	public override void Initialize(){
 	
@@ -395,9 +395,9 @@ public class XMLData:kAsset{
 
 	}
 
-	public override void Update(){}
+	public virtual void Update(){}
 
-	public override IEnumerator LoadDataXML(){
+	public virtual IEnumerator LoadDataXML(){
 
 		// Data install state
 		k.dataSource.SetLoadingState(DataLoadingState.DataXML);
@@ -687,4 +687,222 @@ public class SupportedLanguageStruct{
 		
 	}
 	
+}
+
+/// <summary>
+/// The project's data once read: the service JSON, the dbinit JSON, the data XML and the languages
+/// with their texts. The current language is kData.language.
+/// </summary>
+[Serializable]
+[AddComponentMenu("Teltatix Assets NG/Service/Data/Data")]
+public class kData : kAsset {
+
+	[NonSerialized]
+	public static JsonData service;
+	[NonSerialized]
+	public static JsonData dbinit;
+	[NonSerialized]
+	public static XMLNode dataXML;
+	[NonSerialized]
+	public static string defaultLanguage = string.Empty;
+	[NonSerialized]
+	public static LanguageStruct language = new LanguageStruct();
+	[NonSerialized]
+	public static LanguageStruct[] languages = new LanguageStruct[0];
+	[NonSerialized]
+	public static SupportedLanguageStruct[] supportedLanguages = new SupportedLanguageStruct[0];
+
+	public string languageId = string.Empty;
+	public string secondaryLanguageId = string.Empty;
+
+// PARSE
+	public virtual bool ParseService(string text) {
+		try {
+			service = JsonMapper.ToObject(kJson.CleanJsonDataString(text));
+		} catch (Exception) {
+			return false;
+		}
+		return service != null && service.IsObject;
+	}
+
+	/// <summary>
+	/// Reads the dbinit, applies the additive dbinit JSONs of DbInitData over it in their order, and
+	/// takes the default language from settings/language (else the first of settings/languages).
+	/// The languages of an earlier project are dropped.
+	/// </summary>
+	public virtual bool ParseDbinit(string text) {
+		JsonData json;
+		try {
+			json = JsonMapper.ToObject(kJson.CleanJsonDataString(text));
+		} catch (Exception) {
+			return false;
+		}
+		if (json == null || !json.IsObject) return false;
+		if (k.dbinitData) {
+			for (int i = 0; i < k.dbinitData.additiveDbInitJsons.Length; i++) {
+				if (k.dbinitData.additiveDbInitJsons[i] != null) MergeJson(json, k.dbinitData.additiveDbInitJsons[i]);
+			}
+		}
+		dbinit = json;
+		languages = new LanguageStruct[0];
+		language = new LanguageStruct();
+		defaultLanguage = string.Empty;
+		if (kJson.JsonContainsKey(dbinit, "settings/language")) defaultLanguage = kJson.JsonToString(dbinit["settings"]["language"]).ToLower();
+		else if (kJson.JsonContainsKey(dbinit, "settings/languages") && dbinit["settings"]["languages"].Count > 0) defaultLanguage = kJson.JsonToString(dbinit["settings"]["languages"][0]).ToLower();
+		return true;
+	}
+
+	private static void MergeJson(JsonData target, JsonData source) {
+		if (!source.IsObject) return;
+		foreach (string key in source.Keys) {
+			JsonData value = source[key];
+			if (value != null && value.IsObject && kJson.JsonContainsKey(target, key) && target[key] != null && target[key].IsObject) MergeJson(target[key], value);
+			else target[key] = value;
+		}
+	}
+
+	public virtual bool ParseDataXML(string text) {
+		dataXML = kXML.Parse(text);
+		return dataXML != null;
+	}
+
+	public virtual bool ParseDbinitLang(string langId, string text) {
+		LanguageStruct lang = GetLanguageStruct(langId);
+		if (lang == null) return false;
+		try {
+			lang.dbinit = JsonMapper.ToObject(kJson.CleanJsonDataString(text));
+		} catch (Exception) {
+			return false;
+		}
+		return lang.dbinit != null && lang.dbinit.IsObject;
+	}
+
+	public virtual bool ParseServiceLang(string langId, string text) {
+		LanguageStruct lang = GetLanguageStruct(langId);
+		if (lang == null) return false;
+		try {
+			lang.service = JsonMapper.ToObject(kJson.CleanJsonDataString(text));
+		} catch (Exception) {
+			return false;
+		}
+		return lang.service != null && lang.service.IsObject;
+	}
+
+	/// <summary>
+	/// A language may have no data XML: empty text is accepted and leaves its dataXML null.
+	/// </summary>
+	public virtual bool ParseDataXMLLang(string langId, string text) {
+		LanguageStruct lang = GetLanguageStruct(langId);
+		if (lang == null) return false;
+		if (kUtils.StringEmpty(text)) return true;
+		lang.dataXML = kXML.Parse(text);
+		return lang.dataXML != null;
+	}
+
+// LANGUAGES
+	/// <summary>
+	/// Reads service supportedLanguages/&lt;id&gt;{caption, captionHu, isLatin, arabNum, order, rtl}.
+	/// </summary>
+	public virtual void SetupSupportedLanguages() {
+		supportedLanguages = new SupportedLanguageStruct[0];
+		if (!kJson.JsonContainsKey(service, "supportedLanguages")) return;
+		JsonData items = service["supportedLanguages"];
+		foreach (string id in items.Keys) {
+			JsonData item = items[id];
+			SupportedLanguageStruct lang = new SupportedLanguageStruct();
+			lang.id = id.ToLower();
+			if (kJson.JsonContainsKey(item, "caption")) lang.caption = kJson.JsonToString(item["caption"]);
+			if (kJson.JsonContainsKey(item, "captionHu")) lang.captionHu = kJson.JsonToString(item["captionHu"]);
+			if (kJson.JsonContainsKey(item, "isLatin")) lang.isLatin = kJson.JsonToBoolean(item["isLatin"]);
+			if (kJson.JsonContainsKey(item, "arabNum")) lang.arabNum = kJson.JsonToBoolean(item["arabNum"]);
+			if (kJson.JsonContainsKey(item, "order")) lang.order = kJson.JsonToInt(item["order"]);
+			if (kJson.JsonContainsKey(item, "rtl") && kJson.JsonToBoolean(item["rtl"])) lang.textDirection = TextDirection.RightToLeft;
+			Array.Resize(ref supportedLanguages, supportedLanguages.Length + 1);
+			supportedLanguages[supportedLanguages.Length - 1] = lang;
+		}
+		SortSupportedLanguages();
+	}
+
+	public virtual SupportedLanguageStruct GetSupportedLanguageStruct(string langId) {
+		for (int i = 0; i < supportedLanguages.Length; i++) {
+			if (kUtils.StringsEqual(supportedLanguages[i].id, langId, true)) return supportedLanguages[i];
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// Adds a language of the project with the properties of the supported language of the same id.
+	/// The default language (or the first one) becomes the current language.
+	/// </summary>
+	public virtual void CreateLanguageStruct(string langId) {
+		if (GetLanguageStruct(langId) != null) return;
+		LanguageStruct lang = new LanguageStruct();
+		lang.id = langId;
+		SupportedLanguageStruct supported = GetSupportedLanguageStruct(langId);
+		if (supported != null) {
+			lang.caption = supported.caption;
+			lang.captionHu = supported.captionHu;
+			lang.isLatin = supported.isLatin;
+			lang.arabNum = supported.arabNum;
+			lang.order = supported.order;
+			lang.textDirection = supported.textDirection;
+		}
+		Array.Resize(ref languages, languages.Length + 1);
+		languages[languages.Length - 1] = lang;
+		if (languages.Length == 1 || kUtils.StringsEqual(langId, defaultLanguage, true)) {
+			language = lang;
+			languageId = langId;
+		}
+	}
+
+	public virtual LanguageStruct GetLanguageStruct(string langId) {
+		for (int i = 0; i < languages.Length; i++) {
+			if (kUtils.StringsEqual(languages[i].id, langId, true)) return languages[i];
+		}
+		return null;
+	}
+
+	public virtual bool IsLanguageAvailable(string langId) {
+		return GetLanguageStruct(langId) != null;
+	}
+
+	public virtual void SortLanguages() {
+		Array.Sort(languages, (a, b) => a.order.CompareTo(b.order));
+	}
+
+	public virtual void SortSupportedLanguages() {
+		Array.Sort(supportedLanguages, (a, b) => a.order.CompareTo(b.order));
+	}
+
+	/// <summary>
+	/// Makes the language current. A language whose texts are not loaded yet is loaded first;
+	/// LanguageData sets it through kControl once its files are in.
+	/// </summary>
+	public virtual void SetLanguage(string langId) {
+		LanguageStruct lang = GetLanguageStruct(langId);
+		if (lang == null) return;
+		if (lang.dbinit == null || lang.service == null) {
+			k.languageData.LoadLanguage(lang.id);
+			return;
+		}
+		string oldLanguageId = languageId;
+		language = lang;
+		languageId = lang.id;
+		if (oldLanguageId != languageId) k.events.DoLanguageChanged(languageId, oldLanguageId);
+	}
+
+	public virtual void SetSecondaryLanguage(string langId) {
+		LanguageStruct lang = GetLanguageStruct(langId);
+		if (lang == null) return;
+		secondaryLanguageId = lang.id;
+		if (lang.dbinit == null || lang.service == null) k.languageData.LoadSecondaryLanguage(lang.id);
+	}
+
+	public virtual bool IsRightToLeft() {
+		return language != null && language.textDirection == TextDirection.RightToLeft;
+	}
+
+	public virtual bool IsLatin() {
+		return language == null || language.isLatin;
+	}
 }

@@ -11,7 +11,7 @@ public class kDefault : kAsset
 	/// <summary>
 	/// Ignores both arguments and always returns 0.
 	/// </summary>
-	public override int Foo(int arg1, int arg2)
+	public virtual int Foo(int arg1, int arg2)
 	{
 		return 0;
 	} // Foo

@@ -18,7 +18,7 @@ public class kExecuteInEditMode : kAsset {
     /// Also runs in the editor, so the static screen size tracks the Game view outside play mode;
     /// values stay zero until the first update.
     /// </summary>
-    public override void  Update() {
+    public virtual void  Update() {
         screenWidth = Screen.width;
         screenHeight = Screen.height;
     }

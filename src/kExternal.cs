@@ -18,7 +18,7 @@ public class kExternal : kAsset
 	public static Dictionary<string, ExternalFileStruct> files = new Dictionary<string, ExternalFileStruct>();
 	
 	// loads raw file (can be ANY file; compressed or not)
-	public override IEnumerator LoadRaw(string id, string relativePath, string langId, bool errorIfExists)
+	public virtual IEnumerator LoadRaw(string id, string relativePath, string langId, bool errorIfExists)
 	{
 		// An id already in the table, whether finished or still downloading, is never requested
 		// again. With errorIfExists it only logs; otherwise the loaded event fires again with the
@@ -98,22 +98,22 @@ public class kExternal : kAsset
 			}
 		}
 	}
-	public override void LoadRaw(string id, string relativePath, bool errorIfExists)
+	public virtual void LoadRaw(string id, string relativePath, bool errorIfExists)
 	{
 		// An empty langId is passed to the language url lookup in both attempts.
 		StartCoroutine(LoadRaw(id, relativePath, string.Empty, errorIfExists));
 	}
-	public override void LoadRaw(string id, string relativePath, string langId)
+	public virtual void LoadRaw(string id, string relativePath, string langId)
 	{
 		StartCoroutine(LoadRaw(id, relativePath, langId, false));
 	}
-	public override void LoadRaw(string id, string relativePath)
+	public virtual void LoadRaw(string id, string relativePath)
 	{
 		StartCoroutine(LoadRaw(id, relativePath, string.Empty, false));
 	}
 	
 	// loads text
-	public override IEnumerator LoadText(string id, string relativePath, string langId, bool errorIfExists)
+	public virtual IEnumerator LoadText(string id, string relativePath, string langId, bool errorIfExists)
 	{
 		// Same id and retry rules as LoadRaw; only the stored content differs.
 		if (files.ContainsKey(id))
@@ -182,21 +182,21 @@ public class kExternal : kAsset
 			}
 		}
 	}
-	public override void LoadText(string id, string relativePath, bool errorIfExists)
+	public virtual void LoadText(string id, string relativePath, bool errorIfExists)
 	{
 		StartCoroutine(LoadText(id, relativePath, string.Empty, errorIfExists));
 	}
-	public override void LoadText(string id, string relativePath, string langId)
+	public virtual void LoadText(string id, string relativePath, string langId)
 	{
 		StartCoroutine(LoadText(id, relativePath, langId, false));
 	}
-	public override void LoadText(string id, string relativePath)
+	public virtual void LoadText(string id, string relativePath)
 	{
 		StartCoroutine(LoadText(id, relativePath, string.Empty, false));
 	}
 
 	// loads texture
-	public override IEnumerator LoadTexture(string id, string relativePath, string langId, bool errorIfExists)
+	public virtual IEnumerator LoadTexture(string id, string relativePath, string langId, bool errorIfExists)
 	{
 		// Same id and retry rules as LoadRaw; the content is stored as a texture.
 		if (files.ContainsKey(id))
@@ -265,26 +265,26 @@ public class kExternal : kAsset
 			}
 		}
 	}
-	public override void LoadTexture(string id, string relativePath, bool errorIfExists)
+	public virtual void LoadTexture(string id, string relativePath, bool errorIfExists)
 	{
 		StartCoroutine(LoadTexture(id, relativePath, string.Empty, errorIfExists));
 	}
-	public override void LoadTexture(string id, string relativePath, string langId)
+	public virtual void LoadTexture(string id, string relativePath, string langId)
 	{
 		StartCoroutine(LoadTexture(id, relativePath, langId, false));
 	}
-	public override void LoadTexture(string id, string relativePath)
+	public virtual void LoadTexture(string id, string relativePath)
 	{
 		StartCoroutine(LoadTexture(id, relativePath, string.Empty, false));
 	}
 
 	// load audio
-	public override void LoadAudio(string id, string relativePath, string langId, bool errorIfExists, bool threeD)
+	public virtual void LoadAudio(string id, string relativePath, string langId, bool errorIfExists, bool threeD)
 	{
 		StartCoroutine(LoadAudio(id, relativePath, langId, errorIfExists, threeD, true));
 	}
 	// loads audio and optionally gets the AudioClip immediately
-	public override IEnumerator LoadAudio(string id, string relativePath, string langId, bool errorIfExists, bool threeD, bool getAudioClipImmediately)
+	public virtual IEnumerator LoadAudio(string id, string relativePath, string langId, bool errorIfExists, bool threeD, bool getAudioClipImmediately)
 	{
 		// Only audio maps the language id to its alternate, and it does so before both attempts,
 		// so the retry converts the mapped id to uppercase.
@@ -364,23 +364,23 @@ public class kExternal : kAsset
 			}
 		}
 	}
-	public override void LoadAudio(string id, string relativePath, bool errorIfExists, bool threeD)
+	public virtual void LoadAudio(string id, string relativePath, bool errorIfExists, bool threeD)
 	{
 		// These overloads start the coroutine through the overload above, which passes
 		// getAudioClipImmediately as true.
 		LoadAudio(id, relativePath, string.Empty, errorIfExists, threeD);
 	}
-	public override void LoadAudio(string id, string relativePath, string langId, bool threeD)
+	public virtual void LoadAudio(string id, string relativePath, string langId, bool threeD)
 	{
 		LoadAudio(id, relativePath, langId, false, threeD);
 	}
-	public override void LoadAudio(string id, string relativePath, bool threeD)
+	public virtual void LoadAudio(string id, string relativePath, bool threeD)
 	{
 		LoadAudio(id, relativePath, string.Empty, false, threeD);
 	}
 
 	// unload (file or asset)
-	public override void Unload(string id)
+	public virtual void Unload(string id)
 	{
 		if (files.ContainsKey(id))
 		{
@@ -392,14 +392,14 @@ public class kExternal : kAsset
 	}
 
 	// checks if the asset/file specified by 'id' is loaded
-	public override bool IsLoaded(string id)
+	public virtual bool IsLoaded(string id)
 	{
 		// Also true while the first download for the id is still pending.
 		return files.ContainsKey(id);
 	}
 	
 	// cancels all load processes
-	public override void CancelAllLoads()
+	public virtual void CancelAllLoads()
 	{
 		// This stops every coroutine on this component, including any other loads it is running.
 		StopAllCoroutines();

@@ -44,8 +44,8 @@ public class kFps : kAsset
 		waitForStart = true;
 	}
 	#region functions
-	public override void Start(){}
-	public override void Update()
+	public virtual void Start(){}
+	public virtual void Update()
 	{
 		if (!waitForStart)
 		{
@@ -96,31 +96,31 @@ public class kFps : kAsset
 	}
 
 	// returns FPS/AVG FPS
-	public override float GetFPS()
+	public virtual float GetFPS()
 	{
 		return fps;
 	}
 	// reset average fps count
-	public override void ResetAverageFPS()
+	public virtual void ResetAverageFPS()
 	{
 		// Restarts the running average from the latest interval value.
 		fpsAverage = fps;
 		intervalsCount = 1;
 	}
-	public override float GetAverageFPS()
+	public virtual float GetAverageFPS()
 	{
 		return fpsAverage;
 	}
-	public override string GetFPSText()
+	public virtual string GetFPSText()
 	{
 		return GetFPS().ToString("f2");
 	}
-	public override string GetAverageFPSText()
+	public virtual string GetAverageFPSText()
 	{
 		return GetAverageFPS().ToString("f2");
 	}
 	// returns true when has a valid FPS (interval <= 4, not enough for an accurated fps)
-	public override bool HasFPS()
+	public virtual bool HasFPS()
 	{
 		// With the default 0.5 s interval, this is false until about 2 s after OnReady.
 		return intervalsCount > 4;
@@ -129,7 +129,7 @@ public class kFps : kAsset
 	#endregion
 
 	#region listeners
-	public override void OnReady(object[] @params)
+	public virtual void OnReady(object[] @params)
 	{
 		timeLeft = updateInterval;
 		// Without this, the first delta would span all the time since startup.

@@ -47,7 +47,7 @@ public class kImageDrop : kAsset
     private string[] quizAnswers;
     private int[] quizCorrectAnswer = new int[0];
 
-    public override void Awake()
+    public virtual void Awake()
     {
         material1 = new Material(Shader.Find("compose-screenshot 1"));
         material2 = new Material(Shader.Find("compose-screenshot 2"));
@@ -66,7 +66,7 @@ public class kImageDrop : kAsset
             StartCoroutine(DoScreenShot());
     }
 
-    public override IEnumerator DoScreenShot()
+    public virtual IEnumerator DoScreenShot()
     {
         // Waits for the end of the frame so rendering into a texture and reading pixels happen
         // after the frame is drawn.
@@ -171,7 +171,7 @@ public class kImageDrop : kAsset
         k.textManager.SetOriginalColors(type);
     }
 
-    public override IEnumerator DoExerciseShot()
+    public virtual IEnumerator DoExerciseShot()
     {
         yield return new WaitForEndOfFrame();
 
@@ -270,7 +270,7 @@ public class kImageDrop : kAsset
     /// Sends board game data without an image; the exercise type goes in the last argument instead
     /// of the second.
     /// </summary>
-    public override void SendBoardGameDatas()
+    public virtual void SendBoardGameDatas()
     {
         var self = this;
 
@@ -388,7 +388,7 @@ public class kImageDrop : kAsset
     /// True when at least one label is active, not fixed, faded in above the threshold and inside
     /// the 0..1 viewport.
     /// </summary>
-    public override bool HasTextForExercise()
+    public virtual bool HasTextForExercise()
     {
         var found = false;
         foreach (var text2D in k.textManager.text2Ds)
@@ -924,7 +924,7 @@ public class kImageDrop : kAsset
         return this.stateData;
     }
 
-    public override void OnScreenshotModeEnabled(object[] @params)
+    public virtual void OnScreenshotModeEnabled(object[] @params)
     {
         var self = this;
 
@@ -954,7 +954,7 @@ public class kImageDrop : kAsset
         self.Shot();
     }
 
-    public override void OnScreenshotModeDisabled()
+    public virtual void OnScreenshotModeDisabled()
     {
         if (k.virtualJoystick.IsAttached())
             k.virtualJoystick.SetActive(true);

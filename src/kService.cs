@@ -217,7 +217,7 @@ public class kService : kAsset {
 // FUNCTIONS AWAKE
 // ==============================================================
 // ==============================================================
-	public override void Awake() {
+	public virtual void Awake() {
 		kService self = this;
 
 		initState = InitState.Start;
@@ -255,7 +255,7 @@ public class kService : kAsset {
 // FUNCTIONS START
 // ==============================================================
 // ==============================================================
-	public override void Start() {
+	public virtual void Start() {
 		// With any other start action, Initialize must be called from elsewhere.
 		if (startAction == ServiceStartAction.Start) Initialize();
 	}
@@ -295,13 +295,13 @@ public class kService : kAsset {
 		}
 	}
 
-	public override void CreateInitializationProcessData() {
+	public virtual void CreateInitializationProcessData() {
 		// With no delay the coroutine never yields, so the list is complete before StartCoroutine
 		// returns. DoInitialize can therefore rely on it right after the call.
 		StartCoroutine(CreateInitializationProcessData(0));
 	}
 
-	public override IEnumerator CreateInitializationProcessData(float delay) {
+	public virtual IEnumerator CreateInitializationProcessData(float delay) {
 		if (delay > 0) yield return new WaitForSeconds(delay);
 
 		// The list is built only when it is empty. Initialize clears it first, so that path always
@@ -335,7 +335,7 @@ public class kService : kAsset {
 		}
 	}
 
-	public override void Update() {
+	public virtual void Update() {
 		kService self = this;
 
 		var processReady = false;
@@ -364,11 +364,11 @@ public class kService : kAsset {
 		UpdateFunctionQueue();
 	}
 
-	public override void FadeOutLoaderCamera() {
+	public virtual void FadeOutLoaderCamera() {
 		StartCoroutine(FadeOutLoaderCamera(0));
 	}
 
-	public override IEnumerator FadeOutLoaderCamera(float delay) {
+	public virtual IEnumerator FadeOutLoaderCamera(float delay) {
 		if (delay > 0) yield return new WaitForSeconds(delay);
 		// The fade back only happens if the loader camera is still active and no fade or flight is
 		// running. Otherwise the call does nothing.
@@ -377,22 +377,22 @@ public class kService : kAsset {
 		}
 	}
 
-	public override InitState GetInitState() {
+	public virtual InitState GetInitState() {
 		return initState;
 	}
 
-	public override VersionInfoStruct GetVersionInfo() {
+	public virtual VersionInfoStruct GetVersionInfo() {
 		return new VersionInfoStruct(ASSETS_VERSION);
 	}
 
-	public override kCameraControl GetOriginalCamera() {
+	public virtual kCameraControl GetOriginalCamera() {
 		return originalCamera;
 	}
 
 // EXTERNAL PUBLIC INTERFACE :: JAVA-SCRIPT
 // ==============================================================
 // ==============================================================
-	public override void ExternalInitialize(string jsonString) {
+	public virtual void ExternalInitialize(string jsonString) {
 		// An empty JSON string keeps the dbinit source that is already set. A non-empty one
 		// replaces it before initialization starts.
 		if (!kUtils.StringEmpty(jsonString)) dataSource.SetPassedDbinitString(jsonString);
@@ -400,11 +400,11 @@ public class kService : kAsset {
 		events.DoInitStart();
 	}
 
-	public override void OnRequestForSkinResize(float skinSize) {
+	public virtual void OnRequestForSkinResize(float skinSize) {
 		k.skinManager.ResizeSkin(skinSize);
 	}
 
-	public override void SetServicePath(string servicePath) {
+	public virtual void SetServicePath(string servicePath) {
 		// Only an empty string is ignored here, so null still passes through. In the editor, the
 		// modified path gets two upper directories added to the relative one.
 		if (servicePath != string.Empty) {
@@ -416,11 +416,11 @@ public class kService : kAsset {
 		}
 	}
 
-	public override void SetBrowser(string _browser) {
+	public virtual void SetBrowser(string _browser) {
 		k.testMode.SetBrowser(_browser);
 	}
 
-	public override void OnRequestForFullScreen(int state) {
+	public virtual void OnRequestForFullScreen(int state) {
 		var _fs = default(bool);
 		// Only 0 means windowed, and any other value turns full screen on.
 		if (state == 0) _fs = false; else _fs = true;
@@ -429,7 +429,7 @@ public class kService : kAsset {
 		events.DoFullScreen(_fs, false);
 	}
 
-	public override void OverrideOriginalCamera(int newIndex) {
+	public virtual void OverrideOriginalCamera(int newIndex) {
 		originalCameraIndex = newIndex;
 		originalCamera = k.cameraManager.cameras[newIndex];
 	}
@@ -437,7 +437,7 @@ public class kService : kAsset {
 // INITIALIZE
 // ==============================================================
 // ==============================================================
-	public override void CreateScriptReferences() {
+	public virtual void CreateScriptReferences() {
 		// Each group is looked up under a named child. If that child is missing, its fields keep
 		// whatever value they had before.
 		self = this;
@@ -576,7 +576,7 @@ public class kService : kAsset {
 	/// This copies the static fields into k, so it must run after CreateScriptReferences. Fields
 	/// resolved later are not picked up.
 	/// </summary>
-	public override void CreateQuickReferences() {
+	public virtual void CreateQuickReferences() {
 		k.anaglyph = anaglyph;
 		k.animations = animations;
 		k.audioListener = audioListener;
@@ -668,7 +668,7 @@ public class kService : kAsset {
 		virtualJoystick.Create();
 	}
 
-	public override void DoInitialize() {
+	public virtual void DoInitialize() {
 		kService self = this;
 
 		initState = InitState.PreSetup;
@@ -738,7 +738,7 @@ public class kService : kAsset {
 			(Input.GetKeyDown(KeyCode.F12))) testMode.enabled = !testMode.enabled;
 	}
 
-	public override void ApplicationQuitRequest(ApplicationQuitEvent @event) {
+	public virtual void ApplicationQuitRequest(ApplicationQuitEvent @event) {
 		// QuitImmediatelly ignores which event triggered the request. The dialog modes open the
 		// dialog for Escape or the toolbar button and quit only on its Yes answer. Other events
 		// are ignored in those modes.
@@ -762,11 +762,11 @@ public class kService : kAsset {
 		}
 	}
 
-	public override void DoApplicationQuit() {
+	public virtual void DoApplicationQuit() {
 		Application.Quit();
 	}
 
-	public override void SendMsgToMozaBook() {
+	public virtual void SendMsgToMozaBook() {
         // ExternalService sends parameter data and InternalService sends JSON. In Off mode nothing
         // is sent.
         if (mozaBookCommunicationMode == MozaBookCommunicationMode.ExternalService) {
@@ -776,7 +776,7 @@ public class kService : kAsset {
 		}
     }
 
-	public override void SendDataMsgToMozaBook(object[] datas) {
+	public virtual void SendDataMsgToMozaBook(object[] datas) {
 		// A null or empty array is ignored.
 		if ((datas != null) && (datas.Length > 0)) { 
 			switch (mozaBookCommunicationMode) {
@@ -791,7 +791,7 @@ public class kService : kAsset {
 		}	
 	}
 
-	public override void SendJsonMsgToMozaBook(string json) {
+	public virtual void SendJsonMsgToMozaBook(string json) {
 		// Null or empty JSON is ignored. In Off mode nothing is sent.
 		if (!string.IsNullOrEmpty(json) && json != string.Empty) {
 			switch (mozaBookCommunicationMode) {
@@ -807,7 +807,7 @@ public class kService : kAsset {
 		}
 	}
 
-	public override void SendServiceStateToMozaBook(JsonData dbinit) {
+	public virtual void SendServiceStateToMozaBook(JsonData dbinit) {
 		// State is sent only in InternalService mode and only when dbinit is present.
 		if ((dbinit!=null) && k.service.mozaBookCommunicationMode == MozaBookCommunicationMode.InternalService) {
 			//propagáljuk
@@ -822,21 +822,21 @@ public class kService : kAsset {
 // EVENTS
 // ==============================================================
 // ==============================================================
-	public override void OnDataLoaded(object[] @params) {
+	public virtual void OnDataLoaded(object[] @params) {
 		Debug.Log(kLogMessages.LOG_DATA_LOAD_SUCCESS, this);
 	}
 
-	public override void OnDataLoadError(object[] @params) {
+	public virtual void OnDataLoadError(object[] @params) {
 		initState = InitState.Error;
 		kGlobals.sceneStartedWithErrors = true;
 	}
 
-	public override void OnDataLoadTimeout(object[] @params) {
+	public virtual void OnDataLoadTimeout(object[] @params) {
 		initState = InitState.Error;
 		kGlobals.sceneStartedWithErrors = true;
 	}
 
-	public override void OnCameraFadedOut(object[] @params) {
+	public virtual void OnCameraFadedOut(object[] @params) {
 		// When the loader camera has faded out, its GUITexture is hidden so it stops drawing while
 		// the loader objects still exist.
 		int _index = cameraManager.GetCameraIndex(@params[0] as kCameraControl);
@@ -849,7 +849,7 @@ public class kService : kAsset {
 		}
 	}
 
-	public override IEnumerator OnCameraChanged(object[] @params) {
+	public virtual IEnumerator OnCameraChanged(object[] @params) {
 		int _index = cameraManager.GetCameraIndex(@params[0] as kCameraControl);
 		// This only reacts when the loader camera is the one involved and the loader still exists.
 		// Leaving the loader this way is what ends the loading phase.
@@ -867,7 +867,7 @@ public class kService : kAsset {
 		}
 	}
 
-	protected override void DoReady() {
+	protected virtual void DoReady() {
 		if (!kGlobals.sceneStartedWithErrors) {
             // projectStarted is set here and never cleared in this class. Ready and scene-changed
             // events are therefore raised only for the first scene that starts cleanly.
@@ -889,7 +889,7 @@ public class kService : kAsset {
 // FUNCTION QUEUE
 // ==============================================================
 // ==============================================================
-	public override void AddFunctionQueue(ICallable func) {
+	public virtual void AddFunctionQueue(ICallable func) {
 		functionQueue = Append(functionQueue, func);
 	}
 
@@ -897,7 +897,7 @@ public class kService : kAsset {
 	/// Only one queued function runs per frame. The four setup calls queued in EndInitialization
 	/// run over four frames, in the order they were added.
 	/// </summary>
-	protected override void UpdateFunctionQueue() {
+	protected virtual void UpdateFunctionQueue() {
 		if (functionQueue.Length > 0) {
 			remainingFunctions = new ICallable[0];
 			// The call happens before the rest is copied out. Anything it queues is appended to
@@ -939,7 +939,7 @@ public class kService : kAsset {
 		k.events.DoOpen3DMessage(kJson.JsonToString(kData.dbinit["id"]));
 	}
 
-	public override void OnApplicationQuit() {
+	public virtual void OnApplicationQuit() {
 		// Audio is unmuted before quitting only if it had a positive original volume. After the
 		// state is sent, the global volume is set to 0.
 		if (k.audioListener.GetOriginalVolume() > 0) k.audioListener.Unmute();

@@ -128,7 +128,7 @@ public class kTestMode : kModifiedInput
 		}
 	}
 
-	public override IEnumerator VideoMode() {
+	public virtual IEnumerator VideoMode() {
 		// Nothing here clears silentMode, so the overlay stays hidden after recording starts.
 		silentMode = true;
 		k.controlBar.HideImmediate();
@@ -152,12 +152,12 @@ public class kTestMode : kModifiedInput
 		}
 	}
 	
-	public override void SetBrowser(string _browser)
+	public virtual void SetBrowser(string _browser)
 	{
 		this._browser = _browser;
 	}
 	
-	public override void SetDebugString(string s)
+	public virtual void SetDebugString(string s)
 	{
 		_debugString = s;
 	}
@@ -165,7 +165,7 @@ public class kTestMode : kModifiedInput
 	/// <summary>
 	/// Matches owners with object.Equals; an unknown owner grows the array by exactly one.
 	/// </summary>
-	public override void AddVersionNote(object _owner, string _name, string _version)
+	public virtual void AddVersionNote(object _owner, string _name, string _version)
 	{
 		var i = 0;
 		var found = false;
@@ -405,7 +405,7 @@ public class kTestMode : kModifiedInput
 		}
 	}
 	
-	public override void OnLogChanged(object[] @params)
+	public virtual void OnLogChanged(object[] @params)
 	{
 		// Each entry is prefixed with the current line count as a running number; params[0] is the
 		// message and params[1] the stack trace.
@@ -420,7 +420,7 @@ public class kTestMode : kModifiedInput
 		_scrollPosition.y = Mathf.Infinity;
 	}
 	
-	public override void OnBeforeCameraChange(object[] @params)
+	public virtual void OnBeforeCameraChange(object[] @params)
 	{
 		// params[1] is the camera being switched to; if it is not a kCameraControl, null is looked
 		// up.

@@ -47,19 +47,19 @@ public class kToolBar : kAsset
 	{
 	}
 
-	public override void Awake()
+	public virtual void Awake()
 	{
 		// Stays disabled until Show enables it.
 		base.SetEnabled(false);
 		exitIconVisible = true;
 	}
 
-	public override void SetExitIconVisible(bool _exitIconVisible)
+	public virtual void SetExitIconVisible(bool _exitIconVisible)
 	{
 		exitIconVisible = _exitIconVisible;
 	}
 
-	public override void Update()
+	public virtual void Update()
 	{
 		if (barState == ToolBarState.Opening || barState == ToolBarState.Closing || barState == ToolBarState.Changing)
 		{
@@ -112,7 +112,7 @@ public class kToolBar : kAsset
 		}
 	}
 
-	public override IEnumerator Show()
+	public virtual IEnumerator Show()
 	{
 		currentSkin = kService.skinManager.GetCurrentGUISkin();
 		// Show is refused while opening, opened or changing. Called during Closing, it restarts
@@ -139,7 +139,7 @@ public class kToolBar : kAsset
 		yield break;
 	}
 
-	public override void Hide()
+	public virtual void Hide()
 	{
 		currentSkin = kService.skinManager.GetCurrentGUISkin();
 		if (this.enabled && currentSkin && (barState != ToolBarState.Closing && barState != ToolBarState.Closed && barState != ToolBarState.Changing))
@@ -153,13 +153,13 @@ public class kToolBar : kAsset
 		}
 	}
 
-	public override void HideImmediate()
+	public virtual void HideImmediate()
 	{
 		base.SetEnabled(false);
 		kService.events.DoToolBarHide();
 	}
 
-	public override void Change()
+	public virtual void Change()
 	{
 		if (this.enabled && (barState != ToolBarState.Closing && barState != ToolBarState.Closed && barState != ToolBarState.Changing))
 		{
@@ -170,7 +170,7 @@ public class kToolBar : kAsset
 		}
 	}
 
-	public override void SetTitleText(string _text, string _rawText)
+	public virtual void SetTitleText(string _text, string _rawText)
 	{
 		kToolBar _self_ = this;
 		text = _text;
@@ -179,32 +179,32 @@ public class kToolBar : kAsset
 		k.events.DoTitleChanged(_rawText);
 	}
 
-	public override string GetTitleText()
+	public virtual string GetTitleText()
 	{
 		return text;
 	}
 
-	public override string GetTitleRawText()
+	public virtual string GetTitleRawText()
 	{
 		return rawText;
 	}
 
-	public override Rect GetRect()
+	public virtual Rect GetRect()
 	{
 		return barRect;
 	}
 
-	public override ToolBarState GetState()
+	public virtual ToolBarState GetState()
 	{
 		return barState;
 	}
 
-	public override int GetVisibleHeight()
+	public virtual int GetVisibleHeight()
 	{
 		return (int)currentPositionY;
 	}
 
-	public override bool IsMouseOverBar()
+	public virtual bool IsMouseOverBar()
 	{
 		bool _result;
 		if (_result = this.enabled)
@@ -216,7 +216,7 @@ public class kToolBar : kAsset
 		return _result;
 	}
 
-	public override bool IsTouchOverBar()
+	public virtual bool IsTouchOverBar()
 	{
 		bool flag;
 		bool _result;
@@ -233,7 +233,7 @@ public class kToolBar : kAsset
 		return _result;
 	}
 
-	public override string GetDefaultTitleText(bool isRaw)
+	public virtual string GetDefaultTitleText(bool isRaw)
 	{
 		kToolBar _self_ = this;
 		string _text = string.Empty;
@@ -258,7 +258,7 @@ public class kToolBar : kAsset
 		return kUtils.RemoveNewlines(_text);
 	}
 
-	public override void RefreshButtons()
+	public virtual void RefreshButtons()
 	{
 		kToolBar _self_ = this;
 		if (initialized)
@@ -356,7 +356,7 @@ public class kToolBar : kAsset
 		}
 	}
 
-	public override void OnGUI()
+	public virtual void OnGUI()
 	{
 		kToolBar _self_ = this;
 		if (initialized)
@@ -579,7 +579,7 @@ public class kToolBar : kAsset
 	/// Any disable returns the bar to Closed and hidden. buttonsWidth is kept, so styles are not
 	/// re-fetched on the next pass.
 	/// </summary>
-	public override void OnDisable()
+	public virtual void OnDisable()
 	{
 		text = string.Empty;
 		rawText = string.Empty;
@@ -596,7 +596,7 @@ public class kToolBar : kAsset
 		barState = ToolBarState.Closed;
 	}
 
-	public override void OnScreenResize(object[] @params)
+	public virtual void OnScreenResize(object[] @params)
 	{
 		// The fourth parameter decides whether a resize needs a relayout.
 		if (Boo.Lang.Runtime.RuntimeServices.UnboxBoolean(@params[3]))
@@ -605,7 +605,7 @@ public class kToolBar : kAsset
 		}
 	}
 
-	public override void OnScreenOrientationChanged(object[] @params)
+	public virtual void OnScreenOrientationChanged(object[] @params)
 	{
 		RefreshButtons();
 	}

@@ -81,7 +81,7 @@ public class kWatermark : kGUIBase {
 			initialized = true;
 		} 
 	}
-	public override void Show() {
+	public virtual void Show() {
 		UpdateWatermark();
 		// Starts from zero, so calling Show while already visible restarts the fade-in.
 		currentAlpha = 0;

@@ -21,13 +21,13 @@ public class kWindowDialogManager : kAsset {
 	public override void Initialize() {
 		initialized = true;
 	}
-	public override void Update() {
+	public virtual void Update() {
 		if (initialized && Input.GetKeyDown(KeyCode.Escape)) {
 			// Escape is passed as a quit request, not a direct quit.
 			k.service.ApplicationQuitRequest(ApplicationQuitEvent.EscapeKeyCode);
 		} 
 	}
-	public override void ShowQuitWindowDialog() {
+	public virtual void ShowQuitWindowDialog() {
 		kWindowDialogManager self = this;
 		if (!(quitDialog)) {
 			quitDialog = gameObject.AddComponent<kWindowDialog>();
@@ -37,7 +37,7 @@ public class kWindowDialogManager : kAsset {
 		// Calling this again while the dialog is open does not restart its popup.
 		if (!(quitDialog.enabled)) quitDialog.ShowDialog();
 	}
-	public override void ShowNavigateToMenu3DDialog() {
+	public virtual void ShowNavigateToMenu3DDialog() {
 		kWindowDialogManager self = this;
 		if (!(navigateToMenu3DDialog)) {
 			navigateToMenu3DDialog = gameObject.AddComponent<kWindowDialog>();
@@ -46,7 +46,7 @@ public class kWindowDialogManager : kAsset {
 		} 
 		if (!(navigateToMenu3DDialog.enabled)) navigateToMenu3DDialog.ShowDialog();
 	}
-	public override void ShowLoadFailedDialog() {
+	public virtual void ShowLoadFailedDialog() {
 		kWindowDialogManager self = this;
 		if (!(loadFailedDialog)) {
 			loadFailedDialog = gameObject.AddComponent<kWindowDialog>();
@@ -55,7 +55,7 @@ public class kWindowDialogManager : kAsset {
 		} 
 		if (!(loadFailedDialog.enabled)) loadFailedDialog.ShowDialog();
 	}
-	public override void ProcessButtonPress(kWindowDialog dialog, string button) {
+	public virtual void ProcessButtonPress(kWindowDialog dialog, string button) {
 		if (dialog == quitDialog) {
 			if (button == kConstants.WDIALOG_YESBUTTON) {
 				// A quit-screen object in the scene takes over quitting. Without one the request
@@ -75,7 +75,7 @@ public class kWindowDialogManager : kAsset {
 			Application.Quit();
 		}
 	}
-	public override void OnLanguageChanged(object[] @params) {
+	public virtual void OnLanguageChanged(object[] @params) {
 		kWindowDialogManager self = this;
 		if (initialized) {
 			// The load-failed dialog is not refreshed on a language change.

@@ -1,0 +1,43 @@
+// The host's command-line options.
+using System;
+using System.IO;
+
+namespace Host {
+
+	public class HostOptions {
+		/// <summary>A project folder to start alone with its service, as a project opened without the launcher.</summary>
+		public string serviceDir;
+		/// <summary>The launcher's mode (a RenderPlayerMode name).</summary>
+		public string mode;
+		/// <summary>The content server's stand-in folder.</summary>
+		public string serverDir;
+		/// <summary>Where PlayerPrefs, the bundle cache and logs are kept.</summary>
+		public string dataDir;
+		public int startFrames = 30;
+
+		public static HostOptions Parse(string[] args) {
+			var o = new HostOptions();
+			for (int i = 0; i < args.Length; i++) {
+				string next = i + 1 < args.Length ? args[i + 1] : null;
+				switch (args[i]) {
+					case "--service": o.serviceDir = Path.GetFullPath(next); i++; break;
+					case "--mode": o.mode = next; i++; break;
+					case "--server": o.serverDir = Path.GetFullPath(next); i++; break;
+					case "--data": o.dataDir = Path.GetFullPath(next); i++; break;
+					case "--frames": o.startFrames = int.Parse(next); i++; break;
+					default: throw new ArgumentException("unknown option " + args[i] + " (--service DIR, --mode MODE, --server DIR, --data DIR, --frames N)");
+				}
+			}
+			if (o.serverDir == null) o.serverDir = FindServer();
+			if (o.dataDir == null) o.dataDir = Path.Combine(Path.GetTempPath(), "renderplayer-host");
+			return o;
+		}
+
+		/// <summary>stubs/server/ of the checkout the host runs from.</summary>
+		public static string FindServer() {
+			var dir = new DirectoryInfo(AppContext.BaseDirectory);
+			while (dir != null && !Directory.Exists(Path.Combine(dir.FullName, "stubs", "server"))) dir = dir.Parent;
+			return dir == null ? null : Path.Combine(dir.FullName, "stubs", "server");
+		}
+	}
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// What raised a quit request.
+/// </summary>
+public enum ApplicationQuitEvent {
+	EscapeKeyCode,
+	ToolBarExitButton,
+	QuitDialogWindowYes
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The kinds of project config that ConfigStruct accepts.
+/// </summary>
+public enum ConfigType {
+	NarrationPhaseManager
+}

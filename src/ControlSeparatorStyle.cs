@@ -1,0 +1,7 @@
+/// <summary>
+/// Look of a control bar separator.
+/// </summary>
+public enum ControlSeparatorStyle {
+	Line,
+	Space
+}

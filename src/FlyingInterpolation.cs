@@ -1,0 +1,6 @@
+/// <summary>
+/// Interpolation of a camera flight.
+/// </summary>
+public enum FlyingInterpolation {
+	Linear
+}

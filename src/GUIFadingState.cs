@@ -1,0 +1,8 @@
+/// <summary>
+/// Fading state of a GUI element.
+/// </summary>
+public enum GUIFadingState {
+	None,
+	FadingIn,
+	FadingOut
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Mouse events a GUITexture button reports through OnGuiTextureEvent.
+/// </summary>
+public enum GuiTextureEvent {
+	OnMouseUpAsButton
+}

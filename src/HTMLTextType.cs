@@ -1,0 +1,6 @@
+/// <summary>
+/// Kind of an HTML text block.
+/// </summary>
+public enum HTMLTextType {
+	Paragraph
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Horizontal placement of the virtual joystick.
+/// </summary>
+public enum JoystickHorizontalAlign {
+	Left,
+	Center,
+	Right
+}

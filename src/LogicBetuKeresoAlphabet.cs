@@ -1,0 +1,24 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// The alphabet's letter search game: started from the letter menu with the selected letter count,
+/// it switches to its camera and shows the window.
+/// </summary>
+[Serializable]
+public class LogicBetuKeresoAlphabet : Logic {
+	public Camera gameCamera;
+	public WindowQuiz windowQuiz;
+
+	[HideInInspector]
+	public int selectedIndex;
+
+	/// <summary>
+	/// selectedIndex: the index of the last menu letter taken (restrictionList[selectedIndex]).
+	/// </summary>
+	public virtual void BetuKeresoStartGame(int _selectedIndex) {
+		selectedIndex = _selectedIndex;
+		if (gameCamera) StartCoroutine(DoSwitchCamera(gameCamera.gameObject.name, 0f));
+		if (windowQuiz) windowQuiz.Show();
+	}
+}

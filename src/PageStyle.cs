@@ -1,0 +1,7 @@
+/// <summary>
+/// Colour style of a page.
+/// </summary>
+public enum PageStyle {
+	Light,
+	Dark
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// What PlatformDependentBehaviour does to its targets on a listed platform.
+/// </summary>
+public enum PlatformDependentBehaviourEffect {
+	enable,
+	disable,
+	destroy
+}

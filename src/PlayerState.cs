@@ -1,0 +1,8 @@
+/// <summary>
+/// State of a player bar.
+/// </summary>
+public enum PlayerState {
+	Downloading,
+	Paused,
+	Playing
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Optional build settings of a RenderPlayerSetupStruct.
+/// </summary>
+public enum RenderPlayerCustomSetupOptions {
+	OnlyFlatSkinResources
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Direction of a camera's automatic rotation.
+/// </summary>
+public enum RotationDirection {
+	Clockwise,
+	AntiClockwise
+}

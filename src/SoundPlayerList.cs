@@ -1,0 +1,9 @@
+using UnityEngine;
+using System;
+
+/// <summary>
+/// Sound list player of the old assets; replaced by kAnimationPlayer. kService warns when a scene still has one.
+/// </summary>
+[Serializable]
+public class SoundPlayerList : MonoBehaviour {
+}

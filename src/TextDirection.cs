@@ -1,0 +1,7 @@
+/// <summary>
+/// Writing direction of a language.
+/// </summary>
+public enum TextDirection {
+	LeftToRight,
+	RightToLeft
+}

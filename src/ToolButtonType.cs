@@ -1,0 +1,8 @@
+/// <summary>
+/// Kind of a tool button.
+/// </summary>
+public enum ToolButtonType {
+	None,
+	Button,
+	Slider
+}

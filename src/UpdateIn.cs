@@ -1,0 +1,8 @@
+/// <summary>
+/// The frame step a per-frame job runs in.
+/// </summary>
+public enum UpdateIn {
+	Update,
+	LateUpdate,
+	FixedUpdate
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+using System;
+using System.Collections;
+
+/// <summary>
+/// The canvas an iOS web build shows when no host opened a project: it is shown with the website's
+/// address in the user's language (valdatroWebOpenUrl with the language template replaced).
+/// </summary>
+[Serializable]
+public class ValdatroWebFreeViewManager : MonoBehaviour {
+	public string openUrl = string.Empty;
+
+	public virtual IEnumerator Initialize(string languageId, string langTemplate) {
+		openUrl = RenderPlayer.renderPlayer.valdatroWebOpenUrl;
+		if (!string.IsNullOrEmpty(langTemplate))
+			openUrl = openUrl.Replace(langTemplate, languageId);
+		yield return null;
+		gameObject.SetActive(true);
+	}
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Vertical alignment of the inspector-only windows.
+/// </summary>
+public enum VertAlign {
+	Top,
+	Center,
+	Bottom
+}

@@ -1,0 +1,299 @@
+// Stand-in for UnityEngine's legacy animation: Animation, AnimationState, AnimationClip, AnimationEvent and their
+// enums. Nothing is moved: clips keep their length and settings; the states' time advances every frame
+// (Time.deltaTime times speed) and follows the wrap mode.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine {
+	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
+	public enum AnimationCullingType { AlwaysAnimate = 0, BasedOnRenderers = 1, BasedOnClipBounds = 2, BasedOnUserBounds = 3 }
+	public enum AnimationBlendMode { Blend = 0, Additive = 1 }
+
+	public class AnimationEvent {
+		public float time;
+		public string functionName;
+		public string stringParameter;
+		public float floatParameter;
+		public int intParameter;
+		public Object objectReferenceParameter;
+		public SendMessageOptions messageOptions;
+	}
+
+	public class AnimationClip : Object {
+		public float length;
+		public float frameRate = 60f;
+		public WrapMode wrapMode = WrapMode.Default;
+		public bool legacy = true;
+		public Bounds localBounds;
+		readonly Dictionary<string, AnimationCurve> curves = new Dictionary<string, AnimationCurve>();
+		readonly List<AnimationEvent> eventList = new List<AnimationEvent>();
+
+		/// Keeps the curve (the clip's length stays as set).
+		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve) {
+			string key = relativePath + "/" + (type != null ? type.Name : "") + "/" + propertyName;
+			if (curve == null) { curves.Remove(key); return; }
+			curves[key] = curve;
+		}
+
+		public void ClearCurves() { curves.Clear(); }
+
+		public void AddEvent(AnimationEvent evt) { eventList.Add(evt); }
+
+		public AnimationEvent[] events {
+			get { return eventList.ToArray(); }
+			set { eventList.Clear(); if (value != null) eventList.AddRange(value); }
+		}
+
+		public void EnsureQuaternionContinuity() { }
+	}
+
+	[Serializable] // so that Instantiate gives the copy its own states
+	public class AnimationState {
+		internal Animation owner;
+		internal bool playing;
+		int direction = 1;
+
+		public string name;
+		public AnimationClip clip;
+		public float time;
+		public float speed = 1f;
+		public WrapMode wrapMode;
+		public bool enabled;
+		public float weight;
+		public int layer;
+		public AnimationBlendMode blendMode;
+
+		public float length { get { return clip != null ? clip.length : 0f; } }
+
+		public float normalizedTime {
+			get { return length > 0f ? time / length : 0f; }
+			set { time = value * length; }
+		}
+
+		public float normalizedSpeed {
+			get { return length > 0f ? speed / length : 0f; }
+			set { speed = value * length; }
+		}
+
+		public void AddMixingTransform(Transform mix) { }
+		public void AddMixingTransform(Transform mix, bool recursive) { }
+		public void RemoveMixingTransform(Transform mix) { }
+
+		internal WrapMode EffectiveWrapMode {
+			get {
+				if (wrapMode != WrapMode.Default) return wrapMode;
+				if (owner != null && owner.wrapMode != WrapMode.Default) return owner.wrapMode;
+				return WrapMode.Once;
+			}
+		}
+
+		internal void Begin() {
+			enabled = true;
+			playing = true;
+			weight = 1f;
+			direction = 1;
+		}
+
+		internal void Halt() {
+			enabled = false;
+			playing = false;
+			time = 0f;
+			direction = 1;
+		}
+
+		/// Moves the time on by dt and applies the wrap mode; false when a play-once state has reached its end.
+		internal bool Advance(float dt) {
+			if (!enabled) return false;
+			float len = length;
+			time += dt * speed * direction;
+			if (len <= 0f) {
+				if (EffectiveWrapMode == WrapMode.Loop || EffectiveWrapMode == WrapMode.PingPong || EffectiveWrapMode == WrapMode.ClampForever) return true;
+				Halt();
+				return false;
+			}
+			switch (EffectiveWrapMode) {
+				case WrapMode.Loop:
+					time %= len;
+					if (time < 0f) time += len;
+					return true;
+				case WrapMode.PingPong:
+					while (time > len || time < 0f) {
+						if (time > len) { time = 2f * len - time; direction = -direction; }
+						else { time = -time; direction = -direction; }
+					}
+					return true;
+				case WrapMode.ClampForever:
+					time = Math.Max(0f, Math.Min(len, time));
+					return true;
+				default:
+					if ((speed >= 0f && time >= len) || (speed < 0f && time <= 0f)) {
+						Halt();
+						return false;
+					}
+					return true;
+			}
+		}
+	}
+
+	public class Animation : Behaviour, IEnumerable {
+		readonly List<AnimationState> states = new List<AnimationState>();
+		readonly List<string> queue = new List<string>();
+		AnimationClip _clip;
+
+		public bool playAutomatically = true;
+		public WrapMode wrapMode = WrapMode.Default;
+		public AnimationCullingType cullingType = AnimationCullingType.AlwaysAnimate;
+		public bool animatePhysics;
+		public Bounds localBounds;
+
+		/// The default clip; it also becomes one of the states.
+		public AnimationClip clip {
+			get { return _clip; }
+			set {
+				_clip = value;
+				if (value != null && GetState(value.name) == null) AddClip(value, value.name);
+			}
+		}
+
+		/// The animation clips as set in the inspector: each becomes a state.
+		public AnimationClip[] clips {
+			set { if (value != null) foreach (AnimationClip c in value) if (c != null) AddClip(c, c.name); }
+		}
+
+		AnimationState GetState(string name) {
+			if (name == null) return null;
+			foreach (AnimationState s in states) if (s.name == name) return s;
+			return null;
+		}
+
+		public AnimationState this[string name] { get { return GetState(name); } }
+
+		public int GetClipCount() { return states.Count; }
+
+		public AnimationClip GetClip(string name) {
+			AnimationState s = GetState(name);
+			return s != null ? s.clip : null;
+		}
+
+		public void AddClip(AnimationClip clip, string newName) { AddClip(clip, newName, int.MinValue, int.MaxValue, false); }
+		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame) { AddClip(clip, newName, firstFrame, lastFrame, false); }
+
+		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame, bool addLoopFrame) {
+			if (clip == null) return;
+			AnimationState s = GetState(newName);
+			if (s == null) {
+				s = new AnimationState();
+				s.name = newName;
+				s.owner = this;
+				states.Add(s);
+			}
+			s.clip = clip;
+			s.wrapMode = clip.wrapMode;
+		}
+
+		public void RemoveClip(AnimationClip clip) { states.RemoveAll(s => ReferenceEquals(s.clip, clip)); }
+		public void RemoveClip(string clipName) { states.RemoveAll(s => s.name == clipName); }
+
+		public bool isPlaying {
+			get {
+				foreach (AnimationState s in states) if (s.playing) return true;
+				return false;
+			}
+		}
+
+		public bool IsPlaying(string name) {
+			AnimationState s = GetState(name);
+			return s != null && s.playing;
+		}
+
+		public bool Play() { return Play(PlayMode.StopSameLayer); }
+		public bool Play(PlayMode mode) { return _clip != null && Play(_clip.name, mode); }
+		public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
+
+		/// Plays the named state from its start, stopping the others (of its layer, or all).
+		public bool Play(string animation, PlayMode mode) {
+			AnimationState s = GetState(animation);
+			if (s == null) return false;
+			foreach (AnimationState o in states)
+				if (o != s && (mode == PlayMode.StopAll || o.layer == s.layer)) o.Halt();
+			if (!s.playing) s.time = s.speed < 0f ? s.length : 0f;
+			s.Begin();
+			return true;
+		}
+
+		public void CrossFade(string animation) { Play(animation); }
+		public void CrossFade(string animation, float fadeLength) { Play(animation); }
+		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
+
+		public void Blend(string animation) { Blend(animation, 1f, 0.3f); }
+		public void Blend(string animation, float targetWeight) { Blend(animation, targetWeight, 0.3f); }
+
+		public void Blend(string animation, float targetWeight, float fadeLength) {
+			AnimationState s = GetState(animation);
+			if (s == null) return;
+			if (!s.playing) s.Begin();
+			s.weight = targetWeight;
+		}
+
+		public AnimationState PlayQueued(string animation) { return PlayQueued(animation, QueueMode.CompleteOthers, PlayMode.StopSameLayer); }
+		public AnimationState PlayQueued(string animation, QueueMode queue) { return PlayQueued(animation, queue, PlayMode.StopSameLayer); }
+
+		/// Plays the state after the others finish (or now).
+		public AnimationState PlayQueued(string animation, QueueMode queue, PlayMode mode) {
+			AnimationState s = GetState(animation);
+			if (s == null) return null;
+			if (queue == QueueMode.PlayNow || !isPlaying) Play(animation, mode);
+			else this.queue.Add(animation);
+			return s;
+		}
+
+		public AnimationState CrossFadeQueued(string animation) { return PlayQueued(animation); }
+		public AnimationState CrossFadeQueued(string animation, float fadeLength) { return PlayQueued(animation); }
+		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue) { return PlayQueued(animation, queue); }
+
+		public void Stop() {
+			queue.Clear();
+			foreach (AnimationState s in states) s.Halt();
+		}
+
+		public void Stop(string name) {
+			AnimationState s = GetState(name);
+			if (s != null) s.Halt();
+		}
+
+		public void Rewind() { foreach (AnimationState s in states) s.time = 0f; }
+
+		public void Rewind(string name) {
+			AnimationState s = GetState(name);
+			if (s != null) s.time = 0f;
+		}
+
+		/// Applies the current state of the animation to the objects: nothing is animated here.
+		public void Sample() { }
+
+		public void SyncLayer(int layer) { }
+
+		public IEnumerator GetEnumerator() { return states.ToArray().GetEnumerator(); }
+
+		void Start() {
+			if (playAutomatically && _clip != null) Play();
+		}
+
+		void Update() {
+			float dt = Time.deltaTime;
+			bool finished = false;
+			foreach (AnimationState s in states.ToArray()) {
+				if (!s.playing) continue;
+				if (!s.Advance(dt)) finished = true;
+			}
+			if (finished && queue.Count > 0 && !isPlaying) {
+				string next = queue[0];
+				queue.RemoveAt(0);
+				Play(next);
+			}
+		}
+	}
+}

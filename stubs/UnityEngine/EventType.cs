@@ -1,0 +1,38 @@
+// Stands in for the Unity engine's EventType and EventModifiers (GUI event kinds, with the engine's values).
+using System;
+
+namespace UnityEngine {
+	public enum EventType {
+		MouseDown = 0,
+		MouseUp = 1,
+		MouseMove = 2,
+		MouseDrag = 3,
+		KeyDown = 4,
+		KeyUp = 5,
+		ScrollWheel = 6,
+		Repaint = 7,
+		Layout = 8,
+		DragUpdated = 9,
+		DragPerform = 10,
+		Ignore = 11,
+		Used = 12,
+		ValidateCommand = 13,
+		ExecuteCommand = 14,
+		DragExited = 15,
+		ContextClick = 16,
+		MouseEnterWindow = 20,
+		MouseLeaveWindow = 21
+	}
+
+	[Flags]
+	public enum EventModifiers {
+		None = 0,
+		Shift = 1,
+		Control = 2,
+		Alt = 4,
+		Command = 8,
+		Numeric = 16,
+		CapsLock = 32,
+		FunctionKey = 64
+	}
+}

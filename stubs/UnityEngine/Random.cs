@@ -1,0 +1,40 @@
+// Stands in for the Unity engine's Random: a seeded System.Random, so runs repeat.
+namespace UnityEngine {
+	public static class Random {
+		static int m_seed;
+		static System.Random rng = new System.Random(0);
+
+		public static int seed {
+			get { return m_seed; }
+			set { m_seed = value; rng = new System.Random(value); }
+		}
+
+		/// <summary>Integer in [min, max) (min when max &lt;= min).</summary>
+		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
+
+		/// <summary>Float in [min, max].</summary>
+		public static float Range(float min, float max) { return min + (max - min) * value; }
+
+		public static float value { get { return (float)rng.Next(0, 16777217) / 16777216f; } }
+
+		public static Vector3 insideUnitSphere {
+			get {
+				while (true) {
+					Vector3 v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
+					if (v.sqrMagnitude <= 1f) return v;
+				}
+			}
+		}
+
+		public static Vector2 insideUnitCircle {
+			get {
+				while (true) {
+					Vector2 v = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
+					if (v.x * v.x + v.y * v.y <= 1f) return v;
+				}
+			}
+		}
+
+		internal static void Reset() { seed = 0; }
+	}
+}
