@@ -33,11 +33,13 @@ namespace Host {
 			return o;
 		}
 
-		/// <summary>stubs/server/ of the checkout the host runs from.</summary>
+		/// <summary>stubs/server/ of the checkout the host was built from.</summary>
 		public static string FindServer() {
-			var dir = new DirectoryInfo(AppContext.BaseDirectory);
-			while (dir != null && !Directory.Exists(Path.Combine(dir.FullName, "stubs", "server"))) dir = dir.Parent;
-			return dir == null ? null : Path.Combine(dir.FullName, "stubs", "server");
+			foreach (var a in typeof(HostOptions).Assembly.GetCustomAttributes(typeof(System.Reflection.AssemblyMetadataAttribute), false)) {
+				var m = (System.Reflection.AssemblyMetadataAttribute)a;
+				if (m.Key == "CheckoutDir") return Path.GetFullPath(Path.Combine(m.Value, "stubs", "server"));
+			}
+			return null;
 		}
 	}
 }

@@ -18,8 +18,7 @@ namespace Host {
 			Application.temporaryCachePath = Path.Combine(o.dataDir, "temp");
 			Application.dataPath = Path.Combine(o.dataDir, "app");
 			Directory.CreateDirectory(Application.dataPath);
-			string resources = Path.Combine(AppContext.BaseDirectory, "Resources");
-			if (Directory.Exists(resources)) Resources.root = resources;
+			Resources.root = Path.Combine(o.serverDir, "..", "..", "src", "Resources");
 			RegisterPrefabs();
 			Application.externalCallReceiver = HostPage;
 		}
