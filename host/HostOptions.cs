@@ -9,6 +9,8 @@ namespace Host {
 		public string serviceDir;
 		/// <summary>The launcher's mode (a RenderPlayerMode name).</summary>
 		public string mode;
+		/// <summary>The player platform (a RuntimePlatform name), e.g. WebGLPlayer for a project the host page starts.</summary>
+		public string platform;
 		/// <summary>The content server's stand-in folder.</summary>
 		public string serverDir;
 		/// <summary>Where PlayerPrefs, the bundle cache and logs are kept.</summary>
@@ -22,10 +24,11 @@ namespace Host {
 				switch (args[i]) {
 					case "--service": o.serviceDir = Path.GetFullPath(next); i++; break;
 					case "--mode": o.mode = next; i++; break;
+					case "--platform": o.platform = next; i++; break;
 					case "--server": o.serverDir = Path.GetFullPath(next); i++; break;
 					case "--data": o.dataDir = Path.GetFullPath(next); i++; break;
 					case "--frames": o.startFrames = int.Parse(next); i++; break;
-					default: throw new ArgumentException("unknown option " + args[i] + " (--service DIR, --mode MODE, --server DIR, --data DIR, --frames N)");
+					default: throw new ArgumentException("unknown option " + args[i] + " (--service DIR, --mode MODE, --platform NAME, --server DIR, --data DIR, --frames N)");
 				}
 			}
 			if (o.serverDir == null) o.serverDir = FindServer();

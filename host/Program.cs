@@ -13,7 +13,7 @@ namespace Host {
 			Scenes.Setup(options);
 			if (options.serviceDir != null) Scenes.BuildService(options.serviceDir);
 			else Scenes.BuildLauncher(options);
-			Console.WriteLine("Started. Commands: frames N | click TEXT | clickat X Y | drag X1 Y1 X2 Y2 | key NAME[+NAME] | type TEXT | send OBJECT METHOD [ARG] | screen | quit");
+			Console.WriteLine("Started. Commands: frames N | click TEXT | clickat X Y | drag X1 Y1 X2 Y2 | key NAME[+NAME] | type TEXT | send OBJECT METHOD [ARG] | screen | camera | quit");
 			Frames(options.startFrames);
 			Console.Write(Screen());
 			string line;
@@ -44,6 +44,7 @@ namespace Host {
 				case "type": Gestures.Type(rest); break;
 				case "send": Send(rest); break;
 				case "screen": break;
+				case "camera": Console.WriteLine(Camera()); break;
 				default: Console.WriteLine("! unknown command: " + words[0]); return;
 			}
 		}
@@ -72,6 +73,17 @@ namespace Host {
 				if (d.text != null && d.text.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0) return d.rect.center;
 			}
 			throw new ArgumentException("nothing drawn with the text '" + text + "'");
+		}
+
+		/// <summary>The current camera of the service: index, name, pose, field of view and a running change.</summary>
+		public static string Camera() {
+			if (!k.cameraManager) return "camera: no camera manager";
+			kCameraControl c = k.cameraManager.GetCurrentCamera();
+			if (!c) return "camera: none";
+			Vector3 p = c.transform.position, r = c.transform.eulerAngles;
+			return string.Format(CultureInfo.InvariantCulture, "camera {0} {1} pos ({2:0.00}, {3:0.00}, {4:0.00}) rot ({5:0.0}, {6:0.0}, {7:0.0}) fov {8:0.0}{9}{10}",
+				k.cameraManager.GetCurrentCameraIndex(), c.name, p.x, p.y, p.z, r.x, r.y, r.z, c.GetComponent<UnityEngine.Camera>().fieldOfView,
+				k.cameraManager.IsFlying() ? " flying" : "", k.cameraManager.IsFading() ? " fading" : "");
 		}
 
 		/// <summary>What the last frame drew, one control a line.</summary>

@@ -21,6 +21,7 @@ namespace Host {
 			Resources.root = Path.Combine(o.serverDir, "..", "..", "src", "Resources");
 			RegisterPrefabs();
 			Application.externalCallReceiver = HostPage;
+			Application.platform = o.platform == null ? RuntimePlatform.WindowsPlayer : (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), o.platform);
 		}
 
 		/// <summary>The host page's part: once a project says it has finished initializing, the page
@@ -32,13 +33,164 @@ namespace Host {
 		public static void RegisterPrefabs() {
 			PrefabRegistry.Register("RenderPlayerLoadingScene/Prefabs/RenderPlayerLoadingProgressDefault", BuildLoadingScreen);
 			PrefabRegistry.Register("RenderPlayerLoadingScene/Prefabs/RenderPlayerLoadingProgressFlat", BuildLoadingScreen);
-			PrefabRegistry.Register("BlankAssetScene", () => new GameObject("BlankAssetScene"));
-			PrefabRegistry.Register("sample", () => BuildServiceScene("sample"));
+			PrefabRegistry.Register("BlankAssetScene", BuildBlankScene);
+			PrefabRegistry.Register("StartupHelp", BuildStartupHelp);
+			PrefabRegistry.Register("sample", () => BuildBundleScene("sample"));
 			PrefabRegistry.Register("sample_langtext", () => new GameObject("sample_langtext"));
+			PrefabRegistry.Register("3dmenu", BuildMenu3DScene);
+			PrefabRegistry.Register("3dmenu_langtext", () => new GameObject("3dmenu_langtext"));
 			foreach (string lang in new[] { "hu", "en" }) {
 				string name = "sample_langnarr_" + lang;
-				PrefabRegistry.Register(name, () => { var go = new GameObject(name); go.AddComponent<InternalData>(); return go; });
+				PrefabRegistry.Register(name, () => { var go = new GameObject(name); BundleData(go, LoadedBundle(name)); return go; });
 			}
+		}
+
+		/// <summary>A main bundle's service scene: its data source reads (as internal data) the files of the main
+		/// bundle and the languages of the langtext bundle loaded before it, as the bundle's prefab references them.</summary>
+		public static GameObject BuildBundleScene(string bundleID) {
+			GameObject root = BuildServiceScene(bundleID);
+			GameObject data = root.transform.Find(kConstants.MAIN_DATA).gameObject;
+			data.GetComponent<kDataSource>().internalFiles = BundleData(data, LoadedBundle(bundleID + kConstants.BUNDLE_LANGTEXT), LoadedBundle(bundleID));
+			return root;
+		}
+
+		/// <summary>The 3D-menu project: its service scene and the menu built from its main bundle's menu3d.json.</summary>
+		public static GameObject BuildMenu3DScene() {
+			GameObject root = BuildBundleScene("3dmenu");
+			TextAsset json = LoadedBundle("3dmenu").Load<TextAsset>("menu3d.json");
+			BuildMenu3D(Child(root, "MENU3D"), LitJson.JsonMapper.ToObject(json.text));
+			return root;
+		}
+
+		/// <summary>The menu's data on the object: the data manager with the main and sub categories, the synthetic
+		/// categories and the projects (titles and keywords per language), a search with an index per language
+		/// (made and serialized at its start, as the editor would), the Menu3DManager settings and a wall of four
+		/// rows over the synthetic categories, laid out at its first update.</summary>
+		public static RenderPlayerMenuDataManager BuildMenu3D(GameObject menu, LitJson.JsonData json) {
+			var manager = menu.AddComponent<RenderPlayerMenuDataManager>();
+			manager.source.languages = Strings(json["languages"]);
+			var mains = new System.Collections.Generic.List<RenderPlayerMenuMainCategoryData>();
+			foreach (LitJson.JsonData m in json["mainCategories"]) {
+				var main = Child(menu, (string)m["id"]).AddComponent<RenderPlayerMenuMainCategoryData>();
+				main.id = (string)m["id"];
+				main.title = new GUITextData();
+				main.titles = Texts(m["titles"]);
+				foreach (LitJson.JsonData sd in m["subCategories"]) {
+					var sub = Child(main.gameObject, (string)sd["id"]).AddComponent<RenderPlayerMenuSubCategoryData>();
+					sub.id = (string)sd["id"];
+					sub.title = new GUITextData();
+					sub.titles = Texts(sd["titles"]);
+					sub.mainCategory = main;
+					main.subCategories = Append(main.subCategories, sub);
+				}
+				mains.Add(main);
+			}
+			manager.mainCategories = mains.ToArray();
+			foreach (LitJson.JsonData c in json["syntheticCategories"]) {
+				var synthetic = Child(menu, "synthetic_" + (string)c["id"]).AddComponent<RenderPlayerMenuSyntheticCategoryData>();
+				synthetic.id = (string)c["id"];
+				synthetic.title = new GUITextData();
+				synthetic.titles = Texts(c["titles"]);
+				synthetic.SetType();
+				manager.syntheticCategories = Append(manager.syntheticCategories, synthetic);
+			}
+			foreach (LitJson.JsonData pd in json["projects"]) {
+				var project = Child(menu, "project_" + (string)pd["id"]).AddComponent<RenderPlayerMenuProjectData>();
+				project.id = (string)pd["id"];
+				project.available = (bool)pd["available"];
+				project.priority = (int)pd["priority"];
+				project.languages = Strings(pd["languages"]);
+				project.icons = Strings(pd["icons"]);
+				project.title = new GUITextData();
+				project.keyword = new GUITextData();
+				foreach (GUITextLanguageData t in Texts(pd["titles"])) project.AddTitle(t);
+				foreach (GUITextLanguageData t in Texts(pd["keywords"])) project.AddKeyword(t);
+				project.subCategory = manager.GetSubCategory((string)pd["main"], (string)pd["sub"]);
+				project.mainCategory = project.subCategory.mainCategory;
+				project.subCategory.projects = Append(project.subCategory.projects, project);
+				project.mainSyntheticCategory = manager.GetSyntheticCategory((string)pd["synthetic"]);
+				project.mainSyntheticCategory.AddProject(project);
+				manager.projects = Append(manager.projects, project);
+			}
+			var search = Child(menu, "search").AddComponent<RenderPlayerMenuSearch>();
+			foreach (string lang in manager.source.languages) {
+				var index = Child(search.gameObject, "searchData_" + lang).AddComponent<RenderPlayerMenuSearchData>();
+				index.languageId = lang;
+				index.createSearchData = true;
+				index.serialize = true;
+				search.languageData = Append(search.languageData, index);
+			}
+			var menu3D = menu.AddComponent<Menu3DManager>();
+			menu3D.data.settings.excludedScenes = Strings(json["settings"]["excludedScenes"]);
+			menu3D.data.settings.elementDummy = Child(menu, "elementDummy").AddComponent<RenderPlayerMenuData>();
+			menu3D.data.settings.projectDummy = Child(menu, "projectDummy").AddComponent<RenderPlayerMenuProjectData>();
+			var wall = Child(menu, "wall").AddComponent<Menu3DWall>();
+			wall.rows = new GameObject[] { Child(wall.gameObject, "row0"), Child(wall.gameObject, "row1"), Child(wall.gameObject, "row2"), Child(wall.gameObject, "row3") };
+			wall.sceneData.syntheticCategories = manager.syntheticCategories;
+			wall.sceneData.create = true;
+			return manager;
+		}
+
+		private static string[] Strings(LitJson.JsonData list) {
+			var result = new string[list.Count];
+			for (int i = 0; i < list.Count; i++) result[i] = (string)list[i];
+			return result;
+		}
+
+		private static GUITextLanguageData[] Texts(LitJson.JsonData texts) {
+			var result = new System.Collections.Generic.List<GUITextLanguageData>();
+			foreach (string id in texts.Keys) result.Add(new GUITextLanguageData(id, new GUITextData { rawText = (string)texts[id], text = (string)texts[id] }));
+			return result.ToArray();
+		}
+
+		/// <summary>The bundle RenderPlayer loaded last under the id (the engine keeps loaded bundles, and a
+		/// prefab's references reach their assets); null when none is loaded.</summary>
+		public static AssetBundle LoadedBundle(string bundleID) {
+			if (!RenderPlayer.renderPlayer) return null;
+			RenderPlayerBundleWWW[] loads = RenderPlayer.renderPlayer.GetComponents<RenderPlayerBundleWWW>();
+			for (int i = loads.Length - 1; i >= 0; i--)
+				if (loads[i].bundleID == bundleID && loads[i].assetBundle) return loads[i].assetBundle;
+			return null;
+		}
+
+		/// <summary>InternalData on the object holding the bundles' files: service.json, dbinit.json, data.xml and
+		/// config.xml at the top; languages/ID/ dbinit.lang(.txt), data.xml, service.lang(.txt), a .png flag and audio/ clips.</summary>
+		public static InternalData BundleData(GameObject go, params AssetBundle[] bundles) {
+			var data = go.AddComponent<InternalData>();
+			var languages = new System.Collections.Generic.List<InternalFileLanguageStruct>();
+			foreach (AssetBundle bundle in bundles) {
+				if (!bundle) continue;
+				foreach (string name in bundle.GetAllAssetNames()) {
+					string[] parts = name.Split('/');
+					string file = parts[parts.Length - 1];
+					if (file.EndsWith(".lang.txt")) file = file.Substring(0, file.Length - 4);
+					if (parts.Length == 1) {
+						if (file == kConstants.FILENAME_SERVICE) data.service = bundle.Load<TextAsset>(name);
+						else if (file == kConstants.FILENAME_DBINIT) data.dbinit = bundle.Load<TextAsset>(name);
+						else if (file == kConstants.FILENAME_DATA_XML) data.dataXML = bundle.Load<TextAsset>(name);
+						else if (file == kConstants.FILENAME_CONFIG_XML) data.config = bundle.Load<TextAsset>(name);
+						continue;
+					}
+					if (parts[0] != kConstants.DIRECTORY_SERVICE_LANGUAGES || parts.Length < 3) continue;
+					InternalFileLanguageStruct lang = languages.Find(l => l.id == parts[1]);
+					if (lang == null) { lang = new InternalFileLanguageStruct(); lang.id = parts[1]; languages.Add(lang); }
+					if (file == kConstants.FILENAME_DBINIT_LANG) lang.dbinit = bundle.Load<TextAsset>(name);
+					else if (file == kConstants.FILENAME_DATA_XML) lang.dataXML = bundle.Load<TextAsset>(name);
+					else if (file == kConstants.FILENAME_SERVICE_LANG) lang.service = bundle.Load<TextAsset>(name);
+					else if (file.EndsWith(".png")) lang.largeFlag = bundle.Load<Texture2D>(name);
+					else if (parts[2] == "audio") lang.audio = Append(lang.audio, bundle.Load<AudioClip>(name));
+					else if (parts[2] == "music") lang.music = Append(lang.music, bundle.Load<AudioClip>(name));
+				}
+			}
+			data.languages = languages.ToArray();
+			return data;
+		}
+
+		private static T[] Append<T>(T[] array, T item) {
+			T[] result = new T[array.Length + 1];
+			array.CopyTo(result, 0);
+			result[array.Length] = item;
+			return result;
 		}
 
 		/// <summary>The launcher's start scene: the RENDERPLAYER_MANAGER root with RenderPlayer and its sibling managers.</summary>
@@ -59,7 +211,7 @@ namespace Host {
 			var failedDisplay = failed.AddComponent<RenderPlayerBundleLoadFailed>();
 			var player = root.AddComponent<RenderPlayer>();
 			player.playerMode = (RenderPlayerMode)Enum.Parse(typeof(RenderPlayerMode), o.mode ?? "Development_Windows");
-			player.useGUIServerLoader = true;
+			player.useGUIServerLoader = player.IsInModeGroup(RenderPlayerModeGroups.Development);
 			player.versionNumber = 1;
 			player.developmentBundleBaseUrlReleaseMode = server + "/projects/";
 			player.developmentBundleBaseUrlTestMode = server + "/projects/";
@@ -72,6 +224,7 @@ namespace Host {
 			player.keepTheseObjects = new GameObject[] { root };
 			player.externalCommunication = external;
 			player.bundleLoadFailedDisplay = failedDisplay;
+			player.startupHelpPrefab = (GameObject)Resources.Load("StartupHelp");
 			root.SetActive(true);
 			return player;
 		}
@@ -134,6 +287,53 @@ namespace Host {
 			Components(Child(root, kConstants.MAIN_UTILS), typeof(kConverter), typeof(kExecuteInEditMode), typeof(kExternal), typeof(kFps),
 				typeof(kHTML), typeof(kJson), typeof(JsonDataConverter), typeof(MozaBookJsonInspector), typeof(kTestMode), typeof(kUtils), typeof(kXML));
 			return root;
+		}
+
+		/// <summary>The blank scene the load-failed display opens: a service with no project, which the display starts
+		/// (Wait), on the build's own service files as internal data and a dbinit naming the languages.</summary>
+		public static GameObject BuildBlankScene() {
+			GameObject root = BuildServiceScene("BlankAssetScene");
+			root.GetComponent<kService>().startAction = ServiceStartAction.Wait;
+			GameObject data = root.transform.Find(kConstants.MAIN_DATA).gameObject;
+			var source = data.GetComponent<kDataSource>();
+			source.accessMode = DataAccessMode.Internal;
+			source.internalFiles = data.AddComponent<InternalData>();
+			string service = Path.Combine(options.serverDir, kConstants.DIRECTORY_SERVICE);
+			source.internalFiles.service = new TextAsset(File.ReadAllText(Path.Combine(service, kConstants.DIRECTORY_SERVICE_JS, kConstants.FILENAME_SERVICE)));
+			source.internalFiles.dbinit = new TextAsset("{\"id\":\"BlankAssetScene\",\"settings\":{\"languages\":[\"en\",\"hu\"],\"language\":\"en\"}}");
+			source.internalFiles.languages = Array.ConvertAll(new[] { "en", "hu" }, id => new InternalFileLanguageStruct {
+				id = id,
+				service = new TextAsset(File.ReadAllText(Path.Combine(service, kConstants.DIRECTORY_SERVICE_LANGUAGES, id, kConstants.FILENAME_SERVICE_LANG))),
+				dbinit = new TextAsset("{\"title\":\"\"}")
+			});
+			return root;
+		}
+
+		/// <summary>The help shown over a started project: its five images, and the fade-out clip whose end sets
+		/// StartupHelp's destroy flag (the engine animates a script's fields).</summary>
+		public static GameObject BuildStartupHelp() {
+			GameObject help = new GameObject("StartupHelp");
+			var script = help.AddComponent<StartupHelp>();
+			var clip = new AnimationClip { name = "StartupHelpFadeOut", length = 0.5f };
+			clip.SetCurve("", typeof(StartupHelp), "destroy", new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.5f, 1)));
+			var animation = help.AddComponent<Animation>();
+			animation.playAutomatically = false;
+			animation.clip = clip;
+			GameObject[] images = new GameObject[5];
+			string[] names = { "centerHelp", "centerHelpVertical", "changeView", "quickMenu", "quit" };
+			for (int i = 0; i < names.Length; i++) {
+				images[i] = Child(help, names[i]);
+				var texture = images[i].AddComponent<GUITexture>();
+				texture.enabled = false;
+				texture.pixelInset = new Rect(0, 0, 128, 64);
+				images[i].AddComponent<StartupHelpGuiTexturePositioner>();
+			}
+			script.centerHelp = images[0];
+			script.centerHelpVertical = images[1];
+			script.changeView = images[2];
+			script.quickMenu = images[3];
+			script.quit = images[4];
+			return help;
 		}
 
 		/// <summary>The loading screen RenderPlayer shows while a project loads.</summary>

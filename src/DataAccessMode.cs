@@ -1,9 +1,10 @@
 /// <summary>
-/// Where the project data comes from: files by URL, assets inside the build, bundles, or no data at all.
+/// Where the project data comes from: files by URL, assets inside the build or a bundle (one mode
+/// under two names: a bundle delivers its data as InternalData), or no data at all.
 /// </summary>
 public enum DataAccessMode {
 	External,
 	Internal,
-	Bundle,
+	Bundle = Internal,
 	NoData
 }

@@ -277,7 +277,7 @@ public class FollowObject : MonoBehaviour
             time -= sourceState.length;
 
         // Time is only copied when the chosen clip is the source's default clip.
-        if (setAnimation.clip == setAnimation.@object.clip)
+        if (clip == setAnimation.@object.clip)
         {
             if (setAnimation.@object.isPlaying && !ownAnimation.isPlaying)
                 ownAnimation.Play();

@@ -49,7 +49,7 @@ public class MultiLanguageLoaderAlphabet : UnityEngine.MonoBehaviour
     }
     
     /// <summary>
-    /// Writes one row per input line: second field, ";1", each character of it but the last, empty
+    /// Writes one row per input line: second field, ";1", each character of it (without the line's CR), empty
     /// fields up to the longest word, then ";1" or ";0". Example: "cat;cat\r" with longest word 5
     /// gives "cat;1;c;a;t;;;1\n".
     /// </summary>
@@ -65,8 +65,8 @@ public class MultiLanguageLoaderAlphabet : UnityEngine.MonoBehaviour
         {
             wordSplits = wordTranslates[i].Split(new [] {Convert.ToChar(";")} as char[]);
             // First pass finds the widest word so every output row has the same number of columns.
-            if (wordSplits[1].Length - 1 > maxLetters)
-                maxLetters = wordSplits[1].Length - 1;
+            if (wordSplits[1].TrimEnd('\r').Length > maxLetters)
+                maxLetters = wordSplits[1].TrimEnd('\r').Length;
         }
         
         for (i = 0; i < wordTranslates.Length; i++)
@@ -78,9 +78,9 @@ public class MultiLanguageLoaderAlphabet : UnityEngine.MonoBehaviour
             // here.
             tempWordString[i] = tempWordString[i].Replace("\n", string.Empty);
             tempWordString[i] = tempWordString[i].Replace("\r", string.Empty);
-            for (j = 0; j < wordSplits[1].Length - 1; j++)
+            for (j = 0; j < wordSplits[1].TrimEnd('\r').Length; j++)
                 tempWordString[i] = tempWordString[i] + ";" + wordSplits[1].Substring(j, 1);
-            for (j = 0; j < maxLetters - (wordSplits[1].Length - 1); j++)
+            for (j = 0; j < maxLetters - (wordSplits[1].TrimEnd('\r').Length); j++)
                 tempWordString[i] = tempWordString[i] + ";";
             tempWordString[i] = tempWordString[i].Replace("\n", string.Empty);
             tempWordString[i] = tempWordString[i].Replace("\r", string.Empty);

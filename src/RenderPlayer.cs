@@ -627,6 +627,7 @@ public partial class RenderPlayer : MonoBehaviour
         }
         SetBundleRun(false);
         currentLang = string.Empty;
+        kGlobals.projectStarted = false;
         if (useGUIServerLoader)
         {
             camera.enabled = true;

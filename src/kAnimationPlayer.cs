@@ -51,8 +51,8 @@ public class kAnimationPlayer : kPlayer {
 	}
 
 	public override void Update() {
-		// A drag of the slider seeks.
-		if (current != null && isGUIChanged && time != lastTime) SetTime(time);
+		// A drag of the slider seeks (only the slider changes time without lastTime).
+		if (current != null && time != lastTime) SetTime(time);
 
 		base.Update();
 

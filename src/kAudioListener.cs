@@ -56,14 +56,19 @@ public class kAudioListener : kAsset {
 		return originalVolume;
 	}
 
+	/// <summary>
+	/// Mutes, and tells kControl (a Value sender) so the volume icons, sliders and dbinit show it.
+	/// </summary>
 	public virtual void Mute() {
 		muted = true;
 		Apply();
+		k.control.SetMute(true, SenderType.Value);
 	}
 
 	public virtual void Unmute() {
 		muted = false;
 		Apply();
+		k.control.SetMute(false, SenderType.Value);
 	}
 
 	public virtual void SetMasterVolume(float volume) {

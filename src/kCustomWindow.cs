@@ -177,11 +177,7 @@ public class kCustomWindow : kAsset {
 			case VerticalAlign.Center: top = (int)(screen.y + (screen.height - height) / 2f + verticalOffset); break;
 			case VerticalAlign.Bottom: top = (int)(screen.y + screen.height - height - verticalOffset); break;
 		}
-		windowRect.x = left;
-		windowRect.y = top;
-		windowRect.width = width;
-		windowRect.height = height;
-		pivotPoint = windowRect.center;
+		UpdateWindowRect();
 	}
 
 	/// <summary>

@@ -15,12 +15,13 @@ public class kGUIBase : kAsset {
 	protected bool hasLastPointerPosition;
 
 	/// <summary>
-	/// Reads the pointer movement since StoreNewAxes of the last frame (the last touch counts when
-	/// there are touches).
+	/// Reads the pointer movement since the last frame (the last touch counts when there are
+	/// touches) and keeps the position for the next one.
 	/// </summary>
 	public virtual void StoreOldAxes() {
 		Vector2 position = GetPointerPosition();
 		inputAxes = hasLastPointerPosition ? position - lastPointerPosition : Vector2.zero;
+		StoreNewAxes();
 	}
 
 	/// <summary>
@@ -137,7 +138,7 @@ public class kGUIBase : kAsset {
 	// Events
 	public virtual void OnScreenResize(object[] @params) {}
 	public virtual void OnScreenOrientationChanged(object[] @params) {}
-	public virtual void OnLanguageChanged(params object[] _params) {}
+	public virtual void OnLanguageChanged(params object[] _params) { UpdateHints(); }
 	public virtual void OnSkinChanged() {}
 	public virtual void OnSkinChanged(params object[] _params) {}
 	public virtual void OnClickedAnywhere(params object[] _params) {}

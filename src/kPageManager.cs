@@ -38,12 +38,13 @@ public class kPageManager : kAsset {
 	}
 
 	/// <summary>
-	/// Slides the other pages out and this one in.
+	/// Takes the other open page away at once (its hide is reported before this one's show, so the
+	/// dbinit keeps this page) and slides this one in.
 	/// </summary>
 	public virtual void ShowPage(string pageId) {
 		kPage page = GetPage(pageId);
 		if (page == null) return;
-		for (int i = 0; i < pages.Length; i++) if (pages[i] != page) pages[i].Hide();
+		for (int i = 0; i < pages.Length; i++) if (pages[i] != page && pages[i].enabled) pages[i].HideImmediate();
 		StartCoroutine(page.Show());
 	}
 

@@ -147,12 +147,13 @@ public class kSubmenu : kAsset {
 	}
 
 	/// <summary>
-	/// Each submenu is a choice of one: the clicked item (or its clicked icon) is marked and the
-	/// others cleared before the event goes out.
+	/// Each submenu is a choice of one: the event goes out with the states before the click (kControl
+	/// reads them), then the clicked item (or its clicked icon) is marked and the others cleared.
 	/// </summary>
 	private void Click(SubmenuItemStruct item, SubmenuItemRegion region) {
 		if (!kGlobals.sceneStarted) return;
 		PopupMenuItemStruct parentItem = parent;
+		k.events.DoSubmenuItemClick(parentItem, item, region);
 		if (region == SubmenuItemRegion.IconRight) {
 			ResetIconRightStates(item.parentId);
 			item.SetIconRightState(true);
@@ -164,6 +165,5 @@ public class kSubmenu : kAsset {
 				item.SetIconLeftState(true);
 			}
 		}
-		k.events.DoSubmenuItemClick(parentItem, item, region);
 	}
 }

@@ -14,8 +14,11 @@ public class kUtils : MonoBehaviour {
 		return string.IsNullOrEmpty(s);
 	}
 
+	/// <summary>
+	/// Ignores case: language ids are compared both lowercased ("sr_la") and with the region uppercased ("sr_LA").
+	/// </summary>
 	public static bool StringsEqual(string a, string b) {
-		return StringsEqual(a, b, false);
+		return StringsEqual(a, b, true);
 	}
 
 	public static bool StringsEqual(string a, string b, bool ignoreCase) {

@@ -25,10 +25,10 @@ namespace Tests {
 					if (t.ContainsGenericParameters) continue;
 					RuntimeHelpers.RunClassConstructor(t.TypeHandle);
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						if (!f.IsLiteral && !f.IsInitOnly) statics.Add(new KeyValuePair<FieldInfo, object>(f, f.GetValue(null)));
+						if (!f.IsLiteral && !f.IsInitOnly) statics.Add(new KeyValuePair<FieldInfo, object>(f, Copy(f.GetValue(null))));
 				}
 			} else {
-				foreach (var s in statics) s.Key.SetValue(null, s.Value);
+				foreach (var s in statics) s.Key.SetValue(null, Copy(s.Value));
 			}
 			EngineLoop.Reset();
 			EngineLoop.throwExceptions = true;
@@ -37,6 +37,18 @@ namespace Tests {
 			options.mode = mode;
 			Host.Scenes.Setup(options);
 			return options;
+		}
+
+		/// <summary>Arrays and collections come back as new copies of their start contents, so no test sees another's items.</summary>
+		private static object Copy(object value) {
+			if (value is Array array) return array.Clone();
+			if ((value is System.Collections.IDictionary || value is System.Collections.IList) && value.GetType().GetConstructor(Type.EmptyTypes) != null) {
+				object copy = Activator.CreateInstance(value.GetType());
+				if (value is System.Collections.IDictionary d) foreach (System.Collections.DictionaryEntry e in d) ((System.Collections.IDictionary)copy).Add(e.Key, e.Value);
+				else foreach (object item in (System.Collections.IList)value) ((System.Collections.IList)copy).Add(item);
+				return copy;
+			}
+			return value;
 		}
 
 		public static void Frames(int n) { Host.Program.Frames(n); }

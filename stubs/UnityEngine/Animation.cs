@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's legacy animation: Animation, AnimationState, AnimationClip, AnimationEvent and their
 // enums. Nothing is moved: clips keep their length and settings; the states' time advances every frame
-// (Time.deltaTime times speed) and follows the wrap mode.
+// (Time.deltaTime times speed) and follows the wrap mode. Curves on script fields are applied (the engine
+// animates a script's serialized fields; a bool is true where its curve is not 0).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -36,9 +37,24 @@ namespace UnityEngine {
 			string key = relativePath + "/" + (type != null ? type.Name : "") + "/" + propertyName;
 			if (curve == null) { curves.Remove(key); return; }
 			curves[key] = curve;
+			if (type != null && typeof(MonoBehaviour).IsAssignableFrom(type)) fieldCurves[key] = new KeyValuePair<string, Type>(relativePath, type);
 		}
 
-		public void ClearCurves() { curves.Clear(); }
+		readonly Dictionary<string, KeyValuePair<string, Type>> fieldCurves = new Dictionary<string, KeyValuePair<string, Type>>();
+
+		/// Sets the script fields that the clip's curves animate, on the object and the children the paths name.
+		internal void ApplyFieldCurves(GameObject root, float time) {
+			foreach (KeyValuePair<string, KeyValuePair<string, Type>> f in fieldCurves) {
+				Transform t = string.IsNullOrEmpty(f.Value.Key) ? root.transform : root.transform.Find(f.Value.Key);
+				Component c = t != null ? t.GetComponent(f.Value.Value) : null;
+				System.Reflection.FieldInfo field = c != null ? f.Value.Value.GetField(f.Key.Substring(f.Key.LastIndexOf('/') + 1)) : null;
+				if (field == null) continue;
+				float v = curves[f.Key].Evaluate(time);
+				field.SetValue(c, field.FieldType == typeof(bool) ? (object)(v != 0f) : field.FieldType == typeof(int) ? (object)(int)v : v);
+			}
+		}
+
+		public void ClearCurves() { curves.Clear(); fieldCurves.Clear(); }
 
 		public void AddEvent(AnimationEvent evt) { eventList.Add(evt); }
 
@@ -287,7 +303,9 @@ namespace UnityEngine {
 			bool finished = false;
 			foreach (AnimationState s in states.ToArray()) {
 				if (!s.playing) continue;
+				float end = s.length;
 				if (!s.Advance(dt)) finished = true;
+				if (s.clip != null) s.clip.ApplyFieldCurves(gameObject, s.playing ? s.time : end);
 			}
 			if (finished && queue.Count > 0 && !isPlaying) {
 				string next = queue[0];

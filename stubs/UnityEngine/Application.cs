@@ -13,7 +13,9 @@ namespace UnityEngine {
 		public static string temporaryCachePath = Path.Combine(Path.GetTempPath(), "UnityStandIn", "cache");
 		public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
 		public static RuntimePlatform platform = RuntimePlatform.WindowsPlayer;
-		public static bool isPlaying { get { return true; } }
+		/// <summary>False outside play mode, while an editor tool runs (tests set it, as the editor would): the engine loop then
+		/// calls only [ExecuteInEditMode] scripts. Reset() makes it true again.</summary>
+		public static bool isPlaying = true;
 		public static bool isEditor { get { return false; } }
 		public static bool isWebPlayer { get { return platform == RuntimePlatform.OSXWebPlayer || platform == RuntimePlatform.WindowsWebPlayer; } }
 		public static bool isMobilePlatform { get { return platform == RuntimePlatform.IPhonePlayer || platform == RuntimePlatform.Android; } }
@@ -48,9 +50,15 @@ namespace UnityEngine {
 			if (logCallbackThreaded != null) logCallbackThreaded(condition, stackTrace, type);
 		}
 
+		static bool quitting;
+
+		/// <summary>Asks to quit and calls OnApplicationQuit everywhere; a Quit() asked for from an OnApplicationQuit
+		/// is ignored (the engine is already quitting).</summary>
 		public static void Quit() {
 			quitRequested = true;
-			EngineLoop.CallOnAll("OnApplicationQuit");
+			if (quitting) return;
+			quitting = true;
+			try { EngineLoop.CallOnAll("OnApplicationQuit"); } finally { quitting = false; }
 		}
 
 		public static void CancelQuit() { quitRequested = false; }
@@ -77,6 +85,7 @@ namespace UnityEngine {
 		static string NameOf(int index) { return index >= 0 && index < levelNames.Count ? levelNames[index] : index.ToString(); }
 
 		internal static void Reset() {
+			isPlaying = true;
 			quitRequested = false;
 			logCallback = null;
 			logCallbackThreaded = null;

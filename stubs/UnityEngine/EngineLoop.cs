@@ -1,15 +1,18 @@
 // Stands in for the Unity engine's player loop: the scene's objects, the lifecycle calls (found by name through
 // reflection, whatever their visibility), coroutines, Invoke, the GUI pass, the destroy queue and level loading.
 //
-// RunFrame(): Time advances 1/30 s * timeScale; pending Awake/OnEnable; Start; Update; coroutines and Invokes;
-// LateUpdate; GUI pass (each pending input Event, then one Repaint); WaitForEndOfFrame coroutines; destroy queue;
-// level loads; per-frame input reset.
+// RunFrame(): Time advances 1/30 s * timeScale; pending Awake/OnEnable; Start; FixedUpdate (once, fixedDeltaTime = the
+// frame step); OnMouse* messages (a ray through Input.mousePosition of Camera.main against the colliders); Update;
+// coroutines and Invokes;
+// LateUpdate; GUI pass (each pending input Event, then one Repaint; OnGUIs ordered by GUI.depth); WaitForEndOfFrame coroutines; destroy queue;
+// level loads; per-frame input reset. Outside play mode (Application.isPlaying false) only [ExecuteInEditMode] scripts run.
 // Awake/OnEnable run at once when a component is added to (or its object becomes) active inside a frame; outside a
 // frame (the host building a scene, or tests) and between BeginLoad()/EndLoad() they wait for the next flush, so that
 // the builder can set fields first, as a scene file would.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine {
@@ -53,6 +56,8 @@ namespace UnityEngine {
 				foreach (int level in levelLoadedMessages.ToArray()) CallOnAll("OnLevelWasLoaded", level);
 				levelLoadedMessages.Clear();
 				StartPass();
+				if (Time.timeScale > 0f) CallPass("FixedUpdate");
+				MousePass();
 				CallPass("Update");
 				CoroutinePass(false);
 				InvokePass();
@@ -75,6 +80,7 @@ namespace UnityEngine {
 			gameObjects.Clear(); components.Clear(); scriptableObjects.Clear();
 			pending.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); levelLoads.Clear(); levelLoadedMessages.Clear();
 			inFrame = false; inEndOfFramePass = false; loadDepth = 0; assetDepth = 0;
+			mouseOver = null; mouseDownOn = null;
 			frameCount = 0;
 			Time.Reset();
 			Input.Reset();
@@ -83,6 +89,7 @@ namespace UnityEngine {
 			Random.Reset();
 			GUI.drawn.Clear();
 			Event.ClearPending();
+			guiDepths.Clear();
 			GUIUtility.ResetAll();
 			Event.current = null;
 		}
@@ -114,9 +121,14 @@ namespace UnityEngine {
 			}
 		}
 
+		/// <summary>Outside play mode only [ExecuteInEditMode] scripts run, as in the editor.</summary>
+		static bool Runs(Component c) {
+			return Application.isPlaying || c.GetType().IsDefined(typeof(ExecuteInEditMode), true);
+		}
+
 		static void StartPass() {
 			foreach (Component c in components.ToArray()) {
-				if (c.m_Destroyed || !c.m_Awoken || c.m_Started || !IsEnabled(c) || !c.m_GameObject.activeInHierarchy) continue;
+				if (!Runs(c) || c.m_Destroyed || !c.m_Awoken || c.m_Started || !IsEnabled(c) || !c.m_GameObject.activeInHierarchy) continue;
 				c.m_Started = true;
 				CallIfExists(c, "Start");
 			}
@@ -124,24 +136,71 @@ namespace UnityEngine {
 
 		static void CallPass(string method) {
 			foreach (Component c in components.ToArray()) {
-				if (c.m_Destroyed || !c.m_Started || !IsEnabled(c) || !c.m_GameObject.activeInHierarchy) continue;
+				if (!Runs(c) || c.m_Destroyed || !c.m_Started || !IsEnabled(c) || !c.m_GameObject.activeInHierarchy) continue;
 				CallIfExists(c, method);
 			}
 		}
 
-		static void GuiPass() {
-			foreach (Event e in Event.TakePending()) GuiEvent(e);
-			GuiEvent(new Event { type = EventType.Repaint });
+		static GameObject mouseOver, mouseDownOn;
+
+		/// <summary>OnMouseDown/Up/UpAsButton/Drag/Enter/Over/Exit to the collider under the mouse, as the engine sends them.</summary>
+		static void MousePass() {
+			if (!Application.isPlaying) return;
+			Camera cam = Camera.main;
+			GameObject hit = null;
+			RaycastHit info;
+			if (cam != null && Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out info, cam.farClipPlane, cam.cullingMask & cam.eventMask) && info.collider != null)
+				hit = info.collider.gameObject;
+			if (Input.GetMouseButtonDown(0)) {
+				mouseDownOn = hit;
+				if (hit != null) SendMessage(hit, "OnMouseDown", null, false, SendMessageOptions.DontRequireReceiver);
+			} else if (Input.GetMouseButtonUp(0)) {
+				if (mouseDownOn != null) {
+					if (hit == mouseDownOn) SendMessage(mouseDownOn, "OnMouseUpAsButton", null, false, SendMessageOptions.DontRequireReceiver);
+					SendMessage(mouseDownOn, "OnMouseUp", null, false, SendMessageOptions.DontRequireReceiver);
+					mouseDownOn = null;
+				}
+			} else if (mouseDownOn != null && Input.GetMouseButton(0)) {
+				SendMessage(mouseDownOn, "OnMouseDrag", null, false, SendMessageOptions.DontRequireReceiver);
+			}
+			if (hit != mouseOver) {
+				if (mouseOver != null) SendMessage(mouseOver, "OnMouseExit", null, false, SendMessageOptions.DontRequireReceiver);
+				if (hit != null) SendMessage(hit, "OnMouseEnter", null, false, SendMessageOptions.DontRequireReceiver);
+			}
+			if (hit != null) SendMessage(hit, "OnMouseOver", null, false, SendMessageOptions.DontRequireReceiver);
+			mouseOver = hit;
 		}
 
+		static void GuiPass() {
+			foreach (Event e in Event.TakePending()) GuiEvent(e);
+			GuiEvent(Event.Repaint(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y)));
+		}
+
+		/// Each behaviour's GUI.depth as its last OnGUI left it (0 until then).
+		static readonly Dictionary<Component, int> guiDepths = new Dictionary<Component, int>();
+
+		/// OnGUI of each behaviour by its GUI.depth, as the engine orders them: the Repaint back to front (highest depth
+		/// first, so the front-most is drawn last), input events front to back (lowest depth first, so the front-most
+		/// can use the event before those behind it see it).
 		static void GuiEvent(Event e) {
 			Event.current = e;
 			if (e.type == EventType.Repaint) GUI.drawn.Clear();
+			List<Component> list = new List<Component>();
 			foreach (Component c in components.ToArray()) {
-				if (!(c is Behaviour) || c.m_Destroyed || !c.m_Started || !IsEnabled(c) || !c.m_GameObject.activeInHierarchy) continue;
+				if (!(c is Behaviour) || !Runs(c) || c.m_Destroyed || !c.m_Started || !IsEnabled(c) || !c.m_GameObject.activeInHierarchy) continue;
 				if (Methods(c.GetType(), "OnGUI").Length == 0) continue;
+				list.Add(c);
+			}
+			int d;
+			Func<Component, int> depthOf = c => guiDepths.TryGetValue(c, out d) ? d : 0;
+			IEnumerable<Component> ordered = e.type == EventType.Repaint ? list.OrderByDescending(depthOf) : list.OrderBy(depthOf);
+			foreach (Component c in ordered.ToArray()) {
+				if (c.m_Destroyed || !IsEnabled(c) || !c.m_GameObject.activeInHierarchy) continue;
 				GUIUtility.BeginGUI();
+				GUI.depth = depthOf(c);
+				GUILayoutUtility.s_Owner = c.GetInstanceID();
 				CallIfExists(c, "OnGUI");
+				guiDepths[c] = GUI.depth;
 			}
 		}
 
@@ -203,6 +262,7 @@ namespace UnityEngine {
 
 		/// <summary>Awake (once) and OnEnable (when enabled) of a component on an active object.</summary>
 		static void Activate(Component c) {
+			if (!Runs(c)) return;
 			if (!c.m_Awoken) {
 				c.m_Awoken = true;
 				CallIfExists(c, "Awake");

@@ -56,7 +56,8 @@ namespace UnityEngine {
 		public Font font;
 		public int fontSize;
 		public FontStyle fontStyle = FontStyle.Normal;
-		public Material material;
+		/// The text's own material of the text shader (the engine gives the font's material when none is set).
+		public Material material = new Material(Shader.Find("GUI/Text Shader"));
 		public Vector2 pixelOffset;
 		public TextAnchor anchor = TextAnchor.UpperLeft;
 		public TextAlignment alignment = TextAlignment.Left;

@@ -14,6 +14,12 @@ namespace UnityEngine {
 			public bool isRoot;
 			public Rect rect;
 			public float availW, availH;
+			// The height the group may take downward when its own height is unknown (what is left of the known room above).
+			public float roomH;
+			// The width the group may take when its own width is unknown: what is left of the known room beside it, less
+			// what its parent drew after it the time before; and where its child groups ended (horizontal groups).
+			public float roomW;
+			public List<KeyValuePair<int, float>> childEnds = new List<KeyValuePair<int, float>>();
 			public RectOffset padding = new RectOffset();
 			public RectOffset margin = new RectOffset();
 			public float cursor;
@@ -44,10 +50,15 @@ namespace UnityEngine {
 		private static int s_GroupCounter;
 		/// By group number: content along the group's axis without flexible space (x), number of FlexibleSpaces (y).
 		private static readonly Dictionary<int, Vector2> s_FlexCache = new Dictionary<int, Vector2>();
+		/// By behaviour and group number: what its horizontal parent drew after it the time before.
+		private static readonly Dictionary<KeyValuePair<int, int>, float> s_TrailCache = new Dictionary<KeyValuePair<int, int>, float>();
+		/// The behaviour whose OnGUI runs (set by the frame loop), so that its groups' numbers are its own.
+		internal static int s_Owner;
 
 		internal static void ClearCaches() {
 			s_ScrollContent.Clear();
 			s_FlexCache.Clear();
+			s_TrailCache.Clear();
 		}
 
 		private static void Add(Group g) {
@@ -60,6 +71,7 @@ namespace UnityEngine {
 
 		private static void Remember(Group g) {
 			s_FlexCache[g.index] = new Vector2((g.vertical ? g.extentH : g.extentW) - g.flexUsed, g.flexCount);
+			foreach (KeyValuePair<int, float> end in g.childEnds) s_TrailCache[new KeyValuePair<int, int>(s_Owner, end.Key)] = Math.Max(0f, g.extentW - end.Value);
 		}
 
 		internal static void Reset() {
@@ -107,7 +119,19 @@ namespace UnityEngine {
 			g.padding = padding ?? new RectOffset();
 			g.availW = Math.Max(0f, rect.width - g.padding.horizontal);
 			g.availH = Math.Max(0f, rect.height - g.padding.vertical);
+			g.roomH = g.availH;
+			g.roomW = g.availW;
 			Add(g);
+		}
+
+		/// What is left of the known room beside an entry at local with margin m in g, less what followed it (trail).
+		private static float RoomW(Group g, Vector2 local, RectOffset m, float trail) {
+			return Math.Max(0f, (g.availW > 0f ? g.availW : g.roomW) - local.x - m.right - (g.vertical ? 0f : trail));
+		}
+
+		/// What is left of the known room above for an entry at local with margin m in g.
+		private static float Room(Group g, Vector2 local, RectOffset m) {
+			return Math.Max(0f, (g.availH > 0f ? g.availH : g.roomH) - local.y - m.bottom);
 		}
 
 		private static Group PopToRoot() {
@@ -226,12 +250,15 @@ namespace UnityEngine {
 			g.options = o;
 			g.availW = s.x > 0f ? Math.Max(0f, s.x - g.padding.horizontal) : 0f;
 			g.availH = s.y > 0f ? Math.Max(0f, s.y - g.padding.vertical) : 0f;
+			g.roomH = g.availH > 0f ? g.availH : Math.Max(0f, Room(parent, local, m) - g.padding.vertical);
 			if (content != null && content.RecordText.Length > 0) {
 				int before = GUI.drawn.Count;
 				GUI.Record("group", g.rect, content.RecordText);
 				if (GUI.drawn.Count > before) g.drawn = GUI.drawn[GUI.drawn.Count - 1];
 			}
 			Add(g);
+			float trail;
+			g.roomW = g.availW > 0f ? g.availW : Math.Max(0f, RoomW(parent, local, m, s_TrailCache.TryGetValue(new KeyValuePair<int, int>(s_Owner, g.index), out trail) ? trail : 0f) - g.padding.horizontal);
 		}
 
 		internal static Rect EndGroup() {
@@ -247,6 +274,7 @@ namespace UnityEngine {
 			Rect r = new Rect(g.rect.x, g.rect.y, w, h);
 			if (g.drawn != null) g.drawn.rect = GUIUtility.ToScreen(r);
 			Advance(parent, new Vector2(g.localX, g.localY), w, h, g.margin);
+			if (!parent.vertical) parent.childEnds.Add(new KeyValuePair<int, float>(g.index, parent.cursor + g.margin.right));
 			s_LastRect = r;
 			return r;
 		}
@@ -265,14 +293,21 @@ namespace UnityEngine {
 			if (o.expandWidth == null) o.expandWidth = true;
 			Vector2 s = Size(g, known ? content : Vector2.zero, background, o, null, m, false);
 			if (!o.height.HasValue && background.fixedHeight == 0f && o.expandHeight != true && known) s.y = Clamp(content.y, o.minHeight, o.maxHeight);
+			// An expanding scroll view in a group of unknown height takes the room left below it, as the engine stretches it.
+			if (!o.height.HasValue && background.fixedHeight == 0f && o.expandHeight == true && g.availH <= 0f && Room(g, local, m) > 0f) s.y = Room(g, local, m);
+			// One wider than the room left beside it (in a group of unknown width) is narrowed to that room, as the engine
+			// shrinks a scroll view to what its group gets.
+			float contentW = s.x;
+			if (!o.width.HasValue && background.fixedWidth == 0f && o.expandWidth != false && g.availW <= 0f && RoomW(g, local, m, 0f) > 0f && s.x > RoomW(g, local, m, 0f)) s.x = RoomW(g, local, m, 0f);
 			Advance(g, local, s.x, s.y, m);
 			Rect r = Inner(g, local, s.x, s.y);
 			Rect view = new Rect(0f, 0f, known ? Math.Max(content.x, 0f) : s.x, known ? content.y : s.y);
 			Vector2 result = GUI.BeginScrollView(r, scrollPosition, view, alwaysH, alwaysV, hStyle ?? GUI.skin.horizontalScrollbar, vStyle ?? GUI.skin.verticalScrollbar, background);
 			Group inner = new Group();
 			inner.vertical = true; inner.isRoot = true; inner.isScroll = true;
-			inner.rect = new Rect(0f, 0f, s.x, 0f);
-			inner.availW = s.x;
+			// The content keeps the width it had when the view was narrowed to its room.
+			inner.rect = new Rect(0f, 0f, contentW, 0f);
+			inner.availW = contentW;
 			inner.scrollRect = r;
 			inner.scrollKey = key;
 			Add(inner);

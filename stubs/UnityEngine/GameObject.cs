@@ -125,7 +125,15 @@ namespace UnityEngine {
 		public Component[] GetComponents(Type type) {
 			List<Component> r = new List<Component>();
 			foreach (Component c in m_Components) if (!c.m_Destroyed && type.IsInstanceOfType(c)) r.Add(c);
-			return r.ToArray();
+			return Typed(r, type);
+		}
+
+		/// As the engine gives them: an array of the asked component type (so a cast to Transform[] works).
+		static Component[] Typed(List<Component> r, Type type) {
+			if (!typeof(Component).IsAssignableFrom(type)) return r.ToArray();
+			Array a = Array.CreateInstance(type, r.Count);
+			for (int i = 0; i < r.Count; i++) a.SetValue(r[i], i);
+			return (Component[])a;
 		}
 
 		public T[] GetComponents<T>() { return Cast<T>(GetComponents(typeof(T))); }
@@ -145,7 +153,7 @@ namespace UnityEngine {
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive) {
 			List<Component> r = new List<Component>();
 			CollectInChildren(this, type, includeInactive, r);
-			return r.ToArray();
+			return Typed(r, type);
 		}
 
 		static void CollectInChildren(GameObject go, Type type, bool includeInactive, List<Component> r) {
@@ -172,7 +180,7 @@ namespace UnityEngine {
 			List<Component> r = new List<Component>();
 			for (Transform t = m_Transform; t != null; t = t.m_Parent)
 				if (includeInactive || t.m_GameObject.activeInHierarchy) r.AddRange(t.m_GameObject.GetComponents(type));
-			return r.ToArray();
+			return Typed(r, type);
 		}
 
 		public Component[] GetComponentsInParent(Type type) { return GetComponentsInParent(type, false); }

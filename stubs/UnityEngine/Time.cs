@@ -8,7 +8,7 @@ namespace UnityEngine {
 		public static float time;
 		public static float deltaTime;
 		public static float timeScale = 1f;
-		public static float fixedDeltaTime = 0.02f;
+		public static float fixedDeltaTime = frameStep;
 		public static float fixedTime { get { return time; } }
 		public static float unscaledTime;
 		public static float unscaledDeltaTime;
@@ -28,7 +28,7 @@ namespace UnityEngine {
 		}
 
 		internal static void Reset() {
-			time = 0f; deltaTime = 0f; timeScale = 1f; fixedDeltaTime = 0.02f;
+			time = 0f; deltaTime = 0f; timeScale = 1f; fixedDeltaTime = frameStep;
 			unscaledTime = 0f; unscaledDeltaTime = 0f; levelLoadTime = 0f;
 		}
 	}

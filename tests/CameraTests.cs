@@ -1,0 +1,408 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace Tests {
+
+	/// <summary>The scene's cameras in the running service (service J7–J12, J30).</summary>
+	public class CameraTests {
+
+		/// <summary>The sample project started alone and Ready, as the host's --service runs it;
+		/// addToScene puts more cameras into the scene before it starts, as a project scene holds them.</summary>
+		public static kService Ready(Action<GameObject> addToScene = null) {
+			World.Fresh();
+			var calls = ServiceStartTests.Calls();
+			var service = Host.Scenes.BuildService(Path.Combine(World.Server, "projects", "sample"));
+			if (addToScene != null) addToScene(service.gameObject);
+			World.Until(() => calls.Contains("OnReady"));
+			World.Until(() => k.cameraManager.GetCurrentTransition() == null);
+			World.Frames(5);
+			return service;
+		}
+
+		public static kCameraOrbit Orbit() { return (kCameraOrbit)k.cameraManager.GetCamera("Main Camera"); }
+
+		/// <summary>Adds a camera object under MAIN_CAMERA and appends it to the manager's list.</summary>
+		public static T AddCamera<T>(GameObject root, string name, Vector3 position) where T : kCameraControl {
+			GameObject cams = root.transform.Find(kConstants.MAIN_CAMERA).gameObject;
+			GameObject go = new GameObject(name);
+			go.transform.parent = cams.transform;
+			go.transform.position = position;
+			go.AddComponent<Camera>();
+			go.AddComponent<GUILayer>();
+			T camera = go.AddComponent<T>();
+			camera.target = root.transform.Find("Target");
+			var manager = cams.GetComponent<kCameraManager>();
+			var list = new List<kCameraControl>(manager.cameras) { camera };
+			manager.cameras = list.ToArray();
+			return camera;
+		}
+
+		/// <summary>A first-person camera on a character controller standing on a floor collider (layer 8).</summary>
+		public static kCameraFirstPerson AddWalker(GameObject root) {
+			GameObject floor = new GameObject("Floor");
+			floor.layer = 8;
+			floor.transform.parent = root.transform;
+			floor.AddComponent<BoxCollider>().size = new Vector3(200, 1, 200);
+			floor.transform.position = new Vector3(0, -0.5f, 0);
+			GameObject body = new GameObject("Walker");
+			body.transform.parent = root.transform;
+			body.transform.position = new Vector3(0, 1, 0);
+			var controller = body.AddComponent<CharacterController>();
+			var camera = AddCamera<kCameraFirstPerson>(root, "Walker Camera", new Vector3(0, 1.6f, 0));
+			camera.transform.parent = body.transform;
+			camera.controller = controller;
+			camera.clickSettings.floorLayer = 1 << 8;
+			camera.clickSettings.triggerDistance = 0.5f;
+			camera.clickSettings.triggerCheckY = false;
+			return camera;
+		}
+
+		private static void Wheel(float amount) {
+			Input.SetMousePosition(new Vector3(500, 400, 0));
+			Input.SetAxis("Mouse ScrollWheel", amount);
+			World.Frames(1);
+			Input.SetAxis("Mouse ScrollWheel", 0);
+		}
+
+		[Fact]
+		public void TheOrbitCameraOrbitsAroundItsTargetByALeftDrag() {
+			Ready();
+			var orbit = Orbit();
+			Assert.Same(orbit, k.cameraManager.GetCurrentCamera());
+			Vector3 start = orbit.transform.position;
+			float distance = Vector3.Distance(start, orbit.target.position);
+			Host.Program.Run("drag 400 400 600 400");
+			World.Frames(60);
+			Vector3 turned = orbit.transform.position;
+			Assert.True(Vector3.Distance(turned, start) > 1, "orbit moved: " + turned);
+			Assert.Equal(distance, Vector3.Distance(turned, orbit.target.position), 1);
+		}
+
+		[Fact]
+		public void TheWheelZoomsTheOrbitCameraWithinItsLimitsAndTheZoomBarFollows() {
+			Ready();
+			var orbit = Orbit();
+			orbit.zoomPositionMinimum = 4;
+			orbit.zoomPositionMaximum = 20;
+			orbit.zoomDamping = 30;
+			k.control.SetZoomVisible(true);
+			Wheel(5);
+			World.Frames(2);
+			Assert.Equal(20, Vector3.Distance(orbit.transform.position, orbit.target.position), 1);
+			Assert.True(k.zoomBar.enabled, "zoom bar shown");
+			Assert.Equal(1, k.zoomBar.GetValue(), 1);
+			Wheel(-5);
+			World.Frames(2);
+			Assert.Equal(4, Vector3.Distance(orbit.transform.position, orbit.target.position), 1);
+			Assert.Equal(0, k.zoomBar.GetValue(), 1);
+		}
+
+		[Fact]
+		public void WithPanningOnALeftDragMovesTheTargetWithinThePanRadius() {
+			Ready();
+			var orbit = Orbit();
+			k.control.SetPanningVisible(true);
+			k.control.SetPanning(true);
+			orbit.panRadius = 3;
+			Vector3 target = orbit.target.position;
+			Quaternion rotation = orbit.transform.rotation;
+			Host.Program.Run("drag 300 400 900 400");
+			World.Frames(60);
+			float moved = Vector3.Distance(orbit.target.position, target);
+			Assert.True(moved > 0.5f && moved <= 3.01f, "target moved " + moved);
+			Assert.Equal(0, Quaternion.Angle(rotation, orbit.transform.rotation), 1);
+		}
+
+		[Fact]
+		public void AutoRotationTurnsBackAtTheOrbitLimits() {
+			Ready();
+			var orbit = Orbit();
+			orbit.orbitMinimumX = -10;
+			orbit.orbitMaximumX = 10;
+			orbit.rotationSpeed = 60;
+			k.control.SetRotatingVisible(true);
+			k.control.SetRotating(true);
+			var first = orbit.rotationDirection;
+			World.Until(() => orbit.rotationDirection != first, 300);
+			World.Until(() => orbit.rotationDirection == first, 300);
+			float yaw = Mathf.DeltaAngle(0, orbit.transform.eulerAngles.y);
+			Assert.InRange(yaw, -10.5f, 10.5f);
+		}
+
+		[Fact]
+		public void TheFirstPersonCameraWalksAndTurnsByTheMoveAndTurnAxes() {
+			kCameraFirstPerson walker = null;
+			Ready(root => walker = AddWalker(root));
+			k.cameraManager.Switch("Walker Camera", FadingMethod.None);
+			World.Frames(5);
+			Assert.Same(walker, k.cameraManager.GetCurrentCamera());
+			Transform body = walker.controller.transform;
+			Vector3 start = body.position;
+			Input.SetKey(KeyCode.UpArrow, true);
+			World.Frames(30);
+			Input.SetKey(KeyCode.UpArrow, false);
+			Assert.Equal(start.z + 5, body.position.z, 0);
+			Assert.Equal(start.x, body.position.x, 2);
+			float yaw = walker.transform.eulerAngles.y;
+			Input.SetAxis("Turn", 1);
+			World.Frames(30);
+			Input.SetAxis("Turn", 0);
+			Assert.True(Mathf.DeltaAngle(yaw, walker.transform.eulerAngles.y) > 10, "turned to " + walker.transform.eulerAngles.y);
+		}
+
+		[Fact]
+		public void AClickOnTheFloorWalksThereAndStopsOnArrivalOrOnInput() {
+			kCameraFirstPerson walker = null;
+			// The camera looks down 30°, so the centre of the screen shows the floor ahead.
+			Ready(root => { walker = AddWalker(root); walker.transform.localEulerAngles = new Vector3(30, 0, 0); });
+			k.cameraManager.Switch("Walker Camera", FadingMethod.None);
+			World.Frames(5);
+			Host.Program.Run("clickat 512 384");
+			World.Frames(10);
+			Assert.True(walker.IsWalking(), "walking after the click");
+			Assert.True(k.fpsClickArrow.IsAttached());
+			World.Until(() => !walker.IsWalking(), 300);
+			Vector3 p = walker.controller.transform.position;
+			Assert.True(p.z > 1, "walked forward to " + p);
+
+			Host.Program.Run("clickat 512 384");
+			World.Frames(12);
+			Assert.True(walker.IsWalking());
+			Input.SetKey(KeyCode.LeftArrow, true);
+			World.Frames(1);
+			Input.SetKey(KeyCode.LeftArrow, false);
+			Assert.False(walker.IsWalking());
+		}
+
+		[Fact]
+		public void TheJoystickEventMovesAndTurnsTheFirstPersonCamera() {
+			kCameraFirstPerson walker = null;
+			Ready(root => walker = AddWalker(root));
+			k.cameraManager.Switch("Walker Camera", FadingMethod.None);
+			World.Frames(5);
+			Vector3 start = walker.controller.transform.position;
+			float yaw = walker.transform.eulerAngles.y;
+			k.events.DoJoystickMoveTurn(1f, 1f);
+			World.Frames(30);
+			k.events.DoJoystickMoveTurn(0f, 0f);
+			Assert.True(Vector3.Distance(start, walker.controller.transform.position) > 2);
+			Assert.True(Mathf.DeltaAngle(yaw, walker.transform.eulerAngles.y) > 10);
+		}
+
+		[Fact]
+		public void TheFreeViewCameraLooksByADragWithinItsLimits() {
+			kCameraFreeview free = null;
+			Ready(root => { free = AddCamera<kCameraFreeview>(root, "Free", new Vector3(0, 2, -5)); free.lookMinimumX = -20; free.lookMaximumX = 20; free.damping = 0; });
+			k.cameraManager.Switch("Free", FadingMethod.None);
+			World.Frames(5);
+			float yaw = free.transform.eulerAngles.y;
+			Host.Program.Run("drag 100 400 1000 400");
+			World.Frames(10);
+			float turned = Mathf.DeltaAngle(yaw, free.transform.eulerAngles.y);
+			Assert.Equal(20, Mathf.Abs(turned), 1);
+		}
+
+		[Fact]
+		public void FixedAnimatedAndPrototypeCamerasKeepLookingAtTheTarget() {
+			kCameraFixed fix = null; kCameraAnimated anim = null; kCameraPrototype proto = null;
+			Ready(root => {
+				fix = AddCamera<kCameraFixed>(root, "Fixed", new Vector3(5, 5, 5));
+				anim = AddCamera<kCameraAnimated>(root, "Animated", new Vector3(-5, 1, 0));
+				proto = AddCamera<kCameraPrototype>(root, "Prototype", new Vector3(0, 9, 0));
+			});
+			Assert.True(anim.HasFlag(CameraFlag.Animated) && anim.HasFlag(CameraFlag.SwitchOnly));
+			Transform target = fix.target;
+			foreach (kCameraControl c in new kCameraControl[] { fix, anim }) {
+				k.cameraManager.Switch(c.name, FadingMethod.None);
+				World.Frames(3);
+				c.transform.position += new Vector3(1, 2, 0);
+				World.Frames(2);
+				Vector3 look = (target.position - c.transform.position).normalized;
+				Assert.True(Vector3.Angle(c.transform.forward, look) < 1, c.name + " looks at the target");
+			}
+			k.cameraManager.Switch("Prototype", FadingMethod.None);
+			World.Frames(3);
+			Assert.Same(proto, k.cameraManager.GetCurrentCamera());
+			Assert.True(proto.IsEnabled() && !fix.IsEnabled() && !anim.IsEnabled());
+		}
+
+		/// <summary>Records the camera events the service broadcasts, as "Name from>to" (with the fade method if any).</summary>
+		public class CameraEvents : MonoBehaviour {
+			public List<string> log = new List<string>();
+			private void Add(string name, object[] p) {
+				FadingStruct fade = p[p.Length - 1] as FadingStruct;
+				log.Add(name + " " + ((kCameraControl)p[0]).name + ">" + ((kCameraControl)p[1]).name + (p.Length > 3 ? " " + p[2] + (p[3] != null ? " flying" : "") : "") + (fade != null ? " " + fade.method : ""));
+			}
+			public void OnBeforeCameraChange(object[] p) { Add("Before", p); }
+			public void OnCameraFadedOut(object[] p) { Add("FadedOut", p); }
+			public void OnCameraFadingIn(object[] p) { Add("FadingIn", p); }
+			public void OnCameraChanged(object[] p) { Add("Changed", p); }
+		}
+
+		[Fact]
+		public void TheLoaderCameraFadesBackToTheOriginalCameraWithEventsInOrder() {
+			CameraEvents events = null;
+			Ready(root => events = root.AddComponent<CameraEvents>());
+			string loader = kConstants.LOADER_CAMERA_OBJECT;
+			Assert.Equal(new[] {
+				"Before " + loader + ">Main Camera Switch SolidColor", "FadedOut " + loader + ">Main Camera SolidColor",
+				"FadingIn " + loader + ">Main Camera SolidColor", "Changed " + loader + ">Main Camera Switch SolidColor" }, events.log);
+			Assert.Equal(0, k.cameraManager.GetCurrentCameraIndex());
+			Assert.True(Orbit().IsEnabled());
+			Assert.False(k.cameraManager.GetCamera(1).IsEnabled());
+		}
+
+		[Fact]
+		public void SwitchingByIndexOrNameCutsFadesOrFlies() {
+			CameraEvents events = null;
+			kCameraFixed fix = null;
+			Ready(root => { events = root.AddComponent<CameraEvents>(); fix = AddCamera<kCameraFixed>(root, "Fixed", new Vector3(8, 3, 0)); });
+			events.log.Clear();
+			int index = k.cameraManager.GetCameraIndex(fix);
+
+			k.cameraManager.Switch(index, FadingMethod.None);
+			Assert.Same(fix, k.cameraManager.GetCurrentCamera());
+			World.Frames(1);
+			Assert.Equal(new[] { "Before Main Camera>Fixed Switch", "Changed Main Camera>Fixed Switch" }, events.log);
+
+			events.log.Clear();
+			k.cameraManager.Switch("Main Camera", FadingMethod.SolidColor);
+			World.Frames(1);
+			Assert.True(k.cameraManager.IsFading());
+			Assert.Same(fix, k.cameraManager.GetCurrentCamera());
+			World.Until(() => k.cameraManager.GetCurrentTransition() == null);
+			Assert.Equal(new[] { "Before Fixed>Main Camera Switch SolidColor", "FadedOut Fixed>Main Camera SolidColor",
+				"FadingIn Fixed>Main Camera SolidColor", "Changed Fixed>Main Camera Switch SolidColor" }, events.log);
+
+			events.log.Clear();
+			Vector3 from = Orbit().transform.position;
+			k.cameraManager.Match(index);
+			World.Frames(3);
+			Assert.True(k.cameraManager.IsFlying());
+			Vector3 midway = Orbit().transform.position;
+			Assert.True(Vector3.Distance(midway, from) > 0.1f && Vector3.Distance(midway, fix.transform.position) > 0.1f, "on the way: " + midway);
+			World.Until(() => k.cameraManager.GetCurrentTransition() == null);
+			Assert.Same(fix, k.cameraManager.GetCurrentCamera());
+			Assert.Equal(new[] { "Before Main Camera>Fixed Match flying", "Changed Main Camera>Fixed Match flying" }, events.log);
+			Assert.Equal(from, Orbit().transform.position);
+		}
+
+		[Fact]
+		public void AnaglyphAndSplitExcludeEachOtherAndTheEyesFollowTheCurrentCamera() {
+			kCameraFixed fix = null;
+			Ready(root => fix = AddCamera<kCameraFixed>(root, "Fixed", new Vector3(8, 3, 0)));
+			k.control.SetAnaglyph(true);
+			World.Frames(1);
+			Assert.Same(Orbit(), k.anaglyph.GetReferenceCamera());
+			Assert.Same(Orbit().transform, k.anaglyph.GetLeftCamera().transform.parent);
+			Assert.NotNull(k.anaglyph.GetLeftCamera().targetTexture);
+			var updates = new List<string>();
+			var page = Application.externalCallReceiver;
+			Application.externalCallReceiver = (name, args) => { if (name == "OnUpdateDbinitData") updates.Add(string.Join(",", args)); page(name, args); };
+			k.control.SetSplit(true);
+			World.Frames(1);
+			Assert.True(kGlobals.split);
+			Assert.Contains("settings,split,True", updates);
+			Assert.Contains("settings,anaglyph,False", updates);
+			Assert.Null(k.anaglyph.GetRightCamera().targetTexture);
+			Assert.Equal(0.5f, k.anaglyph.GetRightCamera().rect.x);
+			k.cameraManager.Switch("Fixed", FadingMethod.None);
+			World.Frames(1);
+			Assert.Same(fix, k.anaglyph.GetReferenceCamera());
+			Assert.Single(Orbit().GetComponentsInChildren<Camera>());
+			k.control.SetNoStereoscopy();
+			World.Frames(1);
+			Assert.Null(k.anaglyph.GetReferenceCamera());
+			Assert.Single(fix.GetComponentsInChildren<Camera>());
+		}
+
+		[Fact]
+		public void FollowControllableCameraKeepsItsDistanceWhileTheFollowedCameraIsOn() {
+			Ready();
+			var orbit = Orbit();
+			GameObject follower = new GameObject("Follower");
+			follower.transform.position = new Vector3(0, 0, -4);
+			var follow = follower.AddComponent<FollowControllableCamera>();
+			follow.target = orbit.target.gameObject;
+			follow.followedCamera = orbit;
+			Host.Program.Run("drag 400 400 700 300");
+			World.Frames(30);
+			Assert.Equal(4, Vector3.Distance(follower.transform.position, orbit.target.position), 2);
+			Assert.True(Vector3.Angle(follower.transform.forward, orbit.transform.forward) < 1);
+			k.cameraManager.Switch(1, FadingMethod.None);
+			World.Frames(2);
+			Assert.Equal(new Vector3(0, 0, -4), follower.transform.position);
+		}
+
+		[Fact]
+		public void ADragThatStartsOverTheToolBarDoesNotOrbitEvenWhenItLeavesTheBar() {
+			Ready();
+			var orbit = Orbit();
+			Vector3 start = orbit.transform.position;
+			Vector2 bar = Host.Program.FindControl("Tool Button help");
+			Host.Program.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "drag {0} {1} 900 500", bar.x, bar.y));
+			World.Frames(30);
+			Assert.Equal(start, orbit.transform.position);
+		}
+
+		[Fact]
+		public void MatchToASwitchOnlyCameraSwitchesAndAChangeDuringAnotherIsIgnored() {
+			CameraEvents events = null;
+			kCameraAnimated anim = null;
+			Ready(root => { events = root.AddComponent<CameraEvents>(); anim = AddCamera<kCameraAnimated>(root, "Animated", new Vector3(-5, 1, 0)); });
+			events.log.Clear();
+			k.cameraManager.Match("Animated");
+			Assert.False(k.cameraManager.IsFlying());
+			Assert.Same(anim, k.cameraManager.GetCurrentCamera());
+			World.Frames(1);
+			Assert.Equal(new[] { "Before Main Camera>Animated Switch", "Changed Main Camera>Animated Switch" }, events.log);
+
+			k.cameraManager.Switch("Main Camera", FadingMethod.SolidColor);
+			World.Frames(2);
+			k.cameraManager.Switch(1, FadingMethod.None);
+			k.cameraManager.Match(1);
+			World.Until(() => k.cameraManager.GetCurrentTransition() == null);
+			Assert.Same(Orbit(), k.cameraManager.GetCurrentCamera());
+			Assert.Equal(6, events.log.Count);
+		}
+
+		[Fact]
+		public void AReversedFlightFliesTheNewCameraFromTheOldPoseAndAViewFadeSwapsAtOnce() {
+			CameraEvents events = null;
+			kCameraFixed fix = null;
+			Ready(root => { events = root.AddComponent<CameraEvents>(); fix = AddCamera<kCameraFixed>(root, "Fixed", new Vector3(8, 3, 0)); });
+			Vector3 fixedPose = fix.transform.position;
+			Orbit().flyingReversed = true;
+			k.cameraManager.Match("Fixed");
+			Assert.Same(fix, k.cameraManager.GetCurrentCamera());
+			Assert.Equal(Orbit().transform.position, fix.transform.position);
+			World.Until(() => k.cameraManager.GetCurrentTransition() == null);
+			Assert.Equal(fixedPose, fix.transform.position);
+
+			events.log.Clear();
+			k.cameraManager.Switch("Main Camera", FadingMethod.CameraView);
+			Assert.Same(Orbit(), k.cameraManager.GetCurrentCamera());
+			Assert.True(k.cameraManager.IsFading());
+			Assert.Equal(new[] { "Before Fixed>Main Camera Switch CameraView", "FadedOut Fixed>Main Camera CameraView", "FadingIn Fixed>Main Camera CameraView" }, events.log);
+			World.Until(() => k.cameraManager.GetCurrentTransition() == null);
+			Assert.Equal("Changed Fixed>Main Camera Switch CameraView", events.log[3]);
+		}
+
+		[Fact]
+		public void ThePerformanceLevelScalesTheCurrentCamerasShadowDistance() {
+			Ready();
+			Orbit().shadowDistance = 300;
+			World.Frames(1);
+			Assert.Equal(300, QualitySettings.shadowDistance);
+			k.performance.level = PerformanceLevel.Medium;
+			World.Frames(1);
+			Assert.Equal(100, QualitySettings.shadowDistance);
+			k.performance.level = PerformanceLevel.Low;
+			World.Frames(1);
+			Assert.Equal(30, QualitySettings.shadowDistance);
+		}
+	}
+}

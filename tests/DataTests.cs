@@ -1,0 +1,319 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using LitJson;
+using UnityEngine;
+using Xunit;
+
+namespace Tests {
+
+	/// <summary>The service's data (issue 3): project files by file:// URLs, languages, external files and audio.</summary>
+	public class DataTests {
+
+		/// <summary>Records the external file events that kEvents sends.</summary>
+		public class Receiver : MonoBehaviour {
+			public List<object[]> loaded = new List<object[]>();
+			public List<object[]> errors = new List<object[]>();
+			// The control bar's thumbnails load by their path as id; the tests' own ids have no '/'.
+			void OnExternalLoaded(object[] p) { if (!((string)p[0]).Contains("/")) loaded.Add(p); }
+			void OnExternalLoadError(object[] p) { if (!((string)p[0]).Contains("/")) errors.Add(p); }
+		}
+
+		/// <summary>A copy of the sample server (service folder and the sample project); returns the project folder.</summary>
+		static string CopyOfSample() {
+			string root = Path.Combine(Path.GetTempPath(), "renderplayer-tests", Guid.NewGuid().ToString("N"));
+			Copy(Path.Combine(World.Server, "service"), Path.Combine(root, "service"));
+			Copy(Path.Combine(World.Server, "projects", "sample"), Path.Combine(root, "projects", "sample"));
+			return Path.Combine(root, "projects", "sample");
+		}
+
+		static void Copy(string from, string to) {
+			Directory.CreateDirectory(to);
+			foreach (string f in Directory.GetFiles(from)) File.Copy(f, Path.Combine(to, Path.GetFileName(f)));
+			foreach (string d in Directory.GetDirectories(from)) Copy(d, Path.Combine(to, Path.GetFileName(d)));
+		}
+
+		static void Replace(string file, string from, string to) {
+			string text = File.ReadAllText(file);
+			Assert.Contains(from, text);
+			File.WriteAllText(file, text.Replace(from, to));
+		}
+
+		/// <summary>Starts the service on the project folder and runs it until the page hears OnReady.</summary>
+		static List<string> StartReady(string projectDir, Action<kService> before = null) {
+			var calls = ServiceStartTests.Calls();
+			var service = Host.Scenes.BuildService(projectDir);
+			if (before != null) before(service);
+			World.Until(() => calls.Contains("OnReady"));
+			return calls;
+		}
+
+		static string Sample { get { return Path.Combine(World.Server, "projects", "sample"); } }
+
+		// J1
+		[Fact]
+		public void ProjectDataIsReadFromTheProjectFolderByFileUrls() {
+			World.Fresh();
+			StartReady(Sample);
+			Assert.StartsWith("file://", k.dataSource.GetProjectRelativeFileUrl("dbinit.json"));
+			Assert.Equal("sample", kJson.JsonToString(kData.dbinit["id"]));
+			Assert.True(kJson.JsonContainsKey(kData.service, "settings/volume"));
+			Assert.Equal("Első ablak", kData.language.dataXML.children[0].attributes["cim"]);
+			Assert.Equal("Minta projekt", kJson.JsonToString(kData.language.dbinit["title"]));
+			var phases = k.configData.config.narrationPhaseManager.narrations[0].languages[0].phases;
+			Assert.Equal(new[] { NarrationPhaseManagerPhaseType.Begin, NarrationPhaseManagerPhaseType.Stretch }, Array.ConvertAll(phases, p => p.type));
+			Assert.True(phases[1].skip);
+		}
+
+		// J1, the dbinit the host passes (ExternalInitialize) with the additive overrides a launcher adds
+		[Fact]
+		public void APassedDbinitWithAdditiveOverridesReplacesTheProjectFileAndABrokenOneIsALoadError() {
+			World.Fresh();
+			string passed = "{\"id\":\"passed\",\"settings\":{\"languages\":[\"hu\",\"en\"],\"language\":\"hu\",\"volume\":0.5}}";
+			StartReady(Sample, service => {
+				service.transform.Find(kConstants.MAIN_DATA).GetComponent<kDataSource>().SetPassedDbinitString(passed);
+				var dbinitData = service.transform.Find(kConstants.MAIN_DATA).gameObject.AddComponent<DbInitData>();
+				dbinitData.additiveDbInitJsons = new[] { JsonMapper.ToObject("{\"settings\":{\"language\":\"en\"}}") };
+			});
+			Assert.Equal("passed", kJson.JsonToString(kData.dbinit["id"]));
+			Assert.Equal(0.5f, kJson.JsonToFloat(kData.dbinit["settings"]["volume"]));
+			Assert.Equal("en", kData.language.id);
+
+			World.Fresh();
+			var calls = ServiceStartTests.Calls();
+			var broken = Host.Scenes.BuildService(Sample);
+			broken.transform.Find(kConstants.MAIN_DATA).GetComponent<kDataSource>().SetPassedDbinitString("{\"id\":");
+			World.Frames(60);
+			Assert.Contains("OnDataLoadError", calls);
+			Assert.DoesNotContain("OnReady", calls);
+		}
+
+		// J5
+		[Fact]
+		public void TheDefaultLanguageLoadsFirstAndAnotherLoadsWhenChosen() {
+			World.Fresh();
+			StartReady(Sample);
+			Assert.Equal("hu", kData.language.id);
+			Assert.Null(k.data.GetLanguageStruct("en").dbinit);
+			Assert.NotNull(k.data.GetLanguageStruct("hu").flags.large);
+			k.control.SetLanguage("en");
+			World.Until(() => kData.language.id == "en");
+			Assert.Equal("Sample project", kJson.JsonToString(kData.language.dbinit["title"]));
+			Assert.True(kJson.JsonContainsKey(kData.language.service, "pages/help"));
+
+			World.Fresh();
+			StartReady(Sample);
+			k.control.SetSecondaryLanguage("en");
+			World.Until(() => k.data.GetLanguageStruct("en").service != null);
+			World.Frames(1);
+			Assert.Equal("hu", kData.language.id);
+			Assert.Equal("en", k.data.secondaryLanguageId);
+		}
+
+		// J5 fallbacks: no language data XML is only a warning, no flag takes the default one, the service
+		// language file comes from beside the application when the service folder lacks it; no dbinit.lang is an error.
+		[Fact]
+		public void LanguageStagesFallBackWhenFilesAreMissing() {
+			World.Fresh();
+			string project = CopyOfSample();
+			string server = Path.GetDirectoryName(Path.GetDirectoryName(project));
+			File.Delete(Path.Combine(project, "languages", "hu", "data", "data.xml"));
+			File.Delete(Path.Combine(server, "service", "flags", "large", "flag_hu.png"));
+			string appService = Path.Combine(Application.dataPath, "..", "service", "js", "languages", "hu");
+			Directory.CreateDirectory(appService);
+			File.Move(Path.Combine(server, "service", "languages", "hu", "service.lang"), Path.Combine(appService, "service.lang"));
+			StartReady(project);
+			Assert.Null(kData.language.dataXML);
+			Assert.Equal(Resources.Load(kConstants.FLAG_DEFAULT_LARGE, typeof(Texture2D)), kData.language.flags.large);
+			Assert.True(kJson.JsonContainsKey(kData.language.service, "pages/help"));
+
+			File.Move(Path.Combine(appService, "service.lang"), Path.Combine(server, "service", "languages", "hu", "service.lang"));
+			World.Fresh();
+			File.Delete(Path.Combine(project, "languages", "hu", "dbinit.lang"));
+			var calls = ServiceStartTests.Calls();
+			Host.Scenes.BuildService(project);
+			World.Frames(120);
+			Assert.Contains("OnDataLoadError", calls);
+			Assert.DoesNotContain("OnReady", calls);
+		}
+
+		// J5: Serbian Latin has no files of its own; it reads the Serbian (Cyrillic) ones transliterated.
+		[Fact]
+		public void SerbianLatinReadsTheSerbianFilesTransliterated() {
+			World.Fresh();
+			string project = CopyOfSample();
+			string server = Path.GetDirectoryName(Path.GetDirectoryName(project));
+			JsonData dbinit = JsonMapper.ToObject(File.ReadAllText(Path.Combine(project, "dbinit.json")));
+			dbinit["settings"]["languages"] = JsonMapper.ToObject("[\"sr_la\", \"hu\"]");
+			dbinit["settings"]["language"] = "sr_LA";
+			File.WriteAllText(Path.Combine(project, "dbinit.json"), dbinit.ToJson());
+			Directory.Move(Path.Combine(project, "languages", "en"), Path.Combine(project, "languages", "sr"));
+			Replace(Path.Combine(project, "languages", "sr", "dbinit.lang"), "Sample project", "Пример пројекта Џеј");
+			Directory.Move(Path.Combine(server, "service", "languages", "en"), Path.Combine(server, "service", "languages", "sr"));
+			StartReady(project);
+			Assert.Equal("sr_la", kData.language.id);
+			Assert.Equal("Primer projekta Džej", kJson.JsonToString(kData.language.dbinit["title"]));
+		}
+
+		// J23
+		[Fact]
+		public void ExternalFilesLoadByIdAndPathAndReportLoadedOrError() {
+			World.Fresh();
+			StartReady(Sample);
+			var receiver = new GameObject("receiver").AddComponent<Receiver>();
+			k.events.AddToReceivers(receiver.gameObject, MessageSendingMethod.Send, false);
+			k.external.LoadText("xml", "data/data.xml", "hu");
+			k.external.LoadTexture("flag", "file://" + World.Server + "/service/flags/large/flag_en.png");
+			k.external.LoadAudio("voice", "audio/narration.wav", "hu", false);
+			k.external.LoadText("none", "nothing.txt");
+			World.Until(() => receiver.loaded.Count + receiver.errors.Count == 4);
+			Assert.Contains("Első ablak", kExternal.files["xml"].text);
+			Assert.Equal(FileType.Texture, kExternal.files["flag"].type);
+			Assert.True(kExternal.files["voice"].audioClip.length > 0);
+			Assert.Equal("none", receiver.errors[0][0]);
+			Assert.False(k.external.IsLoaded("none"));
+			k.external.Unload("xml");
+			Assert.False(k.external.IsLoaded("xml"));
+			k.external.LoadText("late", "data/data.xml", "en");
+			k.external.CancelAllLoads();
+			World.Frames(5);
+			Assert.Equal(4, receiver.loaded.Count + receiver.errors.Count);
+		}
+
+		// J24
+		[Fact]
+		public void NarrationLoadsTheClipOfTheCurrentLanguageAndKeepsItPerLanguage() {
+			World.Fresh();
+			StartReady(Sample);
+			var go = new GameObject("narration");
+			go.AddComponent<AudioSource>();
+			var audio = go.AddComponent<ExternalAudio>();
+			audio.fileName = "narration";
+			World.Frames(1);
+			Assert.Equal(kConstants.DUMMY_AUDIO_CLIP_NAME, go.GetComponent<AudioSource>().clip.name);
+			audio.Load(true);
+			World.Until(() => audio.IsCompleted());
+			AudioClip hu = go.GetComponent<AudioSource>().clip;
+			Assert.Equal("narration.wav", hu.name);
+			k.control.SetLanguage("en");
+			World.Until(() => kData.language.id == "en");
+			audio.Load(true);
+			World.Until(() => audio.IsCompleted());
+			Assert.False(audio.IsLoaded());
+			Assert.Equal(kConstants.DUMMY_AUDIO_CLIP_NAME, go.GetComponent<AudioSource>().clip.name);
+			k.control.SetLanguage("hu");
+			audio.Load(true);
+			Assert.Same(hu, go.GetComponent<AudioSource>().clip);
+		}
+
+		// J24: Load() of a narration (also on OnReady with loadOnAwake) only fetches the file and keeps the
+		// silent placeholder; the next Load takes the clip from kExternal's files without a new download.
+		[Fact]
+		public void APreloadedNarrationGetsItsClipOnTheNextLoad() {
+			World.Fresh();
+			string project = CopyOfSample();
+			var calls = ServiceStartTests.Calls();
+			Host.Scenes.BuildService(project);
+			World.Frames(1);
+			var go = new GameObject("narration");
+			var source = go.AddComponent<AudioSource>();
+			var audio = go.AddComponent<ExternalAudio>();
+			audio.fileName = "narration";
+			audio.loadOnAwake = true;
+			audio.playOnAwake = true;
+			World.Until(() => calls.Contains("OnReady") && audio.IsCompleted());
+			Assert.True(audio.IsLoaded());
+			Assert.Equal(kConstants.DUMMY_AUDIO_CLIP_NAME, source.clip.name);
+			File.Delete(Path.Combine(project, "languages", "hu", "audio", "narration.wav"));
+			audio.Load(true);
+			Assert.Equal("narration.wav", source.clip.name);
+			Assert.True(source.isPlaying);
+		}
+
+		// J24: music that fails to load falls back to the category music, which the host page is asked for.
+		[Fact]
+		public void MissingMusicAsksThePageForTheCategoryMusic() {
+			World.Fresh();
+			string project = CopyOfSample();
+			string server = Path.GetDirectoryName(Path.GetDirectoryName(project));
+			File.WriteAllText(Path.Combine(server, "service", "js", "categories.json"), "{}");
+			var calls = StartReady(project);
+			var go = new GameObject("music");
+			go.AddComponent<AudioSource>();
+			var music = go.AddComponent<ExternalAudio>();
+			music.fileName = "theme.ogg";
+			music.type = ExternalAudioType.Music;
+			World.Frames(1);
+			music.Load();
+			World.Until(() => calls.Contains("OnRequestForLoadingCategoryMusic"));
+			Assert.EndsWith("/languages/hu/music/theme.wav", music.GetURL());
+			Assert.False(music.IsLoaded());
+		}
+
+		// kExternal: the uppercase region retry, a second load of a loaded id, an id already taken
+		[Fact]
+		public void ExternalLoadsRetryTheUppercaseRegionAndReuseLoadedIds() {
+			World.Fresh();
+			string project = CopyOfSample();
+			Directory.CreateDirectory(Path.Combine(project, "languages", "pt_BR"));
+			File.WriteAllText(Path.Combine(project, "languages", "pt_BR", "note.txt"), "olá");
+			StartReady(project);
+			var receiver = new GameObject("receiver").AddComponent<Receiver>();
+			k.events.AddToReceivers(receiver.gameObject, MessageSendingMethod.Send, false);
+			k.external.LoadText("note", "note.txt", "pt_br");
+			World.Until(() => receiver.loaded.Count == 1);
+			Assert.EndsWith("/languages/pt_BR/note.txt", (string)receiver.loaded[0][1]);
+			Assert.Equal("olá", kExternal.files["note"].text);
+			k.external.LoadText("note", "other.txt", "hu");
+			World.Frames(1);
+			Assert.Equal(true, receiver.loaded[1][4]);
+			StartCoroutineOf(k.external.LoadText("note", "other.txt", "hu", true));
+			World.Frames(1);
+			Assert.Equal(2, receiver.loaded.Count);
+			Assert.Empty(receiver.errors);
+		}
+
+		static void StartCoroutineOf(System.Collections.IEnumerator routine) { k.external.StartCoroutine(routine); }
+
+		// The rules the data jobs rest on: "a/b" key paths and tolerant JSON readers, XML trees.
+		[Fact]
+		public void JsonPathsReadersAndXmlTrees() {
+			JsonData json = JsonMapper.ToObject(kJson.CleanJsonDataString("\uFEFF {\"settings\":{\"volume\":\"0.5\",\"music\":\"1\",\"size\":\"2.6\",\"texts\":false}} "));
+			Assert.True(kJson.JsonContainsKey(json, "settings/volume"));
+			Assert.False(kJson.JsonContainsKey(json, "controls/volume"));
+			Assert.False(kJson.JsonContainsKey(json, "settings/volume/x"));
+			Assert.False(kJson.JsonContainsKey(null, "settings"));
+			Assert.Equal(0.5f, kJson.JsonToFloat(json["settings"]["volume"]));
+			Assert.True(kJson.JsonToBoolean(json["settings"]["music"]));
+			Assert.False(kJson.JsonToBoolean(json["settings"]["texts"]));
+			Assert.Equal(3, kJson.JsonToInt(json["settings"]["size"]));
+			Assert.Equal("false", kJson.JsonToString(json["settings"]["texts"]));
+
+			XMLNode xml = kXML.Parse("<?xml version=\"1.0\"?><data><window id=\"w1\" cim=\"A\">text</window><!-- c --><window id=\"w2\"/></data>");
+			Assert.Equal(2, xml.children.Length);
+			Assert.Equal(new[] { "id", "cim" }, xml.children[0].attributeNames);
+			Assert.True(xml.children[0].HasAttribute("cim"));
+			Assert.False(xml.children[1].HasAttribute("cim"));
+			Assert.Equal("text", xml.children[0].text);
+			Assert.Null(kXML.Parse("<data><window></data>"));
+		}
+
+		// The text rules: right-to-left display order, Serbian transliteration, URL parents, brackets, ASCII.
+		[Fact]
+		public void RightToLeftTransliterationAndUrlRules() {
+			Assert.Equal("123 םולש", kConverter.TextToRTL("שלום 123"));
+			Assert.Equal("(םולש) .ab", kConverter.TextToRTL("ab. (שלום)"));
+			Assert.Equal("ב\nד ג", kConverter.TextToRTL("ב\r\nג ד"));
+			Assert.Equal("Ljubav, Džep i njiva ĆŠ", kConverter.SerbianCyrillicToLatin("Љубав, Џеп и њива ЋШ"));
+			Assert.Equal("file:///srv/service/js/a.json", kConverter.ApplyParentsInUrl("file:///srv/app/../service/./js/a.json"));
+			Assert.Equal("../a/c", kConverter.ApplyParentsInUrl("../a/b/../c"));
+			Assert.Equal("[b]x[/b]<i>", kConverter.SwapBrackets("<b>x</b>[i]"));
+			Assert.Equal("Arvizturo tukorfurogep", kConverter.SpecialCharactersToASCII("Árvíztűrő tükörfúrógép"));
+			Assert.Equal("wav", kUtils.ExtractExtension("file:///a/b.c/voice.wav?v=2"));
+			Assert.Equal("", kUtils.ExtractExtension("file:///a/b.c/voice"));
+			Assert.Equal("cat/sub", kUtils.GetCategoriesFromPath("file:///srv/cat/sub/project/"));
+			Assert.Equal("sr", LanguageData.GetAlternateLanguageId("sr_la"));
+			Assert.Equal("pt_BR", LanguageData.GetAlternateLanguageId("pt_br"));
+		}
+	}
+}

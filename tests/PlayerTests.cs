@@ -1,0 +1,264 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace Tests {
+
+	/// <summary>Animation playback, test mode, FPS and image drop in the running service (service J14, J25–J27).</summary>
+	public class PlayerTests {
+
+		/// <summary>An animated object with one clip of the given length, played by a player bar item "intro".</summary>
+		public static kAnimationPlayer AddPlayer(GameObject root, float clipLength, out Animation animation) {
+			GameObject model = new GameObject("Model");
+			model.transform.parent = root.transform;
+			animation = model.AddComponent<Animation>();
+			animation.playAutomatically = false;
+			var clip = new AnimationClip();
+			clip.name = "Intro Clip";
+			clip.length = clipLength;
+			animation.clip = clip;
+			GameObject bar = new GameObject("Animation Player");
+			bar.transform.parent = root.transform;
+			var player = bar.AddComponent<kAnimationPlayer>();
+			var item = new AnimationListItem();
+			item.id = "intro";
+			item.animations = new[] { animation };
+			player.items = new[] { item };
+			return player;
+		}
+
+		/// <summary>The centre of a control the player bar drew: 0 its button, 1 its slider, 2 its time label.</summary>
+		public static Vector2 BarControl(int which) {
+			for (int i = GUI.drawn.Count - 1; i >= 2; i--) {
+				if (GUI.drawn[i].kind == "label" && GUI.drawn[i].text.Contains(" / ")) return GUI.drawn[i - 2 + which].rect.center;
+			}
+			throw new InvalidOperationException("no player bar drawn");
+		}
+
+		public static string BarTime() {
+			for (int i = GUI.drawn.Count - 1; i >= 0; i--) if (GUI.drawn[i].kind == "label" && GUI.drawn[i].text.Contains(" / ")) return GUI.drawn[i].text;
+			return null;
+		}
+
+		private static string At(Vector2 p) { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1}", p.x, p.y); }
+
+		[Fact]
+		public void ThePlayerBarPlaysPausesSeeksStopsAndShowsTheTimeAsMSs() {
+			kAnimationPlayer player = null;
+			Animation animation = null;
+			CameraTests.Ready(root => { player = AddPlayer(root, 70, out animation); player.Reset(); player.items[0].autoplay = false; });
+			Assert.Equal("0:00 / 1:10", BarTime());
+			Assert.True(player.IsPaused());
+			Host.Program.Run("clickat " + At(BarControl(0)));
+			World.Frames(30);
+			Assert.True(player.IsPlaying());
+			Assert.Equal("0:01 / 1:10", BarTime());
+			Assert.Equal(player.GetTime(), animation["Intro Clip"].time, 1);
+			Host.Program.Run("clickat " + At(BarControl(0)));
+			float paused = player.GetTime();
+			World.Frames(30);
+			Assert.True(player.IsPaused());
+			Assert.Equal(paused, player.GetTime());
+
+			Rect slider = GUI.drawn.Find(d => d.kind == "slider" && d.rect.center == BarControl(1)).rect;
+			Host.Program.Run("drag " + At(slider.center) + " " + At(slider.center));
+			Assert.Equal(35, player.GetTime(), 0);
+			Assert.Equal(35, animation["Intro Clip"].time, 0);
+			Assert.Equal("0:35 / 1:10", BarTime());
+			player.Stop();
+			World.Frames(1);
+			Assert.Equal("0:00 / 1:10", BarTime());
+			Assert.Equal(0, animation["Intro Clip"].time);
+		}
+
+		[Fact]
+		public void ThePlayerBarHidesAfterItsUptimeComesBackOnAClickInItsRowAndPlayUnmutes() {
+			kAnimationPlayer player = null;
+			Animation animation = null;
+			CameraTests.Ready(root => { player = AddPlayer(root, 70, out animation); player.Reset(); player.items[0].autoplay = false; });
+			k.control.SetVolume(0);
+			player.Play();
+			Assert.Equal(0.25f, kGlobals.volume);
+			Input.SetMousePosition(new Vector3(500, 500, 0));
+			World.Frames(45);
+			Assert.True(player.IsOpaque());
+			World.Frames(45);
+			Assert.False(player.IsOpaque());
+			Vector2 row = new Vector2(5, BarControl(1).y);
+			Host.Program.Run("clickat " + At(row));
+			World.Frames(20);
+			Assert.True(player.IsOpaque());
+		}
+
+		[Fact]
+		public void AnimationQueuePlaysEachClipItsMultiplierTimesStopsAndResets() {
+			World.Fresh();
+			GameObject go = new GameObject("Queued");
+			var animation = go.AddComponent<Animation>();
+			var a = new AnimationClip(); a.name = "A"; a.length = 1;
+			var b = new AnimationClip(); b.name = "B"; b.length = 1;
+			animation.clips = new[] { a, b };
+			var queue = go.AddComponent<AnimationQueue>();
+			queue.animationQueue = new[] {
+				new AnimationQueueClass { animationClip = a, multiplier = 2 },
+				new AnimationQueueClass { animationClip = b, multiplier = 0 },
+				new AnimationQueueClass { animationClip = b, multiplier = 1 } };
+			var played = new List<string>();
+			float last = 0;
+			for (int i = 0; i < 150; i++) {
+				World.Frames(1);
+				string now = animation.IsPlaying("A") ? "A" : animation.IsPlaying("B") ? "B" : "-";
+				float time = now != "-" ? animation[now].time : 0;
+				if (played.Count == 0 || played[played.Count - 1] != now || time < last) played.Add(now);
+				last = time;
+			}
+			Assert.Equal(new[] { "A", "A", "B", "-" }, played);
+			// Play is ignored until Stop; ResetAnimation stops and plays the queue again from its start.
+			queue.Play();
+			Assert.False(animation.isPlaying);
+			queue.ResetAnimation();
+			World.Frames(5);
+			Assert.True(animation.IsPlaying("A"));
+			queue.Stop();
+			World.Frames(1);
+			Assert.False(animation.isPlaying);
+			queue.Play();
+			Assert.True(animation.IsPlaying("A"));
+		}
+
+		[Fact]
+		public void TestModeTogglesByCtrlShiftF12AndItsKeysAndButtonsSwitchCameras() {
+			CameraTests.Ready();
+			Assert.False(k.testMode.enabled);
+			Host.Program.Run("key LeftControl+LeftShift+F12");
+			Assert.True(k.testMode.enabled);
+			string screen = World.Screen();
+			Assert.Contains(kService.versionString, screen);
+			Assert.Contains("[0]  Main Camera  (kCameraOrbit)  -  intro", screen);
+			Host.Program.Run("key Alpha1");
+			World.Until(() => k.cameraManager.GetCurrentTransition() == null);
+			Assert.Equal(1, k.cameraManager.GetCurrentCameraIndex());
+			Host.Program.Run("key KeypadMinus");
+			World.Until(() => k.cameraManager.GetCurrentTransition() == null);
+			Assert.Equal(0, k.cameraManager.GetCurrentCameraIndex());
+			Host.Program.Run("key KeypadPlus");
+			World.Until(() => k.cameraManager.GetCurrentTransition() == null);
+			Assert.Equal(1, k.cameraManager.GetCurrentCameraIndex());
+			Host.Program.Run("key LeftShift+Alpha0");
+			Assert.True(k.cameraManager.IsFlying());
+			World.Until(() => k.cameraManager.GetCurrentTransition() == null);
+			Assert.Equal(0, k.cameraManager.GetCurrentCameraIndex());
+
+			Assert.DoesNotContain("Next", World.Screen());
+			Host.Program.Run("key Tab");
+			Assert.Contains("Next", World.Screen());
+			World.Click("Next");
+			World.Until(() => k.cameraManager.GetCurrentTransition() == null);
+			Assert.Equal(1, k.cameraManager.GetCurrentCameraIndex());
+			World.Click("Prev");
+			World.Until(() => k.cameraManager.GetCurrentTransition() == null);
+			Assert.Equal(0, k.cameraManager.GetCurrentCameraIndex());
+			k.service.gameObject.AddComponent<SlowFrames>();
+			World.Until(() => k.fps.HasFPS(), 300);
+			World.Frames(1);
+			Assert.Contains(kConstants.FPS_AVERAGE + ": ", World.Screen());
+			Host.Program.Run("key LeftControl+LeftShift+F12");
+			Assert.DoesNotContain(kService.versionString, World.Screen());
+		}
+
+		[Fact]
+		public void TheVideoModeKeyHidesTheBarsAndRestartsThePlayerAfterTwoSeconds() {
+			kAnimationPlayer player = null;
+			Animation animation = null;
+			CameraTests.Ready(root => { player = AddPlayer(root, 70, out animation); player.Reset(); });
+			Host.Program.Run("key LeftControl+LeftShift+F12");
+			World.Frames(30);
+			Assert.True(player.IsPlaying());
+			Host.Program.Run("key V");
+			Assert.True(player.IsPaused());
+			Assert.Equal(0, player.GetTime(), 1);
+			Assert.DoesNotContain(kService.versionString, World.Screen());
+			Assert.DoesNotContain("Minta projekt", World.Screen());
+			World.Frames(62);
+			Assert.True(player.IsPlaying());
+		}
+
+		/// <summary>Makes each frame last at least the given real time (in LateUpdate: once between two Updates).</summary>
+		public class SlowFrames : MonoBehaviour {
+			public int milliseconds = 40;
+			public void LateUpdate() { System.Threading.Thread.Sleep(milliseconds); }
+		}
+
+		[Fact]
+		public void FpsIsMeasuredOverHalfSecondIntervalsOnlyOnceReady() {
+			World.Fresh();
+			var calls = ServiceStartTests.Calls();
+			var service = Host.Scenes.BuildService(Path.Combine(World.Server, "projects", "sample"));
+			service.gameObject.AddComponent<SlowFrames>();
+			World.Frames(3);
+			Assert.DoesNotContain("OnReady", calls);
+			World.Frames(30);
+			if (!calls.Contains("OnReady")) Assert.Equal(0, k.fps.GetFPS());
+			World.Until(() => calls.Contains("OnReady"));
+			World.Until(() => k.fps.HasFPS(), 400);
+			Assert.InRange(k.fps.GetFPS(), 10, 30);
+			Assert.InRange(k.fps.GetAverageFPS(), 10, 30);
+			Assert.Equal(k.fps.GetFPS().ToString("f2"), k.fps.GetFPSText());
+		}
+
+		/// <summary>The JSON texts the service sends to the book app through the host page.</summary>
+		public static List<string> BookMessages() {
+			var sent = new List<string>();
+			var page = Application.externalCallReceiver;
+			Application.externalCallReceiver = (name, args) => { if (name == "OnSendJsonMsgToMozaBook") sent.Add((string)args[0]); page(name, args); };
+			return sent;
+		}
+
+		[Fact]
+		public void TheScreenshotButtonSendsTheImageAsBase64PngInTheBookAppsJson() {
+			CameraTests.Ready();
+			k.service.mozaBookCommunicationMode = MozaBookCommunicationMode.InternalService;
+			var sent = BookMessages();
+			k.control.SetScreenshotVisible(true);
+			World.Frames(30);
+			World.Click("Tool Button screenshot");
+			World.Frames(3);
+			Assert.Single(sent);
+			LitJson.JsonData drop = LitJson.JsonMapper.ToObject(sent[0])["OnImageDrop"];
+			Assert.Equal(k.controlButtons.GetCurrentButton().text, (string)drop["title"]);
+			byte[] png = Convert.FromBase64String((string)drop["image"]);
+			Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, new[] { png[0], png[1], png[2], png[3] });
+			Assert.Equal(1f, Time.timeScale);
+			Assert.True(k.cameraManager.GetCurrentCamera().GetComponent<Camera>().enabled);
+		}
+
+		[Fact]
+		public void AnExerciseDropPacksTheStateAndTheImageAndNothingIsSentWhenCommunicationIsOff() {
+			CameraTests.Ready(root => {
+				GameObject label = new GameObject("Wheel Label");
+				label.transform.parent = root.transform;
+				label.transform.position = new Vector3(0.5f, 0.6f, 0);
+				label.AddComponent<kText2D>().text = "Wheel";
+			});
+			var sent = BookMessages();
+			k.service.mozaBookCommunicationMode = MozaBookCommunicationMode.Off;
+			k.textManager.SetScreenshotColors(ImageDropType.Text);
+			World.Frames(3);
+			Assert.Empty(sent);
+			k.service.mozaBookCommunicationMode = MozaBookCommunicationMode.InternalService;
+			k.textManager.SetScreenshotColors(ImageDropType.Text);
+			World.Frames(3);
+			LitJson.JsonData drop = LitJson.JsonMapper.ToObject(sent[0])["OnExerciseDrop"];
+			Assert.Equal("matching", (string)drop["type"]);
+			Assert.NotNull((string)drop["image"]);
+			string state = kConverter.SwapBrackets(System.Text.Encoding.UTF8.GetString(Convert.FromBase64String((string)drop["state"])));
+			LitJson.JsonData data = LitJson.JsonMapper.ToObject(state);
+			Assert.Equal(k.controlButtons.GetCurrentButton().text, (string)data["exercise_button"]);
+			Assert.Equal(1, (int)data["num_of_answers"]);
+			Assert.Equal("Wheel", (string)data["answer_0"]["text"]);
+			Assert.Equal(0.4, (double)data["answer_0"]["piny1"], 3);
+		}
+	}
+}

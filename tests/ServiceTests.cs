@@ -1,0 +1,289 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using LitJson;
+using UnityEngine;
+using Xunit;
+
+namespace Tests {
+
+	/// <summary>The service scene the host builds, driven as the host page and the user drive it
+	/// (service J2 host page, J3 messages, J4 settings, J6 language, J32 volume, quit modes).</summary>
+	public class ServiceTests {
+
+		static string Sample { get { return Path.Combine(World.Server, "projects", "sample"); } }
+
+		/// <summary>Records the host page's calls as the host prints them: "OnReady()", "OnOpen3DMessage(sample)".</summary>
+		static List<string> Record() {
+			var calls = new List<string>();
+			var page = Application.externalCallReceiver;
+			Application.externalCallReceiver = (name, args) => {
+				calls.Add(name + "(" + string.Join(", ", Array.ConvertAll(args ?? new object[0], a => Convert.ToString(a, CultureInfo.InvariantCulture))) + ")");
+				page(name, args);
+			};
+			return calls;
+		}
+
+		/// <summary>The sample project started alone and ready.</summary>
+		static kService Ready(out List<string> calls) {
+			World.Fresh();
+			var recorded = calls = Record();
+			var service = Host.Scenes.BuildService(Sample);
+			World.Until(() => recorded.Contains("OnReady()"));
+			World.Frames(5);
+			return service;
+		}
+
+		static void Send(kService service, string method, string arg) { Host.Program.Run("send " + service.name + " " + method + " " + arg); }
+
+		// ---- J2: the host page interface ----
+
+		[Theory]
+		[InlineData("{\"id\":\"passed\",\"settings\":{\"languages\":[\"en\"],\"language\":\"en\"}}", "passed", "Sample project")]
+		[InlineData("", "sample", "Minta projekt")]
+		public void AWebProjectWaitsForTheHostPageAndStartsOnTheDbinitItPasses(string dbinit, string id, string title) {
+			World.Fresh();
+			Application.platform = RuntimePlatform.WebGLPlayer;
+			var calls = Record();
+			var service = Host.Scenes.BuildService(Sample);
+			World.Frames(20);
+			Assert.Contains("OnRequestForExternalInit()", calls);
+			Assert.DoesNotContain("OnInitStart()", calls);
+			Send(service, "SetServicePath", "service");
+			Send(service, "ExternalInitialize", dbinit);
+			World.Until(() => calls.Contains("OnReady()"));
+			Assert.Contains("OnOpen3DMessage(" + id + ")", calls);
+			World.Frames(30);
+			Assert.Contains(title, World.Screen());
+		}
+
+		[Fact]
+		public void TheHostPageChoosesTheCameraTheLoaderFadesBackTo() {
+			World.Fresh();
+			var calls = Record();
+			var service = Host.Scenes.BuildService(Sample);
+			Transform cams = service.transform.Find(kConstants.MAIN_CAMERA);
+			var manager = cams.GetComponent<kCameraManager>();
+			var top = new GameObject("Top Camera");
+			top.transform.parent = cams;
+			top.AddComponent<Camera>();
+			top.AddComponent<GUILayer>();
+			var topCamera = top.AddComponent<kCameraFixed>();
+			topCamera.target = service.transform.Find("Target");
+			manager.cameras = new kCameraControl[] { manager.cameras[0], manager.cameras[1], topCamera };
+			World.Frames(1);
+			Assert.Equal(1, manager.cameraIndex);
+			Send(service, "OverrideOriginalCamera", "2");
+			World.Until(() => calls.Contains("OnReady()"));
+			Assert.Equal(2, manager.cameraIndex);
+			Assert.Same(topCamera, service.GetOriginalCamera());
+		}
+
+		[Fact]
+		public void TheHostPageSwitchesFullScreenResizesTheSkinAndNamesTheBrowser() {
+			var service = Ready(out var calls);
+			Send(service, "OnRequestForFullScreen", "1");
+			World.Frames(30);
+			Assert.True(kGlobals.fullScreen);
+			Assert.DoesNotContain("Minta projekt", World.Screen());
+			Assert.True((bool)kData.dbinit["settings"]["fullScreen"]);
+			Send(service, "OnRequestForFullScreen", "0");
+			World.Frames(60);
+			Assert.False(kGlobals.fullScreen);
+			Assert.Contains("Minta projekt", World.Screen());
+			// The page's own requests are not echoed back to it.
+			Assert.DoesNotContain(calls, c => c.StartsWith("OnFullScreen"));
+
+			Send(service, "OnRequestForSkinResize", "1.5");
+			World.Frames(90);
+			Assert.Equal("default_150", kSkinManager.skinId);
+			Assert.Matches(@"Tool Button help \w+ @\(\d+,6 60x60\)", World.Screen());
+
+			Send(service, "SetBrowser", "Firefox");
+			Host.Program.Run("key LeftControl+LeftShift+F12");
+			Assert.Contains("Browser: Firefox", World.Screen());
+		}
+
+		// ---- J3: messages to the host ----
+
+		[Fact]
+		public void QuittingInInternalModeSendsTheServiceStateToTheBookApp() {
+			var service = Ready(out var calls);
+			service.ApplicationQuitRequest(ApplicationQuitEvent.ToolBarExitButton);
+			Assert.True(Application.quitRequested);
+			Assert.DoesNotContain(calls, c => c.StartsWith("OnSendJsonMsgToMozaBook({\"OnUpdateState\""));
+			Application.CancelQuit();
+
+			service.mozaBookCommunicationMode = MozaBookCommunicationMode.InternalService;
+			k.control.SetVolume(0.5f);
+			service.ApplicationQuitRequest(ApplicationQuitEvent.ToolBarExitButton);
+			string sent = calls.FindLast(c => c.StartsWith("OnSendJsonMsgToMozaBook({\"OnUpdateState\""));
+			Assert.NotNull(sent);
+			string b64 = sent.Substring(sent.IndexOf("\"state\":\"") + 9).Split('"')[0];
+			JsonData state = JsonMapper.ToObject(Encoding.UTF8.GetString(Convert.FromBase64String(b64)));
+			Assert.Equal("sample", (string)state["id"]);
+			Assert.Equal("intro", (string)state["initButton"]);
+			Assert.Equal(5.0, (double)state["globals"]["volume"]);
+			Assert.Equal("hu", (string)state["globals"]["language"]);
+			Assert.Equal(0f, AudioListener.volume);
+		}
+
+		[Fact]
+		public void ADraggedVolumeIsSentToTheBookAppOnceTheMouseIsReleased() {
+			Ready(out var calls);
+			calls.Clear();
+			Rect slider = GUI.drawn.Find(d => d.kind == "slider").rect;
+			Host.Program.Run(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {2} {1}", slider.x + 2, slider.center.y, slider.x + 42));
+			World.Frames(2);
+			Assert.Equal(0.42f, kGlobals.volume, 3);
+			Assert.Equal(0.42f, AudioListener.volume, 3);
+			Assert.Equal(new[] { "OnSendJsonMsgToMozaBook({\"OnVolumeChanged\":{\"volume\":\"4.2\"}})" }, calls.FindAll(c => c.Contains("OnVolumeChanged")));
+
+			// Held down, nothing is sent; the same value again sends nothing either.
+			Input.SetMouseButton(0, true);
+			k.control.SetVolume(0.3f);
+			World.Frames(3);
+			Assert.DoesNotContain(calls, c => c.Contains("\"3\""));
+			Input.SetMouseButton(0, false);
+			World.Frames(1);
+			Assert.Contains("OnSendJsonMsgToMozaBook({\"OnVolumeChanged\":{\"volume\":\"3\"}})", calls);
+			calls.Clear();
+			k.control.SetVolume(0.3f);
+			World.Frames(3);
+			Assert.DoesNotContain(calls, c => c.Contains("OnVolumeChanged"));
+		}
+
+		// ---- J4: settings ----
+
+		[Fact]
+		public void ServiceDefaultsApplyWhereTheDbinitIsSilentAndTheDbinitOverridesThem() {
+			Ready(out var calls);
+			// service.json: volume 1, popupUptime 3, fontSize 1; the project's dbinit: volume 0.8.
+			Assert.Equal(0.8f, kGlobals.volume);
+			Assert.Equal(0.8f, AudioListener.volume, 3);
+			Assert.Equal(3f, k.popupMenu.uptime);
+			Assert.Equal(1f, kJson.JsonToFloat(kData.dbinit["settings"]["fontSize"]));
+			Assert.True(k.control.HasExternalsBeenSet());
+			Assert.Contains("Tool Button volume Enabled", World.Screen());
+			Assert.Contains("OnUpdateDbinitData(settings, volume, 0.8)", calls);
+		}
+
+		[Fact]
+		public void AValueSenderWritesBackToTheDbinitWithoutChangingTheRuntimeState() {
+			Ready(out var calls);
+			k.control.SetVolume(0.3f, SenderType.Value);
+			Assert.Equal(0.3, (double)kData.dbinit["settings"]["volume"], 3);
+			Assert.Contains("OnUpdateDbinitData(settings, volume, 0.3)", calls);
+			Assert.Equal(0.8f, AudioListener.volume, 3);
+			World.Frames(1);
+			Assert.Contains("[slider] 0.3", World.Screen());
+
+			// A UI sender changes the runtime state and leaves the dbinit alone.
+			k.control.SetVolume(0.6f, SenderType.ToolButton);
+			Assert.Equal(0.6f, AudioListener.volume, 3);
+			Assert.Equal(0.3, (double)kData.dbinit["settings"]["volume"], 3);
+		}
+
+		// ---- J6: language ----
+
+		[Fact]
+		public void ChoosingEnglishOnTheSettingsPageSwitchesTheLanguage() {
+			Ready(out var calls);
+			World.Click("Tool Button settings");
+			World.Frames(60);
+			World.Click("English");
+			World.Frames(90);
+			Assert.Equal("en", kGlobals.languageId);
+			Assert.Equal("en", kData.language.id);
+			Assert.Contains("OnTitleChanged(Sample project)", calls);
+			Assert.Contains("Sample project", World.Screen());
+			Assert.Contains("Languages", World.Screen());
+			Assert.Equal("en", PlayerPrefs.GetString(kConstants.PLAYERPREFS_USER_SELECTED_LANG));
+		}
+
+		[Fact]
+		public void SetLanguageWritesTheDbinitAndTheSecondaryLanguageNeedsAMenuEntry() {
+			Ready(out var calls);
+			k.control.SetLanguage("en");
+			World.Frames(90);
+			Assert.Equal("en", kData.language.id);
+			Assert.Equal("en", (string)kData.dbinit["settings"]["language"]);
+			Assert.Contains("Sample project", World.Screen());
+
+			calls.Clear();
+			k.control.SetSecondaryLanguage("xx");
+			Assert.Equal("xx", kGlobals.secondaryLanguageId);
+			Assert.DoesNotContain(calls, c => c.StartsWith("OnUpdateDbinitData(settings, secondaryLanguage"));
+		}
+
+		// ---- J32: volume, mute, music ----
+
+		[Fact]
+		public void TheVolumeIconMutesAndUnmutesAndMusicMutesTheMusic() {
+			Ready(out var calls);
+			var music = new GameObject("Music");
+			music.transform.parent = kService.service.transform;
+			var source = music.AddComponent<AudioSource>();
+			music.AddComponent<ExternalAudio>().type = ExternalAudioType.Music;
+			World.Frames(1);
+
+			k.control.SetVolume(0.5f);
+			World.Frames(1);
+			World.Click("Tool Button volume");
+			Assert.Equal(0f, AudioListener.volume);
+			Assert.Equal(0f, kGlobals.volume);
+			Assert.Equal(0f, kJson.JsonToFloat(kData.dbinit["settings"]["volume"]));
+			Assert.Contains("Tool Button volume Disabled", World.Screen());
+			World.Click("Tool Button volume");
+			Assert.Equal(0.5f, AudioListener.volume, 3);
+			Assert.Equal(0.5f, kGlobals.volume, 3);
+			Assert.Contains("[slider] 0.5", World.Screen());
+
+			k.control.SetMusic(false);
+			Assert.True(source.mute);
+			k.control.SetMusic(true);
+			Assert.False(source.mute);
+			Assert.True((bool)kData.dbinit["settings"]["music"]);
+		}
+
+		// ---- quit requests by quit mode ----
+
+		[Fact]
+		public void EscapeAndTheExitIconQuitAtOnceByDefault() {
+			Ready(out var calls);
+			Host.Program.Run("key Escape");
+			Assert.True(Application.quitRequested);
+			Application.CancelQuit();
+			Host.Program.Run("clickat 32 24");
+			Assert.True(Application.quitRequested);
+		}
+
+		[Fact]
+		public void InDialogModeEscapeAndTheExitIconAskFirstAndOnlyYesQuits() {
+			var service = Ready(out var calls);
+			service.quitAction = ServiceQuitAction.QuitDialoge;
+			Host.Program.Run("key Escape");
+			World.Frames(30);
+			Assert.Contains("Biztosan kilép?", World.Screen());
+			World.Click("Nem");
+			World.Frames(30);
+			Assert.False(Application.quitRequested);
+			Assert.DoesNotContain("Biztosan kilép?", World.Screen());
+			Host.Program.Run("clickat 32 24");
+			World.Frames(30);
+			World.Click("Igen");
+			Assert.True(Application.quitRequested);
+		}
+
+		[Fact]
+		public void InExternalModeAQuitRequestGoesToTheHost() {
+			var service = Ready(out var calls);
+			service.quitAction = ServiceQuitAction.ExternalApplicationQuitEvent;
+			Host.Program.Run("key Escape");
+			Assert.False(Application.quitRequested);
+			Assert.Contains("OnExternalApplicationQuit(EscapeKeyCode)", calls);
+		}
+	}
+}
