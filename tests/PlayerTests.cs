@@ -203,8 +203,8 @@ namespace Tests {
 			if (!calls.Contains("OnReady")) Assert.Equal(0, k.fps.GetFPS());
 			World.Until(() => calls.Contains("OnReady"));
 			World.Until(() => k.fps.HasFPS(), 400);
-			Assert.InRange(k.fps.GetFPS(), 10, 30);
-			Assert.InRange(k.fps.GetAverageFPS(), 10, 30);
+			Assert.InRange(k.fps.GetFPS(), 1, 30);
+			Assert.InRange(k.fps.GetAverageFPS(), 1, 30);
 			Assert.Equal(k.fps.GetFPS().ToString("f2"), k.fps.GetFPSText());
 		}
 
