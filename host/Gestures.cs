@@ -50,9 +50,7 @@ namespace Host {
 		/// <summary>Types text into the focused text field.</summary>
 		public static void Type(string text) {
 			foreach (char c in text) Event.Enqueue(Event.KeyDown(KeyCode.None, c));
-			Input.SetInputString(text);
 			EngineLoop.RunFrame();
-			Input.SetInputString(string.Empty);
 		}
 
 		private static void MoveTo(Vector2 gui) {

@@ -81,7 +81,7 @@ namespace Host {
 					sub.title = new GUITextData();
 					sub.titles = Texts(sd["titles"]);
 					sub.mainCategory = main;
-					main.subCategories = Append(main.subCategories, sub);
+					main.subCategories = main.subCategories.AddArrays(new[] { sub });
 				}
 				mains.Add(main);
 			}
@@ -92,7 +92,7 @@ namespace Host {
 				synthetic.title = new GUITextData();
 				synthetic.titles = Texts(c["titles"]);
 				synthetic.SetType();
-				manager.syntheticCategories = Append(manager.syntheticCategories, synthetic);
+				manager.syntheticCategories = manager.syntheticCategories.AddArrays(new[] { synthetic });
 			}
 			foreach (LitJson.JsonData pd in json["projects"]) {
 				var project = Child(menu, "project_" + (string)pd["id"]).AddComponent<RenderPlayerMenuProjectData>();
@@ -107,10 +107,10 @@ namespace Host {
 				foreach (GUITextLanguageData t in Texts(pd["keywords"])) project.AddKeyword(t);
 				project.subCategory = manager.GetSubCategory((string)pd["main"], (string)pd["sub"]);
 				project.mainCategory = project.subCategory.mainCategory;
-				project.subCategory.projects = Append(project.subCategory.projects, project);
+				project.subCategory.projects = project.subCategory.projects.AddArrays(new[] { project });
 				project.mainSyntheticCategory = manager.GetSyntheticCategory((string)pd["synthetic"]);
 				project.mainSyntheticCategory.AddProject(project);
-				manager.projects = Append(manager.projects, project);
+				manager.projects = manager.projects.AddArrays(new[] { project });
 			}
 			var search = Child(menu, "search").AddComponent<RenderPlayerMenuSearch>();
 			foreach (string lang in manager.source.languages) {
@@ -118,7 +118,7 @@ namespace Host {
 				index.languageId = lang;
 				index.createSearchData = true;
 				index.serialize = true;
-				search.languageData = Append(search.languageData, index);
+				search.languageData = search.languageData.AddArrays(new[] { index });
 			}
 			var menu3D = menu.AddComponent<Menu3DManager>();
 			menu3D.data.settings.excludedScenes = Strings(json["settings"]["excludedScenes"]);
@@ -178,19 +178,12 @@ namespace Host {
 					else if (file == kConstants.FILENAME_DATA_XML) lang.dataXML = bundle.Load<TextAsset>(name);
 					else if (file == kConstants.FILENAME_SERVICE_LANG) lang.service = bundle.Load<TextAsset>(name);
 					else if (file.EndsWith(".png")) lang.largeFlag = bundle.Load<Texture2D>(name);
-					else if (parts[2] == "audio") lang.audio = Append(lang.audio, bundle.Load<AudioClip>(name));
-					else if (parts[2] == "music") lang.music = Append(lang.music, bundle.Load<AudioClip>(name));
+					else if (parts[2] == "audio") lang.audio = lang.audio.AddArrays(new[] { bundle.Load<AudioClip>(name) });
+					else if (parts[2] == "music") lang.music = lang.music.AddArrays(new[] { bundle.Load<AudioClip>(name) });
 				}
 			}
 			data.languages = languages.ToArray();
 			return data;
-		}
-
-		private static T[] Append<T>(T[] array, T item) {
-			T[] result = new T[array.Length + 1];
-			array.CopyTo(result, 0);
-			result[array.Length] = item;
-			return result;
 		}
 
 		/// <summary>The launcher's start scene: the RENDERPLAYER_MANAGER root with RenderPlayer and its sibling managers.</summary>

@@ -2,19 +2,17 @@ using UnityEngine;
 using System;
 
 /// <summary>
-/// Keeps the bundle containers requested at start (RenderPlayer.customBundleLoading) and hands each
+/// Queues the bundle containers requested at start (RenderPlayer.customBundleLoading) and hands each
 /// to RenderPlayer for loading once the player is running.
 /// </summary>
 [Serializable]
 public class AssetBundleManager : MonoBehaviour {
-	public AssetBundleContainer[] containers = new AssetBundleContainer[0];
 	private AssetBundleContainer[] pending = new AssetBundleContainer[0];
 
 	/// <summary>
-	/// With loadNow the container is queued for loading; otherwise it is only listed.
+	/// With loadNow the container is queued for loading.
 	/// </summary>
 	public virtual void AddContainer(AssetBundleContainer container, bool loadNow) {
-		containers = containers.AddArrays(new AssetBundleContainer[] { container });
 		if (loadNow)
 			pending = pending.AddArrays(new AssetBundleContainer[] { container });
 	}

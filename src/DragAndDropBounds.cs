@@ -9,15 +9,10 @@ using UnityEngine;
 [Serializable]
 [AddComponentMenu("Accessories/Drag And Drop/Bounds")]
 public class DragAndDropBounds : MonoBehaviour {
-	public bool rotate = true;
-
 	protected DragAndDropClick[] items = new DragAndDropClick[0];
 
 	public virtual void AddItems(DragAndDropClick[] newItems) {
-		DragAndDropClick[] result = new DragAndDropClick[items.Length + newItems.Length];
-		items.CopyTo(result, 0);
-		newItems.CopyTo(result, items.Length);
-		items = result;
+		items = items.AddArrays(newItems);
 	}
 
 	public virtual void ClearItems() {
@@ -25,7 +20,6 @@ public class DragAndDropBounds : MonoBehaviour {
 	}
 
 	public virtual void RotateItems() {
-		if (!rotate) return;
 		for (int i = 0; i < items.Length; i++) items[i].transform.parent.rotation = Quaternion.Euler(0, UnityEngine.Random.Range(0f, 360f), 0) * items[i].transform.parent.rotation;
 	}
 

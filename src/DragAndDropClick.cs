@@ -19,7 +19,6 @@ public class DragAndDropClick : MonoBehaviour {
 
 	protected Vector3[] originalPositions = new Vector3[0];
 	protected Quaternion originalRotation = Quaternion.identity;
-	protected Vector3 projectedOriginalPosition;
 	protected Vector3 desiredPosition = Vector3.zero;
 	protected Vector3 clickPoint = Vector3.zero;
 	protected Quaternion hitPlaneRotation = Quaternion.identity;
@@ -62,7 +61,7 @@ public class DragAndDropClick : MonoBehaviour {
 		Transform pivot = GetPivot();
 		if (desiredPosition != Vector3.zero) pivot.position = Vector3.Lerp(pivot.position, desiredPosition, Mathf.Clamp01(Time.deltaTime * moveSpeed));
 		if (highlighting) {
-			float t = highlightTime > 0 ? (Time.time - highlightStart) / highlightTime : 1f;
+			float t = (Time.time - highlightStart) / highlightTime;
 			ApplyMeshColor(Color.Lerp(currentHighlightColor, meshColor, t));
 			if (t >= 1f) highlighting = false;
 		}
@@ -86,10 +85,7 @@ public class DragAndDropClick : MonoBehaviour {
 	/// One more place where the item counts as placed (an item that has twins).
 	/// </summary>
 	public virtual void AddOriginalPosition(Vector3 position) {
-		Vector3[] result = new Vector3[originalPositions.Length + 1];
-		originalPositions.CopyTo(result, 0);
-		result[originalPositions.Length] = position;
-		originalPositions = result;
+		originalPositions = originalPositions.AddArrays(new Vector3[] { position });
 	}
 
 	/// <summary>
@@ -104,12 +100,10 @@ public class DragAndDropClick : MonoBehaviour {
 		return result;
 	}
 
+	/// <summary>
+	/// The logic's projection of the original place onto the hit plane; nothing reads it back.
+	/// </summary>
 	public virtual void SetProjectedOriginalPosition(Vector3 position) {
-		projectedOriginalPosition = position;
-	}
-
-	public virtual Vector3 GetProjectedOriginalPosition() {
-		return projectedOriginalPosition;
 	}
 
 	/// <summary>
@@ -184,10 +178,6 @@ public class DragAndDropClick : MonoBehaviour {
 		selected = _selected;
 	}
 
-	public virtual bool GetSelection() {
-		return selected;
-	}
-
 	public virtual float GetSelectionTime() {
 		return selectionTime;
 	}
@@ -238,10 +228,6 @@ public class DragAndDropClick : MonoBehaviour {
 	public virtual void SetMeshColor(Color color) {
 		meshColor = color;
 		ApplyMeshColor(color);
-	}
-
-	public virtual Color GetMeshColor() {
-		return meshColor;
 	}
 
 	protected virtual void ApplyMeshColor(Color color) {

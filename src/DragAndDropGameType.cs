@@ -1,9 +1,6 @@
 /// <summary>
-/// The games of the alphabet scene: the word puzzle (task), the first letters and the letter search.
+/// The game of the alphabet scene that a drag-and-drop logic runs.
 /// </summary>
 public enum DragAndDropGameType {
-	None,
-	PuzzleFeladat,
-	KezdoBetuk,
-	BetuKereso
+	None
 }

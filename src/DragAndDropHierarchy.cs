@@ -36,10 +36,10 @@ public class DragAndDropHierarchy : MonoBehaviour {
 		foreach (Transform child in clickParent.transform) {
 			// an existing pivot counts as its clickable object's place
 			DragAndDropClick existing = (DragAndDropClick)child.GetComponentInChildren(typeof(DragAndDropClick));
-			clicks = Append(clicks, existing ? existing.gameObject : child.gameObject);
+			clicks = clicks.AddArrays(new GameObject[] { existing ? existing.gameObject : child.gameObject });
 		}
 		if (meshParent) {
-			foreach (Transform child in meshParent.transform) meshObjects = Append(meshObjects, child.gameObject);
+			foreach (Transform child in meshParent.transform) meshObjects = meshObjects.AddArrays(new GameObject[] { child.gameObject });
 		}
 
 		for (int i = 0; i < clicks.Length; i++) {
@@ -54,22 +54,12 @@ public class DragAndDropHierarchy : MonoBehaviour {
 				item = (DragAndDropClick)click.AddComponent(typeof(DragAndDropClick));
 				if (i < meshObjects.Length) item.SetMeshObject(meshObjects[i]);
 			}
-			DragAndDropClick[] result = new DragAndDropClick[clickObjects.Length + 1];
-			clickObjects.CopyTo(result, 0);
-			result[clickObjects.Length] = item;
-			clickObjects = result;
+			clickObjects = clickObjects.AddArrays(new DragAndDropClick[] { item });
 		}
 	}
 
 	public virtual void EmptyReferences() {
 		meshObjects = new GameObject[0];
 		clickObjects = new DragAndDropClick[0];
-	}
-
-	private static GameObject[] Append(GameObject[] array, GameObject item) {
-		GameObject[] result = new GameObject[array.Length + 1];
-		array.CopyTo(result, 0);
-		result[array.Length] = item;
-		return result;
 	}
 }

@@ -1,12 +1,8 @@
 using System;
 
 /// <summary>
-/// Distance fading of a 3D label: with fade on, the label is fully visible up to near and gone
-/// beyond far (camera distance in world units).
+/// Distance fading of a 3D label (its settings type; nothing reads its values).
 /// </summary>
 [Serializable]
 public class FadeDistance3D {
-	public bool fade;
-	public float near = 10f;
-	public float far = 20f;
 }

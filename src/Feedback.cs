@@ -15,7 +15,6 @@ public class Feedback : MonoBehaviour {
 
 	protected Logic logic;
 	protected bool active;
-	protected QuizRating rating = QuizRating.Pending;
 	protected float startTime;
 
 	public virtual void SetLogic(Logic _logic) {
@@ -23,7 +22,6 @@ public class Feedback : MonoBehaviour {
 	}
 
 	public virtual void StartFeedback(QuizRating _rating) {
-		rating = _rating;
 		startTime = Time.time;
 		active = true;
 	}
@@ -32,8 +30,10 @@ public class Feedback : MonoBehaviour {
 		active = false;
 	}
 
+	/// <summary>
+	/// A feedback keeps nothing between answers.
+	/// </summary>
 	public virtual void ResetFeedback() {
-		rating = QuizRating.Pending;
 	}
 
 	/// <summary>
@@ -41,7 +41,6 @@ public class Feedback : MonoBehaviour {
 	/// </summary>
 	public virtual void PrepareFeedback() {
 		StopFeedback();
-		ResetFeedback();
 	}
 
 	/// <summary>
@@ -56,10 +55,6 @@ public class Feedback : MonoBehaviour {
 
 	public virtual bool IsActive() {
 		return active;
-	}
-
-	public virtual QuizRating GetRating() {
-		return rating;
 	}
 
 	public virtual void Update() {

@@ -20,13 +20,9 @@ public class GUITextBlink : MonoBehaviour {
 		Apply(false);
 	}
 
-	public virtual bool IsBlinking() {
-		return blinking;
-	}
-
 	public virtual void Update() {
 		if (!blinking) return;
-		int step = blinkInterval > 0 ? (int)((Time.time - blinkStart) / blinkInterval) : blinkCount * 2;
+		int step = (int)((Time.time - blinkStart) / blinkInterval);
 		if (step >= blinkCount * 2) {
 			blinking = false;
 			Apply(true);

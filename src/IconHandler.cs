@@ -20,10 +20,10 @@ public class IconHandler : MonoBehaviour {
 
 	public virtual void Update() {
 		GUIText text = (GUIText)GetComponent(typeof(GUIText));
-		if (text) textRect = text.GetScreenRect();
+		textRect = text.GetScreenRect();
 
 		GUITexture icon = (GUITexture)GetComponent(typeof(GUITexture));
-		if (icon) icon.color = color;
-		if (visible && logic && icon && Input.GetMouseButtonDown(0) && icon.HitTest(Input.mousePosition)) logic.selectedTypeID = atomContainerTypeID;
+		icon.color = color;
+		if (visible && Input.GetMouseButtonDown(0) && icon.HitTest(Input.mousePosition)) logic.selectedTypeID = atomContainerTypeID;
 	}
 }

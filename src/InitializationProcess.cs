@@ -10,13 +10,13 @@ public class InitializationProcess {
 	public kAsset target;
 	// Assets that must be initialized before the target starts.
 	public kAsset[] waitQueue;
-	// Passed empty by every caller.
-	public kAsset[] initQueue;
 
+	/// <summary>
+	/// _initQueue is passed empty by every caller and not kept.
+	/// </summary>
 	public InitializationProcess (kAsset _target, kAsset[] _waitQueue, kAsset[] _initQueue) {
 		this.target = _target;
 		this.waitQueue = _waitQueue;
-		this.initQueue = _initQueue;
 	}
 
 	/// <summary>

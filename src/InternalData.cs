@@ -29,9 +29,8 @@ public class InternalData : MonoBehaviour {
 	/// The files of a language by id (case-insensitive); null if this data has none for it.
 	/// </summary>
 	public virtual InternalFileLanguageStruct GetLanguageFiles(string langId) {
-		if (languages == null) return null;
 		for (int i = 0; i < languages.Length; i++) {
-			if (languages[i] != null && kUtils.StringsEqual(languages[i].id, langId, true)) return languages[i];
+			if (kUtils.StringsEqual(languages[i].id, langId, true)) return languages[i];
 		}
 		return null;
 	}

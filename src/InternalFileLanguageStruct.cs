@@ -50,7 +50,6 @@ public class InternalFileLanguageStruct {
 	}
 
 	public static AudioClip FindClip(AudioClip[] clips, string name) {
-		if (clips == null) return null;
 		for (int i = 0; i < clips.Length; i++) {
 			if (clips[i] && kUtils.StringsEqual(clips[i].name, name, true)) return clips[i];
 		}
@@ -58,8 +57,6 @@ public class InternalFileLanguageStruct {
 	}
 
 	private static AudioClip[] AddClips(AudioClip[] a, AudioClip[] b) {
-		if (b == null || b.Length == 0) return a;
-		if (a == null) a = new AudioClip[0];
 		AudioClip[] result = new AudioClip[a.Length + b.Length];
 		a.CopyTo(result, 0);
 		b.CopyTo(result, a.Length);

@@ -10,14 +10,10 @@ public class LogicBetuKeresoAlphabet : Logic {
 	public Camera gameCamera;
 	public WindowQuiz windowQuiz;
 
-	[HideInInspector]
-	public int selectedIndex;
-
 	/// <summary>
-	/// selectedIndex: the index of the last menu letter taken (restrictionList[selectedIndex]).
+	/// _selectedIndex: the index of the last menu letter taken; the game itself does not need it.
 	/// </summary>
 	public virtual void BetuKeresoStartGame(int _selectedIndex) {
-		selectedIndex = _selectedIndex;
 		if (gameCamera) StartCoroutine(DoSwitchCamera(gameCamera.gameObject.name, 0f));
 		if (windowQuiz) windowQuiz.Show();
 	}

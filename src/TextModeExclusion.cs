@@ -1,10 +1,6 @@
 /// <summary>
-/// The text mode a label is left out of: none, the common mode, the extra (exercise) modes or the
-/// text game.
+/// The text mode a label is left out of (None: shown in every mode).
 /// </summary>
 public enum TextModeExclusion {
-	None,
-	Common,
-	Extra,
-	Game
+	None
 }

@@ -1,11 +1,8 @@
 using System;
-using UnityEngine;
 
 /// <summary>
-/// Background texture of a 3D label: the texture and its padding around the text in world units.
+/// Background texture of a 3D label (its settings type; nothing reads its values).
 /// </summary>
 [Serializable]
 public class TextureSettings {
-	public Texture2D texture;
-	public Vector2 padding = new Vector2(0.2f, 0.1f);
 }

@@ -2,7 +2,5 @@
 /// The frame step a per-frame job runs in.
 /// </summary>
 public enum UpdateIn {
-	Update,
-	LateUpdate,
-	FixedUpdate
+	Update
 }

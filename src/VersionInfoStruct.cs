@@ -33,14 +33,14 @@ public class VersionInfoStruct {
 	}
 
 	public static implicit operator string(VersionInfoStruct info) {
-		return (info == null) ? null : info.version;
+		return info.version;
 	}
 
 	/// <summary>
 	/// A part that is not a number counts as 0.
 	/// </summary>
 	private static int[] ToNumbers(string text) {
-		string[] parts = (text ?? string.Empty).Trim().Split('.');
+		string[] parts = text.Split('.');
 		int[] numbers = new int[parts.Length];
 		for (int i = 0; i < parts.Length; i++) {
 			int n;

@@ -18,10 +18,6 @@ public class WindowDragAndDrop : WindowQuiz {
 		UpdateHeight();
 	}
 
-	public virtual string GetItemName() {
-		return itemName;
-	}
-
 	public virtual void ResetHelp() {
 		helpVisible = true;
 		UpdateHeight();
@@ -53,9 +49,6 @@ public class WindowDragAndDrop : WindowQuiz {
 			contentHeight += nameHeight + itemStyle.margin.bottom;
 		}
 
-		if (!heightUpdated) {
-			SetSize(width, (int)(headerStyle.fixedHeight + footerStyle.fixedHeight + contentStyle.padding.top + contentStyle.padding.bottom + contentHeight + 4));
-			heightUpdated = true;
-		}
+		FitHeight(contentHeight);
 	}
 }

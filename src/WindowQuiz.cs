@@ -55,10 +55,6 @@ public class WindowQuiz : kWindow {
 	protected Dictionary<string, string> rawTexts = new Dictionary<string, string>();
 	protected QuizItem[] boardGameQuizItems = new QuizItem[0];
 
-	public override void Awake() {
-		base.Awake();
-	}
-
 	public virtual void AwakeEditor() {
 	}
 
@@ -441,10 +437,7 @@ public class WindowQuiz : kWindow {
 		contentHeight += (int)evaluationButton.fixedHeight;
 		GUILayout.EndVertical();
 
-		if (!heightUpdated) {
-			SetSize(width, (int)(headerStyle.fixedHeight + footerStyle.fixedHeight + contentStyle.padding.top + contentStyle.padding.bottom + contentHeight + 4));
-			heightUpdated = true;
-		}
+		FitHeight(contentHeight);
 	}
 
 	/// <summary>
@@ -527,6 +520,13 @@ public class WindowQuiz : kWindow {
 			}
 		}
 
+		FitHeight(contentHeight);
+	}
+
+	/// <summary>
+	/// Sizes the window to the content height once per height update.
+	/// </summary>
+	protected virtual void FitHeight(int contentHeight) {
 		if (!heightUpdated) {
 			SetSize(width, (int)(headerStyle.fixedHeight + footerStyle.fixedHeight + contentStyle.padding.top + contentStyle.padding.bottom + contentHeight + 4));
 			heightUpdated = true;
@@ -535,7 +535,8 @@ public class WindowQuiz : kWindow {
 
 	/// <summary>
 	/// The question counter (1-based), the correct and wrong counts and the state button; right to
-	/// left the row is mirrored.
+	/// left the row is mirrored. WindowQuizTortTopoCsatak shows this footer through base.Footer;
+	/// WindowQuizIdospiral calls it too and then draws its own copy over it.
 	/// </summary>
 	protected override void Footer(Rect rect, bool isRTL, Event e) {
 		GUIStyle labelTexStyle = GUI.skin.GetStyle("Quiz Game Score Label");
@@ -618,12 +619,10 @@ public class WindowQuiz : kWindow {
 		}
 		if (kJson.JsonContainsKey(kData.language.service, "windows/" + windowDataType)) {
 			LitJson.JsonData data = kData.language.service["windows"][windowDataType];
-			if (data.IsObject) {
-				foreach (string key in data.Keys) {
-					string text = kJson.JsonToString(data[key]);
-					rawTexts[key] = text;
-					texts[key] = kService.data.IsRightToLeft() ? kConverter.TextToRTL(text) : text;
-				}
+			foreach (string key in data.Keys) {
+				string text = kJson.JsonToString(data[key]);
+				rawTexts[key] = text;
+				texts[key] = kService.data.IsRightToLeft() ? kConverter.TextToRTL(text) : text;
 			}
 		}
 	}
@@ -633,7 +632,6 @@ public class WindowQuiz : kWindow {
 	}
 
 	public virtual string GetRawEvaluationText(int scorePercent) {
-		if (rawTexts.Count == 0) GetWindowTexts();
 		return rawTexts[GetEvaluationKey(scorePercent)];
 	}
 

@@ -93,9 +93,8 @@ public class kAudioListener : kAsset {
 	/// True if the narration config lists the language.
 	/// </summary>
 	public virtual bool HasNarration(string languageId) {
-		if (!k.configData || k.configData.config == null || k.configData.config.narrationPhaseManager == null) return false;
+		if (k.configData.config.narrationPhaseManager == null) return false;
 		foreach (NarrationPhaseManagerConfigNarrationStruct narration in k.configData.config.narrationPhaseManager.narrations) {
-			if (narration.languages == null) continue;
 			foreach (NarrationPhaseManagerConfigLanguageStruct language in narration.languages) {
 				if (kUtils.StringsEqual(language.id, languageId, true)) return true;
 			}

@@ -32,9 +32,9 @@ public class kConverter : MonoBehaviour {
 	/// </summary>
 	public static string TextToRTL(string text, object owner) {
 		string[] cached;
-		if (owner != null && rtlCache.TryGetValue(owner, out cached) && cached[0] == text) return cached[1];
+		if (rtlCache.TryGetValue(owner, out cached) && cached[0] == text) return cached[1];
 		string result = TextToRTL(text);
-		if (owner != null) rtlCache[owner] = new string[] { text, result };
+		rtlCache[owner] = new string[] { text, result };
 		return result;
 	}
 

@@ -74,10 +74,6 @@ public class kEvents : kAsset {
 		SendExternal("OnRunsWithoutExternalData");
 	}
 
-	public virtual void DoDataLoaded() {
-		SendEvent("OnDataLoaded");
-	}
-
 	/// <summary>
 	/// The receivers read the error text at index 1, so a load error without a text passes an
 	/// empty one.
@@ -89,10 +85,6 @@ public class kEvents : kAsset {
 	public virtual void DoDataLoadError(string url, string error) {
 		SendEvent("OnDataLoadError", url, error);
 		SendExternal("OnDataLoadError", url, error);
-	}
-
-	public virtual void DoDataLoadTimeout(string url) {
-		SendEvent("OnDataLoadTimeout", url);
 	}
 
 	public virtual void DoReady() {
@@ -234,10 +226,6 @@ public class kEvents : kAsset {
 
 	public virtual void DoCameraZoom(float value, float normalizedValue) {
 		SendEvent("OnCameraZoom", value, normalizedValue);
-	}
-
-	public virtual void DoSetCameraZoomByAxes(object axes, float axisInput) {
-		SendEvent("OnSetCameraZoomByAxes", axes, axisInput);
 	}
 
 	public virtual void DoSetAnaglyph(bool anaglyph) {

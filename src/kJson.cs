@@ -26,10 +26,9 @@ public class kJson : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The value at the "/"-separated path; null if the path is missing.
+	/// The value at the "/"-separated path; the caller checks first that the path exists.
 	/// </summary>
 	public static JsonData JsonGetData(JsonData json, string path) {
-		if (!JsonContainsKey(json, path)) return null;
 		string[] keys = path.Split('/');
 		for (int i = 0; i < keys.Length; i++) json = json[keys[i]];
 		return json;
@@ -45,7 +44,7 @@ public class kJson : MonoBehaviour {
 	}
 
 	public static string JsonToString(string text) {
-		return text ?? string.Empty;
+		return text;
 	}
 
 	/// <summary>

@@ -45,8 +45,6 @@ public class kPopupMenu : kAsset {
 			};
 			CreateFontSizeItems();
 			CreateTextModeItems();
-			if (kJson.JsonContainsKey(kData.dbinit, "settings/popupUptime")) uptime = kJson.JsonToFloat(kData.dbinit["settings"]["popupUptime"]);
-			else if (kJson.JsonContainsKey(kData.service, "settings/popupUptime")) uptime = kJson.JsonToFloat(kData.service["settings"]["popupUptime"]);
 			UpdateTexts();
 			k.submenu.UpdateIcons();
 			initialized = true;

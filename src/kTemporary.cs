@@ -29,7 +29,7 @@ public class kTemporary : kAsset {
 	/// </summary>
 	public virtual void Attach(GameObject temporaryObject, object owner) {
 		Create();
-		string groupName = (owner == null) ? string.Empty : owner.ToString();
+		string groupName = owner.ToString();
 		Transform group = container.transform.Find(groupName);
 		if (!group) {
 			group = new GameObject(groupName).transform;

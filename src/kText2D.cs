@@ -20,7 +20,6 @@ public class kText2D : kAsset {
 	protected string rawText = string.Empty;
 	protected bool storedVisible = true;
 	protected bool concealed;
-	protected bool selected;
 	protected int originalFontSize;
 	protected Color originalTextColor;
 	protected GUIText guiTextComponent;
@@ -67,10 +66,6 @@ public class kText2D : kAsset {
 		return storedVisible;
 	}
 
-	public virtual bool IsConcealed() {
-		return concealed;
-	}
-
 	public virtual bool BelongsTo(kCameraControl camera) {
 		return camera == null || cameras.Length == 0 || Array.IndexOf(cameras, camera) > -1;
 	}
@@ -91,14 +86,6 @@ public class kText2D : kAsset {
 	public virtual void Conceal(bool _concealed) {
 		concealed = _concealed;
 		UpdateGUIText();
-	}
-
-	public virtual void SetSelected(bool _selected) {
-		selected = _selected;
-	}
-
-	public virtual bool IsSelected() {
-		return selected;
 	}
 
 	public virtual void SetRelativeFontSize(float size) {
@@ -126,13 +113,12 @@ public class kText2D : kAsset {
 	}
 
 	/// <summary>
-	/// A left click on the shown text raises DoText2DClick and selects the text.
+	/// A left click on the shown text raises DoText2DClick.
 	/// </summary>
 	public virtual void Update() {
 		UpdateGUIText();
 		if (!storedVisible || !guiTextComponent || !guiTextComponent.enabled) return;
 		if (Input.GetMouseButtonDown(0) && guiTextComponent.HitTest(Input.mousePosition) && kGlobals.sceneStarted) {
-			selected = true;
 			k.events.DoText2DClick(this, TextRegion.Text);
 		}
 	}

@@ -91,7 +91,6 @@ public class kTextManager : kAsset {
 	}
 
 	public virtual void ClearSelected() {
-		foreach (kText2D text2D in text2Ds) if (text2D) text2D.SetSelected(false);
 		if (k.textHint) k.textHint.Hide();
 	}
 
@@ -105,7 +104,7 @@ public class kTextManager : kAsset {
 
 	// Text mode
 	public virtual TextMode TextModeStringToEnum(string mode) {
-		switch ((mode ?? string.Empty).Trim().ToLower()) {
+		switch (mode.ToLower()) {
 			case "extrahidden": return TextMode.ExtraHidden;
 			case "extravisible": return TextMode.ExtraVisible;
 			case "extra": return TextMode.ExtraVisible;

@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Knows the windows of the scene (and those added at run time, such as the dialogs), initializes
-/// them and hides them all when asked.
+/// them and lists the visible ones.
 /// </summary>
 [Serializable]
 [AddComponentMenu("Teltatix Assets NG/Service/GUI/WindowManager")]
@@ -31,9 +31,5 @@ public class kWindowManager : kAsset {
 	public virtual kCustomWindow[] GetActiveWindows() {
 		windows.RemoveAll(w => !w);
 		return windows.FindAll(w => w.enabled && w.GetVisible()).ToArray();
-	}
-
-	public virtual void HideAllWindows() {
-		foreach (kCustomWindow window in GetActiveWindows()) window.Hide();
 	}
 }

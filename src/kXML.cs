@@ -4,16 +4,11 @@ using System.Collections.Generic;
 using System.Xml;
 
 /// <summary>
-/// Reads XML text into XMLNode trees. The attribute names are the ones that the game logics look
-/// for in the project's data XML.
+/// Reads XML text into XMLNode trees.
 /// </summary>
 [Serializable]
 [AddComponentMenu("Teltatix Assets NG/Service/Utils/XML")]
 public class kXML : MonoBehaviour {
-
-	public string attributeItemId = "id";
-	public string attributeItemName = "name";
-	public string attributeQuestion = "question";
 
 	/// <summary>
 	/// The document element of the text as an XMLNode; null if the text is not well-formed XML.
@@ -31,8 +26,6 @@ public class kXML : MonoBehaviour {
 
 	private static XMLNode ToNode(XmlElement element) {
 		XMLNode node = new XMLNode();
-		node.tag = element.Name;
-		node.text = element.InnerText;
 		node.attributeNames = new string[element.Attributes.Count];
 		for (int i = 0; i < element.Attributes.Count; i++) {
 			node.attributeNames[i] = element.Attributes[i].Name;

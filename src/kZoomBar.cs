@@ -49,7 +49,6 @@ public class kZoomBar : kAsset {
 	}
 
 	public virtual void Update() {
-		thumbRelativeHeight = Mathf.Clamp01(thumbRelativeHeight);
 		if (fadingState == GUIFadingState.None && uptime > 0f) {
 			currentTime += Time.deltaTime;
 			if (currentTime >= uptime) Hide();

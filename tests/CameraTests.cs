@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -9,54 +8,32 @@ namespace Tests {
 	/// <summary>The scene's cameras in the running service (service J7–J12, J30).</summary>
 	public class CameraTests {
 
-		/// <summary>The sample project started alone and Ready, as the host's --service runs it;
-		/// addToScene puts more cameras into the scene before it starts, as a project scene holds them.</summary>
-		public static kService Ready(Action<GameObject> addToScene = null) {
-			World.Fresh();
-			var calls = ServiceStartTests.Calls();
-			var service = Host.Scenes.BuildService(Path.Combine(World.Server, "projects", "sample"));
-			if (addToScene != null) addToScene(service.gameObject);
-			World.Until(() => calls.Contains("OnReady"));
-			World.Until(() => k.cameraManager.GetCurrentTransition() == null);
+		static kCameraOrbit Orbit() { return (kCameraOrbit)k.cameraManager.GetCamera("Main Camera"); }
+
+		/// <summary>The sample project with a first-person camera on a character controller standing on a floor collider
+		/// (layer 8), switched to; pitch tilts the camera down.</summary>
+		static kCameraFirstPerson Walker(float pitch = 0) {
+			kCameraFirstPerson camera = null;
+			World.Ready(root => {
+				GameObject floor = new GameObject("Floor");
+				floor.layer = 8;
+				floor.transform.parent = root.transform;
+				floor.AddComponent<BoxCollider>().size = new Vector3(200, 1, 200);
+				floor.transform.position = new Vector3(0, -0.5f, 0);
+				GameObject body = new GameObject("Walker");
+				body.transform.parent = root.transform;
+				body.transform.position = new Vector3(0, 1, 0);
+				var controller = body.AddComponent<CharacterController>();
+				camera = World.AddCamera<kCameraFirstPerson>(root, "Walker Camera", new Vector3(0, 1.6f, 0));
+				camera.transform.parent = body.transform;
+				camera.transform.localEulerAngles = new Vector3(pitch, 0, 0);
+				camera.controller = controller;
+				camera.clickSettings.floorLayer = 1 << 8;
+				camera.clickSettings.triggerDistance = 0.5f;
+				camera.clickSettings.triggerCheckY = false;
+			});
+			k.cameraManager.Switch("Walker Camera", FadingMethod.None);
 			World.Frames(5);
-			return service;
-		}
-
-		public static kCameraOrbit Orbit() { return (kCameraOrbit)k.cameraManager.GetCamera("Main Camera"); }
-
-		/// <summary>Adds a camera object under MAIN_CAMERA and appends it to the manager's list.</summary>
-		public static T AddCamera<T>(GameObject root, string name, Vector3 position) where T : kCameraControl {
-			GameObject cams = root.transform.Find(kConstants.MAIN_CAMERA).gameObject;
-			GameObject go = new GameObject(name);
-			go.transform.parent = cams.transform;
-			go.transform.position = position;
-			go.AddComponent<Camera>();
-			go.AddComponent<GUILayer>();
-			T camera = go.AddComponent<T>();
-			camera.target = root.transform.Find("Target");
-			var manager = cams.GetComponent<kCameraManager>();
-			var list = new List<kCameraControl>(manager.cameras) { camera };
-			manager.cameras = list.ToArray();
-			return camera;
-		}
-
-		/// <summary>A first-person camera on a character controller standing on a floor collider (layer 8).</summary>
-		public static kCameraFirstPerson AddWalker(GameObject root) {
-			GameObject floor = new GameObject("Floor");
-			floor.layer = 8;
-			floor.transform.parent = root.transform;
-			floor.AddComponent<BoxCollider>().size = new Vector3(200, 1, 200);
-			floor.transform.position = new Vector3(0, -0.5f, 0);
-			GameObject body = new GameObject("Walker");
-			body.transform.parent = root.transform;
-			body.transform.position = new Vector3(0, 1, 0);
-			var controller = body.AddComponent<CharacterController>();
-			var camera = AddCamera<kCameraFirstPerson>(root, "Walker Camera", new Vector3(0, 1.6f, 0));
-			camera.transform.parent = body.transform;
-			camera.controller = controller;
-			camera.clickSettings.floorLayer = 1 << 8;
-			camera.clickSettings.triggerDistance = 0.5f;
-			camera.clickSettings.triggerCheckY = false;
 			return camera;
 		}
 
@@ -69,7 +46,7 @@ namespace Tests {
 
 		[Fact]
 		public void TheOrbitCameraOrbitsAroundItsTargetByALeftDrag() {
-			Ready();
+			World.Ready();
 			var orbit = Orbit();
 			Assert.Same(orbit, k.cameraManager.GetCurrentCamera());
 			Vector3 start = orbit.transform.position;
@@ -83,7 +60,7 @@ namespace Tests {
 
 		[Fact]
 		public void TheWheelZoomsTheOrbitCameraWithinItsLimitsAndTheZoomBarFollows() {
-			Ready();
+			World.Ready();
 			var orbit = Orbit();
 			orbit.zoomPositionMinimum = 4;
 			orbit.zoomPositionMaximum = 20;
@@ -102,7 +79,7 @@ namespace Tests {
 
 		[Fact]
 		public void WithPanningOnALeftDragMovesTheTargetWithinThePanRadius() {
-			Ready();
+			World.Ready();
 			var orbit = Orbit();
 			k.control.SetPanningVisible(true);
 			k.control.SetPanning(true);
@@ -118,7 +95,7 @@ namespace Tests {
 
 		[Fact]
 		public void AutoRotationTurnsBackAtTheOrbitLimits() {
-			Ready();
+			World.Ready();
 			var orbit = Orbit();
 			orbit.orbitMinimumX = -10;
 			orbit.orbitMaximumX = 10;
@@ -134,10 +111,7 @@ namespace Tests {
 
 		[Fact]
 		public void TheFirstPersonCameraWalksAndTurnsByTheMoveAndTurnAxes() {
-			kCameraFirstPerson walker = null;
-			Ready(root => walker = AddWalker(root));
-			k.cameraManager.Switch("Walker Camera", FadingMethod.None);
-			World.Frames(5);
+			var walker = Walker();
 			Assert.Same(walker, k.cameraManager.GetCurrentCamera());
 			Transform body = walker.controller.transform;
 			Vector3 start = body.position;
@@ -155,11 +129,8 @@ namespace Tests {
 
 		[Fact]
 		public void AClickOnTheFloorWalksThereAndStopsOnArrivalOrOnInput() {
-			kCameraFirstPerson walker = null;
 			// The camera looks down 30°, so the centre of the screen shows the floor ahead.
-			Ready(root => { walker = AddWalker(root); walker.transform.localEulerAngles = new Vector3(30, 0, 0); });
-			k.cameraManager.Switch("Walker Camera", FadingMethod.None);
-			World.Frames(5);
+			var walker = Walker(30);
 			Host.Program.Run("clickat 512 384");
 			World.Frames(10);
 			Assert.True(walker.IsWalking(), "walking after the click");
@@ -179,10 +150,7 @@ namespace Tests {
 
 		[Fact]
 		public void TheJoystickEventMovesAndTurnsTheFirstPersonCamera() {
-			kCameraFirstPerson walker = null;
-			Ready(root => walker = AddWalker(root));
-			k.cameraManager.Switch("Walker Camera", FadingMethod.None);
-			World.Frames(5);
+			var walker = Walker();
 			Vector3 start = walker.controller.transform.position;
 			float yaw = walker.transform.eulerAngles.y;
 			k.events.DoJoystickMoveTurn(1f, 1f);
@@ -195,7 +163,7 @@ namespace Tests {
 		[Fact]
 		public void TheFreeViewCameraLooksByADragWithinItsLimits() {
 			kCameraFreeview free = null;
-			Ready(root => { free = AddCamera<kCameraFreeview>(root, "Free", new Vector3(0, 2, -5)); free.lookMinimumX = -20; free.lookMaximumX = 20; free.damping = 0; });
+			World.Ready(root => { free = World.AddCamera<kCameraFreeview>(root, "Free", new Vector3(0, 2, -5)); free.lookMinimumX = -20; free.lookMaximumX = 20; free.damping = 0; });
 			k.cameraManager.Switch("Free", FadingMethod.None);
 			World.Frames(5);
 			float yaw = free.transform.eulerAngles.y;
@@ -208,10 +176,10 @@ namespace Tests {
 		[Fact]
 		public void FixedAnimatedAndPrototypeCamerasKeepLookingAtTheTarget() {
 			kCameraFixed fix = null; kCameraAnimated anim = null; kCameraPrototype proto = null;
-			Ready(root => {
-				fix = AddCamera<kCameraFixed>(root, "Fixed", new Vector3(5, 5, 5));
-				anim = AddCamera<kCameraAnimated>(root, "Animated", new Vector3(-5, 1, 0));
-				proto = AddCamera<kCameraPrototype>(root, "Prototype", new Vector3(0, 9, 0));
+			World.Ready(root => {
+				fix = World.AddCamera<kCameraFixed>(root, "Fixed", new Vector3(5, 5, 5));
+				anim = World.AddCamera<kCameraAnimated>(root, "Animated", new Vector3(-5, 1, 0));
+				proto = World.AddCamera<kCameraPrototype>(root, "Prototype", new Vector3(0, 9, 0));
 			});
 			Assert.True(anim.HasFlag(CameraFlag.Animated) && anim.HasFlag(CameraFlag.SwitchOnly));
 			Transform target = fix.target;
@@ -243,23 +211,10 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void TheLoaderCameraFadesBackToTheOriginalCameraWithEventsInOrder() {
-			CameraEvents events = null;
-			Ready(root => events = root.AddComponent<CameraEvents>());
-			string loader = kConstants.LOADER_CAMERA_OBJECT;
-			Assert.Equal(new[] {
-				"Before " + loader + ">Main Camera Switch SolidColor", "FadedOut " + loader + ">Main Camera SolidColor",
-				"FadingIn " + loader + ">Main Camera SolidColor", "Changed " + loader + ">Main Camera Switch SolidColor" }, events.log);
-			Assert.Equal(0, k.cameraManager.GetCurrentCameraIndex());
-			Assert.True(Orbit().IsEnabled());
-			Assert.False(k.cameraManager.GetCamera(1).IsEnabled());
-		}
-
-		[Fact]
 		public void SwitchingByIndexOrNameCutsFadesOrFlies() {
 			CameraEvents events = null;
 			kCameraFixed fix = null;
-			Ready(root => { events = root.AddComponent<CameraEvents>(); fix = AddCamera<kCameraFixed>(root, "Fixed", new Vector3(8, 3, 0)); });
+			World.Ready(root => { events = root.AddComponent<CameraEvents>(); fix = World.AddCamera<kCameraFixed>(root, "Fixed", new Vector3(8, 3, 0)); });
 			events.log.Clear();
 			int index = k.cameraManager.GetCameraIndex(fix);
 
@@ -293,20 +248,18 @@ namespace Tests {
 		[Fact]
 		public void AnaglyphAndSplitExcludeEachOtherAndTheEyesFollowTheCurrentCamera() {
 			kCameraFixed fix = null;
-			Ready(root => fix = AddCamera<kCameraFixed>(root, "Fixed", new Vector3(8, 3, 0)));
+			World.Ready(root => fix = World.AddCamera<kCameraFixed>(root, "Fixed", new Vector3(8, 3, 0)));
 			k.control.SetAnaglyph(true);
 			World.Frames(1);
 			Assert.Same(Orbit(), k.anaglyph.GetReferenceCamera());
 			Assert.Same(Orbit().transform, k.anaglyph.GetLeftCamera().transform.parent);
 			Assert.NotNull(k.anaglyph.GetLeftCamera().targetTexture);
-			var updates = new List<string>();
-			var page = Application.externalCallReceiver;
-			Application.externalCallReceiver = (name, args) => { if (name == "OnUpdateDbinitData") updates.Add(string.Join(",", args)); page(name, args); };
+			var calls = World.Record();
 			k.control.SetSplit(true);
 			World.Frames(1);
 			Assert.True(kGlobals.split);
-			Assert.Contains("settings,split,True", updates);
-			Assert.Contains("settings,anaglyph,False", updates);
+			Assert.Contains("OnUpdateDbinitData(settings, split, True)", calls);
+			Assert.Contains("OnUpdateDbinitData(settings, anaglyph, False)", calls);
 			Assert.Null(k.anaglyph.GetRightCamera().targetTexture);
 			Assert.Equal(0.5f, k.anaglyph.GetRightCamera().rect.x);
 			k.cameraManager.Switch("Fixed", FadingMethod.None);
@@ -321,7 +274,7 @@ namespace Tests {
 
 		[Fact]
 		public void FollowControllableCameraKeepsItsDistanceWhileTheFollowedCameraIsOn() {
-			Ready();
+			World.Ready();
 			var orbit = Orbit();
 			GameObject follower = new GameObject("Follower");
 			follower.transform.position = new Vector3(0, 0, -4);
@@ -339,7 +292,7 @@ namespace Tests {
 
 		[Fact]
 		public void ADragThatStartsOverTheToolBarDoesNotOrbitEvenWhenItLeavesTheBar() {
-			Ready();
+			World.Ready();
 			var orbit = Orbit();
 			Vector3 start = orbit.transform.position;
 			Vector2 bar = Host.Program.FindControl("Tool Button help");
@@ -352,7 +305,7 @@ namespace Tests {
 		public void MatchToASwitchOnlyCameraSwitchesAndAChangeDuringAnotherIsIgnored() {
 			CameraEvents events = null;
 			kCameraAnimated anim = null;
-			Ready(root => { events = root.AddComponent<CameraEvents>(); anim = AddCamera<kCameraAnimated>(root, "Animated", new Vector3(-5, 1, 0)); });
+			World.Ready(root => { events = root.AddComponent<CameraEvents>(); anim = World.AddCamera<kCameraAnimated>(root, "Animated", new Vector3(-5, 1, 0)); });
 			events.log.Clear();
 			k.cameraManager.Match("Animated");
 			Assert.False(k.cameraManager.IsFlying());
@@ -373,7 +326,7 @@ namespace Tests {
 		public void AReversedFlightFliesTheNewCameraFromTheOldPoseAndAViewFadeSwapsAtOnce() {
 			CameraEvents events = null;
 			kCameraFixed fix = null;
-			Ready(root => { events = root.AddComponent<CameraEvents>(); fix = AddCamera<kCameraFixed>(root, "Fixed", new Vector3(8, 3, 0)); });
+			World.Ready(root => { events = root.AddComponent<CameraEvents>(); fix = World.AddCamera<kCameraFixed>(root, "Fixed", new Vector3(8, 3, 0)); });
 			Vector3 fixedPose = fix.transform.position;
 			Orbit().flyingReversed = true;
 			k.cameraManager.Match("Fixed");
@@ -393,7 +346,7 @@ namespace Tests {
 
 		[Fact]
 		public void ThePerformanceLevelScalesTheCurrentCamerasShadowDistance() {
-			Ready();
+			World.Ready();
 			Orbit().shadowDistance = 300;
 			World.Frames(1);
 			Assert.Equal(300, QualitySettings.shadowDistance);

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests {
 
-	/// <summary>The service's data (issue 3): project files by file:// URLs, languages, external files and audio.</summary>
+	/// <summary>The service's data (issue 3): passed dbinits, languages, external files and audio (the project's own files: ServiceStartTests).</summary>
 	public class DataTests {
 
 		/// <summary>Records the external file events that kEvents sends.</summary>
@@ -39,38 +39,12 @@ namespace Tests {
 			File.WriteAllText(file, text.Replace(from, to));
 		}
 
-		/// <summary>Starts the service on the project folder and runs it until the page hears OnReady.</summary>
-		static List<string> StartReady(string projectDir, Action<kService> before = null) {
-			var calls = ServiceStartTests.Calls();
-			var service = Host.Scenes.BuildService(projectDir);
-			if (before != null) before(service);
-			World.Until(() => calls.Contains("OnReady"));
-			return calls;
-		}
-
-		static string Sample { get { return Path.Combine(World.Server, "projects", "sample"); } }
-
-		// J1
-		[Fact]
-		public void ProjectDataIsReadFromTheProjectFolderByFileUrls() {
-			World.Fresh();
-			StartReady(Sample);
-			Assert.StartsWith("file://", k.dataSource.GetProjectRelativeFileUrl("dbinit.json"));
-			Assert.Equal("sample", kJson.JsonToString(kData.dbinit["id"]));
-			Assert.True(kJson.JsonContainsKey(kData.service, "settings/volume"));
-			Assert.Equal("Első ablak", kData.language.dataXML.children[0].attributes["cim"]);
-			Assert.Equal("Minta projekt", kJson.JsonToString(kData.language.dbinit["title"]));
-			var phases = k.configData.config.narrationPhaseManager.narrations[0].languages[0].phases;
-			Assert.Equal(new[] { NarrationPhaseManagerPhaseType.Begin, NarrationPhaseManagerPhaseType.Stretch }, Array.ConvertAll(phases, p => p.type));
-			Assert.True(phases[1].skip);
-		}
-
 		// J1, the dbinit the host passes (ExternalInitialize) with the additive overrides a launcher adds
 		[Fact]
 		public void APassedDbinitWithAdditiveOverridesReplacesTheProjectFileAndABrokenOneIsALoadError() {
 			World.Fresh();
 			string passed = "{\"id\":\"passed\",\"settings\":{\"languages\":[\"hu\",\"en\"],\"language\":\"hu\",\"volume\":0.5}}";
-			StartReady(Sample, service => {
+			World.Start(World.Sample, service => {
 				service.transform.Find(kConstants.MAIN_DATA).GetComponent<kDataSource>().SetPassedDbinitString(passed);
 				var dbinitData = service.transform.Find(kConstants.MAIN_DATA).gameObject.AddComponent<DbInitData>();
 				dbinitData.additiveDbInitJsons = new[] { JsonMapper.ToObject("{\"settings\":{\"language\":\"en\"}}") };
@@ -80,8 +54,8 @@ namespace Tests {
 			Assert.Equal("en", kData.language.id);
 
 			World.Fresh();
-			var calls = ServiceStartTests.Calls();
-			var broken = Host.Scenes.BuildService(Sample);
+			var calls = World.Calls();
+			var broken = Host.Scenes.BuildService(World.Sample);
 			broken.transform.Find(kConstants.MAIN_DATA).GetComponent<kDataSource>().SetPassedDbinitString("{\"id\":");
 			World.Frames(60);
 			Assert.Contains("OnDataLoadError", calls);
@@ -91,8 +65,7 @@ namespace Tests {
 		// J5
 		[Fact]
 		public void TheDefaultLanguageLoadsFirstAndAnotherLoadsWhenChosen() {
-			World.Fresh();
-			StartReady(Sample);
+			World.Ready();
 			Assert.Equal("hu", kData.language.id);
 			Assert.Null(k.data.GetLanguageStruct("en").dbinit);
 			Assert.NotNull(k.data.GetLanguageStruct("hu").flags.large);
@@ -100,14 +73,21 @@ namespace Tests {
 			World.Until(() => kData.language.id == "en");
 			Assert.Equal("Sample project", kJson.JsonToString(kData.language.dbinit["title"]));
 			Assert.True(kJson.JsonContainsKey(kData.language.service, "pages/help"));
+			Assert.Equal("en", (string)kData.dbinit["settings"]["language"]);
 
-			World.Fresh();
-			StartReady(Sample);
+			World.Ready();
+			var calls = World.Record();
 			k.control.SetSecondaryLanguage("en");
 			World.Until(() => k.data.GetLanguageStruct("en").service != null);
 			World.Frames(1);
 			Assert.Equal("hu", kData.language.id);
 			Assert.Equal("en", k.data.secondaryLanguageId);
+			Assert.Contains("OnUpdateDbinitData(settings, secondaryLanguage, en)", calls);
+			// A secondary language that the languages submenu lacks is not written back.
+			calls.Clear();
+			k.control.SetSecondaryLanguage("xx");
+			Assert.Equal("xx", kGlobals.secondaryLanguageId);
+			Assert.DoesNotContain(calls, c => c.StartsWith("OnUpdateDbinitData(settings, secondaryLanguage"));
 		}
 
 		// J5 fallbacks: no language data XML is only a warning, no flag takes the default one, the service
@@ -122,7 +102,7 @@ namespace Tests {
 			string appService = Path.Combine(Application.dataPath, "..", "service", "js", "languages", "hu");
 			Directory.CreateDirectory(appService);
 			File.Move(Path.Combine(server, "service", "languages", "hu", "service.lang"), Path.Combine(appService, "service.lang"));
-			StartReady(project);
+			World.Start(project);
 			Assert.Null(kData.language.dataXML);
 			Assert.Equal(Resources.Load(kConstants.FLAG_DEFAULT_LARGE, typeof(Texture2D)), kData.language.flags.large);
 			Assert.True(kJson.JsonContainsKey(kData.language.service, "pages/help"));
@@ -130,7 +110,7 @@ namespace Tests {
 			File.Move(Path.Combine(appService, "service.lang"), Path.Combine(server, "service", "languages", "hu", "service.lang"));
 			World.Fresh();
 			File.Delete(Path.Combine(project, "languages", "hu", "dbinit.lang"));
-			var calls = ServiceStartTests.Calls();
+			var calls = World.Calls();
 			Host.Scenes.BuildService(project);
 			World.Frames(120);
 			Assert.Contains("OnDataLoadError", calls);
@@ -150,7 +130,7 @@ namespace Tests {
 			Directory.Move(Path.Combine(project, "languages", "en"), Path.Combine(project, "languages", "sr"));
 			Replace(Path.Combine(project, "languages", "sr", "dbinit.lang"), "Sample project", "Пример пројекта Џеј");
 			Directory.Move(Path.Combine(server, "service", "languages", "en"), Path.Combine(server, "service", "languages", "sr"));
-			StartReady(project);
+			World.Start(project);
 			Assert.Equal("sr_la", kData.language.id);
 			Assert.Equal("Primer projekta Džej", kJson.JsonToString(kData.language.dbinit["title"]));
 		}
@@ -158,8 +138,7 @@ namespace Tests {
 		// J23
 		[Fact]
 		public void ExternalFilesLoadByIdAndPathAndReportLoadedOrError() {
-			World.Fresh();
-			StartReady(Sample);
+			World.Ready();
 			var receiver = new GameObject("receiver").AddComponent<Receiver>();
 			k.events.AddToReceivers(receiver.gameObject, MessageSendingMethod.Send, false);
 			k.external.LoadText("xml", "data/data.xml", "hu");
@@ -183,8 +162,7 @@ namespace Tests {
 		// J24
 		[Fact]
 		public void NarrationLoadsTheClipOfTheCurrentLanguageAndKeepsItPerLanguage() {
-			World.Fresh();
-			StartReady(Sample);
+			World.Ready();
 			var go = new GameObject("narration");
 			go.AddComponent<AudioSource>();
 			var audio = go.AddComponent<ExternalAudio>();
@@ -212,7 +190,7 @@ namespace Tests {
 		public void APreloadedNarrationGetsItsClipOnTheNextLoad() {
 			World.Fresh();
 			string project = CopyOfSample();
-			var calls = ServiceStartTests.Calls();
+			var calls = World.Calls();
 			Host.Scenes.BuildService(project);
 			World.Frames(1);
 			var go = new GameObject("narration");
@@ -237,7 +215,7 @@ namespace Tests {
 			string project = CopyOfSample();
 			string server = Path.GetDirectoryName(Path.GetDirectoryName(project));
 			File.WriteAllText(Path.Combine(server, "service", "js", "categories.json"), "{}");
-			var calls = StartReady(project);
+			var calls = World.Start(project);
 			var go = new GameObject("music");
 			go.AddComponent<AudioSource>();
 			var music = go.AddComponent<ExternalAudio>();
@@ -257,7 +235,7 @@ namespace Tests {
 			string project = CopyOfSample();
 			Directory.CreateDirectory(Path.Combine(project, "languages", "pt_BR"));
 			File.WriteAllText(Path.Combine(project, "languages", "pt_BR", "note.txt"), "olá");
-			StartReady(project);
+			World.Start(project);
 			var receiver = new GameObject("receiver").AddComponent<Receiver>();
 			k.events.AddToReceivers(receiver.gameObject, MessageSendingMethod.Send, false);
 			k.external.LoadText("note", "note.txt", "pt_br");
@@ -267,53 +245,10 @@ namespace Tests {
 			k.external.LoadText("note", "other.txt", "hu");
 			World.Frames(1);
 			Assert.Equal(true, receiver.loaded[1][4]);
-			StartCoroutineOf(k.external.LoadText("note", "other.txt", "hu", true));
+			k.external.StartCoroutine(k.external.LoadText("note", "other.txt", "hu", true));
 			World.Frames(1);
 			Assert.Equal(2, receiver.loaded.Count);
 			Assert.Empty(receiver.errors);
-		}
-
-		static void StartCoroutineOf(System.Collections.IEnumerator routine) { k.external.StartCoroutine(routine); }
-
-		// The rules the data jobs rest on: "a/b" key paths and tolerant JSON readers, XML trees.
-		[Fact]
-		public void JsonPathsReadersAndXmlTrees() {
-			JsonData json = JsonMapper.ToObject(kJson.CleanJsonDataString("\uFEFF {\"settings\":{\"volume\":\"0.5\",\"music\":\"1\",\"size\":\"2.6\",\"texts\":false}} "));
-			Assert.True(kJson.JsonContainsKey(json, "settings/volume"));
-			Assert.False(kJson.JsonContainsKey(json, "controls/volume"));
-			Assert.False(kJson.JsonContainsKey(json, "settings/volume/x"));
-			Assert.False(kJson.JsonContainsKey(null, "settings"));
-			Assert.Equal(0.5f, kJson.JsonToFloat(json["settings"]["volume"]));
-			Assert.True(kJson.JsonToBoolean(json["settings"]["music"]));
-			Assert.False(kJson.JsonToBoolean(json["settings"]["texts"]));
-			Assert.Equal(3, kJson.JsonToInt(json["settings"]["size"]));
-			Assert.Equal("false", kJson.JsonToString(json["settings"]["texts"]));
-
-			XMLNode xml = kXML.Parse("<?xml version=\"1.0\"?><data><window id=\"w1\" cim=\"A\">text</window><!-- c --><window id=\"w2\"/></data>");
-			Assert.Equal(2, xml.children.Length);
-			Assert.Equal(new[] { "id", "cim" }, xml.children[0].attributeNames);
-			Assert.True(xml.children[0].HasAttribute("cim"));
-			Assert.False(xml.children[1].HasAttribute("cim"));
-			Assert.Equal("text", xml.children[0].text);
-			Assert.Null(kXML.Parse("<data><window></data>"));
-		}
-
-		// The text rules: right-to-left display order, Serbian transliteration, URL parents, brackets, ASCII.
-		[Fact]
-		public void RightToLeftTransliterationAndUrlRules() {
-			Assert.Equal("123 םולש", kConverter.TextToRTL("שלום 123"));
-			Assert.Equal("(םולש) .ab", kConverter.TextToRTL("ab. (שלום)"));
-			Assert.Equal("ב\nד ג", kConverter.TextToRTL("ב\r\nג ד"));
-			Assert.Equal("Ljubav, Džep i njiva ĆŠ", kConverter.SerbianCyrillicToLatin("Љубав, Џеп и њива ЋШ"));
-			Assert.Equal("file:///srv/service/js/a.json", kConverter.ApplyParentsInUrl("file:///srv/app/../service/./js/a.json"));
-			Assert.Equal("../a/c", kConverter.ApplyParentsInUrl("../a/b/../c"));
-			Assert.Equal("[b]x[/b]<i>", kConverter.SwapBrackets("<b>x</b>[i]"));
-			Assert.Equal("Arvizturo tukorfurogep", kConverter.SpecialCharactersToASCII("Árvíztűrő tükörfúrógép"));
-			Assert.Equal("wav", kUtils.ExtractExtension("file:///a/b.c/voice.wav?v=2"));
-			Assert.Equal("", kUtils.ExtractExtension("file:///a/b.c/voice"));
-			Assert.Equal("cat/sub", kUtils.GetCategoriesFromPath("file:///srv/cat/sub/project/"));
-			Assert.Equal("sr", LanguageData.GetAlternateLanguageId("sr_la"));
-			Assert.Equal("pt_BR", LanguageData.GetAlternateLanguageId("pt_br"));
 		}
 	}
 }

@@ -98,7 +98,7 @@ namespace Tests {
 
 		[Fact]
 		public void ADragAndDropRoundSharesTheItemsOutAndCountsEachDroppedOnItsPlaceRight() {
-			QuizTests.Service();
+			World.Ready();
 			var logic = DragAndDrop(false);
 			var items = UnityEngine.Object.FindObjectsOfType<DragAndDropClick>();
 			Assert.Equal(3, items.Length);
@@ -117,7 +117,7 @@ namespace Tests {
 
 		[Fact]
 		public void AnItemDroppedAwayFromItsPlaceStaysWrongAndDraggingAtTheScreenEdgePansTheCamera() {
-			QuizTests.Service();
+			World.Ready();
 			var logic = DragAndDrop(true);
 			var item = UnityEngine.Object.FindObjectsOfType<DragAndDropClick>()[0];
 			DragItem(item, item.GetOriginalPosition() + new Vector3(1.5f, 0, 0));
@@ -219,7 +219,7 @@ namespace Tests {
 
 		[Fact]
 		public void TheAlphabetWordGamePlaysTheMenuLettersWordsCubeByCubeOnTheirTraysAndThenOffersTheEvaluation() {
-			QuizTests.Service();
+			World.Ready();
 			GameDataAlphabet data;
 			GameObject[] menuLetters;
 			var logic = Alphabet(out data, out menuLetters);
@@ -306,7 +306,7 @@ namespace Tests {
 
 		[Fact]
 		public void TheAlphabetDataFollowsTheLanguageByIdAndTheMenuShowsTheWordCountOfTheHoveredLetters() {
-			QuizTests.Service();
+			World.Ready();
 			GameDataAlphabet hu;
 			GameObject[] menuLetters;
 			var logic = Alphabet(out hu, out menuLetters);
@@ -388,7 +388,7 @@ namespace Tests {
 
 		[Fact]
 		public void AChemistryRoundRevealsTheAtomsOfThePickedTypeMarksAWrongPickAndEvaluatesAtTheEnd() {
-			QuizTests.Service();
+			World.Ready();
 			GameObject[] atoms;
 			var chem = Chem(out atoms); chem.controls.play = true;
 			World.Frames(3);
@@ -425,7 +425,7 @@ namespace Tests {
 
 		[Fact]
 		public void TickingATypesUpdateInTheEditorRebuildsItsAtomsBondsLabelsAndColourFromTheScene() {
-			QuizTests.Service();
+			World.Ready();
 			GameObject[] atoms;
 			var chem = Chem(out atoms); Application.isPlaying = false;
 			var rod = Box("rod", atoms[1].transform, atoms[1].transform.position + Vector3.right * 0.5f, Vector3.one * 0.2f, false, true);
@@ -448,7 +448,7 @@ namespace Tests {
 
 		[Fact]
 		public void AShadowPuzzlePieceDraggedNearItsPlaceSnapsOntoTheGridAndSolvesTheLayout() {
-			QuizTests.Service(service => QuizTests.AddCameras(service, "Puzzle Camera"));
+			World.Ready(root => World.AddCamera<kCameraFixed>(root, "Puzzle Camera", new Vector3(6, 2, -10)));
 			k.cameraManager.Match("Puzzle Camera");
 			World.Until(() => k.cameraManager.GetCurrentTransition() == null);
 			var root = new GameObject("Puzzle");
@@ -492,7 +492,7 @@ namespace Tests {
 
 		[Fact]
 		public void AShortClickOnTheShapeGamesFloorReachesItsLogicButAHoldOrADragDoesNot() {
-			QuizTests.Service();
+			World.Ready();
 			var logic = new GameObject("Shapes").AddComponent<LogicAlakzatokKirakasa>();
 			var floor = Box("floor", null, new Vector3(0, 0, 3), new Vector3(10, 0.1f, 10), true, false);
 			floor.AddComponent<FloorHandlerAlakzatokKirakasa>();
@@ -528,7 +528,7 @@ namespace Tests {
 
 		[Fact]
 		public void TheItemsAreSharedOutOverTheBoundsByTheirVolume() {
-			QuizTests.Service();
+			World.Ready();
 			var logic = DragAndDrop(false, true);
 			var places = UnityEngine.Object.FindObjectsOfType<DragAndDropClick>().Select(item => item.transform.parent.position.z).ToArray();
 			Assert.Equal(2, places.Count(z => z > 6.9f && z < 9.1f));
@@ -537,7 +537,7 @@ namespace Tests {
 
 		[Fact]
 		public void HoveringAnAtomPreviewsTheBrushAndEndingEarlyCountsTheUnrevealedAtomsWrong() {
-			QuizTests.Service();
+			World.Ready();
 			GameObject[] atoms;
 			var chem = Chem(out atoms); chem.controls.play = true;
 			World.Frames(3);

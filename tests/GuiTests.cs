@@ -40,15 +40,14 @@ namespace Tests {
 	/// <summary>The service's on-screen parts on the sample project: bars, menus, pages, windows, dialogs and texts (issues 5 and 6).</summary>
 	public class GuiTests {
 
-		List<string> calls = new List<string>();
+		List<string> calls;
 		EventLog log;
 
 		/// <summary>The sample project started alone and ready, its bars slid in; host calls and service events recorded.</summary>
 		void Ready(Action beforeStart = null) {
 			World.Fresh();
-			var page = Application.externalCallReceiver;
-			Application.externalCallReceiver = (name, args) => { calls.Add(name + "(" + string.Join(", ", args.Select(a => Convert.ToString(a, System.Globalization.CultureInfo.InvariantCulture))) + ")"); page(name, args); };
-			Host.Scenes.BuildService(Path.Combine(World.Server, "projects", "sample"));
+			calls = World.Record();
+			Host.Scenes.BuildService(World.Sample);
 			World.Until(() => k.events != null);
 			log = new GameObject("EventLog").AddComponent<EventLog>();
 			k.events.AddToReceivers(log.gameObject, MessageSendingMethod.Send, false);

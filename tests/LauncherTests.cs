@@ -20,10 +20,10 @@ namespace Tests {
 		/// <summary>A project's folder as the code forms local URLs: "file:///" and the absolute path.</summary>
 		public static string Url(string project) { return "file:///" + Path.Combine(World.Server, "projects", "MOZ", "tool", project); }
 
-		public static string[] Items(RenderPlayer player) { return player.menuList.Where(i => !i.isFiltered).Select(i => i.menuText).ToArray(); }
+		static string[] Items(RenderPlayer player) { return player.menuList.Where(i => !i.isFiltered).Select(i => i.menuText).ToArray(); }
 
-		public static List<string> LoadFromMenu(string project) {
-			var calls = ServiceStartTests.Calls();
+		static List<string> LoadFromMenu(string project) {
+			var calls = World.Calls();
 			World.Click("MOZ");
 			World.Click("tool");
 			World.Click(project);
@@ -93,19 +93,9 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void AProjectChosenInTheServerMenuLoadsItsBundlesAndReachesReady() {
-			var player = Launcher();
-			var calls = LoadFromMenu("sample");
-			World.Until(() => calls.Contains("OnReady"));
-			Assert.StartsWith("sample", k.service.name);
-			Assert.Equal(DataAccessMode.Internal, k.dataSource.accessMode);
-			Assert.Contains("Minta projekt", World.Screen());
-		}
-
-		[Fact]
 		public void TheHostPageOpensAProjectByItsJsonWithTheSessionPostfixAndItReachesReady() {
 			var player = Launcher();
-			var calls = ServiceStartTests.Calls();
+			var calls = World.Calls();
 			Host.Program.Run("send RENDERPLAYER_MANAGER RunAsValdatroApp {\"bundleUrl\":\"" + Url("sample") + "\",\"webSessionID\":\"s1\",\"mozabook_query\":\"q\"}");
 			World.Until(() => calls.Contains("OnReady"));
 			Assert.Equal("?PHPSESSID=s1&m3dplayer_version=1.0.1&mozabook_query=q", player.GetUrlSessionPostFix());
@@ -114,10 +104,13 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void ABundleIsFetchedByItsVersionFileCachedAndListedForOfflineUse() {
+		public void AProjectChosenInTheServerMenuLoadsItsBundlesByTheirVersionFilesCachesThemAndReachesReady() {
 			var player = Launcher();
 			var calls = LoadFromMenu("sample");
 			World.Until(() => calls.Contains("OnReady"));
+			Assert.StartsWith("sample", k.service.name);
+			Assert.Equal(DataAccessMode.Internal, k.dataSource.accessMode);
+			Assert.Contains("Minta projekt", World.Screen());
 			var langtext = RenderPlayer.offlineBundleManager.GetOfflineBundleStruct("sample_langtext");
 			Assert.True(langtext.bundleInfo.IsJson());
 			Assert.False(RenderPlayer.offlineBundleManager.GetOfflineBundleStruct("sample").bundleInfo.IsJson());
@@ -134,17 +127,14 @@ namespace Tests {
 			calls.Clear();
 			player.ClearRunningScene();
 			World.Frames(2);
-			StartCoroutineLoad(player, "sample");
+			player.StartCoroutine(player.LoadFromTestServer("sample"));
 			World.Frames(60);
 			Assert.DoesNotContain("OnInitStart", calls);
 			Assert.Equal(0, player.GetMenuLevel());
 			Assert.Null(GameObject.Find("sample(Clone)"));
 		}
 
-		static void StartCoroutineLoad(RenderPlayer player, string project) {
-			player.StartCoroutine(player.LoadFromTestServer(project));
-		}
-			[Fact]
+		[Fact]
 		public void OfflineModeListsTheCachedBundlesLoadsThemFromTheCacheAndClearingEmptiesBoth() {
 			var player = Launcher();
 			var calls = LoadFromMenu("sample");
@@ -159,7 +149,7 @@ namespace Tests {
 			World.Frames(3);
 			Assert.True(player.GetOfflineModeOn());
 			Assert.Equal(new[] { "MOZ/tool/sample" }, Items(player));
-			calls = ServiceStartTests.Calls();
+			calls = World.Calls();
 			World.Click("sample");
 			World.Until(() => calls.Contains("OnReady"));
 
@@ -189,7 +179,8 @@ namespace Tests {
 			Assert.EndsWith("/projects/MOZ/tool/sample", k.dataSource.GetBundlePath());
 			Assert.Equal(player.startAction, k.service.startAction);
 		}
-			[Fact]
+
+		[Fact]
 		public void TheNextProjectComesFromTheRelatedItemTheBackTo3DMenuRequestAndOpen3D() {
 			var player = Launcher();
 			var calls = LoadFromMenu("sample");
@@ -276,7 +267,8 @@ namespace Tests {
 			World.Until(() => World.Screen().Contains("Not found"));
 			Assert.False(Application.quitRequested);
 		}
-			[Fact]
+
+		[Fact]
 		public void AFailedLoadShowsItsErrorInTheUsersLanguageOverTheBlankSceneAndAnyButtonQuits() {
 			var player = Launcher("ValdatroWeb_Windows");
 			PlayerPrefs.SetString(kConstants.PLAYERPREFS_USER_SELECTED_LANG, "hu");
@@ -293,7 +285,9 @@ namespace Tests {
 					}
 				});
 				player.RunAsValdatroApp("{\"bundleUrl\":\"http://127.0.0.1:" + port + "/MOZ/tool/sample\"}");
-				for (int i = 0; i < 600 && !World.Screen().Contains("[button] OK"); i++) { System.Threading.Thread.Sleep(5); World.Frames(1); }
+				// The fetch runs on another thread: frames run until it has answered, however long that takes here.
+				var clock = System.Diagnostics.Stopwatch.StartNew();
+				while (!World.Screen().Contains("[button] OK") && clock.Elapsed.TotalSeconds < 60) { System.Threading.Thread.Sleep(5); World.Frames(1); }
 			}
 			Assert.Contains("Nem található", World.Screen());
 			Assert.NotNull(GameObject.Find("BlankAssetScene"));
@@ -330,7 +324,8 @@ namespace Tests {
 			Assert.True(File.Exists(Path.Combine(Application.dataPath, "update_applied.txt")));
 			Assert.True(Application.quitRequested);
 		}
-			[Fact]
+
+		[Fact]
 		public void LocalAppDataModeListsTheProjectsUnderTheDataFolderAndForcedDownloadLeavesTheCacheAlone() {
 			var player = Launcher();
 			string source = Path.Combine(World.Server, "projects", "MOZ", "tool", "sample", "bundles");
@@ -345,7 +340,7 @@ namespace Tests {
 			Assert.Contains("Lokális App Data mód", World.Screen());
 			World.Click("Kényszerítés");
 			Assert.True(player.GetIgnoreCachedBundleLoading());
-			var calls = ServiceStartTests.Calls();
+			var calls = World.Calls();
 			World.Click("MOZ/tool/sample");
 			World.Until(() => calls.Contains("OnReady"));
 			Assert.False(Caching.IsVersionCached("sample.unity3d", 1));

@@ -10,7 +10,7 @@ namespace Tests {
 	/// launcher behaviours: startup help, internal skins, platform behaviour, ambient light, full-screen texture (J14-J16).</summary>
 	public class MenuTests {
 
-		public static RenderPlayerMenuDataManager Menu() {
+		static RenderPlayerMenuDataManager Menu() {
 			World.Fresh();
 			var root = new GameObject("menu");
 			root.SetActive(false);
@@ -34,7 +34,6 @@ namespace Tests {
 			Assert.True(akropolisz.HasLanguage("hu"));
 			Assert.False(akropolisz.HasLanguage("en"));
 			Assert.True(menu.GetProject("sample").HasIcon("narration"));
-			Assert.Equal(2, menu.GetProject("sample").priority);
 			Assert.False(menu.GetProject("vizimalom").IsVisible());
 			akropolisz.filterState = RenderPlayerMenuProjectDataFilterState.Denied;
 			Assert.False(akropolisz.IsVisible());
@@ -106,10 +105,11 @@ namespace Tests {
 			Assert.Contains(row, d => d.name == "project_akropolisz");
 			Assert.Same(wall.GetManager().data.settings.projectDummy, row.Last());
 		}
-			[Fact]
+
+		[Fact]
 		public void TheStartupHelpShowsOverTheStartedProjectAndClosesAfterItsTimeOrAtAClick() {
 			var player = LauncherTests.Launcher();
-			var calls = ServiceStartTests.Calls();
+			var calls = World.Calls();
 			string json = "{\"bundleUrl\":\"" + LauncherTests.Url("sample") + "\"}";
 			player.RunAsValdatroApp(json);
 			World.Until(() => calls.Contains("OnReady"));

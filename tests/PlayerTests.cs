@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -9,35 +8,42 @@ namespace Tests {
 	/// <summary>Animation playback, test mode, FPS and image drop in the running service (service J14, J25–J27).</summary>
 	public class PlayerTests {
 
-		/// <summary>An animated object with one clip of the given length, played by a player bar item "intro".</summary>
-		public static kAnimationPlayer AddPlayer(GameObject root, float clipLength, out Animation animation) {
-			GameObject model = new GameObject("Model");
-			model.transform.parent = root.transform;
-			animation = model.AddComponent<Animation>();
-			animation.playAutomatically = false;
-			var clip = new AnimationClip();
-			clip.name = "Intro Clip";
-			clip.length = clipLength;
-			animation.clip = clip;
-			GameObject bar = new GameObject("Animation Player");
-			bar.transform.parent = root.transform;
-			var player = bar.AddComponent<kAnimationPlayer>();
-			var item = new AnimationListItem();
-			item.id = "intro";
-			item.animations = new[] { animation };
-			player.items = new[] { item };
+		/// <summary>The sample project with an animated object of one 70 s clip, played by a player bar item "intro".</summary>
+		static kAnimationPlayer Player(bool autoplay, out Animation animation) {
+			kAnimationPlayer player = null;
+			Animation model = null;
+			World.Ready(root => {
+				GameObject go = new GameObject("Model");
+				go.transform.parent = root.transform;
+				model = go.AddComponent<Animation>();
+				model.playAutomatically = false;
+				var clip = new AnimationClip();
+				clip.name = "Intro Clip";
+				clip.length = 70;
+				model.clip = clip;
+				GameObject bar = new GameObject("Animation Player");
+				bar.transform.parent = root.transform;
+				player = bar.AddComponent<kAnimationPlayer>();
+				var item = new AnimationListItem();
+				item.id = "intro";
+				item.animations = new[] { model };
+				player.items = new[] { item };
+				player.Reset();
+				player.items[0].autoplay = autoplay;
+			});
+			animation = model;
 			return player;
 		}
 
 		/// <summary>The centre of a control the player bar drew: 0 its button, 1 its slider, 2 its time label.</summary>
-		public static Vector2 BarControl(int which) {
+		static Vector2 BarControl(int which) {
 			for (int i = GUI.drawn.Count - 1; i >= 2; i--) {
 				if (GUI.drawn[i].kind == "label" && GUI.drawn[i].text.Contains(" / ")) return GUI.drawn[i - 2 + which].rect.center;
 			}
 			throw new InvalidOperationException("no player bar drawn");
 		}
 
-		public static string BarTime() {
+		static string BarTime() {
 			for (int i = GUI.drawn.Count - 1; i >= 0; i--) if (GUI.drawn[i].kind == "label" && GUI.drawn[i].text.Contains(" / ")) return GUI.drawn[i].text;
 			return null;
 		}
@@ -46,9 +52,8 @@ namespace Tests {
 
 		[Fact]
 		public void ThePlayerBarPlaysPausesSeeksStopsAndShowsTheTimeAsMSs() {
-			kAnimationPlayer player = null;
-			Animation animation = null;
-			CameraTests.Ready(root => { player = AddPlayer(root, 70, out animation); player.Reset(); player.items[0].autoplay = false; });
+			Animation animation;
+			var player = Player(false, out animation);
 			Assert.Equal("0:00 / 1:10", BarTime());
 			Assert.True(player.IsPaused());
 			Host.Program.Run("clickat " + At(BarControl(0)));
@@ -75,9 +80,8 @@ namespace Tests {
 
 		[Fact]
 		public void ThePlayerBarHidesAfterItsUptimeComesBackOnAClickInItsRowAndPlayUnmutes() {
-			kAnimationPlayer player = null;
-			Animation animation = null;
-			CameraTests.Ready(root => { player = AddPlayer(root, 70, out animation); player.Reset(); player.items[0].autoplay = false; });
+			Animation animation;
+			var player = Player(false, out animation);
 			k.control.SetVolume(0);
 			player.Play();
 			Assert.Equal(0.25f, kGlobals.volume);
@@ -130,7 +134,7 @@ namespace Tests {
 
 		[Fact]
 		public void TestModeTogglesByCtrlShiftF12AndItsKeysAndButtonsSwitchCameras() {
-			CameraTests.Ready();
+			World.Ready();
 			Assert.False(k.testMode.enabled);
 			Host.Program.Run("key LeftControl+LeftShift+F12");
 			Assert.True(k.testMode.enabled);
@@ -170,9 +174,8 @@ namespace Tests {
 
 		[Fact]
 		public void TheVideoModeKeyHidesTheBarsAndRestartsThePlayerAfterTwoSeconds() {
-			kAnimationPlayer player = null;
-			Animation animation = null;
-			CameraTests.Ready(root => { player = AddPlayer(root, 70, out animation); player.Reset(); });
+			Animation animation;
+			var player = Player(true, out animation);
 			Host.Program.Run("key LeftControl+LeftShift+F12");
 			World.Frames(30);
 			Assert.True(player.IsPlaying());
@@ -194,14 +197,14 @@ namespace Tests {
 		[Fact]
 		public void FpsIsMeasuredOverHalfSecondIntervalsOnlyOnceReady() {
 			World.Fresh();
-			var calls = ServiceStartTests.Calls();
-			var service = Host.Scenes.BuildService(Path.Combine(World.Server, "projects", "sample"));
+			var calls = World.Calls();
+			var service = Host.Scenes.BuildService(World.Sample);
 			service.gameObject.AddComponent<SlowFrames>();
-			World.Frames(3);
-			Assert.DoesNotContain("OnReady", calls);
-			World.Frames(30);
-			if (!calls.Contains("OnReady")) Assert.Equal(0, k.fps.GetFPS());
-			World.Until(() => calls.Contains("OnReady"));
+			// Nothing is measured before Ready, though the slow frames take more than half a second to get there.
+			var clock = System.Diagnostics.Stopwatch.StartNew();
+			World.Frames(1);
+			World.Until(() => { Assert.Equal(0, k.fps.GetFPS()); return calls.Contains("OnReady"); });
+			Assert.True(clock.Elapsed.TotalSeconds > 0.5, "ready after " + clock.Elapsed.TotalSeconds + " s");
 			World.Until(() => k.fps.HasFPS(), 400);
 			Assert.InRange(k.fps.GetFPS(), 1, 30);
 			Assert.InRange(k.fps.GetAverageFPS(), 1, 30);
@@ -209,7 +212,7 @@ namespace Tests {
 		}
 
 		/// <summary>The JSON texts the service sends to the book app through the host page.</summary>
-		public static List<string> BookMessages() {
+		static List<string> BookMessages() {
 			var sent = new List<string>();
 			var page = Application.externalCallReceiver;
 			Application.externalCallReceiver = (name, args) => { if (name == "OnSendJsonMsgToMozaBook") sent.Add((string)args[0]); page(name, args); };
@@ -218,7 +221,7 @@ namespace Tests {
 
 		[Fact]
 		public void TheScreenshotButtonSendsTheImageAsBase64PngInTheBookAppsJson() {
-			CameraTests.Ready();
+			World.Ready();
 			k.service.mozaBookCommunicationMode = MozaBookCommunicationMode.InternalService;
 			var sent = BookMessages();
 			k.control.SetScreenshotVisible(true);
@@ -236,7 +239,7 @@ namespace Tests {
 
 		[Fact]
 		public void AnExerciseDropPacksTheStateAndTheImageAndNothingIsSentWhenCommunicationIsOff() {
-			CameraTests.Ready(root => {
+			World.Ready(root => {
 				GameObject label = new GameObject("Wheel Label");
 				label.transform.parent = root.transform;
 				label.transform.position = new Vector3(0.5f, 0.6f, 0);

@@ -17,7 +17,7 @@ namespace Tests {
 
 		[Fact]
 		public void FadingToAViewFadesTheOthersOutSwitchesTheMaskPlaysItsAnimationAndACameraChangeReappliesTheMask() {
-			QuizTests.Service(root => QuizTests.AddCameras(root, "Other"));
+			World.Ready(root => World.AddCamera<kCameraFixed>(root, "Other", new Vector3(6, 2, -10)));
 			var camera = k.cameraManager.GetCurrentCamera();
 			Assert.Equal("Main Camera", camera.name);
 			GameObject a = Item("a"), b = Item("b");
@@ -157,7 +157,7 @@ namespace Tests {
 		[Fact]
 		public void ASceneLabelIsReportedAsAnOldTextFollowsTheTextsSwitchAndHoldsTheMouseAsAText3D() {
 			Text3D label = null;
-			QuizTests.Service(root => {
+			World.Ready(root => {
 				label = new GameObject("label").AddComponent<Text3D>();
 				label.transform.position = new Vector3(0, 2, 0);
 				label.gameObject.AddComponent<BoxCollider>();

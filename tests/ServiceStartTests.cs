@@ -6,25 +6,26 @@ using Xunit;
 
 namespace Tests {
 
-	/// <summary>The service started alone on the sample project, as the host's --service option does (service J1).</summary>
+	/// <summary>The service started alone on the sample project, as the host's --service option does (service J1, data J1).</summary>
 	public class ServiceStartTests {
 
-		public static List<string> Calls() {
-			var calls = new List<string>();
-			var page = Application.externalCallReceiver;
-			Application.externalCallReceiver = (name, args) => { calls.Add(name); page(name, args); };
-			return calls;
-		}
-
 		[Fact]
-		public void TheSampleProjectInitializesFadesBackAndIsReadyOnce() {
+		public void TheSampleProjectReadsItsDataInitializesFadesBackAndIsReadyOnce() {
 			World.Fresh();
-			var calls = Calls();
-			var service = Host.Scenes.BuildService(Path.Combine(World.Server, "projects", "sample"));
+			var calls = World.Calls();
+			var service = Host.Scenes.BuildService(World.Sample);
 			World.Until(() => calls.Contains("OnReady"));
 			Assert.Equal(InitState.Done, service.GetInitState());
-			Assert.Equal("hu", kData.language.id);
 			Assert.Equal(0, k.cameraManager.cameraIndex);
+			// The project's data, read from its folder by file:// URLs.
+			Assert.StartsWith("file://", k.dataSource.GetProjectRelativeFileUrl("dbinit.json"));
+			Assert.Equal("sample", kJson.JsonToString(kData.dbinit["id"]));
+			Assert.True(kJson.JsonContainsKey(kData.service, "settings/volume"));
+			Assert.Equal("hu", kData.language.id);
+			Assert.Equal("Első ablak", kData.language.dataXML.children[0].attributes["cim"]);
+			var phases = k.configData.config.narrationPhaseManager.narrations[0].languages[0].phases;
+			Assert.Equal(new[] { NarrationPhaseManagerPhaseType.Begin, NarrationPhaseManagerPhaseType.Stretch }, Array.ConvertAll(phases, p => p.type));
+			Assert.True(phases[1].skip);
 			World.Frames(30);
 			Assert.Single(calls.FindAll(c => c == "OnReady"));
 			Assert.Contains("Minta projekt", World.Screen());
@@ -40,7 +41,7 @@ namespace Tests {
 				if (!frameOf.ContainsKey(key)) frameOf[key] = Time.frameCount;
 				page(name, args);
 			};
-			var service = Host.Scenes.BuildService(Path.Combine(World.Server, "projects", "sample"));
+			var service = Host.Scenes.BuildService(World.Sample);
 			var started = new Dictionary<kAsset, int>();
 			var done = new Dictionary<kAsset, int>();
 			World.Until(() => {
@@ -64,8 +65,8 @@ namespace Tests {
 		[Fact]
 		public void AServiceWithoutExternalDataIsReadyAtOnceWithoutLoading() {
 			World.Fresh();
-			var calls = Calls();
-			var service = Host.Scenes.BuildService(Path.Combine(World.Server, "projects", "sample"));
+			var calls = World.Calls();
+			var service = Host.Scenes.BuildService(World.Sample);
 			service.transform.Find(kConstants.MAIN_DATA).GetComponent<kDataSource>().accessMode = DataAccessMode.NoData;
 			World.Frames(1);
 			Assert.Equal(new[] { "OnRunsWithoutExternalData", "OnReady", "OnSceneChanged" }, calls.ToArray());
@@ -77,7 +78,7 @@ namespace Tests {
 		[Fact]
 		public void AProjectWithoutItsDataRaisesTheLoadErrorAndNoReady() {
 			World.Fresh();
-			var calls = Calls();
+			var calls = World.Calls();
 			string empty = Path.Combine(World.Server, "projects", "missing");
 			Host.Scenes.BuildService(empty);
 			World.Frames(120);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Text;
 using LitJson;
 using UnityEngine;
@@ -13,26 +12,11 @@ namespace Tests {
 	/// (service J2 host page, J3 messages, J4 settings, J6 language, J32 volume, quit modes).</summary>
 	public class ServiceTests {
 
-		static string Sample { get { return Path.Combine(World.Server, "projects", "sample"); } }
-
-		/// <summary>Records the host page's calls as the host prints them: "OnReady()", "OnOpen3DMessage(sample)".</summary>
-		static List<string> Record() {
-			var calls = new List<string>();
-			var page = Application.externalCallReceiver;
-			Application.externalCallReceiver = (name, args) => {
-				calls.Add(name + "(" + string.Join(", ", Array.ConvertAll(args ?? new object[0], a => Convert.ToString(a, CultureInfo.InvariantCulture))) + ")");
-				page(name, args);
-			};
-			return calls;
-		}
-
-		/// <summary>The sample project started alone and ready.</summary>
+		/// <summary>The sample project started alone and ready, the host page's calls recorded.</summary>
 		static kService Ready(out List<string> calls) {
-			World.Fresh();
-			var recorded = calls = Record();
-			var service = Host.Scenes.BuildService(Sample);
-			World.Until(() => recorded.Contains("OnReady()"));
-			World.Frames(5);
+			List<string> recorded = null;
+			var service = World.Ready(root => recorded = World.Record());
+			calls = recorded;
 			return service;
 		}
 
@@ -46,8 +30,8 @@ namespace Tests {
 		public void AWebProjectWaitsForTheHostPageAndStartsOnTheDbinitItPasses(string dbinit, string id, string title) {
 			World.Fresh();
 			Application.platform = RuntimePlatform.WebGLPlayer;
-			var calls = Record();
-			var service = Host.Scenes.BuildService(Sample);
+			var calls = World.Record();
+			var service = Host.Scenes.BuildService(World.Sample);
 			World.Frames(20);
 			Assert.Contains("OnRequestForExternalInit()", calls);
 			Assert.DoesNotContain("OnInitStart()", calls);
@@ -62,17 +46,10 @@ namespace Tests {
 		[Fact]
 		public void TheHostPageChoosesTheCameraTheLoaderFadesBackTo() {
 			World.Fresh();
-			var calls = Record();
-			var service = Host.Scenes.BuildService(Sample);
-			Transform cams = service.transform.Find(kConstants.MAIN_CAMERA);
-			var manager = cams.GetComponent<kCameraManager>();
-			var top = new GameObject("Top Camera");
-			top.transform.parent = cams;
-			top.AddComponent<Camera>();
-			top.AddComponent<GUILayer>();
-			var topCamera = top.AddComponent<kCameraFixed>();
-			topCamera.target = service.transform.Find("Target");
-			manager.cameras = new kCameraControl[] { manager.cameras[0], manager.cameras[1], topCamera };
+			var calls = World.Record();
+			var service = Host.Scenes.BuildService(World.Sample);
+			var manager = service.transform.Find(kConstants.MAIN_CAMERA).GetComponent<kCameraManager>();
+			var topCamera = World.AddCamera<kCameraFixed>(service.gameObject, "Top Camera", Vector3.zero);
 			World.Frames(1);
 			Assert.Equal(1, manager.cameraIndex);
 			Send(service, "OverrideOriginalCamera", "2");
@@ -203,26 +180,11 @@ namespace Tests {
 			Assert.Equal("en", PlayerPrefs.GetString(kConstants.PLAYERPREFS_USER_SELECTED_LANG));
 		}
 
-		[Fact]
-		public void SetLanguageWritesTheDbinitAndTheSecondaryLanguageNeedsAMenuEntry() {
-			Ready(out var calls);
-			k.control.SetLanguage("en");
-			World.Frames(90);
-			Assert.Equal("en", kData.language.id);
-			Assert.Equal("en", (string)kData.dbinit["settings"]["language"]);
-			Assert.Contains("Sample project", World.Screen());
-
-			calls.Clear();
-			k.control.SetSecondaryLanguage("xx");
-			Assert.Equal("xx", kGlobals.secondaryLanguageId);
-			Assert.DoesNotContain(calls, c => c.StartsWith("OnUpdateDbinitData(settings, secondaryLanguage"));
-		}
-
 		// ---- J32: volume, mute, music ----
 
 		[Fact]
 		public void TheVolumeIconMutesAndUnmutesAndMusicMutesTheMusic() {
-			Ready(out var calls);
+			World.Ready();
 			var music = new GameObject("Music");
 			music.transform.parent = kService.service.transform;
 			var source = music.AddComponent<AudioSource>();
@@ -252,7 +214,7 @@ namespace Tests {
 
 		[Fact]
 		public void EscapeAndTheExitIconQuitAtOnceByDefault() {
-			Ready(out var calls);
+			World.Ready();
 			Host.Program.Run("key Escape");
 			Assert.True(Application.quitRequested);
 			Application.CancelQuit();
@@ -262,7 +224,7 @@ namespace Tests {
 
 		[Fact]
 		public void InDialogModeEscapeAndTheExitIconAskFirstAndOnlyYesQuits() {
-			var service = Ready(out var calls);
+			var service = World.Ready();
 			service.quitAction = ServiceQuitAction.QuitDialoge;
 			Host.Program.Run("key Escape");
 			World.Frames(30);

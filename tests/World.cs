@@ -1,6 +1,8 @@
-// Test helper: a fresh engine world for each test, with the program's static state as it was at start.
+// Test helpers: a fresh engine world for each test, with the program's static state as it was at start; the host page's
+// calls recorded; the sample project's service scene started as the host builds it.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -16,6 +18,8 @@ namespace Tests {
 		private static List<KeyValuePair<FieldInfo, object>> statics;
 
 		public static string Server { get { return Host.HostOptions.FindServer(); } }
+
+		public static string Sample { get { return Path.Combine(Server, "projects", "sample"); } }
 
 		/// <summary>Clears the engine's world and puts every static field of the program back to its start value.</summary>
 		public static Host.HostOptions Fresh(string mode = null) {
@@ -49,6 +53,60 @@ namespace Tests {
 				return copy;
 			}
 			return value;
+		}
+
+		/// <summary>Records the names of the host page's calls from now on.</summary>
+		public static List<string> Calls() {
+			var calls = new List<string>();
+			var page = Application.externalCallReceiver;
+			Application.externalCallReceiver = (name, args) => { calls.Add(name); page(name, args); };
+			return calls;
+		}
+
+		/// <summary>Records the host page's calls as the host prints them: "OnReady()", "OnOpen3DMessage(sample)".</summary>
+		public static List<string> Record() {
+			var calls = new List<string>();
+			var page = Application.externalCallReceiver;
+			Application.externalCallReceiver = (name, args) => {
+				calls.Add(name + "(" + string.Join(", ", Array.ConvertAll(args ?? new object[0], a => Convert.ToString(a, CultureInfo.InvariantCulture))) + ")");
+				page(name, args);
+			};
+			return calls;
+		}
+
+		/// <summary>Starts the service scene on a project folder and runs it until the host page hears OnReady and the
+		/// loader camera has faded back; before adds to the scene first, as a project's scene holds more. Returns the calls' names.</summary>
+		public static List<string> Start(string project, Action<GameObject> before = null) {
+			var calls = Calls();
+			var service = Host.Scenes.BuildService(project);
+			if (before != null) before(service.gameObject);
+			Until(() => calls.Contains("OnReady"));
+			Until(() => k.cameraManager.GetCurrentTransition() == null && k.cameraManager.GetCurrentCamera().name != kConstants.LOADER_CAMERA_OBJECT);
+			return calls;
+		}
+
+		/// <summary>The sample project started alone in a fresh world, as the host's --service runs it, and settled.</summary>
+		public static kService Ready(Action<GameObject> before = null) {
+			Fresh();
+			Start(Sample, before);
+			Frames(5);
+			return k.service;
+		}
+
+		/// <summary>Adds a camera object under MAIN_CAMERA, looking at the scene's target, to the end of the manager's list.</summary>
+		public static T AddCamera<T>(GameObject root, string name, Vector3 position) where T : kCameraControl {
+			GameObject cams = root.transform.Find(kConstants.MAIN_CAMERA).gameObject;
+			GameObject go = new GameObject(name);
+			go.transform.parent = cams.transform;
+			go.transform.position = position;
+			go.AddComponent<Camera>();
+			go.AddComponent<GUILayer>();
+			T camera = go.AddComponent<T>();
+			camera.target = root.transform.Find("Target");
+			var manager = cams.GetComponent<kCameraManager>();
+			var list = new List<kCameraControl>(manager.cameras) { camera };
+			manager.cameras = list.ToArray();
+			return camera;
 		}
 
 		public static void Frames(int n) { Host.Program.Frames(n); }

@@ -87,14 +87,6 @@ namespace Boo.Lang.Runtime {
 			return Convert.ToSingle(value, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
-		public static int UnboxInt32(object value) {
-			return Convert.ToInt32(value, System.Globalization.CultureInfo.InvariantCulture);
-		}
-
-		public static double UnboxDouble(object value) {
-			return Convert.ToDouble(value, System.Globalization.CultureInfo.InvariantCulture);
-		}
-
 		/// "+" on a string: concatenation.
 		public static string op_Addition(string lhs, string rhs) { return lhs + rhs; }
 		public static string op_Addition(string lhs, object rhs) { return lhs + rhs; }

@@ -16,8 +16,6 @@ public class Cardboard {
 	/// The head's pose: at rest.
 	public Pose3D HeadPose { get; private set; }
 
-	public bool VRModeEnabled { get; set; }
-
 	public Cardboard() { HeadPose = new Pose3D(); }
 
 	/// Reads the device sensors: with no device the pose stays at rest.

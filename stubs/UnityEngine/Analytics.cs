@@ -3,14 +3,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Cloud.Analytics {
 	public enum AnalyticsResult { Ok = 0, NotInitialized = 1, AnalyticsDisabled = 2, TooManyItems = 3, SizeLimitReached = 4, TooManyRequests = 5, InvalidData = 6, UnsupportedPlatform = 7 }
-	public enum SexEnum { M = 0, F = 1, U = 2 }
 
 	public static class UnityAnalytics {
 		public static AnalyticsResult StartSDK(string appId) { return AnalyticsResult.Ok; }
 		public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData) { return AnalyticsResult.Ok; }
-		public static AnalyticsResult Transaction(string productId, decimal amount, string currency) { return AnalyticsResult.Ok; }
-		public static AnalyticsResult SetUserId(string userId) { return AnalyticsResult.Ok; }
-		public static AnalyticsResult SetUserGender(SexEnum gender) { return AnalyticsResult.Ok; }
-		public static AnalyticsResult SetUserBirthYear(int birthYear) { return AnalyticsResult.Ok; }
 	}
 }

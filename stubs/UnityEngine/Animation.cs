@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's legacy animation: Animation, AnimationState, AnimationClip, AnimationEvent and their
+// Stand-in for UnityEngine's legacy animation: Animation, AnimationState, AnimationClip and their
 // enums. Nothing is moved: clips keep their length and settings; the states' time advances every frame
 // (Time.deltaTime times speed) and follows the wrap mode. Curves on script fields are applied (the engine
 // animates a script's serialized fields; a bool is true where its curve is not 0).
@@ -9,28 +9,12 @@ using System.Collections.Generic;
 namespace UnityEngine {
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
 	public enum AnimationCullingType { AlwaysAnimate = 0, BasedOnRenderers = 1, BasedOnClipBounds = 2, BasedOnUserBounds = 3 }
-	public enum AnimationBlendMode { Blend = 0, Additive = 1 }
-
-	public class AnimationEvent {
-		public float time;
-		public string functionName;
-		public string stringParameter;
-		public float floatParameter;
-		public int intParameter;
-		public Object objectReferenceParameter;
-		public SendMessageOptions messageOptions;
-	}
 
 	public class AnimationClip : Object {
 		public float length;
-		public float frameRate = 60f;
 		public WrapMode wrapMode = WrapMode.Default;
-		public bool legacy = true;
-		public Bounds localBounds;
 		readonly Dictionary<string, AnimationCurve> curves = new Dictionary<string, AnimationCurve>();
-		readonly List<AnimationEvent> eventList = new List<AnimationEvent>();
 
 		/// Keeps the curve (the clip's length stays as set).
 		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve) {
@@ -53,17 +37,6 @@ namespace UnityEngine {
 				field.SetValue(c, field.FieldType == typeof(bool) ? (object)(v != 0f) : field.FieldType == typeof(int) ? (object)(int)v : v);
 			}
 		}
-
-		public void ClearCurves() { curves.Clear(); fieldCurves.Clear(); }
-
-		public void AddEvent(AnimationEvent evt) { eventList.Add(evt); }
-
-		public AnimationEvent[] events {
-			get { return eventList.ToArray(); }
-			set { eventList.Clear(); if (value != null) eventList.AddRange(value); }
-		}
-
-		public void EnsureQuaternionContinuity() { }
 	}
 
 	[Serializable] // so that Instantiate gives the copy its own states
@@ -78,25 +51,9 @@ namespace UnityEngine {
 		public float speed = 1f;
 		public WrapMode wrapMode;
 		public bool enabled;
-		public float weight;
 		public int layer;
-		public AnimationBlendMode blendMode;
 
 		public float length { get { return clip != null ? clip.length : 0f; } }
-
-		public float normalizedTime {
-			get { return length > 0f ? time / length : 0f; }
-			set { time = value * length; }
-		}
-
-		public float normalizedSpeed {
-			get { return length > 0f ? speed / length : 0f; }
-			set { speed = value * length; }
-		}
-
-		public void AddMixingTransform(Transform mix) { }
-		public void AddMixingTransform(Transform mix, bool recursive) { }
-		public void RemoveMixingTransform(Transform mix) { }
 
 		internal WrapMode EffectiveWrapMode {
 			get {
@@ -109,7 +66,6 @@ namespace UnityEngine {
 		internal void Begin() {
 			enabled = true;
 			playing = true;
-			weight = 1f;
 			direction = 1;
 		}
 
@@ -162,8 +118,6 @@ namespace UnityEngine {
 		public bool playAutomatically = true;
 		public WrapMode wrapMode = WrapMode.Default;
 		public AnimationCullingType cullingType = AnimationCullingType.AlwaysAnimate;
-		public bool animatePhysics;
-		public Bounds localBounds;
 
 		/// The default clip; it also becomes one of the states.
 		public AnimationClip clip {
@@ -187,17 +141,7 @@ namespace UnityEngine {
 
 		public AnimationState this[string name] { get { return GetState(name); } }
 
-		public int GetClipCount() { return states.Count; }
-
-		public AnimationClip GetClip(string name) {
-			AnimationState s = GetState(name);
-			return s != null ? s.clip : null;
-		}
-
-		public void AddClip(AnimationClip clip, string newName) { AddClip(clip, newName, int.MinValue, int.MaxValue, false); }
-		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame) { AddClip(clip, newName, firstFrame, lastFrame, false); }
-
-		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame, bool addLoopFrame) {
+		public void AddClip(AnimationClip clip, string newName) {
 			if (clip == null) return;
 			AnimationState s = GetState(newName);
 			if (s == null) {
@@ -209,9 +153,6 @@ namespace UnityEngine {
 			s.clip = clip;
 			s.wrapMode = clip.wrapMode;
 		}
-
-		public void RemoveClip(AnimationClip clip) { states.RemoveAll(s => ReferenceEquals(s.clip, clip)); }
-		public void RemoveClip(string clipName) { states.RemoveAll(s => s.name == clipName); }
 
 		public bool isPlaying {
 			get {
@@ -225,8 +166,7 @@ namespace UnityEngine {
 			return s != null && s.playing;
 		}
 
-		public bool Play() { return Play(PlayMode.StopSameLayer); }
-		public bool Play(PlayMode mode) { return _clip != null && Play(_clip.name, mode); }
+		public bool Play() { return _clip != null && Play(_clip.name, PlayMode.StopSameLayer); }
 		public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
 
 		/// Plays the named state from its start, stopping the others (of its layer, or all).
@@ -240,57 +180,22 @@ namespace UnityEngine {
 			return true;
 		}
 
-		public void CrossFade(string animation) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
-
-		public void Blend(string animation) { Blend(animation, 1f, 0.3f); }
-		public void Blend(string animation, float targetWeight) { Blend(animation, targetWeight, 0.3f); }
-
-		public void Blend(string animation, float targetWeight, float fadeLength) {
-			AnimationState s = GetState(animation);
-			if (s == null) return;
-			if (!s.playing) s.Begin();
-			s.weight = targetWeight;
-		}
-
-		public AnimationState PlayQueued(string animation) { return PlayQueued(animation, QueueMode.CompleteOthers, PlayMode.StopSameLayer); }
-		public AnimationState PlayQueued(string animation, QueueMode queue) { return PlayQueued(animation, queue, PlayMode.StopSameLayer); }
-
-		/// Plays the state after the others finish (or now).
-		public AnimationState PlayQueued(string animation, QueueMode queue, PlayMode mode) {
+		/// Plays the state after the others finish (or now, when none plays).
+		public AnimationState PlayQueued(string animation) {
 			AnimationState s = GetState(animation);
 			if (s == null) return null;
-			if (queue == QueueMode.PlayNow || !isPlaying) Play(animation, mode);
+			if (!isPlaying) Play(animation, PlayMode.StopSameLayer);
 			else this.queue.Add(animation);
 			return s;
 		}
-
-		public AnimationState CrossFadeQueued(string animation) { return PlayQueued(animation); }
-		public AnimationState CrossFadeQueued(string animation, float fadeLength) { return PlayQueued(animation); }
-		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue) { return PlayQueued(animation, queue); }
 
 		public void Stop() {
 			queue.Clear();
 			foreach (AnimationState s in states) s.Halt();
 		}
 
-		public void Stop(string name) {
-			AnimationState s = GetState(name);
-			if (s != null) s.Halt();
-		}
-
-		public void Rewind() { foreach (AnimationState s in states) s.time = 0f; }
-
-		public void Rewind(string name) {
-			AnimationState s = GetState(name);
-			if (s != null) s.time = 0f;
-		}
-
 		/// Applies the current state of the animation to the objects: nothing is animated here.
 		public void Sample() { }
-
-		public void SyncLayer(int layer) { }
 
 		public IEnumerator GetEnumerator() { return states.ToArray().GetEnumerator(); }
 

@@ -107,12 +107,6 @@ namespace UnityEngine {
 
 		public Object mainAsset { get { return unloaded || string.IsNullOrEmpty(mainName) ? null : Prefab(mainName); } }
 
-		public bool Contains(string name) {
-			return !unloaded && (FindEntry(name, null) != null || prefabs.Exists(p => string.Equals(p, name, StringComparison.OrdinalIgnoreCase)));
-		}
-
-		public Object Load(string name) { return Load(name, typeof(Object)); }
-
 		/// The named asset of the type: a prefab (GameObject) or an entry; null when the bundle has none.
 		public Object Load(string name, Type type) {
 			if (unloaded || name == null) return null;
@@ -128,37 +122,10 @@ namespace UnityEngine {
 
 		public T Load<T>(string name) where T : Object { return Load(name, typeof(T)) as T; }
 
-		public Object LoadAsset(string name) { return Load(name); }
-		public Object LoadAsset(string name, Type type) { return Load(name, type); }
-		public T LoadAsset<T>(string name) where T : Object { return Load<T>(name); }
-
 		public AssetBundleRequest LoadAsync(string name, Type type) {
 			AssetBundleRequest r = new AssetBundleRequest();
 			r.m_Asset = Load(name, type);
 			return r;
-		}
-
-		public AssetBundleRequest LoadAssetAsync(string name, Type type) { return LoadAsync(name, type); }
-
-		public Object[] LoadAll() { return LoadAll(typeof(Object)); }
-
-		/// Every asset of the type in the bundle: the entries, then the prefabs.
-		public Object[] LoadAll(Type type) {
-			List<Object> result = new List<Object>();
-			if (unloaded) return result.ToArray();
-			Type wanted = type ?? typeof(Object);
-			List<string> keys = new List<string>(entries.Keys);
-			keys.Sort(StringComparer.Ordinal);
-			foreach (string key in keys) {
-				Object a = AssetOf(key, wanted);
-				if ((object)a != null) result.Add(a);
-			}
-			if (wanted.IsAssignableFrom(typeof(GameObject)))
-				foreach (string p in prefabs) {
-					Object a = Prefab(p);
-					if ((object)a != null) result.Add(a);
-				}
-			return result.ToArray();
 		}
 
 		public string[] GetAllAssetNames() {
@@ -175,21 +142,6 @@ namespace UnityEngine {
 			entries.Clear();
 			unloaded = true;
 			m_Destroyed = true;
-		}
-
-		public static AssetBundleCreateRequest CreateFromMemory(byte[] binary) {
-			AssetBundleCreateRequest r = new AssetBundleCreateRequest();
-			r.m_Bundle = FromBytes(binary, "");
-			if (r.m_Bundle == null) Debug.LogError("Error while loading AssetBundle from memory: the data is not an asset bundle.");
-			return r;
-		}
-
-		public static AssetBundle CreateFromMemoryImmediate(byte[] binary) { return CreateFromMemory(binary).assetBundle; }
-
-		/// The bundle in the file; null when it is missing or not a bundle.
-		public static AssetBundle CreateFromFile(string path) {
-			if (path == null || !File.Exists(path)) return null;
-			return FromBytes(File.ReadAllBytes(path), Path.GetFileNameWithoutExtension(path));
 		}
 	}
 }

@@ -12,7 +12,5 @@ namespace UnityEngine {
 				EngineLoop.EnabledChanged(this);
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy; } }
 	}
 }

@@ -7,11 +7,7 @@ using System.IO;
 namespace UnityEngine {
 	public static class Caching {
 		public static long maximumAvailableDiskSpace = 4L * 1024 * 1024 * 1024;
-		public static int expirationDelay = 150 * 24 * 60 * 60;
 		public static bool enabled = true;
-		public static bool compressionEnabled = true;
-
-		public static bool ready { get { return true; } }
 
 		public static string folder { get { return Path.Combine(Application.persistentDataPath, "UnityCache"); } }
 
@@ -72,7 +68,5 @@ namespace UnityEngine {
 				return total;
 			}
 		}
-
-		public static long spaceFree { get { return Math.Max(0, maximumAvailableDiskSpace - spaceOccupied); } }
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Camera with CameraClearFlags, RenderingPath and DepthTextureMode. Nothing is rendered:
+// Stand-in for UnityEngine.Camera with CameraClearFlags and RenderingPath. Nothing is rendered:
 // the camera keeps its settings and does the real projection math (screen, viewport and world points and rays)
 // from its transform, field of view or orthographic size, clip planes and the screen's (or target's) aspect.
 using System;
@@ -7,7 +7,6 @@ using System.Collections.Generic;
 namespace UnityEngine {
 	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
 	public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredLighting = 2, DeferredShading = 3 }
-	[Flags] public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
 
 	public class Camera : Behaviour {
 		public float fieldOfView = 60f;
@@ -22,21 +21,10 @@ namespace UnityEngine {
 		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public RenderTexture targetTexture;
 		public RenderingPath renderingPath = RenderingPath.UsePlayerSettings;
-		public bool hdr;
-		public bool useOcclusionCulling = true;
-		public DepthTextureMode depthTextureMode;
-		public bool clearStencilAfterLightingPass;
-		public float[] layerCullDistances = new float[32];
-		public bool layerCullSpherical;
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 
 		float customAspect = -1f;
 		Matrix4x4? customProjection, customWorldToCamera;
-		Shader replacementShader;
-		string replacementTag;
-
-		/// The camera being rendered: none, since nothing renders.
-		public static Camera current { get { return null; } }
 
 		/// The first enabled camera tagged "MainCamera" on an active object.
 		public static Camera main {
@@ -56,14 +44,6 @@ namespace UnityEngine {
 		}
 
 		public static Camera[] allCameras { get { return Enabled().ToArray(); } }
-		public static int allCamerasCount { get { return Enabled().Count; } }
-
-		public static int GetAllCameras(Camera[] cameras) {
-			List<Camera> list = Enabled();
-			int n = Math.Min(list.Count, cameras.Length);
-			for (int i = 0; i < n; i++) cameras[i] = list[i];
-			return n;
-		}
 
 		public RenderingPath actualRenderingPath {
 			get { return renderingPath == RenderingPath.UsePlayerSettings ? RenderingPath.Forward : renderingPath; }
@@ -78,9 +58,6 @@ namespace UnityEngine {
 			set { rect = new Rect(value.x / TargetWidth, value.y / TargetHeight, value.width / TargetWidth, value.height / TargetHeight); }
 		}
 
-		public int pixelWidth { get { return (int)pixelRect.width; } }
-		public int pixelHeight { get { return (int)pixelRect.height; } }
-
 		/// Width over height: set, or the pixel rect's.
 		public float aspect {
 			get {
@@ -92,8 +69,6 @@ namespace UnityEngine {
 		}
 
 		public void ResetAspect() { customAspect = -1f; }
-
-		public Vector3 velocity { get { return Vector3.zero; } }
 
 		/// The matrix from world to camera space (camera space looks down -z, as in OpenGL).
 		public Matrix4x4 worldToCameraMatrix {
@@ -115,7 +90,6 @@ namespace UnityEngine {
 		}
 
 		public void ResetProjectionMatrix() { customProjection = null; }
-		public void ResetWorldToCameraMatrix() { customWorldToCamera = null; }
 
 		double[] ViewMat() {
 			if (customWorldToCamera.HasValue) return Mat.FromMatrix(customWorldToCamera.Value);
@@ -202,43 +176,6 @@ namespace UnityEngine {
 
 		/// Renders the camera: nothing is drawn here.
 		public void Render() { }
-		public void RenderWithShader(Shader shader, string replacementTag) { }
-
-		public void SetReplacementShader(Shader shader, string replacementTag) {
-			replacementShader = shader;
-			this.replacementTag = replacementTag;
-		}
-
-		public void ResetReplacementShader() {
-			replacementShader = null;
-			replacementTag = null;
-		}
-
-		/// Takes the other camera's settings and its transform's position and rotation.
-		public void CopyFrom(Camera other) {
-			if (other == null) return;
-			fieldOfView = other.fieldOfView;
-			nearClipPlane = other.nearClipPlane;
-			farClipPlane = other.farClipPlane;
-			orthographic = other.orthographic;
-			orthographicSize = other.orthographicSize;
-			depth = other.depth;
-			cullingMask = other.cullingMask;
-			eventMask = other.eventMask;
-			clearFlags = other.clearFlags;
-			backgroundColor = other.backgroundColor;
-			targetTexture = other.targetTexture;
-			renderingPath = other.renderingPath;
-			hdr = other.hdr;
-			useOcclusionCulling = other.useOcclusionCulling;
-			depthTextureMode = other.depthTextureMode;
-			rect = other.rect;
-			customAspect = other.customAspect;
-			customProjection = other.customProjection;
-			customWorldToCamera = other.customWorldToCamera;
-			transform.position = other.transform.position;
-			transform.rotation = other.transform.rotation;
-		}
 	}
 
 	/// 4x4 matrix arithmetic in doubles (row-major, m[row * 4 + column]) for the projection math.

@@ -4,9 +4,6 @@ using System;
 
 namespace UnityEngine {
 	public static class Debug {
-		public static bool isDebugBuild = false;
-		public static bool developerConsoleVisible;
-
 		public static void Log(object message) { Write(message, LogType.Log); }
 		public static void Log(object message, Object context) { Write(message, LogType.Log); }
 		public static void LogWarning(object message) { Write(message, LogType.Warning); }
@@ -19,8 +16,6 @@ namespace UnityEngine {
 			Application.CallLogCallback(exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "", LogType.Exception);
 		}
 
-		public static void LogException(Exception exception, Object context) { LogException(exception); }
-
 		static void Write(object message, LogType type) {
 			string text = message == null ? "Null" : message.ToString();
 			string prefix = type == LogType.Warning ? "Warning: " : type == LogType.Error ? "Error: " : "";
@@ -28,14 +23,6 @@ namespace UnityEngine {
 			Application.CallLogCallback(text, "", type);
 		}
 
-		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration, bool depthTest) { }
-		public static void Break() { }
 	}
 }

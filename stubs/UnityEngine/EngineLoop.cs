@@ -1,9 +1,9 @@
 // Stands in for the Unity engine's player loop: the scene's objects, the lifecycle calls (found by name through
-// reflection, whatever their visibility), coroutines, Invoke, the GUI pass, the destroy queue and level loading.
+// reflection, whatever their visibility), coroutines, the GUI pass, the destroy queue and level loading.
 //
 // RunFrame(): Time advances 1/30 s * timeScale; pending Awake/OnEnable; Start; FixedUpdate (once, fixedDeltaTime = the
 // frame step); OnMouse* messages (a ray through Input.mousePosition of Camera.main against the colliders); Update;
-// coroutines and Invokes;
+// coroutines;
 // LateUpdate; GUI pass (each pending input Event, then one Repaint; OnGUIs ordered by GUI.depth); WaitForEndOfFrame coroutines; destroy queue;
 // level loads; per-frame input reset. Outside play mode (Application.isPlaying false) only [ExecuteInEditMode] scripts run.
 // Awake/OnEnable run at once when a component is added to (or its object becomes) active inside a frame; outside a
@@ -28,22 +28,17 @@ namespace UnityEngine {
 
 		static List<Component> pending = new List<Component>();
 		static List<Coroutine> coroutines = new List<Coroutine>();
-		static List<InvokeEntry> invokes = new List<InvokeEntry>();
 		static List<DestroyEntry> destroyQueue = new List<DestroyEntry>();
 		static List<LevelLoad> levelLoads = new List<LevelLoad>();
-		static List<int> levelLoadedMessages = new List<int>();
 		static bool inFrame;
 		static bool inEndOfFramePass;
 		static int loadDepth;
 		internal static int assetDepth;
 
-		class InvokeEntry { public MonoBehaviour owner; public string name; public float time; public float rate; public bool done; }
 		class DestroyEntry { public Object obj; public float time; }
-		class LevelLoad { public string name; public int index; public bool additive; }
+		class LevelLoad { public string name; public int index; }
 
 		const float Epsilon = 1e-5f;
-
-		public static bool isInFrame { get { return inFrame; } }
 
 		// ---- the frame ----
 
@@ -53,14 +48,11 @@ namespace UnityEngine {
 				frameCount++;
 				Time.Advance();
 				FlushPending();
-				foreach (int level in levelLoadedMessages.ToArray()) CallOnAll("OnLevelWasLoaded", level);
-				levelLoadedMessages.Clear();
 				StartPass();
 				if (Time.timeScale > 0f) CallPass("FixedUpdate");
 				MousePass();
 				CallPass("Update");
 				CoroutinePass(false);
-				InvokePass();
 				CallPass("LateUpdate");
 				GuiPass();
 				CoroutinePass(true);
@@ -78,7 +70,7 @@ namespace UnityEngine {
 			foreach (Component c in components) c.m_Destroyed = true;
 			foreach (ScriptableObject so in scriptableObjects) so.m_Destroyed = true;
 			gameObjects.Clear(); components.Clear(); scriptableObjects.Clear();
-			pending.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); levelLoads.Clear(); levelLoadedMessages.Clear();
+			pending.Clear(); coroutines.Clear(); destroyQueue.Clear(); levelLoads.Clear();
 			inFrame = false; inEndOfFramePass = false; loadDepth = 0; assetDepth = 0;
 			mouseOver = null; mouseDownOn = null;
 			frameCount = 0;
@@ -220,8 +212,7 @@ namespace UnityEngine {
 		internal static Component AddComponent(GameObject go, Type type) {
 			if (typeof(Transform).IsAssignableFrom(type)) return go.m_Transform;
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true)) {
-				foreach (Type t in new Type[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (t != null && go.GetComponent(t) == null) AddComponent(go, t);
+				if (rc.m_Type0 != null && go.GetComponent(rc.m_Type0) == null) AddComponent(go, rc.m_Type0);
 			}
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.m_GameObject = go;
@@ -367,15 +358,17 @@ namespace UnityEngine {
 		}
 
 		static void DestroyCallbacks(GameObject go) {
-			foreach (Component c in go.m_Components.ToArray()) {
-				if (c.m_Destroyed) continue;
-				if (c.m_EnableCalled) {
-					c.m_EnableCalled = false;
-					CallIfExists(c, "OnDisable");
-				}
-				if (c.m_Awoken) CallIfExists(c, "OnDestroy");
-			}
+			foreach (Component c in go.m_Components.ToArray())
+				if (!c.m_Destroyed) DestroyCallbacks(c);
 			foreach (Transform child in go.m_Transform.m_Children.ToArray()) DestroyCallbacks(child.m_GameObject);
+		}
+
+		static void DestroyCallbacks(Component c) {
+			if (c.m_EnableCalled) {
+				c.m_EnableCalled = false;
+				CallIfExists(c, "OnDisable");
+			}
+			if (c.m_Awoken) CallIfExists(c, "OnDestroy");
 		}
 
 		static void MarkDestroyed(GameObject go) {
@@ -385,11 +378,7 @@ namespace UnityEngine {
 		}
 
 		static void DestroyComponent(Component c) {
-			if (c.m_EnableCalled) {
-				c.m_EnableCalled = false;
-				CallIfExists(c, "OnDisable");
-			}
-			if (c.m_Awoken) CallIfExists(c, "OnDestroy");
+			DestroyCallbacks(c);
 			c.m_Destroyed = true;
 			c.m_GameObject.m_Components.Remove(c);
 			components.Remove(c);
@@ -397,8 +386,8 @@ namespace UnityEngine {
 
 		// ---- levels ----
 
-		internal static void QueueLevelLoad(string name, int index, bool additive) {
-			levelLoads.Add(new LevelLoad { name = name, index = index, additive = additive });
+		internal static void QueueLevelLoad(string name, int index) {
+			levelLoads.Add(new LevelLoad { name = name, index = index });
 			if (!inFrame) LevelPass();
 		}
 
@@ -406,10 +395,6 @@ namespace UnityEngine {
 			while (levelLoads.Count > 0) {
 				LevelLoad load = levelLoads[0];
 				levelLoads.RemoveAt(0);
-				if (!load.additive) {
-					foreach (GameObject go in gameObjects.ToArray())
-						if (!go.m_Destroyed && go.m_Transform.m_Parent == null && !go.m_DontDestroyOnLoad) DestroyNow(go);
-				}
 				GameObject root;
 				BeginLoad();
 				try {
@@ -417,18 +402,8 @@ namespace UnityEngine {
 				} finally {
 					EndLoad();
 				}
-				if (root == null) {
+				if (root == null)
 					Debug.LogError("Level '" + load.name + "' (" + load.index + ") couldn't be loaded because it has not been added to the build settings.");
-					continue;
-				}
-				if (!load.additive) {
-					Application.loadedLevel = load.index;
-					Application.loadedLevelName = load.name;
-					Time.levelLoadTime = Time.time;
-					// after the new objects' Awake/OnEnable (at the next frame's start when loaded outside a frame)
-					if (inFrame) CallOnAll("OnLevelWasLoaded", load.index);
-					else levelLoadedMessages.Add(load.index);
-				}
 			}
 		}
 
@@ -443,24 +418,6 @@ namespace UnityEngine {
 			if (type.IsAssignableFrom(typeof(ScriptableObject)) || typeof(ScriptableObject).IsAssignableFrom(type) || type.IsInterface)
 				foreach (ScriptableObject so in scriptableObjects) if (!so.m_Destroyed && type.IsInstanceOfType(so)) r.Add(so);
 			return r;
-		}
-
-		static Dictionary<string, Type> typeCache = new Dictionary<string, Type>();
-
-		/// <summary>A loaded type by class name (or full name), as AddComponent(string) looks it up.</summary>
-		internal static Type FindType(string name) {
-			Type found;
-			if (typeCache.TryGetValue(name, out found)) return found;
-			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies()) {
-				Type[] types;
-				try { types = a.GetTypes(); } catch (ReflectionTypeLoadException ex) { types = ex.Types; }
-				foreach (Type t in types) {
-					if (t == null || (t.Name != name && t.FullName != name)) continue;
-					if (found == null || (typeof(Object).IsAssignableFrom(t) && !typeof(Object).IsAssignableFrom(found))) found = t;
-				}
-			}
-			if (found != null) typeCache[name] = found;
-			return found;
 		}
 
 		// ---- calling script methods by name ----
@@ -545,12 +502,6 @@ namespace UnityEngine {
 				if (!c.m_Destroyed && c.m_GameObject.activeInHierarchy) CallIfExists(c, name, args);
 		}
 
-		/// <summary>Sends OnApplicationPause(paused) to every active object, as the engine does when the player is paused.</summary>
-		public static void SendApplicationPause(bool paused) { CallOnAll("OnApplicationPause", paused); }
-
-		/// <summary>Sends OnApplicationFocus(focused) to every active object.</summary>
-		public static void SendApplicationFocus(bool focused) { CallOnAll("OnApplicationFocus", focused); }
-
 		// ---- messages ----
 
 		static bool SendTo(GameObject go, string methodName, object value, bool hasValue) {
@@ -586,13 +537,6 @@ namespace UnityEngine {
 			return found;
 		}
 
-		internal static void SendMessageUpwards(GameObject go, string methodName, object value, bool hasValue, SendMessageOptions options) {
-			if (go.m_Destroyed) return;
-			bool found = false;
-			for (Transform t = go.m_Transform; t != null; t = t.m_Parent) found |= SendTo(t.m_GameObject, methodName, value, hasValue);
-			if (!found && options == SendMessageOptions.RequireReceiver) NoReceiver(methodName, go);
-		}
-
 		// ---- coroutines ----
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName) {
@@ -604,7 +548,7 @@ namespace UnityEngine {
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine co = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+			Coroutine co = new Coroutine { owner = owner };
 			co.stack.Push(routine);
 			coroutines.Add(co);
 			Step(co);
@@ -678,46 +622,8 @@ namespace UnityEngine {
 			}
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, string methodName, IEnumerator routine, Coroutine coroutine) {
-			foreach (Coroutine co in coroutines) {
-				if (!ReferenceEquals(co.owner, owner)) continue;
-				if ((methodName != null && co.methodName == methodName) || (routine != null && co.routine == routine) || (coroutine != null && ReferenceEquals(co, coroutine)))
-					co.done = true;
-			}
-		}
-
 		internal static void StopAllCoroutines(MonoBehaviour owner) {
 			foreach (Coroutine co in coroutines) if (ReferenceEquals(co.owner, owner)) co.done = true;
-		}
-
-		// ---- invokes ----
-
-		internal static void AddInvoke(MonoBehaviour owner, string methodName, float time, float repeatRate) {
-			if (Methods(owner.GetType(), methodName).Length == 0) {
-				Debug.LogError("Trying to Invoke method: " + owner.GetType().Name + "." + methodName + " couldn't be called.");
-				return;
-			}
-			invokes.Add(new InvokeEntry { owner = owner, name = methodName, time = Time.time + time, rate = repeatRate });
-		}
-
-		static void InvokePass() {
-			foreach (InvokeEntry e in invokes.ToArray()) {
-				if (e.done || e.owner.m_Destroyed) { e.done = true; continue; }
-				if (Time.time + Epsilon < e.time) continue;
-				if (e.rate < 0f) e.done = true;
-				else e.time = e.rate > 0f ? e.time + e.rate : Time.time;
-				CallIfExists(e.owner, e.name);
-			}
-			invokes.RemoveAll(e => e.done);
-		}
-
-		internal static void CancelInvoke(MonoBehaviour owner, string methodName) {
-			foreach (InvokeEntry e in invokes) if (ReferenceEquals(e.owner, owner) && (methodName == null || e.name == methodName)) e.done = true;
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string methodName) {
-			foreach (InvokeEntry e in invokes) if (!e.done && ReferenceEquals(e.owner, owner) && (methodName == null || e.name == methodName)) return true;
-			return false;
 		}
 	}
 }

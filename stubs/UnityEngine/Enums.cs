@@ -1,5 +1,5 @@
 // Stands in for the Unity engine's small enums: SendMessageOptions, HideFlags, Space, LogType, RuntimePlatform,
-// ScreenOrientation, NetworkReachability, TouchPhase.
+// ScreenOrientation.
 using System;
 
 namespace UnityEngine {
@@ -75,19 +75,5 @@ namespace UnityEngine {
 		Landscape = 3,
 		LandscapeRight = 4,
 		AutoRotation = 5
-	}
-
-	public enum NetworkReachability {
-		NotReachable = 0,
-		ReachableViaCarrierDataNetwork = 1,
-		ReachableViaLocalAreaNetwork = 2
-	}
-
-	public enum TouchPhase {
-		Began = 0,
-		Moved = 1,
-		Stationary = 2,
-		Ended = 3,
-		Canceled = 4
 	}
 }

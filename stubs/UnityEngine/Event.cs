@@ -9,24 +9,14 @@ namespace UnityEngine {
 		private static readonly List<Event> s_Pending = new List<Event>();
 
 		public EventType type;
-		public EventType rawType;
 		public Vector2 delta;
 		public int button;
-		public int clickCount;
 		public KeyCode keyCode;
 		public char character;
-		public EventModifiers modifiers;
-		public string commandName = string.Empty;
 		/// Mouse position in screen GUI coordinates (y from the top), before GUI.matrix and group offsets.
 		internal Vector2 screenMousePosition;
 
-		public Event() { type = EventType.Layout; rawType = EventType.Layout; }
-		public Event(int displayIndex) : this() { }
-		public Event(Event other) {
-			type = other.type; rawType = other.rawType; delta = other.delta; button = other.button; clickCount = other.clickCount;
-			keyCode = other.keyCode; character = other.character; modifiers = other.modifiers; commandName = other.commandName;
-			screenMousePosition = other.screenMousePosition;
-		}
+		public Event() { type = EventType.Layout; }
 
 		/// The event being handled by OnGUI; setting it starts a new GUI event pass (control ids, groups and layout reset).
 		public static Event current {
@@ -40,19 +30,7 @@ namespace UnityEngine {
 			set { screenMousePosition = GUIUtility.GUIToScreenPoint(value); }
 		}
 
-		public bool shift { get { return (modifiers & EventModifiers.Shift) != 0; } set { modifiers = value ? modifiers | EventModifiers.Shift : modifiers & ~EventModifiers.Shift; } }
-		public bool control { get { return (modifiers & EventModifiers.Control) != 0; } set { modifiers = value ? modifiers | EventModifiers.Control : modifiers & ~EventModifiers.Control; } }
-		public bool alt { get { return (modifiers & EventModifiers.Alt) != 0; } set { modifiers = value ? modifiers | EventModifiers.Alt : modifiers & ~EventModifiers.Alt; } }
-		public bool command { get { return (modifiers & EventModifiers.Command) != 0; } set { modifiers = value ? modifiers | EventModifiers.Command : modifiers & ~EventModifiers.Command; } }
-		public bool capsLock { get { return (modifiers & EventModifiers.CapsLock) != 0; } }
-		public bool numeric { get { return (modifiers & EventModifiers.Numeric) != 0; } }
-		public bool functionKey { get { return (modifiers & EventModifiers.FunctionKey) != 0; } }
-
-		public bool isMouse {
-			get { EventType t = type; return t == EventType.MouseMove || t == EventType.MouseDown || t == EventType.MouseUp || t == EventType.MouseDrag || t == EventType.ContextClick || t == EventType.MouseEnterWindow || t == EventType.MouseLeaveWindow; }
-		}
 		public bool isKey { get { EventType t = type; return t == EventType.KeyDown || t == EventType.KeyUp; } }
-		public bool isScrollWheel { get { return type == EventType.ScrollWheel; } }
 
 		/// Marks the event as handled; Repaint and Layout events can't be used.
 		public void Use() {
@@ -62,8 +40,6 @@ namespace UnityEngine {
 			}
 			type = EventType.Used;
 		}
-
-		public EventType GetTypeForControl(int controlID) { return type; }
 
 		/// Queues an event for the next frame's GUI pass.
 		public static void Enqueue(Event e) { lock (s_Pending) s_Pending.Add(e); }
@@ -82,23 +58,18 @@ namespace UnityEngine {
 
 		private static Event Make(EventType t, Vector2 screenPosition) {
 			Event e = new Event();
-			e.type = t; e.rawType = t; e.screenMousePosition = screenPosition;
+			e.type = t; e.screenMousePosition = screenPosition;
 			return e;
 		}
 		/// Helpers for the host and tests; positions are screen GUI coordinates (y from the top).
-		public static Event MouseDown(Vector2 position, int button = 0) { Event e = Make(EventType.MouseDown, position); e.button = button; e.clickCount = 1; return e; }
-		public static Event MouseUp(Vector2 position, int button = 0) { Event e = Make(EventType.MouseUp, position); e.button = button; e.clickCount = 1; return e; }
+		public static Event MouseDown(Vector2 position, int button = 0) { Event e = Make(EventType.MouseDown, position); e.button = button; return e; }
+		public static Event MouseUp(Vector2 position, int button = 0) { Event e = Make(EventType.MouseUp, position); e.button = button; return e; }
 		public static Event MouseDrag(Vector2 position, Vector2 delta, int button = 0) { Event e = Make(EventType.MouseDrag, position); e.button = button; e.delta = delta; return e; }
-		public static Event MouseMove(Vector2 position, Vector2 delta) { Event e = Make(EventType.MouseMove, position); e.delta = delta; return e; }
 		public static Event ScrollWheel(Vector2 position, Vector2 delta) { Event e = Make(EventType.ScrollWheel, position); e.delta = delta; return e; }
-		public static Event KeyDown(KeyCode key, char character = '\0', EventModifiers modifiers = EventModifiers.None) {
-			Event e = Make(EventType.KeyDown, Vector2.zero); e.keyCode = key; e.character = character; e.modifiers = modifiers; return e;
-		}
-		public static Event KeyUp(KeyCode key, EventModifiers modifiers = EventModifiers.None) {
-			Event e = Make(EventType.KeyUp, Vector2.zero); e.keyCode = key; e.modifiers = modifiers; return e;
+		public static Event KeyDown(KeyCode key, char character = '\0') {
+			Event e = Make(EventType.KeyDown, Vector2.zero); e.keyCode = key; e.character = character; return e;
 		}
 		public static Event Repaint(Vector2 position = default(Vector2)) { return Make(EventType.Repaint, position); }
-		public static Event Layout(Vector2 position = default(Vector2)) { return Make(EventType.Layout, position); }
 
 		public override string ToString() { return "Event:" + type + (isKey ? " " + keyCode + " '" + character + "'" : " " + screenMousePosition); }
 	}

@@ -1,6 +1,4 @@
-// Stands in for the Unity engine's EventType and EventModifiers (GUI event kinds, with the engine's values).
-using System;
-
+// Stands in for the Unity engine's EventType (GUI event kinds, with the engine's values).
 namespace UnityEngine {
 	public enum EventType {
 		MouseDown = 0,
@@ -22,17 +20,5 @@ namespace UnityEngine {
 		ContextClick = 16,
 		MouseEnterWindow = 20,
 		MouseLeaveWindow = 21
-	}
-
-	[Flags]
-	public enum EventModifiers {
-		None = 0,
-		Shift = 1,
-		Control = 2,
-		Alt = 4,
-		Command = 8,
-		Numeric = 16,
-		CapsLock = 32,
-		FunctionKey = 64
 	}
 }

@@ -28,19 +28,13 @@ namespace UnityEngine {
 		private static Matrix4x4 s_Matrix = Matrix4x4.identity;
 
 		public static Color color = Color.white;
-		public static Color backgroundColor = Color.white;
-		public static Color contentColor = Color.white;
 		public static bool enabled = true;
 		public static bool changed;
 		public static int depth;
-		public static string tooltip = string.Empty;
 
-		// Keyboard focus: the root-space rect of the focused text field, or a name waiting for its field.
+		// Keyboard focus: the root-space rect of the focused text field.
 		private static bool s_HasFocus;
 		private static Rect s_FocusRect;
-		private static string s_FocusedName = string.Empty;
-		private static bool s_FocusByName;
-		private static string s_NextControlName;
 		// The root-space rect of the slider being dragged.
 		private static bool s_Dragging;
 		private static Rect s_DragRect;
@@ -48,7 +42,6 @@ namespace UnityEngine {
 		private class WindowState { public int id; public Rect rect; }
 		private static readonly Stack<WindowState> s_Windows = new Stack<WindowState>();
 		private static int s_DragWindowId = int.MinValue;
-		private static int s_FocusedWindow = -1;
 
 		private class ScrollState { public Rect position; public Rect rootPosition; public Rect viewRect; public Vector2 scroll; }
 		private static readonly Stack<ScrollState> s_Scrolls = new Stack<ScrollState>();
@@ -65,10 +58,9 @@ namespace UnityEngine {
 			drawn.Clear();
 			s_Skin = null;
 			depth = 0;
-			tooltip = string.Empty;
-			s_HasFocus = false; s_FocusedName = string.Empty; s_FocusByName = false; s_NextControlName = null;
+			s_HasFocus = false;
 			s_Dragging = false;
-			s_Windows.Clear(); s_DragWindowId = int.MinValue; s_FocusedWindow = -1;
+			s_Windows.Clear(); s_DragWindowId = int.MinValue;
 			s_Scrolls.Clear(); s_ScrollApply.Clear();
 		}
 
@@ -88,10 +80,7 @@ namespace UnityEngine {
 		private static void Record(string kind, Rect position, GUIContent content) {
 			if (content == null) content = GUIContent.none;
 			Record(kind, position, content.RecordText);
-			if (IsRepaint && !string.IsNullOrEmpty(content.tooltip) && GUIUtility.MouseIn(position)) tooltip = content.tooltip;
 		}
-
-		private static string TakeName() { string n = s_NextControlName; s_NextControlName = null; return n; }
 
 		private static GUIContent C(string text) { return new GUIContent(text); }
 		private static GUIContent C(Texture image) { return new GUIContent(image); }
@@ -99,7 +88,6 @@ namespace UnityEngine {
 
 		/// A MouseDown inside is taken (the control becomes hot); a MouseUp inside answers true.
 		private static bool DoButton(Rect position, GUIContent content, string kind) {
-			TakeName();
 			int id = GUIUtility.GetControlID(FocusType.Passive);
 			Record(kind, position, content);
 			Event e = Event.current;
@@ -120,21 +108,15 @@ namespace UnityEngine {
 
 		public static void Label(Rect position, string text) { Label(position, C(text), skin.label); }
 		public static void Label(Rect position, Texture image) { Label(position, C(image), skin.label); }
-		public static void Label(Rect position, GUIContent content) { Label(position, content, skin.label); }
 		public static void Label(Rect position, string text, GUIStyle style) { Label(position, C(text), style); }
-		public static void Label(Rect position, Texture image, GUIStyle style) { Label(position, C(image), style); }
-		public static void Label(Rect position, GUIContent content, GUIStyle style) { TakeName(); Record("label", position, content); }
+		public static void Label(Rect position, GUIContent content, GUIStyle style) { Record("label", position, content); }
 
 		public static void Box(Rect position, string text) { Box(position, C(text), skin.box); }
-		public static void Box(Rect position, Texture image) { Box(position, C(image), skin.box); }
-		public static void Box(Rect position, GUIContent content) { Box(position, content, skin.box); }
 		public static void Box(Rect position, string text, GUIStyle style) { Box(position, C(text), style); }
-		public static void Box(Rect position, Texture image, GUIStyle style) { Box(position, C(image), style); }
-		public static void Box(Rect position, GUIContent content, GUIStyle style) { TakeName(); Record("box", position, content); }
+		public static void Box(Rect position, GUIContent content, GUIStyle style) { Record("box", position, content); }
 
 		public static void DrawTexture(Rect position, Texture image) { DrawTexture(position, image, ScaleMode.StretchToFill, true, 0f); }
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { DrawTexture(position, image, scaleMode, true, 0f); }
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { DrawTexture(position, image, scaleMode, alphaBlend, 0f); }
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend, float imageAspect) {
 			if ((object)image == null || image == null) {
 				if (IsRepaint) Debug.LogError("Texture is null");
@@ -142,33 +124,14 @@ namespace UnityEngine {
 			}
 			Record("texture", position, image.name);
 		}
-		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords) { DrawTextureWithTexCoords(position, image, texCoords, true); }
-		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords, bool alphaBlend) {
-			if ((object)image == null || image == null) return;
-			Record("texture", position, image.name);
-		}
 
-		// ---- Button, RepeatButton, Toggle ----
+		// ---- Button, Toggle ----
 
 		public static bool Button(Rect position, string text) { return Button(position, C(text), skin.button); }
-		public static bool Button(Rect position, Texture image) { return Button(position, C(image), skin.button); }
-		public static bool Button(Rect position, GUIContent content) { return Button(position, content, skin.button); }
 		public static bool Button(Rect position, string text, GUIStyle style) { return Button(position, C(text), style); }
-		public static bool Button(Rect position, Texture image, GUIStyle style) { return Button(position, C(image), style); }
 		public static bool Button(Rect position, GUIContent content, GUIStyle style) { return DoButton(position, content, "button"); }
 
-		public static bool RepeatButton(Rect position, string text) { return RepeatButton(position, C(text), skin.button); }
-		public static bool RepeatButton(Rect position, Texture image) { return RepeatButton(position, C(image), skin.button); }
-		public static bool RepeatButton(Rect position, GUIContent content) { return RepeatButton(position, content, skin.button); }
-		public static bool RepeatButton(Rect position, string text, GUIStyle style) { return RepeatButton(position, C(text), style); }
-		public static bool RepeatButton(Rect position, Texture image, GUIStyle style) { return RepeatButton(position, C(image), style); }
-		public static bool RepeatButton(Rect position, GUIContent content, GUIStyle style) { return DoButton(position, content, "button"); }
-
 		public static bool Toggle(Rect position, bool value, string text) { return Toggle(position, value, C(text), skin.toggle); }
-		public static bool Toggle(Rect position, bool value, Texture image) { return Toggle(position, value, C(image), skin.toggle); }
-		public static bool Toggle(Rect position, bool value, GUIContent content) { return Toggle(position, value, content, skin.toggle); }
-		public static bool Toggle(Rect position, bool value, string text, GUIStyle style) { return Toggle(position, value, C(text), style); }
-		public static bool Toggle(Rect position, bool value, Texture image, GUIStyle style) { return Toggle(position, value, C(image), style); }
 		public static bool Toggle(Rect position, bool value, GUIContent content, GUIStyle style) {
 			if (DoButton(position, content, "toggle")) { value = !value; changed = true; }
 			return value;
@@ -176,18 +139,15 @@ namespace UnityEngine {
 
 		// ---- text fields ----
 
-		private static string DoTextField(Rect position, string text, int maxLength, bool multiline, char mask, string kind) {
+		public static string TextField(Rect position, string text) {
 			if (text == null) text = string.Empty;
-			string name = TakeName();
-			int id = GUIUtility.GetControlID(FocusType.Keyboard);
+			GUIUtility.GetControlID(FocusType.Keyboard);
 			Rect root = GUIUtility.ToRoot(position);
-			if (s_FocusByName && name != null && name == s_FocusedName) { s_FocusRect = root; s_HasFocus = true; s_FocusByName = false; }
 			bool focused = s_HasFocus && s_FocusRect == root;
 			Event e = Event.current;
 			if (e != null && enabled) {
 				if (e.type == EventType.MouseDown && GUIUtility.MouseIn(position)) {
-					s_HasFocus = true; s_FocusRect = root; s_FocusedName = name ?? string.Empty; s_FocusByName = false;
-					GUIUtility.keyboardControl = id;
+					s_HasFocus = true; s_FocusRect = root;
 					e.Use();
 				} else if (e.type == EventType.KeyDown && focused) {
 					string before = text;
@@ -197,47 +157,21 @@ namespace UnityEngine {
 					} else if (e.character != '\0') {
 						char c = e.character;
 						if (c == '\r') c = '\n';
-						bool accept = multiline ? (c == '\n' || !char.IsControl(c)) : !char.IsControl(c);
-						if (accept && (maxLength <= 0 || text.Length < maxLength)) text += c;
+						bool accept = !char.IsControl(c);
+						if (accept) text += c;
 						if (accept || c == '\n') e.Use();
 					}
 					if (text != before) changed = true;
 				}
 			}
-			Record(kind, position, mask != '\0' ? new string(mask, text.Length) : text);
+			Record("textfield", position, text);
 			return text;
-		}
-
-		public static string TextField(Rect position, string text) { return DoTextField(position, text, -1, false, '\0', "textfield"); }
-		public static string TextField(Rect position, string text, int maxLength) { return DoTextField(position, text, maxLength, false, '\0', "textfield"); }
-		public static string TextField(Rect position, string text, GUIStyle style) { return DoTextField(position, text, -1, false, '\0', "textfield"); }
-		public static string TextField(Rect position, string text, int maxLength, GUIStyle style) { return DoTextField(position, text, maxLength, false, '\0', "textfield"); }
-
-		public static string TextArea(Rect position, string text) { return DoTextField(position, text, -1, true, '\0', "textarea"); }
-		public static string TextArea(Rect position, string text, int maxLength) { return DoTextField(position, text, maxLength, true, '\0', "textarea"); }
-		public static string TextArea(Rect position, string text, GUIStyle style) { return DoTextField(position, text, -1, true, '\0', "textarea"); }
-		public static string TextArea(Rect position, string text, int maxLength, GUIStyle style) { return DoTextField(position, text, maxLength, true, '\0', "textarea"); }
-
-		public static string PasswordField(Rect position, string password, char maskChar) { return DoTextField(position, password, -1, false, maskChar, "password"); }
-		public static string PasswordField(Rect position, string password, char maskChar, int maxLength) { return DoTextField(position, password, maxLength, false, maskChar, "password"); }
-		public static string PasswordField(Rect position, string password, char maskChar, GUIStyle style) { return DoTextField(position, password, -1, false, maskChar, "password"); }
-		public static string PasswordField(Rect position, string password, char maskChar, int maxLength, GUIStyle style) { return DoTextField(position, password, maxLength, false, maskChar, "password"); }
-
-		public static void SetNextControlName(string name) { s_NextControlName = name; }
-		public static string GetNameOfFocusedControl() { return s_HasFocus || s_FocusByName ? s_FocusedName : string.Empty; }
-		/// Focuses the text field of that name (when it is next drawn); an empty or unknown name drops the focus.
-		public static void FocusControl(string name) {
-			s_HasFocus = false;
-			s_FocusedName = name ?? string.Empty;
-			s_FocusByName = !string.IsNullOrEmpty(name);
-			if (!s_FocusByName) GUIUtility.keyboardControl = 0;
 		}
 
 		// ---- sliders and scrollbars ----
 
 		/// Value from the mouse position along the rect: start..end less the thumb size.
 		private static float DoSlider(Rect position, float value, float size, float start, float end, bool horizontal, string kind) {
-			TakeName();
 			int id = GUIUtility.GetControlID(FocusType.Passive);
 			Event e = Event.current;
 			if (e != null && enabled) {
@@ -264,59 +198,12 @@ namespace UnityEngine {
 			return value;
 		}
 
-		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return DoSlider(position, value, 0f, leftValue, rightValue, true, "slider"); }
 		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue, GUIStyle slider, GUIStyle thumb) { return DoSlider(position, value, 0f, leftValue, rightValue, true, "slider"); }
-		public static float VerticalSlider(Rect position, float value, float topValue, float bottomValue) { return DoSlider(position, value, 0f, topValue, bottomValue, false, "slider"); }
-		public static float VerticalSlider(Rect position, float value, float topValue, float bottomValue, GUIStyle slider, GUIStyle thumb) { return DoSlider(position, value, 0f, topValue, bottomValue, false, "slider"); }
-		public static float HorizontalScrollbar(Rect position, float value, float size, float leftValue, float rightValue) { return DoSlider(position, value, size, leftValue, rightValue, true, "scrollbar"); }
-		public static float HorizontalScrollbar(Rect position, float value, float size, float leftValue, float rightValue, GUIStyle style) { return DoSlider(position, value, size, leftValue, rightValue, true, "scrollbar"); }
-		public static float VerticalScrollbar(Rect position, float value, float size, float topValue, float bottomValue) { return DoSlider(position, value, size, topValue, bottomValue, false, "scrollbar"); }
 		public static float VerticalScrollbar(Rect position, float value, float size, float topValue, float bottomValue, GUIStyle style) { return DoSlider(position, value, size, topValue, bottomValue, false, "scrollbar"); }
-
-		// ---- SelectionGrid, Toolbar ----
-
-		private static GUIContent[] Contents(string[] texts) { GUIContent[] c = new GUIContent[texts.Length]; for (int i = 0; i < texts.Length; i++) c[i] = C(texts[i]); return c; }
-		private static GUIContent[] Contents(Texture[] images) { GUIContent[] c = new GUIContent[images.Length]; for (int i = 0; i < images.Length; i++) c[i] = C(images[i]); return c; }
-
-		/// Cells in rows of xCount, each a button; a click selects the cell.
-		internal static int DoGrid(Rect position, int selected, GUIContent[] contents, int xCount, GUIStyle style) {
-			int n = contents.Length;
-			if (n == 0 || xCount <= 0) return selected;
-			style = S(style, skin.button);
-			int rows = (n + xCount - 1) / xCount;
-			float spacingX = Math.Max(style.margin.left, style.margin.right), spacingY = Math.Max(style.margin.top, style.margin.bottom);
-			float w = (position.width - spacingX * (xCount - 1)) / xCount;
-			float h = (position.height - spacingY * (rows - 1)) / rows;
-			for (int i = 0; i < n; i++) {
-				Rect cell = new Rect(position.x + (i % xCount) * (w + spacingX), position.y + (i / xCount) * (h + spacingY), w, h);
-				if (DoButton(cell, contents[i], "button") && selected != i) { selected = i; changed = true; }
-			}
-			return selected;
-		}
-
-		public static int SelectionGrid(Rect position, int selected, string[] texts, int xCount) { return DoGrid(position, selected, Contents(texts), xCount, null); }
-		public static int SelectionGrid(Rect position, int selected, Texture[] images, int xCount) { return DoGrid(position, selected, Contents(images), xCount, null); }
-		public static int SelectionGrid(Rect position, int selected, GUIContent[] content, int xCount) { return DoGrid(position, selected, content, xCount, null); }
-		public static int SelectionGrid(Rect position, int selected, string[] texts, int xCount, GUIStyle style) { return DoGrid(position, selected, Contents(texts), xCount, style); }
-		public static int SelectionGrid(Rect position, int selected, Texture[] images, int xCount, GUIStyle style) { return DoGrid(position, selected, Contents(images), xCount, style); }
-		public static int SelectionGrid(Rect position, int selected, GUIContent[] contents, int xCount, GUIStyle style) { return DoGrid(position, selected, contents, xCount, style); }
-
-		public static int Toolbar(Rect position, int selected, string[] texts) { return DoGrid(position, selected, Contents(texts), texts.Length, null); }
-		public static int Toolbar(Rect position, int selected, Texture[] images) { return DoGrid(position, selected, Contents(images), images.Length, null); }
-		public static int Toolbar(Rect position, int selected, GUIContent[] content) { return DoGrid(position, selected, content, content.Length, null); }
-		public static int Toolbar(Rect position, int selected, string[] texts, GUIStyle style) { return DoGrid(position, selected, Contents(texts), texts.Length, style); }
-		public static int Toolbar(Rect position, int selected, Texture[] images, GUIStyle style) { return DoGrid(position, selected, Contents(images), images.Length, style); }
-		public static int Toolbar(Rect position, int selected, GUIContent[] contents, GUIStyle style) { return DoGrid(position, selected, contents, contents.Length, style); }
 
 		// ---- groups and scroll views ----
 
-		public static void BeginGroup(Rect position) { BeginGroup(position, GUIContent.none, GUIStyle.none); }
-		public static void BeginGroup(Rect position, string text) { BeginGroup(position, C(text), GUIStyle.none); }
-		public static void BeginGroup(Rect position, Texture image) { BeginGroup(position, C(image), GUIStyle.none); }
-		public static void BeginGroup(Rect position, GUIContent content) { BeginGroup(position, content, GUIStyle.none); }
-		public static void BeginGroup(Rect position, GUIStyle style) { BeginGroup(position, GUIContent.none, style); }
 		public static void BeginGroup(Rect position, string text, GUIStyle style) { BeginGroup(position, C(text), style); }
-		public static void BeginGroup(Rect position, Texture image, GUIStyle style) { BeginGroup(position, C(image), style); }
 		public static void BeginGroup(Rect position, GUIContent content, GUIStyle style) {
 			if (content != null && content.RecordText.Length > 0) Record("group", position, content);
 			Rect root = GUIUtility.ToRoot(position);
@@ -325,12 +212,9 @@ namespace UnityEngine {
 		public static void EndGroup() { GUIUtility.Pop(); }
 
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect) { return BeginScrollView(position, scrollPosition, viewRect, false, false, skin.horizontalScrollbar, skin.verticalScrollbar, skin.scrollView); }
-		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, bool alwaysShowHorizontal, bool alwaysShowVertical) { return BeginScrollView(position, scrollPosition, viewRect, alwaysShowHorizontal, alwaysShowVertical, skin.horizontalScrollbar, skin.verticalScrollbar, skin.scrollView); }
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar) { return BeginScrollView(position, scrollPosition, viewRect, false, false, horizontalScrollbar, verticalScrollbar, skin.scrollView); }
-		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, bool alwaysShowHorizontal, bool alwaysShowVertical, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar) { return BeginScrollView(position, scrollPosition, viewRect, alwaysShowHorizontal, alwaysShowVertical, horizontalScrollbar, verticalScrollbar, skin.scrollView); }
 		/// Contents are offset by -scrollPosition - viewRect.position and clipped to position; scroll is kept within the view.
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, bool alwaysShowHorizontal, bool alwaysShowVertical, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar, GUIStyle background) {
-			TakeName();
 			GUIUtility.GetControlID(FocusType.Passive);
 			Rect root = GUIUtility.ToRoot(position);
 			Vector2 applied;
@@ -361,12 +245,7 @@ namespace UnityEngine {
 
 		// ---- windows ----
 
-		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text) { return DoWindow(id, clientRect, func, C(text), skin.window); }
-		public static Rect Window(int id, Rect clientRect, WindowFunction func, Texture image) { return DoWindow(id, clientRect, func, C(image), skin.window); }
-		public static Rect Window(int id, Rect clientRect, WindowFunction func, GUIContent content) { return DoWindow(id, clientRect, func, content, skin.window); }
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text, GUIStyle style) { return DoWindow(id, clientRect, func, C(text), style); }
-		public static Rect Window(int id, Rect clientRect, WindowFunction func, Texture image, GUIStyle style) { return DoWindow(id, clientRect, func, C(image), style); }
-		public static Rect Window(int id, Rect clientRect, WindowFunction func, GUIContent title, GUIStyle style) { return DoWindow(id, clientRect, func, title, style); }
 
 		/// Records the window, then calls func(id) with GUI coordinates inside the window; returns the (dragged) rect.
 		private static Rect DoWindow(int id, Rect clientRect, WindowFunction func, GUIContent title, GUIStyle style) {
@@ -388,7 +267,6 @@ namespace UnityEngine {
 			return w.rect;
 		}
 
-		public static void DragWindow() { DragWindow(new Rect(0f, 0f, 10000f, 10000f)); }
 		/// Inside a window function: a MouseDown in position starts dragging the window; MouseDrag moves it.
 		public static void DragWindow(Rect position) {
 			if (s_Windows.Count == 0) return;
@@ -397,7 +275,6 @@ namespace UnityEngine {
 			if (e == null) return;
 			if (e.type == EventType.MouseDown && GUIUtility.MouseIn(position)) {
 				s_DragWindowId = w.id;
-				s_FocusedWindow = w.id;
 				e.Use();
 			} else if (e.type == EventType.MouseDrag && s_DragWindowId == w.id) {
 				Vector3 d = matrix.inverse.MultiplyVector(new Vector3(e.delta.x, e.delta.y, 0f));
@@ -409,9 +286,5 @@ namespace UnityEngine {
 				e.Use();
 			}
 		}
-
-		public static void BringWindowToFront(int windowID) { s_FocusedWindow = windowID; }
-		public static void FocusWindow(int windowID) { s_FocusedWindow = windowID; }
-		public static void UnfocusWindow() { s_FocusedWindow = -1; }
 	}
 }

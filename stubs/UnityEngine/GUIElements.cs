@@ -23,10 +23,8 @@ namespace UnityEngine {
 
 		public virtual Rect GetScreenRect(Camera camera) { return new Rect(0f, 0f, 0f, 0f); }
 
-		public bool HitTest(Vector3 screenPosition) { return HitTest(screenPosition, null); }
-
-		public bool HitTest(Vector3 screenPosition, Camera camera) {
-			return GetScreenRect(camera).Contains(new Vector2(screenPosition.x, screenPosition.y));
+		public bool HitTest(Vector3 screenPosition) {
+			return GetScreenRect(null).Contains(new Vector2(screenPosition.x, screenPosition.y));
 		}
 	}
 
@@ -53,18 +51,14 @@ namespace UnityEngine {
 
 	public class GUIText : GUIElement {
 		public string text = "";
-		public Font font;
 		public int fontSize;
 		public FontStyle fontStyle = FontStyle.Normal;
 		/// The text's own material of the text shader (the engine gives the font's material when none is set).
 		public Material material = new Material(Shader.Find("GUI/Text Shader"));
 		public Vector2 pixelOffset;
 		public TextAnchor anchor = TextAnchor.UpperLeft;
-		public TextAlignment alignment = TextAlignment.Left;
 		public Color color = new Color(1f, 1f, 1f, 1f);
 		public float lineSpacing = 1f;
-		public float tabSize = 4f;
-		public bool richText = true;
 
 		/// The text's rectangle: placed at the transform's screen point and anchored there, sized with the GUI's
 		/// plain metric (about half the font size per character, 1.2 font sizes per line).

@@ -112,9 +112,9 @@ namespace UnityEngine {
 			}
 		}
 
-		private static void PushRoot(Rect rect, RectOffset padding, bool vertical) {
+		private static void PushRoot(Rect rect, RectOffset padding) {
 			Group g = new Group();
-			g.vertical = vertical; g.isRoot = true;
+			g.vertical = true; g.isRoot = true;
 			g.rect = rect;
 			g.padding = padding ?? new RectOffset();
 			g.availW = Math.Max(0f, rect.width - g.padding.horizontal);
@@ -144,10 +144,10 @@ namespace UnityEngine {
 			return null;
 		}
 
-		internal static void BeginWindow(Rect windowRect, GUIStyle style) { PushRoot(new Rect(0f, 0f, windowRect.width, windowRect.height), style.padding, true); }
+		internal static void BeginWindow(Rect windowRect, GUIStyle style) { PushRoot(new Rect(0f, 0f, windowRect.width, windowRect.height), style.padding); }
 		internal static void EndWindow() { PopToRoot(); }
 
-		internal static void BeginArea(Rect screenRect, GUIStyle style) { PushRoot(new Rect(0f, 0f, screenRect.width, screenRect.height), style.padding, true); }
+		internal static void BeginArea(Rect screenRect, GUIStyle style) { PushRoot(new Rect(0f, 0f, screenRect.width, screenRect.height), style.padding); }
 		internal static void EndArea() { PopToRoot(); }
 
 		private static float Clamp(float v, float? min, float? max) {
@@ -328,24 +328,5 @@ namespace UnityEngine {
 		}
 
 		public static Rect GetLastRect() { return s_LastRect; }
-
-		public static Rect GetRect(float width, float height) { return Place(new Vector2(width, height), GUIStyle.none, null, null); }
-		public static Rect GetRect(float width, float height, params GUILayoutOption[] options) { return Place(new Vector2(width, height), GUIStyle.none, options, null); }
-		public static Rect GetRect(float width, float height, GUIStyle style) { return Place(new Vector2(width, height), style, null, null); }
-		public static Rect GetRect(float width, float height, GUIStyle style, params GUILayoutOption[] options) { return Place(new Vector2(width, height), style, options, null); }
-		public static Rect GetRect(GUIContent content, GUIStyle style) { return Place(style.CalcSize(content), style, null, content); }
-		public static Rect GetRect(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { return Place(style.CalcSize(content), style, options, content); }
-		public static Rect GetRect(float minWidth, float maxWidth, float minHeight, float maxHeight) { return GetRect(minWidth, maxWidth, minHeight, maxHeight, GUIStyle.none); }
-		public static Rect GetRect(float minWidth, float maxWidth, float minHeight, float maxHeight, GUIStyle style) { return GetRect(minWidth, maxWidth, minHeight, maxHeight, style, null); }
-		public static Rect GetRect(float minWidth, float maxWidth, float minHeight, float maxHeight, params GUILayoutOption[] options) { return GetRect(minWidth, maxWidth, minHeight, maxHeight, GUIStyle.none, options); }
-		public static Rect GetRect(float minWidth, float maxWidth, float minHeight, float maxHeight, GUIStyle style, params GUILayoutOption[] options) {
-			List<GUILayoutOption> all = new List<GUILayoutOption>();
-			all.Add(new GUILayoutOption(GUILayoutOption.Type.minWidth, minWidth));
-			all.Add(new GUILayoutOption(GUILayoutOption.Type.maxWidth, maxWidth));
-			all.Add(new GUILayoutOption(GUILayoutOption.Type.minHeight, minHeight));
-			all.Add(new GUILayoutOption(GUILayoutOption.Type.maxHeight, maxHeight));
-			if (options != null) all.AddRange(options);
-			return Place(new Vector2(minWidth, minHeight), style, all.ToArray(), null);
-		}
 	}
 }

@@ -28,7 +28,6 @@ namespace UnityEngine {
 		public GUIStyle verticalScrollbarDownButton;
 		public GUIStyle scrollView;
 		public GUIStyle[] customStyles = new GUIStyle[0];
-		public GUISettings settings = new GUISettings();
 
 		private static GUISkin s_Default;
 		private HashSet<string> m_Missing = new HashSet<string>();

@@ -47,17 +47,9 @@ namespace UnityEngine {
 		public GUIStyleState normal { get { return m_Normal; } set { m_Normal = value; } }
 		public GUIStyleState hover { get { return m_Hover; } set { m_Hover = value; } }
 		public GUIStyleState active { get { return m_Active; } set { m_Active = value; } }
-		public GUIStyleState focused { get { return m_Focused; } set { m_Focused = value; } }
-		public GUIStyleState onNormal { get { return m_OnNormal; } set { m_OnNormal = value; } }
-		public GUIStyleState onHover { get { return m_OnHover; } set { m_OnHover = value; } }
-		public GUIStyleState onActive { get { return m_OnActive; } set { m_OnActive = value; } }
-		public GUIStyleState onFocused { get { return m_OnFocused; } set { m_OnFocused = value; } }
 		public RectOffset border { get { return m_Border; } set { m_Border = value; } }
 		public RectOffset margin { get { return m_Margin; } set { m_Margin = value; } }
 		public RectOffset padding { get { return m_Padding; } set { m_Padding = value; } }
-		public RectOffset overflow { get { return m_Overflow; } set { m_Overflow = value; } }
-
-		public bool isHeightDependantOnWidth { get { return fixedHeight == 0f && wordWrap && imagePosition != ImagePosition.ImageOnly; } }
 
 		/// Font size in use: the style's, else its font's, else 13.
 		private float EffectiveFontSize {
@@ -138,17 +130,6 @@ namespace UnityEngine {
 			if (image != Vector2.zero && imagePosition == ImagePosition.ImageLeft) textWidth -= image.x;
 			Vector2 t = TextSize(text, wordWrap ? Math.Max(textWidth, CharWidth) : 0f);
 			return Combine(t, image, text.Length > 0 || imagePosition != ImagePosition.ImageOnly).y + padding.vertical;
-		}
-
-		public void CalcMinMaxWidth(GUIContent content, out float minWidth, out float maxWidth) {
-			Vector2 size = CalcSize(content);
-			maxWidth = size.x;
-			minWidth = size.x;
-			if (wordWrap && fixedWidth == 0f) {
-				int longestWord = 0;
-				foreach (string w in PlainText(content).Split(' ', '\n')) longestWord = Math.Max(longestWord, w.Length);
-				minWidth = longestWord * CharWidth + padding.horizontal;
-			}
 		}
 
 		public static implicit operator GUIStyle(string str) { return GUI.skin.GetStyle(str); }

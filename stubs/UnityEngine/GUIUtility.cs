@@ -1,4 +1,4 @@
-// Stands in for the Unity engine's GUIUtility (GUI matrix helpers, control ids, hot and keyboard control), and
+// Stands in for the Unity engine's GUIUtility (GUI matrix helpers, control ids, hot control), and
 // holds the GUI pass state: the stack of group/window/scroll offsets and clips.
 using System;
 using System.Collections.Generic;
@@ -6,7 +6,6 @@ using System.Collections.Generic;
 namespace UnityEngine {
 	public class GUIUtility {
 		public static int hotControl;
-		public static int keyboardControl;
 		/// The system clipboard's stand-in: a string kept here.
 		public static string systemCopyBuffer = string.Empty;
 
@@ -38,8 +37,6 @@ namespace UnityEngine {
 		public static void BeginGUI() {
 			GUI.skin = null;
 			GUI.color = Color.white;
-			GUI.backgroundColor = Color.white;
-			GUI.contentColor = Color.white;
 			GUI.enabled = true;
 			GUI.changed = false;
 			GUI.matrix = Matrix4x4.identity;
@@ -49,7 +46,6 @@ namespace UnityEngine {
 		/// Forgets focus, hot control, windows and the record (EngineLoop.Reset).
 		public static void ResetAll() {
 			hotControl = 0;
-			keyboardControl = 0;
 			s_ControlId = 0;
 			BeginGUI();
 			GUI.ResetState();
@@ -107,10 +103,6 @@ namespace UnityEngine {
 		}
 
 		public static int GetControlID(FocusType focus) { return ++s_ControlId; }
-		public static int GetControlID(int hint, FocusType focus) { return ++s_ControlId; }
-		public static int GetControlID(GUIContent contents, FocusType focus) { return ++s_ControlId; }
-		public static int GetControlID(FocusType focus, Rect position) { return ++s_ControlId; }
-		public static int GetControlID(int hint, FocusType focus, Rect position) { return ++s_ControlId; }
 
 		public static Vector2 GUIToScreenPoint(Vector2 guiPoint) {
 			return GUI.matrix.MultiplyPoint3x4(new Vector3(guiPoint.x + s_Offset.x, guiPoint.y + s_Offset.y, 0f));
@@ -123,11 +115,6 @@ namespace UnityEngine {
 		public static void ScaleAroundPivot(Vector2 scale, Vector2 pivotPoint) {
 			Vector3 pivot = new Vector3(pivotPoint.x + s_Offset.x, pivotPoint.y + s_Offset.y, 0f);
 			Matrix4x4 m = Matrix4x4.TRS(pivot, Quaternion.identity, new Vector3(scale.x, scale.y, 1f)) * Matrix4x4.TRS(-pivot, Quaternion.identity, Vector3.one);
-			GUI.matrix = m * GUI.matrix;
-		}
-		public static void RotateAroundPivot(float angle, Vector2 pivotPoint) {
-			Vector3 pivot = new Vector3(pivotPoint.x + s_Offset.x, pivotPoint.y + s_Offset.y, 0f);
-			Matrix4x4 m = Matrix4x4.TRS(pivot, Quaternion.Euler(0f, 0f, angle), Vector3.one) * Matrix4x4.TRS(-pivot, Quaternion.identity, Vector3.one);
 			GUI.matrix = m * GUI.matrix;
 		}
 	}

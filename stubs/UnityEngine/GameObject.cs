@@ -1,6 +1,6 @@
 // Stands in for the Unity engine's GameObject: a named node with a Transform and components, active state, tag, layer,
-// Find by name or path, AddComponent / GetComponent(s)[InChildren], and the messages (SendMessage, BroadcastMessage,
-// SendMessageUpwards) found by name through reflection.
+// Find by name or path, AddComponent / GetComponent(s)[InChildren], and the messages (SendMessage, BroadcastMessage)
+// found by name through reflection.
 using System;
 using System.Collections.Generic;
 
@@ -10,7 +10,6 @@ namespace UnityEngine {
 		internal Transform m_Transform;
 		internal bool m_ActiveSelf = true;
 		internal bool m_IsAsset;
-		internal bool m_DontDestroyOnLoad;
 
 		public string tag = "Untagged";
 		public int layer;
@@ -24,10 +23,6 @@ namespace UnityEngine {
 			m_Transform.m_GameObject = this;
 			m_Components.Add(m_Transform);
 			EngineLoop.GameObjectCreated(this);
-		}
-
-		public GameObject(string name, params Type[] components) : this(name) {
-			foreach (Type t in components) AddComponent(t);
 		}
 
 		public GameObject gameObject { get { return this; } }
@@ -46,16 +41,6 @@ namespace UnityEngine {
 		}
 
 		public void SetActive(bool value) { EngineLoop.SetActive(this, value); }
-
-		[Obsolete("use SetActive, activeSelf or activeInHierarchy")]
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-
-		public void SetActiveRecursively(bool state) {
-			foreach (Transform t in m_Transform.m_Children.ToArray()) t.m_GameObject.SetActiveRecursively(state);
-			SetActive(state);
-		}
-
-		public bool CompareTag(string tag) { return this.tag == tag; }
 
 		// ---- search ----
 
@@ -80,32 +65,10 @@ namespace UnityEngine {
 			return null;
 		}
 
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-		public static GameObject FindGameObjectWithTag(string tag) {
-			foreach (GameObject go in EngineLoop.gameObjects) if (!go.m_Destroyed && go.tag == tag && go.activeInHierarchy) return go;
-			return null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag) {
-			List<GameObject> r = new List<GameObject>();
-			foreach (GameObject go in EngineLoop.gameObjects) if (!go.m_Destroyed && go.tag == tag && go.activeInHierarchy) r.Add(go);
-			return r.ToArray();
-		}
-
 		// ---- components ----
 
 		public Component AddComponent(Type componentType) { return EngineLoop.AddComponent(this, componentType); }
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-
-		public Component AddComponent(string className) {
-			Type t = EngineLoop.FindType(className);
-			if (t == null || !typeof(Component).IsAssignableFrom(t)) {
-				Debug.LogError("AddComponent asking for \"" + className + "\" which is not a Unity engine type.");
-				return null;
-			}
-			return AddComponent(t);
-		}
 
 		public Component GetComponent(Type type) {
 			foreach (Component c in m_Components) if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
@@ -113,14 +76,6 @@ namespace UnityEngine {
 		}
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-
-		public Component GetComponent(string type) {
-			foreach (Component c in m_Components) {
-				if (c.m_Destroyed) continue;
-				for (Type t = c.GetType(); t != null; t = t.BaseType) if (t.Name == type || t.FullName == type) return c;
-			}
-			return null;
-		}
 
 		public Component[] GetComponents(Type type) {
 			List<Component> r = new List<Component>();
@@ -138,15 +93,12 @@ namespace UnityEngine {
 
 		public T[] GetComponents<T>() { return Cast<T>(GetComponents(typeof(T))); }
 
-		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-
-		public Component GetComponentInChildren(Type type, bool includeInactive) {
-			Component[] all = GetComponentsInChildren(type, includeInactive);
+		public Component GetComponentInChildren(Type type) {
+			Component[] all = GetComponentsInChildren(type, false);
 			return all.Length > 0 ? all[0] : null;
 		}
 
-		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T), false); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
+		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
 
 		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
 
@@ -163,29 +115,6 @@ namespace UnityEngine {
 		}
 
 		public T[] GetComponentsInChildren<T>() { return Cast<T>(GetComponentsInChildren(typeof(T), false)); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Cast<T>(GetComponentsInChildren(typeof(T), includeInactive)); }
-
-		public Component GetComponentInParent(Type type) {
-			for (Transform t = m_Transform; t != null; t = t.m_Parent) {
-				if (!t.m_GameObject.activeInHierarchy) continue;
-				Component c = t.m_GameObject.GetComponent(type);
-				if (c != null) return c;
-			}
-			return null;
-		}
-
-		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
-
-		public Component[] GetComponentsInParent(Type type, bool includeInactive) {
-			List<Component> r = new List<Component>();
-			for (Transform t = m_Transform; t != null; t = t.m_Parent)
-				if (includeInactive || t.m_GameObject.activeInHierarchy) r.AddRange(t.m_GameObject.GetComponents(type));
-			return Typed(r, type);
-		}
-
-		public Component[] GetComponentsInParent(Type type) { return GetComponentsInParent(type, false); }
-		public T[] GetComponentsInParent<T>() { return Cast<T>(GetComponentsInParent(typeof(T), false)); }
-		public T[] GetComponentsInParent<T>(bool includeInactive) { return Cast<T>(GetComponentsInParent(typeof(T), includeInactive)); }
 
 		internal static T[] Cast<T>(Component[] all) {
 			T[] r = new T[all.Length];
@@ -202,7 +131,6 @@ namespace UnityEngine {
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
-		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 
 		// ---- messages ----
 
@@ -211,14 +139,6 @@ namespace UnityEngine {
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { EngineLoop.SendMessage(this, methodName, value, true, options); }
 		public void SendMessage(string methodName, SendMessageOptions options) { EngineLoop.SendMessage(this, methodName, null, false, options); }
 
-		public void BroadcastMessage(string methodName) { EngineLoop.BroadcastMessage(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { EngineLoop.BroadcastMessage(this, methodName, parameter, true, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { EngineLoop.BroadcastMessage(this, methodName, parameter, true, options); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { EngineLoop.BroadcastMessage(this, methodName, null, false, options); }
-
-		public void SendMessageUpwards(string methodName) { EngineLoop.SendMessageUpwards(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, object value) { EngineLoop.SendMessageUpwards(this, methodName, value, true, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { EngineLoop.SendMessageUpwards(this, methodName, value, true, options); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { EngineLoop.SendMessageUpwards(this, methodName, null, false, options); }
 	}
 }

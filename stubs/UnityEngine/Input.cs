@@ -1,5 +1,5 @@
 // Stands in for the Unity engine's Input: static state that the host and tests set through the public helpers below
-// (SetKey, PressKey, SetMouseButton, PressMouseButton, SetMousePosition, SetAxis, SetTouches, SetInputString).
+// (SetKey, PressKey, SetMouseButton, PressMouseButton, SetMousePosition, SetAxis).
 // "Down"/"Up" marks last one frame: EngineLoop.RunFrame clears them at its end.
 using System;
 using System.Collections.Generic;
@@ -15,13 +15,8 @@ namespace UnityEngine {
 		static Vector3 m_mousePosition;
 		static Vector3 lastFrameMousePosition;
 		static Touch[] m_touches = new Touch[0];
-		static string m_inputString = "";
 
 		public static Vector3 acceleration;
-		public static bool multiTouchEnabled = true;
-		public static bool simulateMouseWithTouches = true;
-		public static bool mousePresent = true;
-		public static bool compensateSensors = true;
 
 		// ---- host-side helpers ----
 
@@ -44,10 +39,7 @@ namespace UnityEngine {
 		/// <summary>Sets an axis or button value ("Mouse X", "Horizontal", "Fire1", ...); it stays until set again.</summary>
 		public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
 
-		public static void SetTouches(Touch[] touches) { m_touches = touches ?? new Touch[0]; }
-
 		/// <summary>Characters typed this frame.</summary>
-		public static void SetInputString(string text) { m_inputString = text ?? ""; }
 
 		/// <summary>End of frame: clears this frame's down/up marks, releases pressed keys, remembers buttons and mouse.</summary>
 		internal static void EndFrame() {
@@ -59,12 +51,11 @@ namespace UnityEngine {
 			foreach (KeyCode k in releaseNextFrame) if (held.Remove(k)) up.Add(k);
 			releaseNextFrame.Clear();
 			lastFrameMousePosition = m_mousePosition;
-			m_inputString = "";
 		}
 
 		internal static void Reset() {
 			held.Clear(); down.Clear(); up.Clear(); releaseNextFrame.Clear(); axes.Clear(); buttonsLastFrame.Clear();
-			m_mousePosition = Vector3.zero; lastFrameMousePosition = Vector3.zero; m_touches = new Touch[0]; m_inputString = "";
+			m_mousePosition = Vector3.zero; lastFrameMousePosition = Vector3.zero; m_touches = new Touch[0];
 			acceleration = Vector3.zero;
 		}
 
@@ -73,56 +64,12 @@ namespace UnityEngine {
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-		public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
-		public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
-		public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
 
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 
-		public static bool anyKey { get { return held.Count > 0; } }
-		public static bool anyKeyDown { get { return down.Count > 0; } }
-		public static string inputString { get { return m_inputString; } }
 		public static Vector3 mousePosition { get { return m_mousePosition; } }
-
-		/// <summary>The engine's key names: "a", "1", "[1]", "up", "left shift", "space", "f1", "mouse 0", ...</summary>
-		static KeyCode KeyFromName(string name) {
-			string n = name.ToLowerInvariant();
-			if (n.Length == 1) {
-				char c = n[0];
-				if (c >= 'a' && c <= 'z') return KeyCode.A + (c - 'a');
-				if (c >= '0' && c <= '9') return KeyCode.Alpha0 + (c - '0');
-			}
-			if (n.Length == 3 && n[0] == '[' && n[2] == ']' && n[1] >= '0' && n[1] <= '9') return KeyCode.Keypad0 + (n[1] - '0');
-			if (n.StartsWith("mouse ")) return KeyCode.Mouse0 + int.Parse(n.Substring(6));
-			switch (n) {
-				case "up": return KeyCode.UpArrow;
-				case "down": return KeyCode.DownArrow;
-				case "left": return KeyCode.LeftArrow;
-				case "right": return KeyCode.RightArrow;
-				case "left shift": return KeyCode.LeftShift;
-				case "right shift": return KeyCode.RightShift;
-				case "left ctrl": return KeyCode.LeftControl;
-				case "right ctrl": return KeyCode.RightControl;
-				case "left alt": return KeyCode.LeftAlt;
-				case "right alt": return KeyCode.RightAlt;
-				case "left cmd": return KeyCode.LeftCommand;
-				case "right cmd": return KeyCode.RightCommand;
-				case "enter": return KeyCode.KeypadEnter;
-				case "[+]": return KeyCode.KeypadPlus;
-				case "[-]": return KeyCode.KeypadMinus;
-				case "[*]": return KeyCode.KeypadMultiply;
-				case "[/]": return KeyCode.KeypadDivide;
-				case "[.]": return KeyCode.KeypadPeriod;
-				case "page up": return KeyCode.PageUp;
-				case "page down": return KeyCode.PageDown;
-				case "caps lock": return KeyCode.CapsLock;
-			}
-			KeyCode k;
-			if (Enum.TryParse(n.Replace(" ", ""), true, out k)) return k;
-			throw new ArgumentException("Input Key named: " + name + " is unknown");
-		}
 
 		// ---- axes and buttons ----
 
@@ -158,8 +105,6 @@ namespace UnityEngine {
 			}
 			return ButtonHeld(axisName) ? 1f : 0f;
 		}
-
-		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
 
 		public static bool GetButton(string buttonName) {
 			float v;

@@ -8,13 +8,6 @@ namespace UnityEngine {
 		public float m02, m12, m22, m32;
 		public float m03, m13, m23, m33;
 
-		public Matrix4x4(Vector4 column0, Vector4 column1, Vector4 column2, Vector4 column3) {
-			m00 = column0.x; m10 = column0.y; m20 = column0.z; m30 = column0.w;
-			m01 = column1.x; m11 = column1.y; m21 = column1.z; m31 = column1.w;
-			m02 = column2.x; m12 = column2.y; m22 = column2.z; m32 = column2.w;
-			m03 = column3.x; m13 = column3.y; m23 = column3.z; m33 = column3.w;
-		}
-
 		public float this[int row, int column] {
 			get { return this[row + column * 4]; }
 			set { this[row + column * 4] = value; }
@@ -42,10 +35,7 @@ namespace UnityEngine {
 			}
 		}
 
-		public static Matrix4x4 zero { get { return new Matrix4x4(); } }
 		public static Matrix4x4 identity { get { Matrix4x4 m = new Matrix4x4(); m.m00 = 1f; m.m11 = 1f; m.m22 = 1f; m.m33 = 1f; return m; } }
-
-		public bool isIdentity { get { return this == identity; } }
 
 		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b) {
 			Matrix4x4 r = new Matrix4x4();
@@ -58,14 +48,6 @@ namespace UnityEngine {
 			return r;
 		}
 
-		public static Vector4 operator *(Matrix4x4 m, Vector4 v) {
-			return new Vector4(
-				m.m00 * v.x + m.m01 * v.y + m.m02 * v.z + m.m03 * v.w,
-				m.m10 * v.x + m.m11 * v.y + m.m12 * v.z + m.m13 * v.w,
-				m.m20 * v.x + m.m21 * v.y + m.m22 * v.z + m.m23 * v.w,
-				m.m30 * v.x + m.m31 * v.y + m.m32 * v.z + m.m33 * v.w);
-		}
-
 		public static bool operator ==(Matrix4x4 a, Matrix4x4 b) {
 			for (int i = 0; i < 16; i++) if (a[i] != b[i]) return false;
 			return true;
@@ -73,18 +55,7 @@ namespace UnityEngine {
 		public static bool operator !=(Matrix4x4 a, Matrix4x4 b) { return !(a == b); }
 
 		public Vector4 GetColumn(int i) { return new Vector4(this[0, i], this[1, i], this[2, i], this[3, i]); }
-		public Vector4 GetRow(int i) { return new Vector4(this[i, 0], this[i, 1], this[i, 2], this[i, 3]); }
-		public void SetColumn(int i, Vector4 v) { this[0, i] = v.x; this[1, i] = v.y; this[2, i] = v.z; this[3, i] = v.w; }
-		public void SetRow(int i, Vector4 v) { this[i, 0] = v.x; this[i, 1] = v.y; this[i, 2] = v.z; this[i, 3] = v.w; }
 
-		public Vector3 MultiplyPoint(Vector3 v) {
-			float x = m00 * v.x + m01 * v.y + m02 * v.z + m03;
-			float y = m10 * v.x + m11 * v.y + m12 * v.z + m13;
-			float z = m20 * v.x + m21 * v.y + m22 * v.z + m23;
-			float w = m30 * v.x + m31 * v.y + m32 * v.z + m33;
-			w = 1f / w;
-			return new Vector3(x * w, y * w, z * w);
-		}
 		public Vector3 MultiplyPoint3x4(Vector3 v) {
 			return new Vector3(
 				m00 * v.x + m01 * v.y + m02 * v.z + m03,
@@ -103,11 +74,6 @@ namespace UnityEngine {
 			m.m00 = v.x; m.m11 = v.y; m.m22 = v.z; m.m33 = 1f;
 			return m;
 		}
-		public static Matrix4x4 Translate(Vector3 v) {
-			Matrix4x4 m = identity;
-			m.m03 = v.x; m.m13 = v.y; m.m23 = v.z;
-			return m;
-		}
 		public static Matrix4x4 Rotate(Quaternion q) {
 			float x = q.x * 2f, y = q.y * 2f, z = q.z * 2f;
 			float xx = q.x * x, yy = q.y * y, zz = q.z * z;
@@ -124,35 +90,6 @@ namespace UnityEngine {
 			Matrix4x4 m = Rotate(q) * Scale(s);
 			m.m03 = pos.x; m.m13 = pos.y; m.m23 = pos.z;
 			return m;
-		}
-		public void SetTRS(Vector3 pos, Quaternion q, Vector3 s) { this = TRS(pos, q, s); }
-
-		public static Matrix4x4 Ortho(float left, float right, float bottom, float top, float zNear, float zFar) {
-			Matrix4x4 m = identity;
-			m.m00 = 2f / (right - left);
-			m.m11 = 2f / (top - bottom);
-			m.m22 = -2f / (zFar - zNear);
-			m.m03 = -(right + left) / (right - left);
-			m.m13 = -(top + bottom) / (top - bottom);
-			m.m23 = -(zFar + zNear) / (zFar - zNear);
-			return m;
-		}
-		public static Matrix4x4 Perspective(float fov, float aspect, float zNear, float zFar) {
-			float f = 1f / (float)Math.Tan(fov * Mathf.Deg2Rad * 0.5f);
-			Matrix4x4 m = new Matrix4x4();
-			m.m00 = f / aspect;
-			m.m11 = f;
-			m.m22 = (zFar + zNear) / (zNear - zFar);
-			m.m23 = 2f * zFar * zNear / (zNear - zFar);
-			m.m32 = -1f;
-			return m;
-		}
-
-		public Matrix4x4 transpose { get { return Transpose(this); } }
-		public static Matrix4x4 Transpose(Matrix4x4 m) {
-			Matrix4x4 r = new Matrix4x4();
-			for (int i = 0; i < 4; i++) for (int j = 0; j < 4; j++) r[i, j] = m[j, i];
-			return r;
 		}
 
 		public Matrix4x4 inverse { get { return Inverse(this); } }
@@ -183,16 +120,6 @@ namespace UnityEngine {
 			float invDet = (float)(1.0 / det);
 			for (int i = 0; i < 4; i++) for (int j = 0; j < 4; j++) r[i, j] = inv[i * 4 + j] * invDet;
 			return r;
-		}
-		public float determinant {
-			get {
-				Matrix4x4 m = this;
-				float c0 = m.m11 * (m.m22 * m.m33 - m.m23 * m.m32) - m.m12 * (m.m21 * m.m33 - m.m23 * m.m31) + m.m13 * (m.m21 * m.m32 - m.m22 * m.m31);
-				float c1 = m.m10 * (m.m22 * m.m33 - m.m23 * m.m32) - m.m12 * (m.m20 * m.m33 - m.m23 * m.m30) + m.m13 * (m.m20 * m.m32 - m.m22 * m.m30);
-				float c2 = m.m10 * (m.m21 * m.m33 - m.m23 * m.m31) - m.m11 * (m.m20 * m.m33 - m.m23 * m.m30) + m.m13 * (m.m20 * m.m31 - m.m21 * m.m30);
-				float c3 = m.m10 * (m.m21 * m.m32 - m.m22 * m.m31) - m.m11 * (m.m20 * m.m32 - m.m22 * m.m30) + m.m12 * (m.m20 * m.m31 - m.m21 * m.m30);
-				return m.m00 * c0 - m.m01 * c1 + m.m02 * c2 - m.m03 * c3;
-			}
 		}
 
 		public override bool Equals(object other) { return other is Matrix4x4 && this == (Matrix4x4)other; }

@@ -52,9 +52,7 @@ namespace UnityEngine {
 				frequency = 44100;
 				samples = 0;
 			}
-			AudioClip clip = AudioClip.Create(name, samples, channels, frequency, false, false);
-			clip.isReadyToPlay = true;
-			return clip;
+			return AudioClip.Create(name, samples, channels, frequency, false, false);
 		}
 
 		public static bool WavInfo(byte[] d, out int channels, out int frequency, out int samples) {

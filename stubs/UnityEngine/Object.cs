@@ -1,5 +1,5 @@
 // Stands in for the Unity engine's Object: name, hideFlags, Destroy (at the end of the frame), DestroyImmediate,
-// Instantiate (a deep copy, see ObjectCloner), FindObjectOfType(s), DontDestroyOnLoad, and the engine's rule that a
+// Instantiate (a deep copy, see ObjectCloner), FindObjectOfType(s), and the engine's rule that a
 // destroyed object equals null (==, != and the bool conversion).
 using System;
 using System.Collections.Generic;
@@ -60,23 +60,12 @@ namespace UnityEngine {
 		/// <summary>Destroys the object at the end of the frame (after t seconds of game time).</summary>
 		public static void Destroy(Object obj, float t) { EngineLoop.QueueDestroy(obj, t); }
 		public static void Destroy(Object obj) { EngineLoop.QueueDestroy(obj, 0f); }
-		public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
-		public static void DestroyObject(Object obj) { Destroy(obj); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { EngineLoop.DestroyNow(obj); }
 		public static void DestroyImmediate(Object obj) { EngineLoop.DestroyNow(obj); }
-
-		/// <summary>Keeps the object's root GameObject when a level is loaded.</summary>
-		public static void DontDestroyOnLoad(Object target) {
-			GameObject go = target as GameObject;
-			if ((object)go == null && target is Component) go = ((Component)target).m_GameObject;
-			if ((object)go != null) go.transform.root.gameObject.m_DontDestroyOnLoad = true;
-		}
 
 		// ---- copies ----
 
-		public static Object Instantiate(Object original) { return ObjectCloner.Instantiate(original, false, Vector3.zero, Quaternion.identity); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return ObjectCloner.Instantiate(original, true, position, rotation); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)ObjectCloner.Instantiate(original, false, Vector3.zero, Quaternion.identity); }
+		public static Object Instantiate(Object original) { return ObjectCloner.Instantiate(original); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)ObjectCloner.Instantiate(original); }
 
 		// ---- search ----
 
@@ -100,7 +89,5 @@ namespace UnityEngine {
 			for (int i = 0; i < r.Length; i++) r[i] = (T)found[i];
 			return r;
 		}
-
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 	}
 }

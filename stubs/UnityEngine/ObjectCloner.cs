@@ -17,7 +17,7 @@ namespace UnityEngine {
 			public int GetHashCode(object o) { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(o); }
 		}
 
-		internal static Object Instantiate(Object original, bool placed, Vector3 position, Quaternion rotation) {
+		internal static Object Instantiate(Object original) {
 			if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			Dictionary<object, object> map = new Dictionary<object, object>(new RefComparer());
 			GameObject source = original as GameObject;
@@ -41,10 +41,6 @@ namespace UnityEngine {
 			foreach (KeyValuePair<object, object> kv in new List<KeyValuePair<object, object>>(map))
 				if (kv.Key is Component && !(kv.Key is Transform)) CopyFields(kv.Key, kv.Value, map);
 			root.m_Name = source.m_Name + "(Clone)";
-			if (placed) {
-				root.m_Transform.m_LocalPosition = position;
-				root.m_Transform.m_LocalRotation = rotation;
-			}
 			if (!asset) EngineLoop.RegisterTree(root);
 			return (Object)map[original];
 		}

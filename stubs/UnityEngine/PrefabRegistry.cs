@@ -12,12 +12,6 @@ namespace UnityEngine {
 		/// Registers (or replaces) the builder of a prefab; the builder makes a fresh GameObject tree each call.
 		public static void Register(string name, Func<GameObject> builder) { builders[name] = builder; }
 
-		public static void Unregister(string name) { builders.Remove(name); }
-
-		public static void Clear() { builders.Clear(); }
-
-		public static bool Has(string name) { return name != null && builders.ContainsKey(name); }
-
 		/// A fresh tree from the prefab's builder, in the scene; null when no builder has that name.
 		public static GameObject Build(string name) {
 			Func<GameObject> builder;

@@ -17,24 +17,6 @@ namespace UnityEngine {
 
 		public static float value { get { return (float)rng.Next(0, 16777217) / 16777216f; } }
 
-		public static Vector3 insideUnitSphere {
-			get {
-				while (true) {
-					Vector3 v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
-					if (v.sqrMagnitude <= 1f) return v;
-				}
-			}
-		}
-
-		public static Vector2 insideUnitCircle {
-			get {
-				while (true) {
-					Vector2 v = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
-					if (v.x * v.x + v.y * v.y <= 1f) return v;
-				}
-			}
-		}
-
 		internal static void Reset() { seed = 0; }
 	}
 }

@@ -3,11 +3,6 @@ using System;
 
 namespace UnityEngine {
 	public class ScriptableObject : Object {
-		public static ScriptableObject CreateInstance(string className) {
-			Type t = EngineLoop.FindType(className);
-			return t == null ? null : CreateInstance(t);
-		}
-
 		public static ScriptableObject CreateInstance(Type type) {
 			ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
 			EngineLoop.ScriptableObjectCreated(so);

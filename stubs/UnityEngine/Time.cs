@@ -9,19 +9,11 @@ namespace UnityEngine {
 		public static float deltaTime;
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = frameStep;
-		public static float fixedTime { get { return time; } }
 		public static float unscaledTime;
-		public static float unscaledDeltaTime;
-		public static float smoothDeltaTime { get { return deltaTime; } }
-		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
-		internal static float levelLoadTime;
-		public static float maximumDeltaTime = 0.3333333f;
-		public static int captureFramerate;
 		public static int frameCount { get { return EngineLoop.frameCount; } }
 		public static float realtimeSinceStartup { get { return (float)stopwatch.Elapsed.TotalSeconds; } }
 
 		internal static void Advance() {
-			unscaledDeltaTime = frameStep;
 			unscaledTime += frameStep;
 			deltaTime = frameStep * timeScale;
 			time += deltaTime;
@@ -29,7 +21,7 @@ namespace UnityEngine {
 
 		internal static void Reset() {
 			time = 0f; deltaTime = 0f; timeScale = 1f; fixedDeltaTime = frameStep;
-			unscaledTime = 0f; unscaledDeltaTime = 0f; levelLoadTime = 0f;
+			unscaledTime = 0f;
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.WWW and WWWForm: a download by URL. "file://" URLs read the file at once (a query or
+// Stand-in for UnityEngine.WWW: a download by URL. "file://" URLs read the file at once (a query or
 // fragment after the path is ignored); "http(s)://" URLs are fetched with HttpClient on a background task and are
 // done when it finishes. Errors use the engine's wording ("404 Not Found", "Couldn't resolve host 'name'",
 // "Couldn't open file /path"). texture sizes come from the PNG/JPEG header, audio clips from the WAV/Ogg header,
@@ -22,7 +22,6 @@ namespace UnityEngine {
 		string _error;
 		bool done;
 		Task<Result> task;
-		Dictionary<string, string> headers = new Dictionary<string, string>();
 		Texture2D _texture;
 		AudioClip _clip;
 		AssetBundle _bundle;
@@ -35,18 +34,11 @@ namespace UnityEngine {
 		class Result {
 			public byte[] data;
 			public string error;
-			public Dictionary<string, string> headers;
 		}
 
-		public WWW(string url) : this(url, (byte[])null, null) { }
-
-		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-
-		public WWW(string url, byte[] postData) : this(url, postData, null) { }
-
-		public WWW(string url, byte[] postData, Dictionary<string, string> headers) {
+		public WWW(string url) {
 			_url = url;
-			Start(postData, headers);
+			Start();
 		}
 
 		WWW(string url, int version, uint crc) {
@@ -61,17 +53,17 @@ namespace UnityEngine {
 			toCache = true;
 			cacheVersion = version;
 			cacheCrc = crc;
-			Start(null, null);
+			Start();
 		}
 
-		void Start(byte[] postData, Dictionary<string, string> requestHeaders) {
+		void Start() {
 			string url = _url ?? "";
 			if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) {
 				Finish(ReadFile(url));
 				return;
 			}
 			if (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase)) {
-				task = Task.Run(() => Fetch(url, postData, requestHeaders));
+				task = Task.Run(() => Fetch(url));
 				return;
 			}
 			Finish(new Result { error = "<url> malformed" });
@@ -91,13 +83,13 @@ namespace UnityEngine {
 		static Result ReadFile(string url) {
 			string path = FilePath(url);
 			try {
-				return new Result { data = File.ReadAllBytes(path), headers = new Dictionary<string, string>() };
+				return new Result { data = File.ReadAllBytes(path) };
 			} catch (Exception) {
 				return new Result { error = "Couldn't open file " + path };
 			}
 		}
 
-		static async Task<Result> Fetch(string url, byte[] postData, Dictionary<string, string> requestHeaders) {
+		static async Task<Result> Fetch(string url) {
 			if (client == null) client = new HttpClient { Timeout = TimeSpan.FromSeconds(60) };
 			Uri uri;
 			try {
@@ -105,22 +97,10 @@ namespace UnityEngine {
 			} catch (UriFormatException) {
 				return new Result { error = "<url> malformed" };
 			}
-			HttpRequestMessage request = new HttpRequestMessage(postData != null ? HttpMethod.Post : HttpMethod.Get, uri);
-			if (postData != null) request.Content = new ByteArrayContent(postData);
-			if (requestHeaders != null)
-				foreach (KeyValuePair<string, string> h in requestHeaders)
-					if (!request.Headers.TryAddWithoutValidation(h.Key, h.Value) && request.Content != null) {
-						request.Content.Headers.Remove(h.Key);
-						request.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
-					}
-			if (postData != null && (requestHeaders == null || !requestHeaders.ContainsKey("Content-Type")))
-				request.Content.Headers.TryAddWithoutValidation("Content-Type", "application/x-www-form-urlencoded");
+			HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, uri);
 			try {
 				using (HttpResponseMessage response = await client.SendAsync(request).ConfigureAwait(false)) {
-					Result r = new Result { headers = new Dictionary<string, string>() };
-					r.headers["STATUS"] = "HTTP/" + response.Version + " " + (int)response.StatusCode + " " + response.ReasonPhrase;
-					foreach (KeyValuePair<string, IEnumerable<string>> h in response.Headers) r.headers[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-					foreach (KeyValuePair<string, IEnumerable<string>> h in response.Content.Headers) r.headers[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
+					Result r = new Result();
 					r.data = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
 					if (!response.IsSuccessStatusCode) r.error = (int)response.StatusCode + " " + ReasonPhrase((int)response.StatusCode, response.ReasonPhrase);
 					return r;
@@ -161,7 +141,6 @@ namespace UnityEngine {
 		void Finish(Result r) {
 			data = r.data ?? new byte[0];
 			_error = r.error;
-			headers = r.headers ?? new Dictionary<string, string>();
 			if (_error == null && toCache) {
 				uint crc = MediaData.Crc32(data);
 				if (cacheCrc != 0 && crc != cacheCrc)
@@ -192,9 +171,6 @@ namespace UnityEngine {
 		}
 
 		public float progress { get { return isDone ? 1f : 0f; } }
-		public float uploadProgress { get { return isDone ? 1f : 0f; } }
-		public int bytesDownloaded { get { return isDone ? data.Length : 0; } }
-		public int size { get { return isDone ? data.Length : 0; } }
 
 		/// The error, or null when there is none (or the download is still running).
 		public string error {
@@ -220,13 +196,6 @@ namespace UnityEngine {
 			}
 		}
 
-		public Dictionary<string, string> responseHeaders {
-			get {
-				Poll();
-				return headers;
-			}
-		}
-
 		/// The downloaded image as a texture (its size from the header); an 8x8 texture when the data is no image.
 		public Texture2D texture {
 			get {
@@ -240,12 +209,6 @@ namespace UnityEngine {
 			}
 		}
 
-		public Texture2D textureNonReadable { get { return texture; } }
-
-		public void LoadImageIntoTexture(Texture2D tex) {
-			if (tex != null) tex.LoadImage(bytes);
-		}
-
 		string LocalName() {
 			string u = _url ?? "";
 			int cut = u.IndexOfAny(new[] { '?', '#' });
@@ -253,24 +216,11 @@ namespace UnityEngine {
 			return u.Substring(u.LastIndexOf('/') + 1);
 		}
 
-		public AudioClip audioClip { get { return GetAudioClip(true); } }
-
-		public AudioClip GetAudioClip(bool threeD) { return GetAudioClip(threeD, false); }
-
-		public AudioClip GetAudioClip(bool threeD, bool stream) {
-			return GetAudioClip(threeD, stream, MediaData.AudioTypeOf(Path.GetExtension(LocalName())));
-		}
-
 		/// The downloaded audio as a clip (its length from the WAV/Ogg header).
 		public AudioClip GetAudioClip(bool threeD, bool stream, AudioType audioType) {
-			if (_clip == null) {
-				_clip = MediaData.CreateClip(Path.GetFileNameWithoutExtension(LocalName()), bytes, audioType);
-				_clip.isReadyToPlay = isDone;
-			}
+			if (_clip == null) _clip = MediaData.CreateClip(Path.GetFileNameWithoutExtension(LocalName()), bytes, audioType);
 			return _clip;
 		}
-
-		public AudioClip oggVorbis { get { return GetAudioClip(true, false, AudioType.OGGVORBIS); } }
 
 		/// The downloaded asset bundle; null when the data isn't one.
 		public AssetBundle assetBundle {
@@ -290,108 +240,7 @@ namespace UnityEngine {
 			_clip = null;
 		}
 
-		public void InitWWW(string url, byte[] postData, string[] iHeaders) { }
-
-		/// Escapes a string for a URL: letters, digits and -_.!~*'() stay, a space becomes "+", the rest %xx.
-		public static string EscapeURL(string s) { return EscapeURL(s, Encoding.UTF8); }
-
-		public static string EscapeURL(string s, Encoding e) {
-			if (s == null) return null;
-			StringBuilder sb = new StringBuilder();
-			foreach (byte b in e.GetBytes(s)) {
-				char c = (char)b;
-				if ((c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z') || (c >= '0' && c <= '9') || "-_.!~*'()".IndexOf(c) >= 0) sb.Append(c);
-				else if (c == ' ') sb.Append('+');
-				else sb.Append('%').Append(b.ToString("x2"));
-			}
-			return sb.ToString();
-		}
-
-		public static string UnEscapeURL(string s) { return UnEscapeURL(s, Encoding.UTF8); }
-
-		public static string UnEscapeURL(string s, Encoding e) {
-			if (s == null) return null;
-			List<byte> bytes = new List<byte>();
-			for (int i = 0; i < s.Length; i++) {
-				char c = s[i];
-				if (c == '+') bytes.Add((byte)' ');
-				else if (c == '%' && i + 2 < s.Length && Uri.IsHexDigit(s[i + 1]) && Uri.IsHexDigit(s[i + 2])) {
-					bytes.Add(Convert.ToByte(s.Substring(i + 1, 2), 16));
-					i += 2;
-				} else bytes.AddRange(e.GetBytes(c.ToString()));
-			}
-			return e.GetString(bytes.ToArray());
-		}
-
-		public static WWW LoadFromCacheOrDownload(string url, int version) { return LoadFromCacheOrDownload(url, version, 0u); }
-
 		/// The bundle from the cache when that version of it is there (no download), else downloaded and stored.
 		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) { return new WWW(url, version, crc); }
-	}
-
-	/// Form data for a POST: fields URL-encoded, or multipart when binary data is added.
-	public class WWWForm {
-		readonly List<KeyValuePair<string, byte[]>> fields = new List<KeyValuePair<string, byte[]>>();
-		readonly List<string> fileNames = new List<string>();
-		readonly List<string> types = new List<string>();
-		readonly string boundary = "----UnityWWWFormBoundary" + Guid.NewGuid().ToString("N").Substring(0, 16);
-		bool multipart;
-
-		public void AddField(string fieldName, string value) { AddField(fieldName, value, Encoding.UTF8); }
-
-		public void AddField(string fieldName, string value, Encoding e) {
-			fields.Add(new KeyValuePair<string, byte[]>(fieldName, e.GetBytes(value ?? "")));
-			fileNames.Add(null);
-			types.Add("text/plain; charset=\"" + e.WebName + "\"");
-		}
-
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-
-		public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, null, null); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName) { AddBinaryData(fieldName, contents, fileName, null); }
-
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType) {
-			multipart = true;
-			fields.Add(new KeyValuePair<string, byte[]>(fieldName, contents ?? new byte[0]));
-			fileNames.Add(fileName ?? fieldName + ".dat");
-			types.Add(mimeType ?? "application/octet-stream");
-		}
-
-		public Dictionary<string, string> headers {
-			get {
-				Dictionary<string, string> h = new Dictionary<string, string>();
-				h["Content-Type"] = multipart ? "multipart/form-data; boundary=\"" + boundary + "\"" : "application/x-www-form-urlencoded";
-				return h;
-			}
-		}
-
-		public byte[] data {
-			get {
-				MemoryStream ms = new MemoryStream();
-				if (!multipart) {
-					for (int i = 0; i < fields.Count; i++) {
-						if (i > 0) ms.WriteByte((byte)'&');
-						byte[] part = Encoding.UTF8.GetBytes(WWW.EscapeURL(fields[i].Key) + "=" + WWW.EscapeURL(Encoding.UTF8.GetString(fields[i].Value)));
-						ms.Write(part, 0, part.Length);
-					}
-					return ms.ToArray();
-				}
-				for (int i = 0; i < fields.Count; i++) {
-					StringBuilder head = new StringBuilder();
-					head.Append("--").Append(boundary).Append("\r\n");
-					head.Append("Content-Type: ").Append(types[i]).Append("\r\n");
-					head.Append("Content-disposition: form-data; name=\"").Append(fields[i].Key).Append('"');
-					if (fileNames[i] != null) head.Append("; filename=\"").Append(fileNames[i]).Append('"');
-					head.Append("\r\n\r\n");
-					byte[] hb = Encoding.UTF8.GetBytes(head.ToString());
-					ms.Write(hb, 0, hb.Length);
-					ms.Write(fields[i].Value, 0, fields[i].Value.Length);
-					ms.Write(new byte[] { 13, 10 }, 0, 2);
-				}
-				byte[] end = Encoding.UTF8.GetBytes("--" + boundary + "--\r\n");
-				ms.Write(end, 0, end.Length);
-				return ms.ToArray();
-			}
-		}
 	}
 }

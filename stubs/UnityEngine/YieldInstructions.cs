@@ -1,4 +1,4 @@
-// Stands in for the Unity engine's coroutine yield values: YieldInstruction, WaitForSeconds, WaitForEndOfFrame, WaitForFixedUpdate.
+// Stands in for the Unity engine's coroutine yield values: YieldInstruction, WaitForSeconds and WaitForEndOfFrame.
 namespace UnityEngine {
 	public class YieldInstruction {
 	}
@@ -11,9 +11,5 @@ namespace UnityEngine {
 
 	/// <summary>Resumes after the frame's GUI pass.</summary>
 	public sealed class WaitForEndOfFrame : YieldInstruction {
-	}
-
-	/// <summary>No physics step here: resumes next frame.</summary>
-	public sealed class WaitForFixedUpdate : YieldInstruction {
 	}
 }

@@ -20,9 +20,5 @@ namespace UnityScript.Lang {
 		/// Writes back the loop variable into the collection being enumerated; only arrays of value types can take it
 		/// in UnityScript, and no caller here needs it, so nothing changes.
 		public static void Update(IEnumerator e, object newValue) { }
-
-		public static TypeCode GetTypeCode(object obj) {
-			return obj == null ? TypeCode.Empty : Type.GetTypeCode(obj.GetType());
-		}
 	}
 }
