@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace Host {
 
-	public static class Scenes {
+	public static partial class Scenes {
 
 		public static HostOptions options;
 
