@@ -35,7 +35,7 @@ namespace Host {
 			PrefabRegistry.Register("RenderPlayerLoadingScene/Prefabs/RenderPlayerLoadingProgressFlat", BuildLoadingScreen);
 			PrefabRegistry.Register("BlankAssetScene", BuildBlankScene);
 			PrefabRegistry.Register("StartupHelp", BuildStartupHelp);
-			PrefabRegistry.Register("sample", () => BuildBundleScene("sample"));
+			PrefabRegistry.Register("sample", () => BuildSampleScene(BuildBundleScene("sample"), new GameObject("sample")));
 			PrefabRegistry.Register("sample_langtext", () => new GameObject("sample_langtext"));
 			PrefabRegistry.Register("3dmenu", BuildMenu3DScene);
 			PrefabRegistry.Register("3dmenu_langtext", () => new GameObject("3dmenu_langtext"));
@@ -154,7 +154,7 @@ namespace Host {
 		}
 
 		/// <summary>InternalData on the object holding the bundles' files: service.json, dbinit.json, data.xml and
-		/// config.xml at the top; languages/ID/ dbinit.lang(.txt), data.xml, service.lang(.txt), a .png flag and audio/ clips.</summary>
+		/// config.xml at the top, music/ clips; languages/ID/ dbinit.lang(.txt), data.xml, service.lang(.txt), a .png flag and audio/ clips.</summary>
 		public static InternalData BundleData(GameObject go, params AssetBundle[] bundles) {
 			var data = go.AddComponent<InternalData>();
 			var languages = new System.Collections.Generic.List<InternalFileLanguageStruct>();
@@ -171,6 +171,7 @@ namespace Host {
 						else if (file == kConstants.FILENAME_CONFIG_XML) data.config = bundle.Load<TextAsset>(name);
 						continue;
 					}
+					if (parts[0] == kConstants.DIRECTORY_EXTERNAL_MUSIC) data.music = data.music.AddArrays(new[] { bundle.Load<AudioClip>(name) });
 					if (parts[0] != kConstants.DIRECTORY_SERVICE_LANGUAGES || parts.Length < 3) continue;
 					InternalFileLanguageStruct lang = languages.Find(l => l.id == parts[1]);
 					if (lang == null) { lang = new InternalFileLanguageStruct(); lang.id = parts[1]; languages.Add(lang); }
@@ -227,7 +228,7 @@ namespace Host {
 			string baseDir = projectDir;
 			while (baseDir != null && !Directory.Exists(Path.Combine(baseDir, "service", "js"))) baseDir = Path.GetDirectoryName(baseDir);
 			if (baseDir == null) throw new ArgumentException("no service/js folder above " + projectDir);
-			GameObject root = BuildServiceScene("service");
+			GameObject root = BuildSampleScene(BuildServiceScene("service"), null);
 			var source = root.transform.Find(kConstants.MAIN_DATA).GetComponent<kDataSource>();
 			source.baseUrl = "file://" + baseDir.Replace('\\', '/') + "/";
 			source.projectPath = Path.GetRelativePath(baseDir, projectDir).Replace('\\', '/');
