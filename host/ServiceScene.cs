@@ -26,8 +26,9 @@ namespace Host {
 		}
 
 		/// <summary>Every camera kind under MAIN_CAMERA after the orbit and loader cameras, in the manager's list: a
-		/// first-person camera on a character controller over the floor (layer 8, its floor layer), a free-view, an
-		/// animated and a prototype camera; and a follower that follows the orbit camera.</summary>
+		/// first-person camera on a character controller over the floor (layer 8, its floor layer; the floor lies behind
+		/// the orbit camera, out of the way of its rays), a free-view, an animated and a prototype camera; and a
+		/// follower that follows the orbit camera.</summary>
 		static void SampleCameras(GameObject root, GameObject scene) {
 			GameObject cams = root.transform.Find(kConstants.MAIN_CAMERA).gameObject;
 			Transform target = root.transform.Find("Target");
@@ -36,13 +37,13 @@ namespace Host {
 
 			GameObject floor = SceneChild(scene, "Floor");
 			floor.layer = 8;
-			floor.transform.position = new Vector3(0, -0.5f, 0);
-			floor.AddComponent<BoxCollider>().size = new Vector3(200, 1, 200);
+			floor.transform.position = new Vector3(0, -0.5f, -40);
+			floor.AddComponent<BoxCollider>().size = new Vector3(20, 1, 20);
 
 			GameObject walker = Child(cams, "Walker");
-			walker.transform.position = new Vector3(4, 1, -6);
+			walker.transform.position = new Vector3(0, 1, -45);
 			var controller = walker.AddComponent<CharacterController>();
-			var firstPerson = SampleCamera<kCameraFirstPerson>(walker, "First Person Camera", new Vector3(4, 1.6f, -6), target);
+			var firstPerson = SampleCamera<kCameraFirstPerson>(walker, "First Person Camera", new Vector3(0, 1.6f, -45), target);
 			firstPerson.transform.localEulerAngles = new Vector3(30, 0, 0);
 			firstPerson.controller = controller;
 			firstPerson.clickSettings.floorLayer = 1 << floor.layer;
@@ -97,11 +98,12 @@ namespace Host {
 			return narrationSource;
 		}
 
-		/// <summary>The model with its 70 s clip, and the player bar (the inspector's defaults) whose items are the
+		/// <summary>The model (drawn, with no collider) with its 70 s clip, and the player bar (the inspector's defaults) whose items are the
 		/// control buttons' ids: "intro" the first 40 s with the narration, "parts" the rest.</summary>
 		static void SamplePlayer(GameObject scene, AudioSource narration) {
 			GameObject model = SceneChild(scene, "Model");
-			model.AddComponent<BoxCollider>().size = new Vector3(2, 2, 2);
+			model.transform.localScale = new Vector3(2, 2, 2);
+			model.AddComponent<MeshRenderer>();
 			var animation = model.AddComponent<Animation>();
 			animation.playAutomatically = false;
 			animation.clip = new AnimationClip { name = "Model Clip", length = 70 };

@@ -10,32 +10,16 @@ namespace Tests {
 
 		static kCameraOrbit Orbit() { return (kCameraOrbit)k.cameraManager.GetCamera("Main Camera"); }
 
-		/// <summary>The sample project with a first-person camera on a character controller standing on a floor collider
-		/// (layer 8), switched to; pitch tilts the camera down.</summary>
-		static kCameraFirstPerson Walker(float pitch = 0) {
-			kCameraFirstPerson camera = null;
-			World.Ready(root => {
-				GameObject floor = new GameObject("Floor");
-				floor.layer = 8;
-				floor.transform.parent = root.transform;
-				floor.AddComponent<BoxCollider>().size = new Vector3(200, 1, 200);
-				floor.transform.position = new Vector3(0, -0.5f, 0);
-				GameObject body = new GameObject("Walker");
-				body.transform.parent = root.transform;
-				body.transform.position = new Vector3(0, 1, 0);
-				var controller = body.AddComponent<CharacterController>();
-				camera = World.AddCamera<kCameraFirstPerson>(root, "Walker Camera", new Vector3(0, 1.6f, 0));
-				camera.transform.parent = body.transform;
-				camera.transform.localEulerAngles = new Vector3(pitch, 0, 0);
-				camera.controller = controller;
-				camera.clickSettings.floorLayer = 1 << 8;
-				camera.clickSettings.triggerDistance = 0.5f;
-				camera.clickSettings.triggerCheckY = false;
-			});
-			k.cameraManager.Switch("Walker Camera", FadingMethod.None);
+		/// <summary>The sample project switched to its first-person camera (on a character controller over the floor,
+		/// looking down 30°).</summary>
+		static kCameraFirstPerson Walker() {
+			World.Ready();
+			k.cameraManager.Switch("First Person Camera", FadingMethod.None);
 			World.Frames(5);
-			return camera;
+			return (kCameraFirstPerson)k.cameraManager.GetCurrentCamera();
 		}
+
+		static T Scene<T>(string name) where T : kCameraControl { return (T)k.cameraManager.GetCamera(name); }
 
 		private static void Wheel(float amount) {
 			Input.SetMousePosition(new Vector3(500, 400, 0));
@@ -118,7 +102,8 @@ namespace Tests {
 			Input.SetKey(KeyCode.UpArrow, true);
 			World.Frames(30);
 			Input.SetKey(KeyCode.UpArrow, false);
-			Assert.Equal(start.z + 5, body.position.z, 0);
+			// It walks along its view, which looks down 30°.
+			Assert.Equal(start.z + 5 * (float)Math.Cos(Math.PI / 6), body.position.z, 1);
 			Assert.Equal(start.x, body.position.x, 2);
 			float yaw = walker.transform.eulerAngles.y;
 			Input.SetAxis("Turn", 1);
@@ -129,15 +114,15 @@ namespace Tests {
 
 		[Fact]
 		public void AClickOnTheFloorWalksThereAndStopsOnArrivalOrOnInput() {
-			// The camera looks down 30°, so the centre of the screen shows the floor ahead.
-			var walker = Walker(30);
+			// The camera looks down, so the centre of the screen shows the floor ahead.
+			var walker = Walker();
 			Host.Program.Run("clickat 512 384");
 			World.Frames(10);
 			Assert.True(walker.IsWalking(), "walking after the click");
 			Assert.True(k.fpsClickArrow.IsAttached());
 			World.Until(() => !walker.IsWalking(), 300);
 			Vector3 p = walker.controller.transform.position;
-			Assert.True(p.z > 1, "walked forward to " + p);
+			Assert.True(p.z > -44, "walked forward to " + p);
 
 			Host.Program.Run("clickat 512 384");
 			World.Frames(12);
@@ -162,25 +147,23 @@ namespace Tests {
 
 		[Fact]
 		public void TheFreeViewCameraLooksByADragWithinItsLimits() {
-			kCameraFreeview free = null;
-			World.Ready(root => { free = World.AddCamera<kCameraFreeview>(root, "Free", new Vector3(0, 2, -5)); free.lookMinimumX = -20; free.lookMaximumX = 20; free.damping = 0; });
-			k.cameraManager.Switch("Free", FadingMethod.None);
+			World.Ready();
+			var free = Scene<kCameraFreeview>("Free View Camera");
+			k.cameraManager.Switch(free.name, FadingMethod.None);
 			World.Frames(5);
 			float yaw = free.transform.eulerAngles.y;
 			Host.Program.Run("drag 100 400 1000 400");
-			World.Frames(10);
+			World.Frames(60);
 			float turned = Mathf.DeltaAngle(yaw, free.transform.eulerAngles.y);
-			Assert.Equal(20, Mathf.Abs(turned), 1);
+			Assert.Equal(free.lookMaximumX, Mathf.Abs(turned), 1);
 		}
 
 		[Fact]
 		public void FixedAnimatedAndPrototypeCamerasKeepLookingAtTheTarget() {
-			kCameraFixed fix = null; kCameraAnimated anim = null; kCameraPrototype proto = null;
-			World.Ready(root => {
-				fix = World.AddCamera<kCameraFixed>(root, "Fixed", new Vector3(5, 5, 5));
-				anim = World.AddCamera<kCameraAnimated>(root, "Animated", new Vector3(-5, 1, 0));
-				proto = World.AddCamera<kCameraPrototype>(root, "Prototype", new Vector3(0, 9, 0));
-			});
+			World.Ready();
+			var fix = Scene<kCameraFixed>(kConstants.LOADER_CAMERA_OBJECT);
+			var anim = Scene<kCameraAnimated>("Animated Camera");
+			var proto = Scene<kCameraPrototype>("Prototype Camera");
 			Assert.True(anim.HasFlag(CameraFlag.Animated) && anim.HasFlag(CameraFlag.SwitchOnly));
 			Transform target = fix.target;
 			foreach (kCameraControl c in new kCameraControl[] { fix, anim }) {
@@ -191,7 +174,7 @@ namespace Tests {
 				Vector3 look = (target.position - c.transform.position).normalized;
 				Assert.True(Vector3.Angle(c.transform.forward, look) < 1, c.name + " looks at the target");
 			}
-			k.cameraManager.Switch("Prototype", FadingMethod.None);
+			k.cameraManager.Switch(proto.name, FadingMethod.None);
 			World.Frames(3);
 			Assert.Same(proto, k.cameraManager.GetCurrentCamera());
 			Assert.True(proto.IsEnabled() && !fix.IsEnabled() && !anim.IsEnabled());
@@ -213,24 +196,24 @@ namespace Tests {
 		[Fact]
 		public void SwitchingByIndexOrNameCutsFadesOrFlies() {
 			CameraEvents events = null;
-			kCameraFixed fix = null;
-			World.Ready(root => { events = root.AddComponent<CameraEvents>(); fix = World.AddCamera<kCameraFixed>(root, "Fixed", new Vector3(8, 3, 0)); });
+			World.Ready(root => events = root.AddComponent<CameraEvents>());
+			var other = Scene<kCameraPrototype>("Prototype Camera");
 			events.log.Clear();
-			int index = k.cameraManager.GetCameraIndex(fix);
+			int index = k.cameraManager.GetCameraIndex(other);
 
 			k.cameraManager.Switch(index, FadingMethod.None);
-			Assert.Same(fix, k.cameraManager.GetCurrentCamera());
+			Assert.Same(other, k.cameraManager.GetCurrentCamera());
 			World.Frames(1);
-			Assert.Equal(new[] { "Before Main Camera>Fixed Switch", "Changed Main Camera>Fixed Switch" }, events.log);
+			Assert.Equal(new[] { "Before Main Camera>Prototype Camera Switch", "Changed Main Camera>Prototype Camera Switch" }, events.log);
 
 			events.log.Clear();
 			k.cameraManager.Switch("Main Camera", FadingMethod.SolidColor);
 			World.Frames(1);
 			Assert.True(k.cameraManager.IsFading());
-			Assert.Same(fix, k.cameraManager.GetCurrentCamera());
+			Assert.Same(other, k.cameraManager.GetCurrentCamera());
 			World.Until(() => k.cameraManager.GetCurrentTransition() == null);
-			Assert.Equal(new[] { "Before Fixed>Main Camera Switch SolidColor", "FadedOut Fixed>Main Camera SolidColor",
-				"FadingIn Fixed>Main Camera SolidColor", "Changed Fixed>Main Camera Switch SolidColor" }, events.log);
+			Assert.Equal(new[] { "Before Prototype Camera>Main Camera Switch SolidColor", "FadedOut Prototype Camera>Main Camera SolidColor",
+				"FadingIn Prototype Camera>Main Camera SolidColor", "Changed Prototype Camera>Main Camera Switch SolidColor" }, events.log);
 
 			events.log.Clear();
 			Vector3 from = Orbit().transform.position;
@@ -238,17 +221,17 @@ namespace Tests {
 			World.Frames(3);
 			Assert.True(k.cameraManager.IsFlying());
 			Vector3 midway = Orbit().transform.position;
-			Assert.True(Vector3.Distance(midway, from) > 0.1f && Vector3.Distance(midway, fix.transform.position) > 0.1f, "on the way: " + midway);
+			Assert.True(Vector3.Distance(midway, from) > 0.1f && Vector3.Distance(midway, other.transform.position) > 0.1f, "on the way: " + midway);
 			World.Until(() => k.cameraManager.GetCurrentTransition() == null);
-			Assert.Same(fix, k.cameraManager.GetCurrentCamera());
-			Assert.Equal(new[] { "Before Main Camera>Fixed Match flying", "Changed Main Camera>Fixed Match flying" }, events.log);
+			Assert.Same(other, k.cameraManager.GetCurrentCamera());
+			Assert.Equal(new[] { "Before Main Camera>Prototype Camera Match flying", "Changed Main Camera>Prototype Camera Match flying" }, events.log);
 			Assert.Equal(from, Orbit().transform.position);
 		}
 
 		[Fact]
 		public void AnaglyphAndSplitExcludeEachOtherAndTheEyesFollowTheCurrentCamera() {
-			kCameraFixed fix = null;
-			World.Ready(root => fix = World.AddCamera<kCameraFixed>(root, "Fixed", new Vector3(8, 3, 0)));
+			World.Ready();
+			var other = Scene<kCameraPrototype>("Prototype Camera");
 			k.control.SetAnaglyph(true);
 			World.Frames(1);
 			Assert.Same(Orbit(), k.anaglyph.GetReferenceCamera());
@@ -262,25 +245,22 @@ namespace Tests {
 			Assert.Contains("OnUpdateDbinitData(settings, anaglyph, False)", calls);
 			Assert.Null(k.anaglyph.GetRightCamera().targetTexture);
 			Assert.Equal(0.5f, k.anaglyph.GetRightCamera().rect.x);
-			k.cameraManager.Switch("Fixed", FadingMethod.None);
+			k.cameraManager.Switch(other.name, FadingMethod.None);
 			World.Frames(1);
-			Assert.Same(fix, k.anaglyph.GetReferenceCamera());
+			Assert.Same(other, k.anaglyph.GetReferenceCamera());
 			Assert.Single(Orbit().GetComponentsInChildren<Camera>());
 			k.control.SetNoStereoscopy();
 			World.Frames(1);
 			Assert.Null(k.anaglyph.GetReferenceCamera());
-			Assert.Single(fix.GetComponentsInChildren<Camera>());
+			Assert.Single(other.GetComponentsInChildren<Camera>());
 		}
 
 		[Fact]
 		public void FollowControllableCameraKeepsItsDistanceWhileTheFollowedCameraIsOn() {
 			World.Ready();
 			var orbit = Orbit();
-			GameObject follower = new GameObject("Follower");
-			follower.transform.position = new Vector3(0, 0, -4);
-			var follow = follower.AddComponent<FollowControllableCamera>();
-			follow.target = orbit.target.gameObject;
-			follow.followedCamera = orbit;
+			GameObject follower = GameObject.Find("Follower");
+			Assert.Same(orbit, follower.GetComponent<FollowControllableCamera>().followedCamera);
 			Host.Program.Run("drag 400 400 700 300");
 			World.Frames(30);
 			Assert.Equal(4, Vector3.Distance(follower.transform.position, orbit.target.position), 2);
@@ -304,14 +284,14 @@ namespace Tests {
 		[Fact]
 		public void MatchToASwitchOnlyCameraSwitchesAndAChangeDuringAnotherIsIgnored() {
 			CameraEvents events = null;
-			kCameraAnimated anim = null;
-			World.Ready(root => { events = root.AddComponent<CameraEvents>(); anim = World.AddCamera<kCameraAnimated>(root, "Animated", new Vector3(-5, 1, 0)); });
+			World.Ready(root => events = root.AddComponent<CameraEvents>());
+			var anim = Scene<kCameraAnimated>("Animated Camera");
 			events.log.Clear();
-			k.cameraManager.Match("Animated");
+			k.cameraManager.Match(anim.name);
 			Assert.False(k.cameraManager.IsFlying());
 			Assert.Same(anim, k.cameraManager.GetCurrentCamera());
 			World.Frames(1);
-			Assert.Equal(new[] { "Before Main Camera>Animated Switch", "Changed Main Camera>Animated Switch" }, events.log);
+			Assert.Equal(new[] { "Before Main Camera>Animated Camera Switch", "Changed Main Camera>Animated Camera Switch" }, events.log);
 
 			k.cameraManager.Switch("Main Camera", FadingMethod.SolidColor);
 			World.Frames(2);
@@ -325,23 +305,23 @@ namespace Tests {
 		[Fact]
 		public void AReversedFlightFliesTheNewCameraFromTheOldPoseAndAViewFadeSwapsAtOnce() {
 			CameraEvents events = null;
-			kCameraFixed fix = null;
-			World.Ready(root => { events = root.AddComponent<CameraEvents>(); fix = World.AddCamera<kCameraFixed>(root, "Fixed", new Vector3(8, 3, 0)); });
-			Vector3 fixedPose = fix.transform.position;
+			World.Ready(root => events = root.AddComponent<CameraEvents>());
+			var other = Scene<kCameraPrototype>("Prototype Camera");
+			Vector3 otherPose = other.transform.position;
 			Orbit().flyingReversed = true;
-			k.cameraManager.Match("Fixed");
-			Assert.Same(fix, k.cameraManager.GetCurrentCamera());
-			Assert.Equal(Orbit().transform.position, fix.transform.position);
+			k.cameraManager.Match(other.name);
+			Assert.Same(other, k.cameraManager.GetCurrentCamera());
+			Assert.Equal(Orbit().transform.position, other.transform.position);
 			World.Until(() => k.cameraManager.GetCurrentTransition() == null);
-			Assert.Equal(fixedPose, fix.transform.position);
+			Assert.Equal(otherPose, other.transform.position);
 
 			events.log.Clear();
 			k.cameraManager.Switch("Main Camera", FadingMethod.CameraView);
 			Assert.Same(Orbit(), k.cameraManager.GetCurrentCamera());
 			Assert.True(k.cameraManager.IsFading());
-			Assert.Equal(new[] { "Before Fixed>Main Camera Switch CameraView", "FadedOut Fixed>Main Camera CameraView", "FadingIn Fixed>Main Camera CameraView" }, events.log);
+			Assert.Equal(new[] { "Before Prototype Camera>Main Camera Switch CameraView", "FadedOut Prototype Camera>Main Camera CameraView", "FadingIn Prototype Camera>Main Camera CameraView" }, events.log);
 			World.Until(() => k.cameraManager.GetCurrentTransition() == null);
-			Assert.Equal("Changed Fixed>Main Camera Switch CameraView", events.log[3]);
+			Assert.Equal("Changed Prototype Camera>Main Camera Switch CameraView", events.log[3]);
 		}
 
 		[Fact]

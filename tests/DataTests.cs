@@ -159,72 +159,46 @@ namespace Tests {
 			Assert.Equal(4, receiver.loaded.Count + receiver.errors.Count);
 		}
 
-		// J24
+		// J24: the scene's narration is fetched when the service is ready (Load, which keeps the silent placeholder); the
+		// next Load takes the clip from kExternal's files without a new download; a language without the file falls back
+		// to the placeholder, and the first language's clip comes back with it.
 		[Fact]
-		public void NarrationLoadsTheClipOfTheCurrentLanguageAndKeepsItPerLanguage() {
-			World.Ready();
-			var go = new GameObject("narration");
-			go.AddComponent<AudioSource>();
-			var audio = go.AddComponent<ExternalAudio>();
-			audio.fileName = "narration";
-			World.Frames(1);
-			Assert.Equal(kConstants.DUMMY_AUDIO_CLIP_NAME, go.GetComponent<AudioSource>().clip.name);
-			audio.Load(true);
+		public void TheNarrationIsFetchedWhenReadyGetsItsClipOnTheNextLoadAndFollowsTheLanguage() {
+			World.Fresh();
+			string project = CopyOfSample();
+			World.Start(project);
+			var audio = GameObject.Find("Narration").GetComponent<ExternalAudio>();
+			var source = audio.GetAudioSource();
 			World.Until(() => audio.IsCompleted());
-			AudioClip hu = go.GetComponent<AudioSource>().clip;
+			Assert.True(audio.IsLoaded());
+			Assert.Equal(kConstants.DUMMY_AUDIO_CLIP_NAME, source.clip.name);
+			File.Delete(Path.Combine(project, "languages", "hu", "audio", "narration.wav"));
+			audio.Load(true);
+			AudioClip hu = source.clip;
 			Assert.Equal("narration.wav", hu.name);
 			k.control.SetLanguage("en");
 			World.Until(() => kData.language.id == "en");
 			audio.Load(true);
 			World.Until(() => audio.IsCompleted());
 			Assert.False(audio.IsLoaded());
-			Assert.Equal(kConstants.DUMMY_AUDIO_CLIP_NAME, go.GetComponent<AudioSource>().clip.name);
+			Assert.Equal(kConstants.DUMMY_AUDIO_CLIP_NAME, source.clip.name);
 			k.control.SetLanguage("hu");
 			audio.Load(true);
-			Assert.Same(hu, go.GetComponent<AudioSource>().clip);
+			Assert.Same(hu, source.clip);
 		}
 
-		// J24: Load() of a narration (also on OnReady with loadOnAwake) only fetches the file and keeps the
-		// silent placeholder; the next Load takes the clip from kExternal's files without a new download.
-		[Fact]
-		public void APreloadedNarrationGetsItsClipOnTheNextLoad() {
-			World.Fresh();
-			string project = CopyOfSample();
-			var calls = World.Calls();
-			Host.Scenes.BuildService(project);
-			World.Frames(1);
-			var go = new GameObject("narration");
-			var source = go.AddComponent<AudioSource>();
-			var audio = go.AddComponent<ExternalAudio>();
-			audio.fileName = "narration";
-			audio.loadOnAwake = true;
-			audio.playOnAwake = true;
-			World.Until(() => calls.Contains("OnReady") && audio.IsCompleted());
-			Assert.True(audio.IsLoaded());
-			Assert.Equal(kConstants.DUMMY_AUDIO_CLIP_NAME, source.clip.name);
-			File.Delete(Path.Combine(project, "languages", "hu", "audio", "narration.wav"));
-			audio.Load(true);
-			Assert.Equal("narration.wav", source.clip.name);
-			Assert.True(source.isPlaying);
-		}
-
-		// J24: music that fails to load falls back to the category music, which the host page is asked for.
+		// J24: the scene's music, missing from the project, falls back to the category music, which the host page is asked for.
 		[Fact]
 		public void MissingMusicAsksThePageForTheCategoryMusic() {
 			World.Fresh();
 			string project = CopyOfSample();
 			string server = Path.GetDirectoryName(Path.GetDirectoryName(project));
 			File.WriteAllText(Path.Combine(server, "service", "js", "categories.json"), "{}");
+			File.Delete(Path.Combine(project, "music", "music.wav"));
 			var calls = World.Start(project);
-			var go = new GameObject("music");
-			go.AddComponent<AudioSource>();
-			var music = go.AddComponent<ExternalAudio>();
-			music.fileName = "theme.ogg";
-			music.type = ExternalAudioType.Music;
-			World.Frames(1);
-			music.Load();
+			var music = GameObject.Find("Music").GetComponent<ExternalAudio>();
 			World.Until(() => calls.Contains("OnRequestForLoadingCategoryMusic"));
-			Assert.EndsWith("/languages/hu/music/theme.wav", music.GetURL());
+			Assert.EndsWith("/music/music.wav", music.GetURL());
 			Assert.False(music.IsLoaded());
 		}
 

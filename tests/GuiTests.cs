@@ -196,19 +196,8 @@ namespace Tests {
 			Assert.Contains("Setting Toggle Enabled @(642,271", World.Screen());
 		}
 
-		static kText2D[] Texts(params string[] words) {
-			var texts = new kText2D[words.Length];
-			for (int i = 0; i < words.Length; i++) {
-				var go = new GameObject("Text " + words[i]);
-				go.transform.position = new Vector3(0.3f + 0.2f * i, 0.5f, 0);
-				texts[i] = go.AddComponent<kText2D>();
-				texts[i].text = words[i];
-				var background = new GameObject("Background");
-				background.transform.parent = go.transform;
-				background.AddComponent<GUITexture>();
-			}
-			return texts;
-		}
+		/// <summary>The sample scene's texts.</summary>
+		static kText2D[] Texts() { return k.textManager.text2Ds; }
 
 		static void ClickText(kText2D text) {
 			Rect r = text.GetGUITextComponent().GetScreenRect();
@@ -217,22 +206,15 @@ namespace Tests {
 
 		[Fact]
 		public void Text2DWindowShowsItsLabelsUnderTheDataTitleAClickRaisesTheEventAndItDragsAndCloses() {
-			WindowText2D window = null;
-			Ready(() => {
-				var texts = Texts("alpha", "beta");
-				window = new GameObject("Window").AddComponent<WindowText2D>();
-				window.enabled = false;
-				window.windowType = WindowType.HeaderAndFooter;
-				window.left = 100; window.top = 100; window.width = 400; window.height = 300;
-				window.labels = texts.Select((t, i) => new WindowText2DLabelData { text = t, position = new Vector2(0.25f + 0.5f * i, 0.5f) }).ToArray();
-			});
-			window.Show();
+			Ready();
+			var window = GameObject.Find("TextWindow").GetComponent<WindowText2D>();
+			Host.Program.Run("send TextWindow Show");
 			World.Frames(20);
 			string screen = World.Screen();
 			Assert.Contains("Első ablak", screen);
-			Assert.Contains("[label] beta", screen);
-			World.Click("beta");
-			Assert.Contains("OnText2DClick beta", log.events);
+			Assert.Contains("[label] Nyereg", screen);
+			World.Click("Nyereg");
+			Assert.Contains("OnText2DClick Nyereg", log.events);
 			float x = window.windowRect.x;
 			Vector2 title = At("Első ablak");
 			Host.Program.Run(string.Format("drag {0} {1} {2} {1}", title.x, title.y, title.x + 100));
@@ -242,6 +224,24 @@ namespace Tests {
 			World.Frames(20);
 			Assert.False(window.GetVisible());
 			Assert.DoesNotContain("Első ablak", World.Screen());
+		}
+
+		[Fact]
+		public void APanelWindowDragsFromAnywhereAndAClosableWindowClosesByItsHeaderButton() {
+			Ready();
+			var panel = GameObject.Find("PanelWindow").GetComponent<kPanelWindow>();
+			var window = GameObject.Find("Window").GetComponent<kWindow>();
+			Host.Program.Run("send PanelWindow Show");
+			Host.Program.Run("send Window Show");
+			World.Frames(20);
+			Rect start = panel.windowRect;
+			Host.Program.Run(string.Format("drag {0} {1} {2} {1}", start.center.x, start.center.y, start.center.x - 50));
+			World.Frames(2);
+			Assert.Equal(start.x - 50, panel.windowRect.x, 0);
+			Host.Gestures.Click(GUI.drawn.Last(d => d.kind == "button" && window.windowRect.Contains(d.rect.center)).rect.center);
+			World.Frames(20);
+			Assert.False(window.GetVisible());
+			Assert.True(panel.GetVisible());
 		}
 
 		[Fact]
@@ -268,8 +268,8 @@ namespace Tests {
 
 		[Fact]
 		public void TextsGoOffAndOnFromThePopupMenuWithTheExerciseIconAndTheModeSubmenuSetsTheMode() {
-			kText2D[] texts = null;
-			Ready(() => texts = Texts("alpha", "beta"));
+			Ready();
+			kText2D[] texts = Texts();
 			Assert.True(texts[0].GetGUITextComponent().enabled);
 			Assert.Contains("Control Icon AddTask", World.Screen());
 			MenuButton();
@@ -293,8 +293,8 @@ namespace Tests {
 
 		[Fact]
 		public void TheTextGameAsksEachTextAndCountsFoundAndMissed() {
-			kText2D[] texts = null;
-			Ready(() => texts = Texts("alpha", "beta"));
+			Ready();
+			kText2D[] texts = Texts();
 			k.control.SetTextMode(TextMode.Game);
 			World.Frames(20);
 			Assert.True(k.textGame.isPlaying);
@@ -306,10 +306,11 @@ namespace Tests {
 			Assert.Equal(1, k.textGame.found);
 			Assert.Equal(1, k.textGame.missed);
 			ClickText(k.textGame.GetCurrentText());
+			ClickText(k.textGame.GetCurrentText());
 			World.Frames(5);
 			Assert.False(k.textGame.isPlaying);
 			Assert.Contains("Vége!", World.Screen());
-			Assert.Contains("Talált: 2 / 2", World.Screen());
+			Assert.Contains("Talált: 3 / 3", World.Screen());
 		}
 
 		[Fact]
@@ -401,7 +402,7 @@ namespace Tests {
 		public void AnOverflowingControlStripScrollsByDragging() {
 			int width = Screen.width;
 			try {
-				Screen.width = 260;
+				Screen.width = 350;
 				Ready();
 				World.Frames(60);
 				float start = At("Részek").x;

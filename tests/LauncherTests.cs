@@ -212,10 +212,11 @@ namespace Tests {
 			var player = Launcher();
 			var calls = LoadFromMenu("sample");
 			World.Until(() => calls.Contains("OnReady"));
-			World.Until(() => player.GetComponents<RenderPlayerBundleWWW>().Any(w => w.bundleID == "sample_langnarr_hu" && !w.loadFailed));
+			var narration = GameObject.Find("Narration").GetComponent<AudioSource>();
+			World.Until(() => narration.clip.name == "narration");
 			Host.Program.Run("send RENDERPLAYER_MANAGER ExecuteValdatroBookRequest {\"SetLanguage\":{\"id\":\"en\"}}");
 			World.Until(() => player.GetComponents<RenderPlayerBundleWWW>().Any(w => w.bundleID == "sample_langnarr_en" && !w.loadFailed));
-			World.Until(() => kData.language.id == "en");
+			World.Until(() => kData.language.id == "en" && narration.clip.name == kConstants.DUMMY_AUDIO_CLIP_NAME);
 
 			player.OnApplicationFocus(false);
 			Assert.Equal(0, Time.timeScale);

@@ -8,31 +8,11 @@ namespace Tests {
 	/// <summary>Animation playback, test mode, FPS and image drop in the running service (service J14, J25–J27).</summary>
 	public class PlayerTests {
 
-		/// <summary>The sample project with an animated object of one 70 s clip, played by a player bar item "intro".</summary>
-		static kAnimationPlayer Player(bool autoplay, out Animation animation) {
-			kAnimationPlayer player = null;
-			Animation model = null;
-			World.Ready(root => {
-				GameObject go = new GameObject("Model");
-				go.transform.parent = root.transform;
-				model = go.AddComponent<Animation>();
-				model.playAutomatically = false;
-				var clip = new AnimationClip();
-				clip.name = "Intro Clip";
-				clip.length = 70;
-				model.clip = clip;
-				GameObject bar = new GameObject("Animation Player");
-				bar.transform.parent = root.transform;
-				player = bar.AddComponent<kAnimationPlayer>();
-				var item = new AnimationListItem();
-				item.id = "intro";
-				item.animations = new[] { model };
-				player.items = new[] { item };
-				player.Reset();
-				player.items[0].autoplay = autoplay;
-			});
-			animation = model;
-			return player;
+		/// <summary>The sample project's player bar (its item "intro" plays the first 40 s of the model's clip) and the model.</summary>
+		static kAnimationPlayer Player(out Animation animation) {
+			World.Ready();
+			animation = GameObject.Find("Model").GetComponent<Animation>();
+			return GameObject.Find("Animation Player").GetComponent<kAnimationPlayer>();
 		}
 
 		/// <summary>The centre of a control the player bar drew: 0 its button, 1 its slider, 2 its time label.</summary>
@@ -51,39 +31,47 @@ namespace Tests {
 		private static string At(Vector2 p) { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1}", p.x, p.y); }
 
 		[Fact]
-		public void ThePlayerBarPlaysPausesSeeksStopsAndShowsTheTimeAsMSs() {
+		public void ThePlayerBarPlaysPausesSeeksStopsAndShowsTheTimeAsMSsAndAControlButtonSelectsItsItem() {
 			Animation animation;
-			var player = Player(false, out animation);
-			Assert.Equal("0:00 / 1:10", BarTime());
-			Assert.True(player.IsPaused());
-			Host.Program.Run("clickat " + At(BarControl(0)));
-			World.Frames(30);
+			var player = Player(out animation);
 			Assert.True(player.IsPlaying());
-			Assert.Equal("0:01 / 1:10", BarTime());
-			Assert.Equal(player.GetTime(), animation["Intro Clip"].time, 1);
 			Host.Program.Run("clickat " + At(BarControl(0)));
 			float paused = player.GetTime();
 			World.Frames(30);
 			Assert.True(player.IsPaused());
 			Assert.Equal(paused, player.GetTime());
+			Assert.Equal(player.GetTime(), animation["Model Clip"].time, 1);
+			Host.Program.Run("clickat " + At(BarControl(0)));
+			World.Frames(30);
+			Assert.True(player.IsPlaying());
+			Assert.Equal(paused + 1, player.GetTime(), 1);
 
 			Rect slider = GUI.drawn.Find(d => d.kind == "slider" && d.rect.center == BarControl(1)).rect;
 			Host.Program.Run("drag " + At(slider.center) + " " + At(slider.center));
-			Assert.Equal(35, player.GetTime(), 0);
-			Assert.Equal(35, animation["Intro Clip"].time, 0);
-			Assert.Equal("0:35 / 1:10", BarTime());
+			Assert.Equal(20, player.GetTime(), 0);
+			Assert.Equal(20, animation["Model Clip"].time, 0);
+			Assert.Equal("0:20 / 0:40", BarTime());
 			player.Stop();
 			World.Frames(1);
-			Assert.Equal("0:00 / 1:10", BarTime());
-			Assert.Equal(0, animation["Intro Clip"].time);
+			Assert.Equal("0:00 / 0:40", BarTime());
+			Assert.Equal(0, animation["Model Clip"].time);
+
+			// The pointer comes to the button first, as a user's does.
+			Vector2 parts = Host.Program.FindControl("Részek");
+			Input.SetMousePosition(new Vector3(parts.x, Screen.height - parts.y, 0));
+			World.Frames(1);
+			World.Click("Részek");
+			World.Frames(1);
+			Assert.Equal("0:00 / 0:30", BarTime());
+			Assert.Equal(40, animation["Model Clip"].time, 0);
 		}
 
 		[Fact]
 		public void ThePlayerBarHidesAfterItsUptimeComesBackOnAClickInItsRowAndPlayUnmutes() {
 			Animation animation;
-			var player = Player(false, out animation);
+			var player = Player(out animation);
 			k.control.SetVolume(0);
-			player.Play();
+			player.SelectItem(0);
 			Assert.Equal(0.25f, kGlobals.volume);
 			Input.SetMousePosition(new Vector3(500, 500, 0));
 			World.Frames(45);
@@ -175,7 +163,7 @@ namespace Tests {
 		[Fact]
 		public void TheVideoModeKeyHidesTheBarsAndRestartsThePlayerAfterTwoSeconds() {
 			Animation animation;
-			var player = Player(true, out animation);
+			var player = Player(out animation);
 			Host.Program.Run("key LeftControl+LeftShift+F12");
 			World.Frames(30);
 			Assert.True(player.IsPlaying());
@@ -239,12 +227,7 @@ namespace Tests {
 
 		[Fact]
 		public void AnExerciseDropPacksTheStateAndTheImageAndNothingIsSentWhenCommunicationIsOff() {
-			World.Ready(root => {
-				GameObject label = new GameObject("Wheel Label");
-				label.transform.parent = root.transform;
-				label.transform.position = new Vector3(0.5f, 0.6f, 0);
-				label.AddComponent<kText2D>().text = "Wheel";
-			});
+			World.Ready();
 			var sent = BookMessages();
 			k.service.mozaBookCommunicationMode = MozaBookCommunicationMode.Off;
 			k.textManager.SetScreenshotColors(ImageDropType.Text);
@@ -259,9 +242,9 @@ namespace Tests {
 			string state = kConverter.SwapBrackets(System.Text.Encoding.UTF8.GetString(Convert.FromBase64String((string)drop["state"])));
 			LitJson.JsonData data = LitJson.JsonMapper.ToObject(state);
 			Assert.Equal(k.controlButtons.GetCurrentButton().text, (string)data["exercise_button"]);
-			Assert.Equal(1, (int)data["num_of_answers"]);
-			Assert.Equal("Wheel", (string)data["answer_0"]["text"]);
-			Assert.Equal(0.4, (double)data["answer_0"]["piny1"], 3);
+			Assert.Equal(3, (int)data["num_of_answers"]);
+			Assert.Equal("Kerék", (string)data["answer_0"]["text"]);
+			Assert.Equal(0.3, (double)data["answer_0"]["piny1"], 3);
 		}
 	}
 }

@@ -49,13 +49,12 @@ namespace Tests {
 			var calls = World.Record();
 			var service = Host.Scenes.BuildService(World.Sample);
 			var manager = service.transform.Find(kConstants.MAIN_CAMERA).GetComponent<kCameraManager>();
-			var topCamera = World.AddCamera<kCameraFixed>(service.gameObject, "Top Camera", Vector3.zero);
 			World.Frames(1);
 			Assert.Equal(1, manager.cameraIndex);
 			Send(service, "OverrideOriginalCamera", "2");
 			World.Until(() => calls.Contains("OnReady()"));
 			Assert.Equal(2, manager.cameraIndex);
-			Assert.Same(topCamera, service.GetOriginalCamera());
+			Assert.Same(manager.cameras[2], service.GetOriginalCamera());
 		}
 
 		[Fact]
@@ -185,11 +184,9 @@ namespace Tests {
 		[Fact]
 		public void TheVolumeIconMutesAndUnmutesAndMusicMutesTheMusic() {
 			World.Ready();
-			var music = new GameObject("Music");
-			music.transform.parent = kService.service.transform;
-			var source = music.AddComponent<AudioSource>();
-			music.AddComponent<ExternalAudio>().type = ExternalAudioType.Music;
-			World.Frames(1);
+			var music = GameObject.Find("Music").GetComponent<ExternalAudio>();
+			World.Until(() => music.IsLoaded());
+			var source = music.GetAudioSource();
 
 			k.control.SetVolume(0.5f);
 			World.Frames(1);
@@ -203,11 +200,14 @@ namespace Tests {
 			Assert.Equal(0.5f, kGlobals.volume, 3);
 			Assert.Contains("[slider] 0.5", World.Screen());
 
-			k.control.SetMusic(false);
-			Assert.True(source.mute);
+			// The service's settings start the music muted; the project's controls show its tool button once it loads.
+			Assert.True(source.isPlaying && source.mute);
+			Assert.True(k.toolButtons.GetButton("music").visible);
 			k.control.SetMusic(true);
 			Assert.False(source.mute);
 			Assert.True((bool)kData.dbinit["settings"]["music"]);
+			k.control.SetMusic(false);
+			Assert.True(source.mute);
 		}
 
 		// ---- quit requests by quit mode ----
