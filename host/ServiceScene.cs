@@ -78,8 +78,9 @@ namespace Host {
 			return camera;
 		}
 
-		/// <summary>The narration (the project's per-language "narration" clip, loaded when the service is ready, played
-		/// by the player bar) and the looping music ("music", one for every language), each an AudioSource with ExternalAudio.</summary>
+		/// <summary>The narration (the project's per-language "narration" clip, fetched when the service is ready and
+		/// played by the player bar) and the looping music ("music", one for every language), each an AudioSource with
+		/// ExternalAudio.</summary>
 		static AudioSource SampleAudio(GameObject scene) {
 			GameObject narration = SceneChild(scene, "Narration");
 			var narrationSource = narration.AddComponent<AudioSource>();
@@ -98,8 +99,8 @@ namespace Host {
 			return narrationSource;
 		}
 
-		/// <summary>The model (drawn, with no collider) with its 70 s clip, and the player bar (the inspector's defaults) whose items are the
-		/// control buttons' ids: "intro" the first 40 s with the narration, "parts" the rest.</summary>
+		/// <summary>The model (drawn, with no collider) with its 70 s clip, and the player bar (the inspector's defaults)
+		/// whose items are the control buttons' ids: "intro" the first 40 s with the narration, "parts" the rest.</summary>
 		static void SamplePlayer(GameObject scene, AudioSource narration) {
 			GameObject model = SceneChild(scene, "Model");
 			model.transform.localScale = new Vector3(2, 2, 2);
@@ -134,8 +135,8 @@ namespace Host {
 			return texts;
 		}
 
-		/// <summary>The windows, hidden until shown (send NAME Show): TextWindow, the texts' labels on an image under
-		/// the title of the data's first child; PanelWindow, dragged anywhere; Window, closable by its header button.</summary>
+		/// <summary>The windows, hidden until shown (send NAME Show): TextWindow, the texts' labels under the title of
+		/// the data's first child; PanelWindow, dragged anywhere; Window, closable by its header button.</summary>
 		static void SampleWindows(GameObject root, kText2D[] texts) {
 			var text2D = Child(root, "TextWindow").AddComponent<WindowText2D>();
 			text2D.enabled = false;

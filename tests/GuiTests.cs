@@ -272,6 +272,8 @@ namespace Tests {
 			kText2D[] texts = Texts();
 			Assert.True(texts[0].GetGUITextComponent().enabled);
 			Assert.Contains("Control Icon AddTask", World.Screen());
+			// The texts' hints are items enough for the board game, which the project turns on.
+			Assert.Contains("Control Icon GiveTask", World.Screen());
 			MenuButton();
 			World.Click("Feliratok");
 			World.Frames(5);
@@ -279,6 +281,7 @@ namespace Tests {
 			Assert.False(texts[0].GetGUITextComponent().enabled);
 			Assert.Contains("OnUpdateDbinitData(settings, texts, False)", calls);
 			Assert.DoesNotContain("Control Icon AddTask", World.Screen());
+			Assert.DoesNotContain("Control Icon GiveTask", World.Screen());
 			World.Click("Feliratok");
 			World.Frames(5);
 			Assert.True(texts[1].GetGUITextComponent().enabled);
