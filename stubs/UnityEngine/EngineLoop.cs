@@ -4,7 +4,7 @@
 // RunFrame(): Time advances 1/30 s * timeScale; pending Awake/OnEnable; Start; FixedUpdate (once, fixedDeltaTime = the
 // frame step); OnMouse* messages (a ray through Input.mousePosition of Camera.main against the colliders); Update;
 // coroutines;
-// LateUpdate; GUI pass (each pending input Event, then one Repaint; OnGUIs ordered by GUI.depth); WaitForEndOfFrame coroutines; destroy queue;
+// LateUpdate; GUI pass (each pending input Event, then one Repaint, each after a Layout; OnGUIs ordered by GUI.depth); WaitForEndOfFrame coroutines; destroy queue;
 // level loads; per-frame input reset. Outside play mode (Application.isPlaying false) only [ExecuteInEditMode] scripts run.
 // Awake/OnEnable run at once when a component is added to (or its object becomes) active inside a frame; outside a
 // frame (the host building a scene, or tests) and between BeginLoad()/EndLoad() they wait for the next flush, so that
@@ -163,9 +163,12 @@ namespace UnityEngine {
 			mouseOver = hit;
 		}
 
+		/// <summary>Each input event, then a Repaint, each after a Layout event, as the engine sends them.</summary>
 		static void GuiPass() {
-			foreach (Event e in Event.TakePending()) GuiEvent(e);
-			GuiEvent(Event.Repaint(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y)));
+			Vector2 mouse = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
+			foreach (Event e in Event.TakePending()) { GuiEvent(Event.Layout(mouse)); GuiEvent(e); }
+			GuiEvent(Event.Layout(mouse));
+			GuiEvent(Event.Repaint(mouse));
 		}
 
 		/// Each behaviour's GUI.depth as its last OnGUI left it (0 until then).
@@ -496,10 +499,12 @@ namespace UnityEngine {
 			return false;
 		}
 
-		/// <summary>Calls the named method on every component of every active object (OnApplicationQuit, OnLevelWasLoaded, ...).</summary>
+		/// <summary>Calls the named method on every component of every active object (OnApplicationQuit), the newest first:
+		/// a scene loaded into another hears it before the one that loaded it (and may clear it in its own call).</summary>
 		internal static void CallOnAll(string name, params object[] args) {
-			foreach (Component c in components.ToArray())
-				if (!c.m_Destroyed && c.m_GameObject.activeInHierarchy) CallIfExists(c, name, args);
+			Component[] list = components.ToArray();
+			for (int i = list.Length - 1; i >= 0; i--)
+				if (!list[i].m_Destroyed && list[i].m_GameObject.activeInHierarchy) CallIfExists(list[i], name, args);
 		}
 
 		// ---- messages ----

@@ -1,5 +1,5 @@
 // Stands in for the Unity engine's Event (the GUI event OnGUI handles). The host and tests queue events with
-// Enqueue; the frame loop takes them with TakePending and hands each to OnGUI through Event.current, then a Repaint.
+// Enqueue; the frame loop takes them with TakePending and hands each to OnGUI through Event.current (a Layout before each), then a Layout and a Repaint.
 using System;
 using System.Collections.Generic;
 
@@ -69,6 +69,7 @@ namespace UnityEngine {
 		public static Event KeyDown(KeyCode key, char character = '\0') {
 			Event e = Make(EventType.KeyDown, Vector2.zero); e.keyCode = key; e.character = character; return e;
 		}
+		public static Event Layout(Vector2 position) { return Make(EventType.Layout, position); }
 		public static Event Repaint(Vector2 position = default(Vector2)) { return Make(EventType.Repaint, position); }
 
 		public override string ToString() { return "Event:" + type + (isKey ? " " + keyCode + " '" + character + "'" : " " + screenMousePosition); }

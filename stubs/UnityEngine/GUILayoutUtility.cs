@@ -48,8 +48,8 @@ namespace UnityEngine {
 		private static Rect s_LastRect;
 		private static readonly Dictionary<Vector2, Vector2> s_ScrollContent = new Dictionary<Vector2, Vector2>();
 		private static int s_GroupCounter;
-		/// By group number: content along the group's axis without flexible space (x), number of FlexibleSpaces (y).
-		private static readonly Dictionary<int, Vector2> s_FlexCache = new Dictionary<int, Vector2>();
+		/// By behaviour and group number: content along the group's axis without flexible space (x), number of FlexibleSpaces (y).
+		private static readonly Dictionary<KeyValuePair<int, int>, Vector2> s_FlexCache = new Dictionary<KeyValuePair<int, int>, Vector2>();
 		/// By behaviour and group number: what its horizontal parent drew after it the time before.
 		private static readonly Dictionary<KeyValuePair<int, int>, float> s_TrailCache = new Dictionary<KeyValuePair<int, int>, float>();
 		/// The behaviour whose OnGUI runs (set by the frame loop), so that its groups' numbers are its own.
@@ -65,12 +65,12 @@ namespace UnityEngine {
 			g.index = s_GroupCounter++;
 			float avail = g.vertical ? g.availH : g.availW;
 			Vector2 cached;
-			if (avail > 0f && s_FlexCache.TryGetValue(g.index, out cached) && cached.y > 0f) g.flexUnit = Math.Max(0f, (avail - cached.x) / cached.y);
+			if (avail > 0f && s_FlexCache.TryGetValue(new KeyValuePair<int, int>(s_Owner, g.index), out cached) && cached.y > 0f) g.flexUnit = Math.Max(0f, (avail - cached.x) / cached.y);
 			s_Groups.Add(g);
 		}
 
 		private static void Remember(Group g) {
-			s_FlexCache[g.index] = new Vector2((g.vertical ? g.extentH : g.extentW) - g.flexUsed, g.flexCount);
+			s_FlexCache[new KeyValuePair<int, int>(s_Owner, g.index)] = new Vector2((g.vertical ? g.extentH : g.extentW) - g.flexUsed, g.flexCount);
 			foreach (KeyValuePair<int, float> end in g.childEnds) s_TrailCache[new KeyValuePair<int, int>(s_Owner, end.Key)] = Math.Max(0f, g.extentW - end.Value);
 		}
 
