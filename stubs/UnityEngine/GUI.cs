@@ -1,6 +1,6 @@
 // Stands in for the Unity engine's GUI (immediate mode GUI). Nothing is drawn: during the Repaint event each
 // control is recorded in GUI.drawn (kind, screen rect, text) so the host can print the screen; buttons and
-// toggles answer a MouseUp inside their rect, sliders a MouseDown/MouseDrag, text fields the keys while focused.
+// toggles answer a MouseUp inside their rect, sliders a MouseDown and the drag that began on them, text fields the keys while focused.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -178,7 +178,7 @@ namespace UnityEngine {
 				Rect root = GUIUtility.ToRoot(position);
 				bool inside = GUIUtility.MouseIn(position);
 				bool drag = e.type == EventType.MouseDrag && s_Dragging && s_DragRect == root;
-				if ((e.type == EventType.MouseDown && inside) || (e.type == EventType.MouseDrag && (inside || drag))) {
+				if ((e.type == EventType.MouseDown && inside) || drag) {
 					if (e.type == EventType.MouseDown) { s_Dragging = true; s_DragRect = root; GUIUtility.hotControl = id; }
 					Vector2 m = e.mousePosition;
 					float t = horizontal ? (position.width > 0f ? (m.x - position.x) / position.width : 0f) : (position.height > 0f ? (m.y - position.y) / position.height : 0f);
