@@ -15,6 +15,8 @@ namespace Host {
 		public string serverDir;
 		/// <summary>Where PlayerPrefs, the bundle cache and logs are kept.</summary>
 		public string dataDir;
+		/// <summary>The device reports a gyroscope, as a phone does.</summary>
+		public bool gyroscope;
 		public int startFrames = 30;
 
 		public static HostOptions Parse(string[] args) {
@@ -28,7 +30,8 @@ namespace Host {
 					case "--server": o.serverDir = Path.GetFullPath(next); i++; break;
 					case "--data": o.dataDir = Path.GetFullPath(next); i++; break;
 					case "--frames": o.startFrames = int.Parse(next); i++; break;
-					default: throw new ArgumentException("unknown option " + args[i] + " (--service DIR, --mode MODE, --platform NAME, --server DIR, --data DIR, --frames N)");
+					case "--gyroscope": o.gyroscope = true; break;
+					default: throw new ArgumentException("unknown option " + args[i] + " (--service DIR, --mode MODE, --platform NAME, --server DIR, --data DIR, --frames N, --gyroscope)");
 				}
 			}
 			if (o.serverDir == null) o.serverDir = FindServer();

@@ -18,10 +18,11 @@ namespace Host {
 			Application.temporaryCachePath = Path.Combine(o.dataDir, "temp");
 			Application.dataPath = Path.Combine(o.dataDir, "app");
 			Directory.CreateDirectory(Application.dataPath);
-			Resources.root = Path.Combine(o.serverDir, "..", "..", "src", "Resources");
+			Resources.root = Path.Combine(HostOptions.FindServer(), "..", "..", "src", "Resources");
 			RegisterPrefabs();
 			Application.externalCallReceiver = HostPage;
 			Application.platform = o.platform == null ? RuntimePlatform.WindowsPlayer : (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), o.platform);
+			SystemInfo.supportsGyroscope = o.gyroscope;
 		}
 
 		/// <summary>The host page's part: once a project says it has finished initializing, the page
