@@ -8,10 +8,7 @@ namespace Host {
 
 		/// <summary>Presses and releases the left mouse button at a point in GUI coordinates (y from the top).</summary>
 		public static void Click(Vector2 gui) {
-			MoveTo(gui);
-			Input.SetMouseButton(0, true);
-			Event.Enqueue(Event.MouseDown(gui));
-			EngineLoop.RunFrame();
+			Press(gui);
 			Input.SetMouseButton(0, false);
 			Event.Enqueue(Event.MouseUp(gui));
 			EngineLoop.RunFrame();
@@ -20,10 +17,7 @@ namespace Host {
 
 		/// <summary>Drags with the left mouse button from one point to another over ten frames.</summary>
 		public static void Drag(Vector2 from, Vector2 to) {
-			MoveTo(from);
-			Input.SetMouseButton(0, true);
-			Event.Enqueue(Event.MouseDown(from));
-			EngineLoop.RunFrame();
+			Press(from);
 			Vector2 last = from;
 			for (int i = 1; i <= 10; i++) {
 				Vector2 p = Vector2.Lerp(from, to, i / 10f);
@@ -53,7 +47,26 @@ namespace Host {
 			EngineLoop.RunFrame();
 		}
 
-		private static void MoveTo(Vector2 gui) {
+		/// <summary>Turns the mouse scroll wheel for one frame, by notches (positive away from the user) at the pointer:
+		/// the axis "Mouse ScrollWheel" (0.1 a notch) and a ScrollWheel GUI event (3 lines a notch, downward positive).</summary>
+		public static void Wheel(float notches) {
+			Vector3 m = Input.mousePosition;
+			Input.SetAxis("Mouse ScrollWheel", notches * 0.1f);
+			Event.Enqueue(Event.ScrollWheel(new Vector2(m.x, Screen.height - m.y), new Vector2(0, -3 * notches)));
+			EngineLoop.RunFrame();
+			Input.SetAxis("Mouse ScrollWheel", 0);
+		}
+
+		/// <summary>Moves the pointer to the point, then presses the left button in the next frame, as a hand does.</summary>
+		private static void Press(Vector2 gui) {
+			MoveTo(gui);
+			EngineLoop.RunFrame();
+			Input.SetMouseButton(0, true);
+			Event.Enqueue(Event.MouseDown(gui));
+			EngineLoop.RunFrame();
+		}
+
+		public static void MoveTo(Vector2 gui) {
 			Input.SetMousePosition(new Vector3(gui.x, Screen.height - gui.y, 0));
 		}
 	}

@@ -13,7 +13,7 @@ namespace Host {
 			Scenes.Setup(options);
 			if (options.serviceDir != null) Scenes.BuildService(options.serviceDir);
 			else Scenes.BuildLauncher(options);
-			Console.WriteLine("Started. Commands: frames N | click TEXT | clickat X Y | drag X1 Y1 X2 Y2 | key NAME[+NAME] | type TEXT | send OBJECT METHOD [ARG] | screen | camera | quit");
+			Console.WriteLine("Started. Commands: frames N | click TEXT | clickat X Y | drag X1 Y1 X2 Y2 | wheel N [X Y] | key NAME[+NAME] | type TEXT | send OBJECT METHOD [ARG] | screen | camera | quit");
 			Frames(options.startFrames);
 			Console.Write(Screen());
 			string line;
@@ -28,6 +28,8 @@ namespace Host {
 				}
 				Console.Write(Screen());
 			}
+			// Closing the application: OnApplicationQuit reaches the objects (unless the program has quit already).
+			if (!Application.quitRequested) Application.Quit();
 			return 0;
 		}
 
@@ -40,6 +42,7 @@ namespace Host {
 				case "click": Gestures.Click(FindControl(rest)); break;
 				case "clickat": { var p = Numbers(rest); Gestures.Click(new Vector2(p[0], p[1])); break; }
 				case "drag": { var p = Numbers(rest); Gestures.Drag(new Vector2(p[0], p[1]), new Vector2(p[2], p[3])); break; }
+				case "wheel": { var p = Numbers(rest); if (p.Length > 2) { Gestures.MoveTo(new Vector2(p[1], p[2])); Frames(1); } Gestures.Wheel(p[0]); break; }
 				case "key": Gestures.Keys(rest.Split('+')); break;
 				case "type": Gestures.Type(rest); break;
 				case "send": Send(rest); break;
@@ -75,26 +78,68 @@ namespace Host {
 			throw new ArgumentException("nothing drawn with the text '" + text + "'");
 		}
 
-		/// <summary>The current camera of the service: index, name, pose, field of view and a running change.</summary>
+		/// <summary>The current camera of the service: index, name, pose, field of view and a running change; and the
+		/// follow camera's pose when the scene holds one.</summary>
 		public static string Camera() {
 			if (!k.cameraManager) return "camera: no camera manager";
 			kCameraControl c = k.cameraManager.GetCurrentCamera();
 			if (!c) return "camera: none";
-			Vector3 p = c.transform.position, r = c.transform.eulerAngles;
-			return string.Format(CultureInfo.InvariantCulture, "camera {0} {1} pos ({2:0.00}, {3:0.00}, {4:0.00}) rot ({5:0.0}, {6:0.0}, {7:0.0}) fov {8:0.0}{9}{10}",
-				k.cameraManager.GetCurrentCameraIndex(), c.name, p.x, p.y, p.z, r.x, r.y, r.z, c.GetComponent<UnityEngine.Camera>().fieldOfView,
-				k.cameraManager.IsFlying() ? " flying" : "", k.cameraManager.IsFading() ? " fading" : "");
+			var follow = (FollowControllableCamera)UnityEngine.Object.FindObjectOfType(typeof(FollowControllableCamera));
+			return string.Format(CultureInfo.InvariantCulture, "camera {0} {1} {2} fov {3:0.0}{4}{5}", k.cameraManager.GetCurrentCameraIndex(), c.name, Pose(c.transform),
+				c.GetComponent<UnityEngine.Camera>().fieldOfView, k.cameraManager.IsFlying() ? " flying" : "", k.cameraManager.IsFading() ? " fading" : "")
+				+ (follow ? "\nfollow " + follow.name + " " + Pose(follow.transform) : "");
 		}
 
-		/// <summary>What the last frame drew, one control a line.</summary>
+		private static string Pose(Transform t) {
+			Vector3 p = t.position, r = t.eulerAngles;
+			return string.Format(CultureInfo.InvariantCulture, "pos ({0:0.00}, {1:0.00}, {2:0.00}) rot ({3:0.0}, {4:0.0}, {5:0.0})", p.x, p.y, p.z, r.x, r.y, r.z);
+		}
+
+		/// <summary>What the last frame drew, one control a line; then the GUIText and GUITexture elements shown and the
+		/// 3D objects (an enabled collider or renderer) that Camera.main sees, all in GUI coordinates (y from the top).</summary>
 		public static string Screen() {
 			var sb = new System.Text.StringBuilder();
 			sb.AppendLine("--- screen (frame " + Time.frameCount + ") ---");
 			foreach (var d in GUI.drawn) {
 				if (string.IsNullOrEmpty(d.text) && d.kind != "button") continue;
-				sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "[{0}] {1} @({2:0},{3:0} {4:0}x{5:0})", d.kind, d.text, d.rect.x, d.rect.y, d.rect.width, d.rect.height));
+				Line(sb, d.kind, d.text, d.rect);
+			}
+			float h = UnityEngine.Screen.height;
+			foreach (GUIElement e in UnityEngine.Object.FindObjectsOfType(typeof(GUIElement))) {
+				var texture = e as GUITexture;
+				string text = texture ? (texture.texture ? texture.texture.name : null) : ((GUIText)e).text;
+				if (!e.enabled || string.IsNullOrEmpty(text)) continue;
+				Rect r = e.GetScreenRect();
+				Line(sb, texture ? "guitexture" : "guitext", text, new Rect(r.x, h - r.yMax, r.width, r.height));
+			}
+			UnityEngine.Camera cam = UnityEngine.Camera.main;
+			if (cam == null) return sb.ToString();
+			foreach (GameObject go in UnityEngine.Object.FindObjectsOfType(typeof(GameObject))) {
+				Collider collider = go.GetComponent<Collider>();
+				Renderer renderer = go.GetComponent<Renderer>();
+				bool hasCollider = collider != null && collider.enabled, hasRenderer = renderer != null && renderer.enabled;
+				if ((!hasCollider && !hasRenderer) || (cam.cullingMask & (1 << go.layer)) == 0) continue;
+				Rect seen;
+				if (Seen(cam, hasCollider ? collider.bounds : renderer.bounds, out seen)) Line(sb, "object", go.name, new Rect(seen.x, h - seen.yMax, seen.width, seen.height));
 			}
 			return sb.ToString();
+		}
+
+		private static void Line(System.Text.StringBuilder sb, string kind, string text, Rect r) {
+			sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "[{0}] {1} @({2:0},{3:0} {4:0}x{5:0})", kind, text, r.x, r.y, r.width, r.height));
+		}
+
+		/// <summary>The screen rect (pixels, y from the bottom) of the box's corners in front of the camera, within its view.</summary>
+		private static bool Seen(UnityEngine.Camera cam, Bounds b, out Rect seen) {
+			float x0 = float.MaxValue, y0 = float.MaxValue, x1 = float.MinValue, y1 = float.MinValue;
+			for (int i = 0; i < 8; i++) {
+				Vector3 s = cam.WorldToScreenPoint(b.center + Vector3.Scale(b.extents, new Vector3((i & 1) != 0 ? 1 : -1, (i & 2) != 0 ? 1 : -1, (i & 4) != 0 ? 1 : -1)));
+				if (s.z < cam.nearClipPlane || s.z > cam.farClipPlane) continue;
+				x0 = Mathf.Min(x0, s.x); y0 = Mathf.Min(y0, s.y); x1 = Mathf.Max(x1, s.x); y1 = Mathf.Max(y1, s.y);
+			}
+			Rect view = cam.pixelRect;
+			seen = Rect.MinMaxRect(Mathf.Max(x0, view.xMin), Mathf.Max(y0, view.yMin), Mathf.Min(x1, view.xMax), Mathf.Min(y1, view.yMax));
+			return seen.width > 0 && seen.height > 0;
 		}
 	}
 }
