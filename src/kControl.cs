@@ -2228,7 +2228,7 @@ public class kControl : kAsset {
                 // be the old value here.
                 this.SetAnaglyph(!button.state, SenderType.Setting);
             }
-            if (button.style == ControlIconStyle.AddTask) {
+            else if (button.style == ControlIconStyle.AddTask) {
                 selectedText = k.infoPage.GetSelectedText();
                 // Screenshot colours follow priority: bold selection on an open info page, then a
                 // visible quiz, then a hint, otherwise plain text.
