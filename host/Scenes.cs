@@ -36,6 +36,7 @@ namespace Host {
 			PrefabRegistry.Register("RenderPlayerLoadingScene/Prefabs/RenderPlayerLoadingProgressFlat", BuildLoadingScreen);
 			PrefabRegistry.Register("BlankAssetScene", BuildBlankScene);
 			PrefabRegistry.Register("StartupHelp", BuildStartupHelp);
+			PrefabRegistry.Register("Prefabs/Auto Walk Icon/Auto Walk Icon", BuildAutoWalkIcon);
 			PrefabRegistry.Register("sample", () => BuildSampleScene(BuildBundleScene("sample"), new GameObject("sample")));
 			PrefabRegistry.Register("sample_langtext", () => new GameObject("sample_langtext"));
 			PrefabRegistry.Register("3dmenu", BuildMenu3DScene);

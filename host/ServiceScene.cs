@@ -68,6 +68,14 @@ namespace Host {
 			follow.followedCamera = manager.cameras[0];
 		}
 
+		/// <summary>The first-person camera's auto-walk orb on gyroscope devices: a drawn disc (its material the camera sets).</summary>
+		public static GameObject BuildAutoWalkIcon() {
+			GameObject icon = new GameObject("Auto Walk Icon");
+			icon.AddComponent<MeshFilter>();
+			icon.AddComponent<MeshRenderer>();
+			return icon;
+		}
+
 		static T SampleCamera<T>(GameObject parent, string name, Vector3 position, Transform target) where T : kCameraControl {
 			GameObject go = Child(parent, name);
 			go.transform.position = position;

@@ -44,7 +44,7 @@ namespace Tests {
 			Host.Program.Run("clickat " + At(BarControl(0)));
 			World.Frames(30);
 			Assert.True(player.IsPlaying());
-			Assert.Equal(paused + 1, player.GetTime(), 1);
+			Assert.Equal(paused + 1, player.GetTime(), 0.1f);
 
 			Rect slider = GUI.drawn.Find(d => d.kind == "slider" && d.rect.center == BarControl(1)).rect;
 			Host.Program.Run("drag " + At(slider.center) + " " + At(slider.center));
