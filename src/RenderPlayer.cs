@@ -1140,7 +1140,7 @@ public partial class RenderPlayer : MonoBehaviour
         }
 
         levelUpdated = true;
-        menuList = (LoaderMenuItem[])menuListOrig.Clone();
+        projectFilter.SortProjectList();
         projectFilter.UpdateFilter(false);
         StartCoroutine(LoadBundlePictures());
         finishProjectListUpdate = false;

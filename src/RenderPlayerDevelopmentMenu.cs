@@ -59,7 +59,7 @@ public partial class RenderPlayer
                 }
             }
             levelUpdated = true;
-            menuList = (LoaderMenuItem[])menuListOrig.Clone();
+            projectFilter.SortProjectList();
             projectFilter.UpdateFilter(false);
         }
     }

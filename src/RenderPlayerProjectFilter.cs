@@ -192,7 +192,7 @@ public class RenderPlayerProjectFilter : MonoBehaviour {
 		return false;
 	}
 	
-	void SortProjectList () {
+	public virtual void SortProjectList () {
 		// Always re-sorts from the original list, so NewLast just restores the original order.
 		RenderPlayer.renderPlayer.menuList = RenderPlayer.renderPlayer.menuListOrig.Clone() as LoaderMenuItem[];
 		
