@@ -1,5 +1,6 @@
 // Stands in for the Unity engine's PlayerPrefs: a key/value file "PlayerPrefs.txt" under Application.persistentDataPath,
-// read on first use and written on each Set and on Save(). One entry a line: type (i/f/s), tab, key, tab, value,
+// read again whenever the file changed (another program on the same folder wrote it, as the engine's store shows
+// such writes) and written on each Set and on Save(). One entry a line: type (i/f/s), tab, key, tab, value,
 // with backslash, tab and line breaks escaped.
 using System;
 using System.Collections.Generic;
@@ -11,12 +12,13 @@ namespace UnityEngine {
 	public static class PlayerPrefs {
 		static Dictionary<string, object> prefs;
 		static string loadedPath;
+		static DateTime loadedTime;
 
 		public static string path { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
 
 		static Dictionary<string, object> Prefs {
 			get {
-				if (prefs == null || loadedPath != path) Load();
+				if (prefs == null || loadedPath != path || File.GetLastWriteTimeUtc(loadedPath) != loadedTime) Load();
 				return prefs;
 			}
 		}
@@ -24,6 +26,7 @@ namespace UnityEngine {
 		static void Load() {
 			prefs = new Dictionary<string, object>();
 			loadedPath = path;
+			loadedTime = File.GetLastWriteTimeUtc(loadedPath);
 			if (!File.Exists(loadedPath)) return;
 			foreach (string line in File.ReadAllLines(loadedPath, Encoding.UTF8)) {
 				string[] p = line.Split('\t');
@@ -45,6 +48,7 @@ namespace UnityEngine {
 			}
 			Directory.CreateDirectory(Path.GetDirectoryName(loadedPath));
 			File.WriteAllText(loadedPath, sb.ToString(), new UTF8Encoding(false));
+			loadedTime = File.GetLastWriteTimeUtc(loadedPath);
 		}
 
 		static string Escape(string s) { return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r"); }
