@@ -90,6 +90,7 @@ namespace Host {
 		public static string Screen() {
 			var sb = new System.Text.StringBuilder();
 			sb.AppendLine("--- screen (frame " + Time.frameCount + ") ---");
+			sb.AppendLine("[ambient light] " + RenderSettings.ambientLight);
 			foreach (var d in GUI.drawn) {
 				if (string.IsNullOrEmpty(d.text) && d.kind != "button") continue;
 				sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "[{0}] {1} @({2:0},{3:0} {4:0}x{5:0})", d.kind, d.text, d.rect.x, d.rect.y, d.rect.width, d.rect.height));

@@ -35,6 +35,7 @@ namespace Host {
 			PrefabRegistry.Register("RenderPlayerLoadingScene/Prefabs/RenderPlayerLoadingProgressFlat", BuildLoadingScreen);
 			PrefabRegistry.Register("BlankAssetScene", BuildBlankScene);
 			PrefabRegistry.Register("StartupHelp", BuildStartupHelp);
+			PrefabRegistry.Register("RenderPlayer/Prefabs/valdatroWebFreeViewCanvas", BuildFreeViewCanvas);
 			PrefabRegistry.Register("sample", () => BuildBundleScene("sample"));
 			PrefabRegistry.Register("sample_langtext", () => new GameObject("sample_langtext"));
 			PrefabRegistry.Register("3dmenu", BuildMenu3DScene);
@@ -59,6 +60,7 @@ namespace Host {
 			GameObject root = BuildBundleScene("3dmenu");
 			TextAsset json = LoadedBundle("3dmenu").Load<TextAsset>("menu3d.json");
 			BuildMenu3D(Child(root, "MENU3D"), LitJson.JsonMapper.ToObject(json.text));
+			BuildAmbientLightSwitch(root);
 			return root;
 		}
 
@@ -213,6 +215,8 @@ namespace Host {
 			player.developmentProjectListApiUrlMain = "_";
 			player.developmentProjectListApiUrlSub = "_";
 			player.internetTestUrl = server + "/list/0_standalone_";
+			player.valdatroWebOpenUrl = server + "/web/{lang}/";
+			player.valdatroWebOpenUrlLangTemplate = "{lang}";
 			player.serviceJson = new TextAsset(File.ReadAllText(Path.Combine(o.serverDir, "service", "js", "service.json")));
 			player.keepTheseObjects = new GameObject[] { root };
 			player.externalCommunication = external;
@@ -279,6 +283,7 @@ namespace Host {
 				typeof(kTextGame), typeof(kTextManager), typeof(kTextToSpeech));
 			Components(Child(root, kConstants.MAIN_UTILS), typeof(kConverter), typeof(kExecuteInEditMode), typeof(kExternal), typeof(kFps),
 				typeof(kHTML), typeof(kJson), typeof(JsonDataConverter), typeof(MozaBookJsonInspector), typeof(kTestMode), typeof(kUtils), typeof(kXML));
+			if (Application.platform == RuntimePlatform.Android) BuildQuitScreen(root);
 			return root;
 		}
 
@@ -321,6 +326,7 @@ namespace Host {
 				texture.pixelInset = new Rect(0, 0, 128, 64);
 				images[i].AddComponent<StartupHelpGuiTexturePositioner>();
 			}
+			BuildQuitHelpPlatforms(images[4]);
 			script.centerHelp = images[0];
 			script.centerHelpVertical = images[1];
 			script.changeView = images[2];
@@ -339,6 +345,7 @@ namespace Host {
 			camera.AddComponent<Camera>();
 			loaderObject.cameraControl = camera.AddComponent<kCameraFixed>();
 			loaderObject.@object = Child(screen, "LoaderModel");
+			BuildLoadingScreenBackground(screen);
 			return screen;
 		}
 

@@ -2,7 +2,7 @@
 // reflection, whatever their visibility), coroutines, the GUI pass, the destroy queue and level loading.
 //
 // RunFrame(): Time advances 1/30 s * timeScale; pending Awake/OnEnable; Start; FixedUpdate (once, fixedDeltaTime = the
-// frame step); OnMouse* messages (a ray through Input.mousePosition of Camera.main against the colliders); Update;
+// frame step); OnMouse* messages (the GUIElement under Input.mousePosition, else a ray of Camera.main against the colliders); Update;
 // coroutines;
 // LateUpdate; GUI pass (each pending input Event, then one Repaint; OnGUIs ordered by GUI.depth); WaitForEndOfFrame coroutines; destroy queue;
 // level loads; per-frame input reset. Outside play mode (Application.isPlaying false) only [ExecuteInEditMode] scripts run.
@@ -135,13 +135,19 @@ namespace UnityEngine {
 
 		static GameObject mouseOver, mouseDownOn;
 
-		/// <summary>OnMouseDown/Up/UpAsButton/Drag/Enter/Over/Exit to the collider under the mouse, as the engine sends them.</summary>
+		/// <summary>OnMouseDown/Up/UpAsButton/Drag/Enter/Over/Exit to the GUIElement under the mouse (through a camera's GUILayer),
+		/// else to the collider under it, as the engine sends them.</summary>
 		static void MousePass() {
 			if (!Application.isPlaying) return;
 			Camera cam = Camera.main;
 			GameObject hit = null;
+			foreach (Camera c in Camera.allCameras) {
+				GUILayer layer = c.GetComponent<GUILayer>();
+				GUIElement element = hit == null && layer != null && layer.enabled ? layer.HitTest(Input.mousePosition) : null;
+				if (element != null) hit = element.gameObject;
+			}
 			RaycastHit info;
-			if (cam != null && Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out info, cam.farClipPlane, cam.cullingMask & cam.eventMask) && info.collider != null)
+			if (hit == null && cam != null && Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out info, cam.farClipPlane, cam.cullingMask & cam.eventMask) && info.collider != null)
 				hit = info.collider.gameObject;
 			if (Input.GetMouseButtonDown(0)) {
 				mouseDownOn = hit;
