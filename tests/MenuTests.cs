@@ -143,42 +143,26 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void PlatformBehaviourAmbientLightAndFullScreenTextureFollowTheirSettings() {
-			World.Fresh();
-			var target = new GameObject("target");
-			var platform = new GameObject("platform").AddComponent<PlatformDependentBehaviour>();
-			platform.platforms = new[] { Application.platform, RuntimePlatform.Android };
-			platform.qualityFilter = new[] { PlatformDependentBehaviourQuality.mediumAndHigh, PlatformDependentBehaviourQuality.anyQuality };
-			platform.affectedGameObjects = new[] { target };
-			platform.affectedBehaviours = new Behaviour[0];
-			platform.isThisGameObjectAffected = false;
-			QualitySettings.SetQualityLevel(5);
+		public void TheLoadingBackgroundFillsTheScreenTheMenuSetsItsAmbientLightAndAnIosHelpHasNoQuitImage() {
+			var player = LauncherTests.Launcher();
+			Application.platform = RuntimePlatform.IPhonePlayer;
+			var calls = World.Calls();
+			player.RunAsValdatroApp("{\"bundleUrl\":\"" + LauncherTests.Url("3dmenu") + "\"}");
 			World.Frames(1);
-			Assert.False(target.activeSelf);
-			QualitySettings.SetQualityLevel(1);
-			World.Frames(1);
-			QualitySettings.SetQualityLevel(5);
-			Assert.True(target.activeSelf);
-
-			var switcher = new GameObject("light").AddComponent<RenderSettingsAmbientLightSwitcher>();
-			Color start = RenderSettings.ambientLight;
-			switcher.ambientLights = new[] { new RenderSettingsAmbientLightSettings { color = Color.red }, new RenderSettingsAmbientLightSettings { color = Color.blue } };
-			World.Frames(1);
-			Assert.Equal(start, RenderSettings.ambientLight);
-			switcher.gameObject.SendMessage("SetAmbientLightIndex", new object[] { 1 });
-			World.Frames(1);
-			Assert.Equal(Color.blue, RenderSettings.ambientLight);
-			RenderSettings.ambientLight = start;
-
-			var texture = new GameObject("texture").AddComponent<GUITexture>();
-			texture.gameObject.AddComponent<ResizeTextureToScreen>();
-			World.Frames(1);
-			Assert.Equal(new Rect(0, 0, Screen.width, Screen.height), texture.pixelInset);
+			var background = GameObject.Find(kConstants.LOADER_OBJECT + "/Background").GetComponent<GUITexture>();
+			Assert.Equal(new Rect(0, 0, Screen.width, Screen.height), background.GetScreenRect());
 			Screen.SetResolution(800, 600, false);
 			try {
 				World.Frames(1);
-				Assert.Equal(new Rect(0, 0, 800, 600), texture.pixelInset);
+				Assert.Equal(new Rect(0, 0, 800, 600), background.GetScreenRect());
 			} finally { Screen.SetResolution(1024, 768, false); }
+			World.Until(() => calls.Contains("OnReady"));
+			Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 1f), RenderSettings.ambientLight);
+			GameObject.Find("AmbientLight").SendMessage("SetAmbientLightIndex", new object[] { 0 });
+			World.Frames(1);
+			Assert.Equal(new Color(0.2f, 0.2f, 0.2f, 1f), RenderSettings.ambientLight);
+			Assert.False(GameObject.Find("StartupHelp(Clone)").transform.Find("quit").gameObject.activeSelf);
+			Assert.True(GameObject.Find("StartupHelp(Clone)").transform.Find("changeView").gameObject.activeSelf);
 		}
 	}
 }
