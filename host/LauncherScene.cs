@@ -1,5 +1,5 @@
-// The launcher's smaller scene parts, made in code: the iOS web build's free-view canvas, the Android build's quit
-// screen, the loading screen's background, the startup help's quit image on the players that can quit, and the
+// The launcher's smaller scene parts, made in code: the iOS web build's free-view canvas, the service scene's loading
+// screen and the Android build's quit screen, the startup help's quit image on the players that can quit, and the
 // 3D-menu scene's ambient light switch.
 using UnityEngine;
 
@@ -13,6 +13,23 @@ namespace Host {
 			canvas.SetActive(false);
 			canvas.AddComponent<ValdatroWebFreeViewManager>();
 			return canvas;
+		}
+
+		/// <summary>The service scene's loading screen, and on Android its quit screen.</summary>
+		public static void BuildLoaderAndQuitScreen(GameObject service) {
+			service.GetComponentInChildren<kLoader>().loaderPrefab = EngineLoop.BuildPrefab(BuildServiceLoadingScreen);
+			if (Application.platform == RuntimePlatform.Android) BuildQuitScreen(service);
+		}
+
+		/// <summary>The loading screen kLoader shows while the project starts: a background GUITexture that
+		/// ResizeTextureToScreen keeps as large as the screen, and that kService hides once the loader camera has faded out.</summary>
+		public static GameObject BuildServiceLoadingScreen() {
+			GameObject screen = new GameObject("ServiceLoadingScreen");
+			GameObject background = Child(screen, "Background");
+			background.transform.localScale = Vector3.zero;
+			background.AddComponent<GUITexture>();
+			background.AddComponent<ResizeTextureToScreen>();
+			return screen;
 		}
 
 		/// <summary>The Android build's quit screen, a root beside the service: QUIT_SCREEN with its camera (off until the
@@ -36,14 +53,6 @@ namespace Host {
 				button.AddComponent<GuiTextureEventSender>().receiver = screen;
 			}
 			return screen;
-		}
-
-		/// <summary>The loading screen's background: a GUITexture that ResizeTextureToScreen keeps as large as the screen.</summary>
-		public static void BuildLoadingScreenBackground(GameObject screen) {
-			GameObject background = Child(screen, "Background");
-			background.transform.localScale = Vector3.zero;
-			background.AddComponent<GUITexture>();
-			background.AddComponent<ResizeTextureToScreen>();
 		}
 
 		/// <summary>The startup help's quit image is switched off on the players that cannot quit by themselves (iOS and

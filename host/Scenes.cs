@@ -283,7 +283,7 @@ namespace Host {
 				typeof(kTextGame), typeof(kTextManager), typeof(kTextToSpeech));
 			Components(Child(root, kConstants.MAIN_UTILS), typeof(kConverter), typeof(kExecuteInEditMode), typeof(kExternal), typeof(kFps),
 				typeof(kHTML), typeof(kJson), typeof(JsonDataConverter), typeof(MozaBookJsonInspector), typeof(kTestMode), typeof(kUtils), typeof(kXML));
-			if (Application.platform == RuntimePlatform.Android) BuildQuitScreen(root);
+			BuildLoaderAndQuitScreen(root);
 			return root;
 		}
 
@@ -345,7 +345,6 @@ namespace Host {
 			camera.AddComponent<Camera>();
 			loaderObject.cameraControl = camera.AddComponent<kCameraFixed>();
 			loaderObject.@object = Child(screen, "LoaderModel");
-			BuildLoadingScreenBackground(screen);
 			return screen;
 		}
 

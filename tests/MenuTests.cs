@@ -143,11 +143,12 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void TheLoadingBackgroundFillsTheScreenTheMenuSetsItsAmbientLightAndAnIosHelpHasNoQuitImage() {
+		public void TheLoadingBackgroundFillsTheScreenUntilTheStartTheMenuSetsItsAmbientLightAndAnIosHelpHasNoQuitImage() {
 			var player = LauncherTests.Launcher();
 			Application.platform = RuntimePlatform.IPhonePlayer;
 			var calls = World.Calls();
 			player.RunAsValdatroApp("{\"bundleUrl\":\"" + LauncherTests.Url("3dmenu") + "\"}");
+			World.Until(() => GameObject.Find(kConstants.LOADER_OBJECT + "/Background") != null);
 			World.Frames(1);
 			var background = GameObject.Find(kConstants.LOADER_OBJECT + "/Background").GetComponent<GUITexture>();
 			Assert.Equal(new Rect(0, 0, Screen.width, Screen.height), background.GetScreenRect());
@@ -157,6 +158,7 @@ namespace Tests {
 				Assert.Equal(new Rect(0, 0, 800, 600), background.GetScreenRect());
 			} finally { Screen.SetResolution(1024, 768, false); }
 			World.Until(() => calls.Contains("OnReady"));
+			World.Until(() => GameObject.Find(kConstants.LOADER_OBJECT + "/Background") == null);
 			Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 1f), RenderSettings.ambientLight);
 			GameObject.Find("AmbientLight").SendMessage("SetAmbientLightIndex", new object[] { 0 });
 			World.Frames(1);

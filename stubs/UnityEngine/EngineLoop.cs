@@ -2,7 +2,8 @@
 // reflection, whatever their visibility), coroutines, the GUI pass, the destroy queue and level loading.
 //
 // RunFrame(): Time advances 1/30 s * timeScale; pending Awake/OnEnable; Start; FixedUpdate (once, fixedDeltaTime = the
-// frame step); OnMouse* messages (the GUIElement under Input.mousePosition, else a ray of Camera.main against the colliders); Update;
+// frame step); OnMouse* messages (a ray through Input.mousePosition of Camera.main against the colliders, and the GUIElement
+// under it); Update;
 // coroutines;
 // LateUpdate; GUI pass (each pending input Event, then one Repaint; OnGUIs ordered by GUI.depth); WaitForEndOfFrame coroutines; destroy queue;
 // level loads; per-frame input reset. Outside play mode (Application.isPlaying false) only [ExecuteInEditMode] scripts run.
@@ -72,7 +73,7 @@ namespace UnityEngine {
 			gameObjects.Clear(); components.Clear(); scriptableObjects.Clear();
 			pending.Clear(); coroutines.Clear(); destroyQueue.Clear(); levelLoads.Clear();
 			inFrame = false; inEndOfFramePass = false; loadDepth = 0; assetDepth = 0;
-			mouseOver = null; mouseDownOn = null;
+			mouseOver = null; mouseDownOn = null; elementOver = null; elementDownOn = null;
 			frameCount = 0;
 			Time.Reset();
 			Input.Reset();
@@ -133,22 +134,27 @@ namespace UnityEngine {
 			}
 		}
 
-		static GameObject mouseOver, mouseDownOn;
+		static GameObject mouseOver, mouseDownOn, elementOver, elementDownOn;
 
-		/// <summary>OnMouseDown/Up/UpAsButton/Drag/Enter/Over/Exit to the GUIElement under the mouse (through a camera's GUILayer),
-		/// else to the collider under it, as the engine sends them.</summary>
+		/// <summary>OnMouseDown/Up/UpAsButton/Drag/Enter/Over/Exit, as the engine sends them, to the collider under the mouse and,
+		/// on their own, to the GUIElement under it (through a camera's GUILayer).</summary>
 		static void MousePass() {
 			if (!Application.isPlaying) return;
 			Camera cam = Camera.main;
-			GameObject hit = null;
+			GameObject hit = null, element = null;
+			RaycastHit info;
+			if (cam != null && Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out info, cam.farClipPlane, cam.cullingMask & cam.eventMask) && info.collider != null)
+				hit = info.collider.gameObject;
 			foreach (Camera c in Camera.allCameras) {
 				GUILayer layer = c.GetComponent<GUILayer>();
-				GUIElement element = hit == null && layer != null && layer.enabled ? layer.HitTest(Input.mousePosition) : null;
-				if (element != null) hit = element.gameObject;
+				GUIElement guiElement = element == null && layer != null && layer.enabled ? layer.HitTest(Input.mousePosition) : null;
+				if (guiElement != null) element = guiElement.gameObject;
 			}
-			RaycastHit info;
-			if (hit == null && cam != null && Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out info, cam.farClipPlane, cam.cullingMask & cam.eventMask) && info.collider != null)
-				hit = info.collider.gameObject;
+			MouseEvents(ref mouseOver, ref mouseDownOn, hit);
+			MouseEvents(ref elementOver, ref elementDownOn, element);
+		}
+
+		static void MouseEvents(ref GameObject mouseOver, ref GameObject mouseDownOn, GameObject hit) {
 			if (Input.GetMouseButtonDown(0)) {
 				mouseDownOn = hit;
 				if (hit != null) SendMessage(hit, "OnMouseDown", null, false, SendMessageOptions.DontRequireReceiver);
