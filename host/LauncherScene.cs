@@ -34,15 +34,17 @@ namespace Host {
 
 		/// <summary>The Android build's quit screen, a root beside the service: QUIT_SCREEN with its camera (off until the
 		/// screen shows) and QuitScreenCleaner, and the hidden rate_app and see_more buttons as GUITextures that report
-		/// their clicks to it. The service asks with its quit dialog, whose Yes hands quitting to the screen.</summary>
+		/// their clicks to it; its store addresses point at the content server's stand-in. The service asks with its quit dialog,
+		/// whose Yes hands quitting to the screen.</summary>
 		public static GameObject BuildQuitScreen(GameObject service) {
 			service.GetComponent<kService>().quitAction = ServiceQuitAction.QuitDialoge;
 			GameObject screen = new GameObject(kConstants.QUIT_SCREEN_OBJECT);
 			screen.AddComponent<Camera>().enabled = false;
 			screen.AddComponent<GUILayer>();
 			var cleaner = screen.AddComponent<QuitScreenCleaner>();
-			cleaner.androidRateappPath = "market://details?id=";
-			cleaner.androidMoreappsPath = "market://search?q=pub:Quanovex";
+			string store = "file://" + options.serverDir.Replace('\\', '/') + "/store/";
+			cleaner.androidRateappPath = store + "details?id=";
+			cleaner.androidMoreappsPath = store + "more/";
 			string[] buttons = { "rate_app", "see_more" };
 			for (int i = 0; i < buttons.Length; i++) {
 				GameObject button = Child(screen, buttons[i]);

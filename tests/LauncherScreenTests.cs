@@ -39,7 +39,7 @@ namespace Tests {
 			World.Click("Igen");
 			Assert.Null(GameObject.Find(kConstants.MAIN_CAMERA));
 			Assert.False(Application.quitRequested);
-			Assert.Contains("OpenURL market://search", Printed(() => Host.Program.Run("clickat 512 460")));
+			Assert.Contains("OpenURL file://" + World.Server + "/store/more/", Printed(() => Host.Program.Run("clickat 512 460")));
 			Assert.True(Application.quitRequested);
 
 			World.Fresh();
