@@ -100,6 +100,7 @@ namespace Host {
 		public static string Screen() {
 			var sb = new System.Text.StringBuilder();
 			sb.AppendLine("--- screen (frame " + Time.frameCount + ") ---");
+			sb.AppendLine("[ambient light] " + RenderSettings.ambientLight);
 			foreach (var d in GUI.drawn) {
 				if (string.IsNullOrEmpty(d.text) && d.kind != "button") continue;
 				Line(sb, d.kind, d.text, d.rect);

@@ -37,6 +37,7 @@ namespace Host {
 			PrefabRegistry.Register("BlankAssetScene", BuildBlankScene);
 			PrefabRegistry.Register("StartupHelp", BuildStartupHelp);
 			PrefabRegistry.Register("Prefabs/Auto Walk Icon/Auto Walk Icon", BuildAutoWalkIcon);
+			PrefabRegistry.Register("RenderPlayer/Prefabs/valdatroWebFreeViewCanvas", BuildFreeViewCanvas);
 			PrefabRegistry.Register("sample", () => BuildSampleScene(BuildBundleScene("sample"), new GameObject("sample")));
 			PrefabRegistry.Register("sample_langtext", () => new GameObject("sample_langtext"));
 			PrefabRegistry.Register("3dmenu", BuildMenu3DScene);
@@ -61,6 +62,7 @@ namespace Host {
 			GameObject root = BuildBundleScene("3dmenu");
 			TextAsset json = LoadedBundle("3dmenu").Load<TextAsset>("menu3d.json");
 			BuildMenu3D(Child(root, "MENU3D"), LitJson.JsonMapper.ToObject(json.text));
+			BuildAmbientLightSwitch(root);
 			return root;
 		}
 
@@ -216,6 +218,8 @@ namespace Host {
 			player.developmentProjectListApiUrlMain = "_";
 			player.developmentProjectListApiUrlSub = "_";
 			player.internetTestUrl = server + "/list/0_standalone_";
+			player.valdatroWebOpenUrl = server + "/web/{lang}/";
+			player.valdatroWebOpenUrlLangTemplate = "{lang}";
 			player.serviceJson = new TextAsset(File.ReadAllText(Path.Combine(o.serverDir, "service", "js", "service.json")));
 			player.keepTheseObjects = new GameObject[] { root };
 			player.externalCommunication = external;
@@ -282,6 +286,7 @@ namespace Host {
 				typeof(kTextGame), typeof(kTextManager), typeof(kTextToSpeech));
 			Components(Child(root, kConstants.MAIN_UTILS), typeof(kConverter), typeof(kExecuteInEditMode), typeof(kExternal), typeof(kFps),
 				typeof(kHTML), typeof(kJson), typeof(JsonDataConverter), typeof(MozaBookJsonInspector), typeof(kTestMode), typeof(kUtils), typeof(kXML));
+			BuildLoaderAndQuitScreen(root);
 			return root;
 		}
 
@@ -324,6 +329,7 @@ namespace Host {
 				texture.pixelInset = new Rect(0, 0, 128, 64);
 				images[i].AddComponent<StartupHelpGuiTexturePositioner>();
 			}
+			BuildQuitHelpPlatforms(images[4]);
 			script.centerHelp = images[0];
 			script.centerHelpVertical = images[1];
 			script.changeView = images[2];
