@@ -785,7 +785,10 @@ public class kData : kAsset {
 		} catch (Exception) {
 			return false;
 		}
-		return lang.service != null && lang.service.IsObject;
+		if (lang.service == null || !lang.service.IsObject) return false;
+		// The tool bar may start before the start language's texts are in: its hints are read again.
+		if (lang == language && k.toolButtons.initialized) k.toolButtons.UpdateHints();
+		return true;
 	}
 
 	/// <summary>

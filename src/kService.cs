@@ -318,7 +318,7 @@ public class kService : kAsset {
 			initializationProcessData = Append(initializationProcessData, new InitializationProcess(skinManager, new kAsset[] { dbinitData }, new kAsset[0]));
 			initializationProcessData = Append(initializationProcessData, new InitializationProcess(textManager, new kAsset[] { languageData, skinManager }, new kAsset[0]));
 			initializationProcessData = Append(initializationProcessData, new InitializationProcess(guiManager, new kAsset[] { dbinitData, languageData, skinManager }, new kAsset[0]));
-			initializationProcessData = Append(initializationProcessData, new InitializationProcess(toolBar, new kAsset[] { dbinitData, languageData, skinManager }, new kAsset[0]));
+			initializationProcessData = Append(initializationProcessData, new InitializationProcess(toolBar, new kAsset[] { dbinitData, skinManager }, new kAsset[0]));
 			initializationProcessData = Append(initializationProcessData, new InitializationProcess(controlBar, new kAsset[] { languageData, skinManager, toolBar }, new kAsset[0]));
 			initializationProcessData = Append(initializationProcessData, new InitializationProcess(popupMenu, new kAsset[] { languageData, skinManager }, new kAsset[0]));
 			initializationProcessData = Append(initializationProcessData, new InitializationProcess(menuButtonBar, new kAsset[] { languageData, skinManager }, new kAsset[0]));
@@ -869,8 +869,8 @@ public class kService : kAsset {
 
 	protected virtual void DoReady() {
 		if (!kGlobals.sceneStartedWithErrors) {
-            // projectStarted is set here and never cleared in this class. Ready and scene-changed
-            // events are therefore raised only for the first scene that starts cleanly.
+            // projectStarted is set here and cleared by RenderPlayer.ClearRunningScene. Ready and scene-changed
+            // events are therefore raised only for the first scene of a project that starts cleanly.
             if (!kGlobals.projectStarted) {
     			kGlobals.sceneStarted = true;
     			kGlobals.projectStarted = true;
