@@ -2482,6 +2482,7 @@ public class kControl : kAsset {
     }
     
     public virtual void OnPopupMenuItemMenu3DClick(object[] @params) {
+        k.windowDialogManager.ShowNavigateToMenu3DDialog();
     }
     
     public virtual void OnPopupMenuItemLanguagesClick(object[] @params) {
