@@ -271,6 +271,7 @@ namespace Host {
 				typeof(kPageManager), typeof(kPopupMenu), typeof(kRelatedPage), typeof(kSettingsPage), typeof(kSubmenu), typeof(kTextHint),
 				typeof(kTextGameWindow), typeof(kThumbnail), typeof(kToolBar), typeof(kToolButtons), typeof(kWatermark),
 				typeof(kWindowDialogManager), typeof(kWindowManager), typeof(kZoomBar));
+			SkinResources(root.transform.Find(kConstants.MAIN_GUI).gameObject);
 			Components(Child(root, kConstants.MAIN_LOG), typeof(kLog), typeof(kLogProjectData), typeof(kLogUsers));
 			Components(Child(root, kConstants.MAIN_OBJECTS), typeof(kFpsClickArrow), typeof(kLoader), typeof(kTemporary), typeof(kVirtualJoystick));
 			Components(Child(root, kConstants.MAIN_STATIC), typeof(kConstants), typeof(kGlobals), typeof(kLogMessages));

@@ -44,16 +44,17 @@ public class SkinStruct {
 	}
 
 	/// <summary>
-	/// Builds the GUISkins from the skin's style file. False when the file is missing or broken.
+	/// Builds the GUISkins from the skin's settings file (its styles) and fonts, as InternalSkinManager
+	/// loaded them. False when the file is missing or broken.
 	/// </summary>
-	public virtual bool Load() {
-		TextAsset styleFile = LoadAsset(kSkinManager.SKIN_STYLE_FILE, typeof(TextAsset)) as TextAsset;
+	public virtual bool Load(InternalSkinStruct resources) {
+		TextAsset styleFile = resources.settingsDataString;
 		if (!styleFile) return false;
 		try {
 			JsonData json = JsonMapper.ToObject(styleFile.text);
 			if (kJson.JsonContainsKey(json, "prefix")) prefix = kJson.JsonToString(json["prefix"]);
-			font = LoadAsset(kSkinManager.SKIN_FONT_REGULAR, typeof(Font)) as Font;
-			fontBold = LoadAsset(kSkinManager.SKIN_FONT_BOLD, typeof(Font)) as Font;
+			font = resources.fontRegular;
+			fontBold = resources.fontBold;
 			guiSkin = BuildGUISkin(json, "styles", null);
 			guiSkinRTL = kJson.JsonContainsKey(json, "stylesRTL") ? BuildGUISkin(json, "stylesRTL", json["styles"]) : guiSkin;
 		} catch (Exception e) {

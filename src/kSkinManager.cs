@@ -6,16 +6,13 @@ using LitJson;
 
 /// <summary>
 /// Loads the GUI skin named by dbinit or service data ("skins/&lt;base id&gt;/skinSizes" lists the
-/// sizes in percent), switches and resizes it, and hands out its GUISkin and assets. A full skin id
-/// is the base id and the size in percent, such as "light_100".
+/// sizes in percent) through the scene's InternalSkinManager, switches and resizes it, and hands out
+/// its GUISkin and assets. A full skin id is the base id and the size in percent, such as "light_100".
 /// </summary>
 [Serializable]
 [AddComponentMenu("Teltatix Assets NG/Service/GUI/SkinManager")]
 public class kSkinManager : kAsset {
 	public static string SKINS_PATH = "Skins";
-	public static string SKIN_STYLE_FILE = "Styles";
-	public static string SKIN_FONT_REGULAR = "Font Regular";
-	public static string SKIN_FONT_BOLD = "Font Bold";
 	public static string SKIN_ID_SEPARATOR = "_";
 
 	[NonSerialized]
@@ -29,10 +26,15 @@ public class kSkinManager : kAsset {
 	/// </summary>
 	public bool developmentSkin;
 	public string developmentSkinPrefix = string.Empty;
+	/// <summary>
+	/// Loads each skin's resources by its base id: the settings file (the styles) and the fonts.
+	/// </summary>
+	public InternalSkinManager internalSkinManager;
 
 	private List<SkinStruct> loadedSkins = new List<SkinStruct>();
 	private GUISkin currentGUISkin;
 	private bool changing;
+	private bool applied;
 
 	public static string MakeSkinId(string baseId, float size) {
 		return baseId + SKIN_ID_SEPARATOR + Mathf.RoundToInt(size * 100f);
@@ -47,9 +49,14 @@ public class kSkinManager : kAsset {
 			float size = 1f;
 			if (kJson.JsonContainsKey(kData.dbinit, "settings/skinSize")) size = kJson.JsonToFloat(kData.dbinit["settings"]["skinSize"]);
 			else if (kJson.JsonContainsKey(kData.service, "settings/skinSize")) size = kJson.JsonToFloat(kData.service["settings"]["skinSize"]);
-			if (!ApplySkin(GetSkinBaseId(baseId), size)) ApplySkin(defaultSkin, 1f);
-			initialized = true;
+			StartCoroutine(InitializeSkin(GetSkinBaseId(baseId), size));
 		}
+	}
+
+	private IEnumerator InitializeSkin(string baseId, float size) {
+		yield return StartCoroutine(ApplySkin(baseId, size));
+		if (!applied) yield return StartCoroutine(ApplySkin(defaultSkin, 1f));
+		initialized = true;
 	}
 
 	public virtual GUISkin GetCurrentGUISkin() {
@@ -118,7 +125,7 @@ public class kSkinManager : kAsset {
 	private void ChangeSkin(string baseId, float size) {
 		if (skin != null && skin.baseId == baseId && Mathf.Approximately(skin.size, size)) return;
 		if (!initialized || !kGlobals.sceneStarted) {
-			ApplySkin(baseId, size);
+			StartCoroutine(ApplySkin(baseId, size));
 			return;
 		}
 		if (!changing) StartCoroutine(ChangeSkinAnimated(baseId, size));
@@ -133,18 +140,25 @@ public class kSkinManager : kAsset {
 			waited += Time.deltaTime;
 			yield return null;
 		}
-		ApplySkin(baseId, size);
+		yield return StartCoroutine(ApplySkin(baseId, size));
+		// A skin that can't be loaded leaves the old one, and the bars hidden for the change come back.
+		if (!applied) k.events.DoSkinChanged();
 		changing = false;
 	}
 
-	private bool ApplySkin(string baseId, float size) {
+	/// <summary>
+	/// Makes the skin current, its resources loaded first when it is new; applied tells whether it could.
+	/// </summary>
+	private IEnumerator ApplySkin(string baseId, float size) {
+		applied = false;
 		SkinStruct newSkin = null;
 		foreach (SkinStruct loaded in loadedSkins) if (loaded.baseId == baseId && Mathf.Approximately(loaded.size, size)) newSkin = loaded;
 		if (newSkin == null) {
+			yield return StartCoroutine(internalSkinManager.LoadSkin(baseId));
 			newSkin = new SkinStruct(baseId, size);
-			if (!newSkin.Load()) {
+			if (!newSkin.Load(internalSkinManager.GetSkin(baseId))) {
 				Debug.LogError("Skin not found: " + newSkin.id);
-				return false;
+				yield break;
 			}
 			loadedSkins.Add(newSkin);
 		}
@@ -162,6 +176,6 @@ public class kSkinManager : kAsset {
 			if (k.settingsPage && k.settingsPage.initialized) k.settingsPage.UpdateIcons();
 			k.events.DoSkinChanged();
 		}
-		return true;
+		applied = true;
 	}
 }
