@@ -1,7 +1,6 @@
 // Stands in for the Unity engine's Application: folders and platform are settings the host sets; the host page's calls
 // (ExternalCall, OpenURL) are printed on standard output; levels are built through PrefabRegistry.
 using System;
-using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine {
@@ -22,8 +21,6 @@ namespace UnityEngine {
 		/// <summary>Set by Quit(); the host ends its loop when it is true. CancelQuit() clears it.</summary>
 		public static bool quitRequested;
 
-		/// <summary>Level names by build index (the host sets them).</summary>
-		public static List<string> levelNames = new List<string>();
 		public static int loadedLevel;
 
 		static LogCallback logCallback;
@@ -59,7 +56,7 @@ namespace UnityEngine {
 
 		public static void OpenURL(string url) { Console.WriteLine("OpenURL " + url); }
 
-		public static void LoadLevelAdditive(string name) { EngineLoop.QueueLevelLoad(name, levelNames.IndexOf(name)); }
+		public static void LoadLevelAdditive(string name) { EngineLoop.QueueLevelLoad(name); }
 
 		internal static void Reset() {
 			isPlaying = true;

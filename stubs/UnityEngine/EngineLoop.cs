@@ -36,7 +36,7 @@ namespace UnityEngine {
 		internal static int assetDepth;
 
 		class DestroyEntry { public Object obj; public float time; }
-		class LevelLoad { public string name; public int index; }
+		class LevelLoad { public string name; }
 
 		const float Epsilon = 1e-5f;
 
@@ -386,8 +386,8 @@ namespace UnityEngine {
 
 		// ---- levels ----
 
-		internal static void QueueLevelLoad(string name, int index) {
-			levelLoads.Add(new LevelLoad { name = name, index = index });
+		internal static void QueueLevelLoad(string name) {
+			levelLoads.Add(new LevelLoad { name = name });
 			if (!inFrame) LevelPass();
 		}
 
@@ -403,7 +403,7 @@ namespace UnityEngine {
 					EndLoad();
 				}
 				if (root == null)
-					Debug.LogError("Level '" + load.name + "' (" + load.index + ") couldn't be loaded because it has not been added to the build settings.");
+					Debug.LogError("Level '" + load.name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
 			}
 		}
 

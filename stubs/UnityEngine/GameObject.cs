@@ -13,7 +13,6 @@ namespace UnityEngine {
 
 		public string tag = "Untagged";
 		public int layer;
-		public bool isStatic;
 
 		public GameObject() : this("New Game Object") { }
 

@@ -49,7 +49,6 @@ namespace UnityEngine {
 			GameObject g = new GameObject(s.m_Name);
 			g.tag = s.tag;
 			g.layer = s.layer;
-			g.isStatic = s.isStatic;
 			g.hideFlags = s.hideFlags;
 			g.m_ActiveSelf = s.m_ActiveSelf;
 			map[s] = g;

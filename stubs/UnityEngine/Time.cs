@@ -9,19 +9,16 @@ namespace UnityEngine {
 		public static float deltaTime;
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = frameStep;
-		public static float unscaledTime;
 		public static int frameCount { get { return EngineLoop.frameCount; } }
 		public static float realtimeSinceStartup { get { return (float)stopwatch.Elapsed.TotalSeconds; } }
 
 		internal static void Advance() {
-			unscaledTime += frameStep;
 			deltaTime = frameStep * timeScale;
 			time += deltaTime;
 		}
 
 		internal static void Reset() {
 			time = 0f; deltaTime = 0f; timeScale = 1f; fixedDeltaTime = frameStep;
-			unscaledTime = 0f;
 		}
 	}
 }

@@ -14,7 +14,7 @@ using System.Text;
 using System.Threading.Tasks;
 
 namespace UnityEngine {
-	public class WWW : IDisposable {
+	public class WWW {
 		static HttpClient client;
 
 		readonly string _url;
@@ -232,12 +232,6 @@ namespace UnityEngine {
 				}
 				return _bundle;
 			}
-		}
-
-		public void Dispose() {
-			data = new byte[0];
-			_texture = null;
-			_clip = null;
 		}
 
 		/// The bundle from the cache when that version of it is there (no download), else downloaded and stored.
