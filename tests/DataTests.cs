@@ -69,13 +69,6 @@ namespace Tests {
 			Assert.Equal("hu", kData.language.id);
 			Assert.Null(k.data.GetLanguageStruct("en").dbinit);
 			Assert.NotNull(k.data.GetLanguageStruct("hu").flags.large);
-			k.control.SetLanguage("en");
-			World.Until(() => kData.language.id == "en");
-			Assert.Equal("Sample project", kJson.JsonToString(kData.language.dbinit["title"]));
-			Assert.True(kJson.JsonContainsKey(kData.language.service, "pages/help"));
-			Assert.Equal("en", (string)kData.dbinit["settings"]["language"]);
-
-			World.Ready();
 			var calls = World.Record();
 			k.control.SetSecondaryLanguage("en");
 			World.Until(() => k.data.GetLanguageStruct("en").service != null);

@@ -104,20 +104,6 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void PopupMenuOpensFromTheMenuButtonAndItsLanguageSubmenuSwitchesLanguage() {
-			Ready();
-			MenuButton();
-			Assert.Contains("Nyelvek", World.Screen());
-			Host.Gestures.Click(GUI.drawn.First(d => d.kind == "button" && d.rect.x > At("Nyelvek").x && Math.Abs(d.rect.center.y - At("Nyelvek").y) < 8).rect.center);
-			World.Click("English");
-			World.Until(() => kData.language.id == "en");
-			World.Frames(60);
-			Assert.Contains("Sample project", World.Screen());
-			Assert.Contains("OnUpdateDbinitData(settings, language, en)", calls);
-			Assert.Equal("Help", k.toolButtons.GetButton("help").hint);
-		}
-
-		[Fact]
 		public void LogoGoesFullScreenAndAClickOnTheWatermarkComesBack() {
 			Ready();
 			Host.Gestures.Click(GUI.drawn.First(d => d.kind == "button" && d.rect.width == 80).rect.center);

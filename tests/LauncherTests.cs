@@ -298,8 +298,8 @@ namespace Tests {
 		[Fact]
 		public void WwwErrorsMapToTheirIdsAndAnUnknownOneKeepsThePreviousId() {
 			var player = Launcher();
-			string[] errors = { "403 Forbidden", "404 Not Found", "408 Request Timeout", "Couldn't resolve host 'x'", "Couldn't open file /x" };
-			string[] ids = { "errorForbidden", "errorNotFound", "errorTimeout", "errorHostNotFound", "errorHostNotFound" };
+			string[] errors = { "403 Forbidden", "404 Not Found", "408 Request Timeout", "Couldn't open file /x", "Couldn't resolve host 'x'" };
+			string[] ids = { "errorForbidden", "errorNotFound", "errorTimeout", "errorTimeout", "errorHostNotFound" };
 			for (int i = 0; i < errors.Length; i++) {
 				player.SetBundleLoadFailedErrorIdFromWWWError(errors[i]);
 				Assert.Equal(ids[i], typeof(RenderPlayer).GetField("bundleLoadFailedErrorId", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(player));

@@ -148,8 +148,9 @@ namespace Tests {
 			Assert.All(mesh.colors, c => Assert.Equal(Color.white, c));
 			TimerUtil.Start("load");
 			Assert.Throws<ArgumentException>(() => TimerUtil.Start("load"));
-			Assert.True(TimerUtil.End("load") >= 0f);
-			Assert.StartsWith("Timer: load: ", log.Last());
+			float elapsed = TimerUtil.End("load");
+			Assert.InRange(elapsed, 0f, 0.5f);
+			Assert.Equal("Timer: load: " + elapsed, log.Last());
 			Assert.Equal(0f, TimerUtil.End("load"));
 			Assert.Equal("Nem létezik timer az adott ID-vel!", log.Last());
 		}

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Text;
 using LitJson;
 using UnityEngine;
@@ -163,6 +164,35 @@ namespace Tests {
 			Assert.Equal(0.3, (double)kData.dbinit["settings"]["volume"], 3);
 		}
 
+		// ---- J17: popup menu ----
+
+		[Fact]
+		public void ThePopupMenus3DMenuItemAsksToGoBackToTheMenu() {
+			Ready(out var calls);
+			Host.Gestures.Click(GUI.drawn.Last(d => d.kind == "button" && d.rect.width == 48).rect.center);
+			World.Click("3D menü");
+			World.Frames(20);
+			World.Click("Igen");
+			Assert.Contains("OnExecuteMenu3D()", calls);
+		}
+
+		// J18: a skin the build lacks, chosen on the settings page (the page scrolled to it, the mouse brought to its row)
+		[Fact]
+		public void ASkinThatIsNotInstalledKeepsTheOldOneAndBringsTheBarsBack() {
+			Ready(out var calls);
+			World.Click("Tool Button settings");
+			World.Frames(40);
+			Host.Program.Run("drag 800 690 800 600");
+			World.Frames(30);
+			Host.Gestures.Click(new Vector2(Screen.width - 4, Host.Program.FindControl("dark").y));
+			World.Click("dark");
+			World.Frames(90);
+			Assert.Contains("OnUpdateDbinitData(settings, skin, dark)", calls);
+			Assert.Equal("default_100", kSkinManager.skinId);
+			Assert.True(k.toolBar.enabled && k.controlBar.enabled && k.settingsPage.enabled);
+			Assert.Contains("Minta projekt", World.Screen());
+		}
+
 		// ---- J6: language ----
 
 		[Fact]
@@ -175,6 +205,7 @@ namespace Tests {
 			Assert.Equal("en", kGlobals.languageId);
 			Assert.Equal("en", kData.language.id);
 			Assert.Contains("OnTitleChanged(Sample project)", calls);
+			Assert.Contains("OnUpdateDbinitData(settings, language, en)", calls);
 			Assert.Contains("Sample project", World.Screen());
 			Assert.Contains("Languages", World.Screen());
 			Assert.Equal("en", PlayerPrefs.GetString(kConstants.PLAYERPREFS_USER_SELECTED_LANG));
