@@ -155,12 +155,12 @@ public class RenderPlayerMenuSearchData : MonoBehaviour
 	
 	/// <summary>
 	/// Registers every project of the entry under the word with its last character removed, so
-	/// typed prefixes also match. Example: "piramis" is also stored as "pirami". Only words of at
-	/// least the minimum length with fewer than the maximum project count are expanded.
+	/// typed prefixes also match. Example: "piramis" is also stored as "pirami". Only words longer
+	/// than the minimum length with fewer than the maximum project count are expanded.
 	/// </summary>
 	public virtual bool AddSearchData ( RenderPlayerMenuSearchDataStruct searchData ) 
 	{
-		if( searchData.word.Length >= renderPlayerMenuSearch.minimumKeywordLength && searchData.projects.Length < renderPlayerMenuSearch.maximumExpandedProjectCount )
+		if( searchData.word.Length > renderPlayerMenuSearch.minimumKeywordLength && searchData.projects.Length < renderPlayerMenuSearch.maximumExpandedProjectCount )
 		{
 			var word = searchData.word.Substring(0,searchData.word.Length-1);
 			
