@@ -16,6 +16,7 @@ namespace Host {
 		/// <summary>Where PlayerPrefs, the bundle cache and logs are kept.</summary>
 		public string dataDir;
 		public int startFrames = 30;
+		public bool returnToMenu3D;
 
 		public static HostOptions Parse(string[] args) {
 			var o = new HostOptions();
@@ -28,6 +29,7 @@ namespace Host {
 					case "--server": o.serverDir = Path.GetFullPath(next); i++; break;
 					case "--data": o.dataDir = Path.GetFullPath(next); i++; break;
 					case "--frames": o.startFrames = int.Parse(next); i++; break;
+					case "--return-to-menu3d": o.returnToMenu3D = true; break;
 					default: throw new ArgumentException("unknown option " + args[i] + " (--service DIR, --mode MODE, --platform NAME, --server DIR, --data DIR, --frames N)");
 				}
 			}

@@ -16,11 +16,55 @@ namespace Host {
 			return root;
 		}
 
-		/// <summary>The menu's data on the object: the data manager with the main and sub categories, the synthetic
-		/// categories and the projects (titles and keywords per language), a search with an index per language
-		/// (made and serialized at its start, as the editor would), the Menu3DManager settings and a wall of four
-		/// rows over the synthetic categories, laid out at its first update.</summary>
+		/// <summary>The menu on the object: its data, a search with an index per language (made and serialized at its
+		/// start, as the editor would), the Menu3DManager settings, the RenderPlayerMenuControl that opens projects and a
+		/// wall of four rows over the synthetic categories, laid out and tiled at its first update (the editor's create
+		/// and createWall flags).</summary>
 		public static RenderPlayerMenuDataManager BuildMenu3D(GameObject menu, LitJson.JsonData json) {
+			RenderPlayerMenuDataManager manager = BuildMenu3DData(menu, json);
+			var search = Child(menu, "search").AddComponent<RenderPlayerMenuSearch>();
+			foreach (string lang in manager.source.languages) {
+				var index = Child(search.gameObject, "searchData_" + lang).AddComponent<RenderPlayerMenuSearchData>();
+				index.languageId = lang;
+				index.createSearchData = true;
+				index.serialize = true;
+				search.languageData = search.languageData.AddArrays(new[] { index });
+			}
+			var menu3D = menu.AddComponent<Menu3DManager>();
+			menu3D.data.settings.excludedScenes = Strings(json["settings"]["excludedScenes"]);
+			menu3D.data.settings.elementDummy = Child(menu, "elementDummy").AddComponent<RenderPlayerMenuData>();
+			menu3D.data.settings.projectDummy = Child(menu, "projectDummy").AddComponent<RenderPlayerMenuProjectData>();
+			menu.AddComponent<RenderPlayerMenuControl>();
+			var wall = Child(menu, "wall").AddComponent<Menu3DWall>();
+			wall.rows = new GameObject[4];
+			for (int i = 0; i < wall.rows.Length; i++) {
+				wall.rows[i] = Child(wall.gameObject, "row" + i);
+				wall.rows[i].transform.localPosition = new Vector3(0, (1.5f - i) * 2, 0);
+			}
+			wall.projectTile = Tile<Menu3DProject>("projectTile");
+			wall.categoryTile = Tile<Menu3DCategory>("categoryTile");
+			wall.sceneData.syntheticCategories = manager.syntheticCategories;
+			wall.sceneData.minimumSceneCount = 3;
+			wall.sceneData.create = true;
+			wall.sceneData.createWall = true;
+			return manager;
+		}
+
+		/// <summary>A tile prefab: a thin box with a renderer, a collider and the tile's script.</summary>
+		private static GameObject Tile<T>(string name) where T : Menu3DTile {
+			return EngineLoop.BuildPrefab(() => {
+				var tile = new GameObject(name);
+				tile.transform.localScale = new Vector3(1.8f, 1.8f, 0.1f);
+				tile.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
+				tile.AddComponent<BoxCollider>();
+				tile.AddComponent<T>();
+				return tile;
+			});
+		}
+
+		/// <summary>The menu's data on the object: the data manager with the main and sub categories, the synthetic
+		/// categories and the projects (titles and keywords per language).</summary>
+		public static RenderPlayerMenuDataManager BuildMenu3DData(GameObject menu, LitJson.JsonData json) {
 			var manager = menu.AddComponent<RenderPlayerMenuDataManager>();
 			manager.source.languages = Strings(json["languages"]);
 			var mains = new System.Collections.Generic.List<RenderPlayerMenuMainCategoryData>();
@@ -66,23 +110,31 @@ namespace Host {
 				project.mainSyntheticCategory.AddProject(project);
 				manager.projects = manager.projects.AddArrays(new[] { project });
 			}
-			var search = Child(menu, "search").AddComponent<RenderPlayerMenuSearch>();
-			foreach (string lang in manager.source.languages) {
-				var index = Child(search.gameObject, "searchData_" + lang).AddComponent<RenderPlayerMenuSearchData>();
-				index.languageId = lang;
-				index.createSearchData = true;
-				index.serialize = true;
-				search.languageData = search.languageData.AddArrays(new[] { index });
-			}
-			var menu3D = menu.AddComponent<Menu3DManager>();
-			menu3D.data.settings.excludedScenes = Strings(json["settings"]["excludedScenes"]);
-			menu3D.data.settings.elementDummy = Child(menu, "elementDummy").AddComponent<RenderPlayerMenuData>();
-			menu3D.data.settings.projectDummy = Child(menu, "projectDummy").AddComponent<RenderPlayerMenuProjectData>();
-			var wall = Child(menu, "wall").AddComponent<Menu3DWall>();
-			wall.rows = new GameObject[] { Child(wall.gameObject, "row0"), Child(wall.gameObject, "row1"), Child(wall.gameObject, "row2"), Child(wall.gameObject, "row3") };
-			wall.sceneData.syntheticCategories = manager.syntheticCategories;
-			wall.sceneData.create = true;
 			return manager;
+		}
+
+		/// <summary>The loading screen's category logos: the logo image, a placeholder sprite per category type and the
+		/// project-to-category table that RenderPlayerMenuProjectLogoManager writes from the 3D menu's data (the menu
+		/// project's menu3d.json), as the editor saved them with the loading screen.</summary>
+		public static void BuildLoadingLogos(GameObject screen, RenderPlayerLoadingProgressData data) {
+			data.logoImage = Child(screen, "Logo").AddComponent<UnityEngine.UI.Image>();
+			foreach (RenderPlayerMenuSyntheticCategoryType type in Enum.GetValues(typeof(RenderPlayerMenuSyntheticCategoryType))) {
+				if (type == RenderPlayerMenuSyntheticCategoryType.None) continue;
+				var logo = new RenderPlayerLoadingProgressLogoData();
+				logo.categoryType = type;
+				logo.sprite = new Sprite();
+				logo.sprite.name = "logo_" + type;
+				data.logos = data.logos.AddArrays(new[] { logo });
+			}
+			data.logoData = ScriptableObject.CreateInstance<SerializableRenderPlayerMenuProjectLogoData>();
+			string file = Path.Combine(options.serverDir, "projects", "MOZ", "tool", "3dmenu", "menu3d.json");
+			EngineLoop.BuildPrefab(() => {
+				GameObject menu = new GameObject("menu3DLogoManager");
+				var logoManager = menu.AddComponent<RenderPlayerMenuProjectLogoManager>();
+				logoManager.renderPlayerMenuDataManager = BuildMenu3DData(menu, LitJson.JsonMapper.ToObject(File.ReadAllText(file)));
+				data.logoData.projectData = logoManager.GetProjectData();
+				return menu;
+			});
 		}
 
 		private static string[] Strings(LitJson.JsonData list) {

@@ -129,6 +129,7 @@ namespace Host {
 			player.externalCommunication = external;
 			player.bundleLoadFailedDisplay = failedDisplay;
 			player.startupHelpPrefab = (GameObject)Resources.Load("StartupHelp");
+			player.returnToMenu3D = o.returnToMenu3D;
 			root.SetActive(true);
 			return player;
 		}
@@ -246,6 +247,7 @@ namespace Host {
 			var loaderObject = screen.AddComponent<LoaderObject>();
 			var data = screen.AddComponent<RenderPlayerLoadingProgressData>();
 			data.progressBarImage = screen.AddComponent<UnityEngine.UI.Image>();
+			BuildLoadingLogos(screen, data);
 			GameObject camera = Child(screen, kConstants.LOADER_CAMERA_OBJECT);
 			camera.AddComponent<Camera>();
 			loaderObject.cameraControl = camera.AddComponent<kCameraFixed>();

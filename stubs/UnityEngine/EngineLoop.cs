@@ -64,7 +64,7 @@ namespace UnityEngine {
 			}
 		}
 
-		/// <summary>Clears the whole world: objects (no callbacks), time, input, PlayerPrefs cache, GUI record, queues.</summary>
+		/// <summary>Clears the whole world: objects (no callbacks), time, input, PlayerPrefs and Resources caches, GUI record, queues.</summary>
 		public static void Reset() {
 			foreach (GameObject go in gameObjects) go.m_Destroyed = true;
 			foreach (Component c in components) c.m_Destroyed = true;
@@ -77,6 +77,7 @@ namespace UnityEngine {
 			Time.Reset();
 			Input.Reset();
 			PlayerPrefs.ResetCache();
+			Resources.ResetCache();
 			Application.Reset();
 			Random.Reset();
 			GUI.drawn.Clear();

@@ -63,6 +63,9 @@ namespace UnityEngine {
 			return current;
 		}
 
+		/// Forgets the loaded assets (a new world loads them again).
+		internal static void ResetCache() { loaded.Clear(); }
+
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 
 		/// The asset at the path (no extension) of the type; null when there is none.
