@@ -231,9 +231,8 @@ namespace Tests {
 			player.returnToMenu3D = true;
 			var calls = LoadFromMenu("3dmenu");
 			World.Until(() => calls.Contains("OnReady"));
-			var control = new GameObject("control").AddComponent<RenderPlayerMenuControl>();
 			calls.Clear();
-			control.Open3D("MOZ", "tool", "sample");
+			MenuTests.ClickTile("sample");
 			World.Until(() => calls.Contains("OnReady"));
 			calls.Clear();
 			Host.Program.Run("key Escape");

@@ -10,19 +10,29 @@ namespace Tests {
 	/// launcher behaviours: startup help, internal skins, platform behaviour, ambient light, full-screen texture (J14-J16).</summary>
 	public class MenuTests {
 
+		/// <summary>The 3D-menu project opened from the server menu, as a user opens it, and started.</summary>
 		static RenderPlayerMenuDataManager Menu() {
-			World.Fresh();
-			var root = new GameObject("menu");
-			root.SetActive(false);
-			var json = LitJson.JsonMapper.ToObject(File.ReadAllText(Path.Combine(World.Server, "projects", "MOZ", "tool", "3dmenu", "menu3d.json")));
-			var menu = Host.Scenes.BuildMenu3D(root, json);
-			root.SetActive(true);
-			World.Frames(3);
-			return menu;
+			LauncherTests.Launcher();
+			var calls = World.Calls();
+			World.Click("MOZ");
+			World.Click("tool");
+			World.Click("3dmenu");
+			World.Until(() => calls.Contains("OnReady"));
+			return (RenderPlayerMenuDataManager)UnityEngine.Object.FindObjectOfType(typeof(RenderPlayerMenuDataManager));
 		}
 
-		static string Visible(RenderPlayerMenuDataManager menu) {
-			return string.Join(" ", menu.projects.Where(p => p.IsVisible()).Select(p => p.id));
+		static Menu3DProject Tile(string projectId) {
+			return UnityEngine.Object.FindObjectsOfType<Menu3DProject>().Single(t => t.project.id == projectId);
+		}
+
+		/// <summary>Clicks the centre of a project's tile on the wall, where the main camera shows it.</summary>
+		public static void ClickTile(string projectId) {
+			Vector3 p = Camera.main.WorldToScreenPoint(Tile(projectId).transform.position);
+			Host.Program.Run(FormattableString.Invariant($"clickat {p.x} {Screen.height - p.y}"));
+		}
+
+		static bool Shown(string title) {
+			return World.Screen().Contains("[label] " + title + " @");
 		}
 
 		[Fact]
@@ -41,25 +51,43 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void ASearchPermitsTheMatchingProjectsDeniesTheRestAndAnEmptyOneShowsAll() {
+		public void ASearchLeavesTheMatchingTilesAShortOrUnknownWordAllAndALanguageChangeSearchesInThatLanguage() {
 			var menu = Menu();
-			var search = menu.GetComponentInChildren<RenderPlayerMenuSearch>();
-			search.keyword = "PIRA";
-			World.Frames(1);
-			Assert.Equal("piramisok", string.Join(" ", menu.projects.Where(p => p.filterState == RenderPlayerMenuProjectDataFilterState.Permitted).Select(p => p.id)));
-			Assert.Equal("piramisok", Visible(menu));
+			Host.Program.Run("send search Search PIRA");
+			Assert.True(Shown("Egyiptomi piramisok"));
+			Assert.False(Shown("Mintaprojekt"));
 			Assert.False(menu.GetSubCategory("BIO", "allat").visible);
-			search.keyword = "athén templom";
-			World.Frames(1);
-			Assert.Equal("akropolisz", Visible(menu));
-			search.keyword = "";
-			World.Frames(1);
-			Assert.All(menu.projects, p => Assert.Equal(RenderPlayerMenuProjectDataFilterState.None, p.filterState));
+			Host.Program.Run("send search Search athén templom");
+			Assert.Equal("akropolisz", string.Join(" ", menu.projects.Where(p => p.IsVisible()).Select(p => p.id)));
+			Host.Program.Run("send search Search p");
+			Assert.True(Shown("Mintaprojekt") && Shown("Egyiptomi piramisok"));
+			Host.Program.Run("send search Search xyz");
+			Assert.True(Shown("Mintaprojekt") && Shown("Egyiptomi piramisok"));
 			Assert.True(menu.GetSubCategory("BIO", "allat").visible);
+			Host.Program.Run("send RENDERPLAYER_MANAGER ExecuteValdatroBookRequest {\"SetLanguage\":{\"id\":\"en\"}}");
+			World.Until(() => Shown("Sample project"));
+			Host.Program.Run("send search Search pyramid");
+			Assert.True(Shown("Egyptian pyramids"));
+			Assert.False(Shown("Sample project"));
 		}
 
 		[Fact]
-		public void TheCategoryTableSetsTheSyntheticCategoriesWritesItsHtmlAndTheLoadingLogoFollowsIt() {
+		public void ATileShowsItsProjectsTitleInTheCurrentLanguageAndItsImageAndAClickOpensTheProjectUnderItsCategoryLogo() {
+			Menu();
+			Assert.True(Shown("Mintaprojekt") && Shown("Technika"));
+			Assert.False(Shown("Vízimalom"));
+			Assert.Equal("sample", Tile("sample").GetComponent<Renderer>().material.mainTexture.name);
+			Host.Program.Run("send RENDERPLAYER_MANAGER ExecuteValdatroBookRequest {\"SetLanguage\":{\"id\":\"en\"}}");
+			World.Until(() => Shown("Sample project") && Shown("Technology"));
+			var calls = World.Calls();
+			ClickTile("sample");
+			World.Until(() => World.Screen().Contains("[image] logo_Technology"), 30);
+			World.Until(() => calls.Contains("OnReady"));
+			Assert.StartsWith("sample", k.service.name);
+		}
+
+		[Fact]
+		public void TheCategoryTableSetsTheSyntheticCategoriesWritesItsHtmlAndTheLoadingScreenShowsTheProjectsLogo() {
 			var menu = Menu();
 			var logos = menu.gameObject.AddComponent<RenderPlayerMenuProjectLogoManager>();
 			logos.renderPlayerMenuDataManager = menu;
@@ -72,19 +100,10 @@ namespace Tests {
 			Assert.Same(menu.GetSyntheticCategory("okor"), menu.GetProject("piramisok").mainSyntheticCategory);
 			Assert.Contains("piramisok", File.ReadAllText(Path.Combine(Application.persistentDataPath, "categoryTable.html")));
 
-			var data = ScriptableObject.CreateInstance<SerializableRenderPlayerMenuProjectLogoData>();
-			logos.categoryData = logos.categoryData.Where(c => c.mainCategory && c.subCategory).ToArray();
-			data.Setup(logos);
-			var screen = new GameObject("loading").AddComponent<RenderPlayerLoadingProgressData>();
-			screen.logoImage = screen.gameObject.AddComponent<UnityEngine.UI.Image>();
-			screen.logoData = data;
-			var okor = new RenderPlayerLoadingProgressLogoData();
-			okor.categoryType = RenderPlayerMenuSyntheticCategoryType.AntiqueHistory;
-			okor.sprite = new Sprite();
-			screen.logos = new[] { okor };
+			var screen = Host.Scenes.BuildLoadingScreen().GetComponent<RenderPlayerLoadingProgressData>();
 			screen.SetupLogo("TOR", "okor", "colosseum");
-			Assert.Same(okor.sprite, screen.logoImage.sprite);
-			screen.SetupLogo("BIO", "allat", "hazimacska");
+			Assert.Equal("logo_AntiqueHistory", screen.logoImage.sprite.name);
+			screen.SetupLogo("MOZ", "tool", "3dmenu");
 			Assert.False(screen.logoImage.enabled);
 		}
 
@@ -98,12 +117,18 @@ namespace Tests {
 			wall.sceneData.minimumSceneCount = 1;
 			wall.sceneData.fullColumnCount = 2;
 			wall.sceneData.create = true;
-			World.Frames(1);
+			wall.sceneData.createWall = true;
+			World.Frames(2);
 			var row = wall.sceneData.dataRow;
 			Assert.Equal(new[] { "project_triremis", "synthetic_okor", "project_piramisok" }, row.Take(3).Select(d => d.name));
 			Assert.DoesNotContain(row, d => d.name == "project_colosseum");
 			Assert.Contains(row, d => d.name == "project_akropolisz");
 			Assert.Same(wall.GetManager().data.settings.projectDummy, row.Last());
+			Assert.Equal(new[] { "synthetic_okor", "projectDummy" }, wall.rows[1].GetComponentsInChildren<Menu3DTile>().Select(t => t.name));
+			Assert.NotNull(wall.rows[1].GetComponentInChildren<Menu3DCategory>().GetComponent<Collider>());
+			wall.sceneData.emptyReferences = true;
+			World.Frames(1);
+			Assert.Empty(wall.GetComponentsInChildren<Menu3DTile>());
 		}
 
 		[Fact]
