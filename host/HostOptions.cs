@@ -18,6 +18,7 @@ namespace Host {
 		/// <summary>The device reports a gyroscope, as a phone does.</summary>
 		public bool gyroscope;
 		public int startFrames = 30;
+		public bool returnToMenu3D;
 
 		public static HostOptions Parse(string[] args) {
 			var o = new HostOptions();
@@ -31,7 +32,8 @@ namespace Host {
 					case "--data": o.dataDir = Path.GetFullPath(next); i++; break;
 					case "--frames": o.startFrames = int.Parse(next); i++; break;
 					case "--gyroscope": o.gyroscope = true; break;
-					default: throw new ArgumentException("unknown option " + args[i] + " (--service DIR, --mode MODE, --platform NAME, --server DIR, --data DIR, --frames N, --gyroscope)");
+					case "--return-to-menu3d": o.returnToMenu3D = true; break;
+					default: throw new ArgumentException("unknown option " + args[i] + " (--service DIR, --mode MODE, --platform NAME, --server DIR, --data DIR, --frames N, --gyroscope, --return-to-menu3d)");
 				}
 			}
 			if (o.serverDir == null) o.serverDir = FindServer();
