@@ -119,6 +119,7 @@ namespace Host {
 
 			var player = SceneChild(scene, "Animation Player").AddComponent<kAnimationPlayer>();
 			player.Reset();
+			player.depth = kConstants.GUI_DEPTH_PAGE + 1; // behind the pages, which reach under its right end on a 1024 px screen
 			var intro = new AnimationListItem { id = "intro", endTime = 40, animations = new[] { animation }, sounds = new[] { narration } };
 			var parts = new AnimationListItem { id = "parts", startTime = 40, endTime = 70, animations = new[] { animation } };
 			player.items = new[] { intro, parts };

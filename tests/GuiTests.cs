@@ -335,7 +335,7 @@ namespace Tests {
 			Assert.False(kGlobals.anaglyph);
 			World.Click("Nincs");
 			Assert.False(kGlobals.split || kGlobals.anaglyph);
-			Rect slider = GUI.drawn.First(d => d.kind == "slider" && d.rect.y > At("Kontraszt").y).rect;
+			Rect slider = GUI.drawn.First(d => d.kind == "slider" && d.rect.y > At("Kontraszt").y && d.rect.width > 300).rect;
 			Host.Gestures.Click(new Vector2(slider.xMax - 1, slider.center.y));
 			Assert.Equal(1.5f, k.contrast.contrast, 2);
 			World.Click("Alacsony");

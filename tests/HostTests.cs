@@ -71,6 +71,7 @@ namespace Tests {
 			Rect slider = GUI.drawn.Single(d => d.kind == "slider" && d.rect.width > 300).rect;
 			Host.Program.Run(string.Format(CultureInfo.InvariantCulture, "drag 700 600 900 {0}", slider.center.y));
 			Assert.Equal(1f, kGlobals.contrast);
+			slider = GUI.drawn.Single(d => d.kind == "slider" && d.rect.width > 300).rect; // that drag scrolled the page
 			Host.Program.Run(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} 900 {1}", slider.center.x, slider.center.y));
 			Assert.True(kGlobals.contrast > 1.2f);
 		}

@@ -111,7 +111,7 @@ namespace Tests {
 		public void ADraggedVolumeIsSentToTheBookAppOnceTheMouseIsReleased() {
 			Ready(out var calls);
 			calls.Clear();
-			Rect slider = GUI.drawn.Find(d => d.kind == "slider").rect;
+			Rect slider = GUI.drawn.Find(d => d.kind == "slider" && d.rect.y < kScreen.rect.top).rect;
 			Host.Program.Run(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {2} {1}", slider.x + 2, slider.center.y, slider.x + 42));
 			World.Frames(2);
 			Assert.Equal(0.42f, kGlobals.volume, 3);
@@ -175,7 +175,7 @@ namespace Tests {
 			Assert.Contains("OnExecuteMenu3D()", calls);
 		}
 
-		// J18: a skin the build lacks, chosen on the settings page (the page scrolled to it, the mouse brought to its row)
+		// J18: a skin the build lacks, chosen on the settings page (the page scrolled to it)
 		[Fact]
 		public void ASkinThatIsNotInstalledKeepsTheOldOneAndBringsTheBarsBack() {
 			Ready(out var calls);
@@ -183,7 +183,6 @@ namespace Tests {
 			World.Frames(40);
 			Host.Program.Run("drag 800 690 800 600");
 			World.Frames(30);
-			Host.Gestures.Click(new Vector2(Screen.width - 4, Host.Program.FindControl("dark").y));
 			World.Click("dark");
 			World.Frames(90);
 			Assert.Contains("OnUpdateDbinitData(settings, skin, dark)", calls);
