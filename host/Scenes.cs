@@ -43,6 +43,7 @@ namespace Host {
 				string name = "sample_langnarr_" + lang;
 				PrefabRegistry.Register(name, () => { var go = new GameObject(name); BundleData(go, LoadedBundle(name)); return go; });
 			}
+			RegisterAbc();
 		}
 
 		/// <summary>A main bundle's service scene: its data source reads (as internal data) the files of the main
@@ -51,6 +52,7 @@ namespace Host {
 			GameObject root = BuildServiceScene(bundleID);
 			GameObject data = root.transform.Find(kConstants.MAIN_DATA).gameObject;
 			data.GetComponent<kDataSource>().internalFiles = BundleData(data, LoadedBundle(bundleID + kConstants.BUNDLE_LANGTEXT), LoadedBundle(bundleID));
+			BuildGames(root, bundleID);
 			return root;
 		}
 
@@ -231,6 +233,7 @@ namespace Host {
 			var source = root.transform.Find(kConstants.MAIN_DATA).GetComponent<kDataSource>();
 			source.baseUrl = "file://" + baseDir.Replace('\\', '/') + "/";
 			source.projectPath = Path.GetRelativePath(baseDir, projectDir).Replace('\\', '/');
+			BuildGames(root, Path.GetFileName(projectDir));
 			return root.GetComponent<kService>();
 		}
 

@@ -333,6 +333,8 @@ public class Logic : MonoBehaviour
         {
             Debug.LogWarning("(" + this.GetType() + ") XML children count is 0 in #" + xmlChildIndex);
         }
+
+        if (logicControl && logicControl.windowQuiz) logicControl.windowQuiz.SetBoardGameQuizItems(quizItems);
     }
 
     /// <summary>
@@ -697,6 +699,11 @@ public class Logic : MonoBehaviour
 
         // Marks the served entry in its display name; UpdateName rebuilds the name later.
         if (currentQuestionData != null) currentQuestionData.name += " <<";
+    }
+    public virtual QuizItem GetCurrentQuizItem()
+    {
+        int index = allNodes != null ? Array.IndexOf(allNodes.children, currentNode) : -1;
+        return index > -1 && index < quizItems.Length ? quizItems[index] : null;
     }
     public virtual LogicQuestionData[] GetRandomQuestions()
     {

@@ -15,5 +15,6 @@ public class LogicAlakzatokKirakasa : Logic {
 	public virtual void FloorClick(GameObject floor) {
 		lastClickedFloor = floor;
 		selectedShape = null;
+		Debug.Log("FloorClick " + floor.name);
 	}
 }

@@ -2,9 +2,11 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Runs a quiz logic: enters it once the language data is loaded, keeps the scores, and after each rated
-/// answer continues with the next question (after autoContinueDelay) or ends the round, showing the
-/// evaluation in the quiz window. The evaluation's restart event starts a new round.
+/// Runs a quiz logic: enters it when the service is ready (OnReady, after the receivers before it in
+/// the scene have set their logics up), shows each question of a quiz logic in the quiz window, keeps
+/// the scores, and after each rated answer continues with the next question (after autoContinueDelay,
+/// or at the window's Next) or ends the round, showing the evaluation in the quiz window. The
+/// evaluation's restart event starts a new round.
 /// </summary>
 [Serializable]
 [AddComponentMenu("Accessories/Logic/Logic Control")]
@@ -40,8 +42,11 @@ public class LogicControl : MonoBehaviour {
 		if (logic) logic.ResetLogicAtStart();
 	}
 
+	public virtual void OnReady() {
+		if (enterOnStart && !entered && logic && kData.language.dataXML != null) DoEnterLogic(true);
+	}
+
 	public virtual void Update() {
-		if (enterOnStart && !entered && logic && kData.language != null && kData.language.dataXML != null) DoEnterLogic(true);
 		if (autoContinuePending && Time.time >= autoContinueTime) ImmediateAutoContinue();
 	}
 
@@ -51,6 +56,21 @@ public class LogicControl : MonoBehaviour {
 		autoContinuePending = false;
 		if (needReset) ResetScores();
 		if (logic) logic.DoEnterLogic(needReset);
+		ShowQuestion();
+	}
+
+	/// <summary>
+	/// A quiz question (one with answers) of the logic goes into the quiz window with the scores.
+	/// </summary>
+	public virtual void ShowQuestion() {
+		QuizItem item = logic ? logic.GetCurrentQuizItem() : null;
+		if (!windowQuiz || item == null || item.answers.Length == 0) return;
+		windowQuiz.SetQuestion(item.question);
+		windowQuiz.SetAnswers(item.answers);
+		windowQuiz.SetCorrectAnswer(logic.TryParseInt(item.correctAnswer));
+		windowQuiz.SetScores(scores.scoreRight, scores.scoreWrong, scores.current, scores.maxQuestion);
+		windowQuiz.SetButtonState(QuizButtonState.None);
+		windowQuiz.Show();
 	}
 
 	/// <summary>
@@ -75,7 +95,16 @@ public class LogicControl : MonoBehaviour {
 
 	public virtual void ImmediateAutoContinue() {
 		autoContinuePending = false;
-		if (logic && !finished) logic.DoContinueLogic();
+		if (!logic || finished) return;
+		logic.DoContinueLogic();
+		ShowQuestion();
+	}
+
+	/// <summary>
+	/// The quiz window's Next goes on at once.
+	/// </summary>
+	public virtual void OnQuizNextClicked() {
+		if (autoContinuePending) ImmediateAutoContinue();
 	}
 
 	/// <summary>

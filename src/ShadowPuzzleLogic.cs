@@ -3,10 +3,10 @@ using UnityEngine;
 
 /// <summary>
 /// Logic of the shadow puzzle: hands itself to the pieces, picks a piece of the game layer with a
-/// press and moves it (SetDesiredPoistion) on the horizontal plane at its height while the button
-/// is held; the pieces snap onto the surfaces of the current layout themselves. CheckInPlace marks
+/// press through its camera (while that is the current one) and moves it (SetDesiredPoistion) on the
+/// horizontal plane at its height while the button is held; the pieces snap onto the surfaces of the current layout themselves. CheckInPlace marks
 /// the pieces standing at their layout place (a same-named piece of the layout) and tells whether
-/// the layout is solved. Rigidbody states are copied from the reference bodies.
+/// the layout is solved (logged). Rigidbody states are copied from the reference bodies.
 /// </summary>
 [Serializable]
 [AddComponentMenu("Accessories/Shadow Puzzle/Logic")]
@@ -50,7 +50,7 @@ public class ShadowPuzzleLogic : MonoBehaviour {
 	}
 
 	public virtual void Update() {
-		if (!gameCamera) return;
+		if (!gameCamera || k.cameraManager.GetCurrentCamera() != gameCamera) return;
 		Vector2 mouse = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
 		Ray ray = gameCamera.camera.ScreenPointToRay(Input.mousePosition);
 
@@ -126,6 +126,7 @@ public class ShadowPuzzleLogic : MonoBehaviour {
 			}
 		}
 		solved = targetCount > 0 && inPlaceCount == targetCount;
+		if (solved) Debug.Log(name + ": solved");
 	}
 }
 

@@ -349,6 +349,13 @@ public class WindowQuiz : kWindow {
 		return boardGameQuizItems;
 	}
 
+	/// <summary>
+	/// The quiz logic's questions, which the board game and its export take.
+	/// </summary>
+	public virtual void SetBoardGameQuizItems(QuizItem[] items) {
+		boardGameQuizItems = items;
+	}
+
 	// Picture and sound (the alphabet window)
 
 	public virtual void GetAllExternalAudio() {

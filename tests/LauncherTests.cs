@@ -48,7 +48,7 @@ namespace Tests {
 			Assert.Equal(new[] { "MOZ" }, Items(player));
 			World.Click("MOZ");
 			World.Click("tool");
-			Assert.Equal(new[] { "sample", "3dmenu" }, Items(player));
+			Assert.Equal(new[] { "sample", "abc", "3dmenu" }, Items(player));
 			World.Frames(3);
 			Assert.All(player.menuList, i => Assert.NotNull(i.picture));
 			World.Click("Vissza");
@@ -68,7 +68,7 @@ namespace Tests {
 			World.Click("MOZ");
 			World.Click("tool");
 			World.Click("Rendezés");
-			Assert.Equal(new[] { "3dmenu", "sample" }, Items(player));
+			Assert.Equal(new[] { "3dmenu", "abc", "sample" }, Items(player));
 			Host.Program.Run("clickat 307 81");
 			Host.Program.Run("type s");
 			Assert.Equal(new[] { "sample" }, Items(player));

@@ -52,9 +52,10 @@ namespace Tests {
 			var topCamera = World.AddCamera<kCameraFixed>(service.gameObject, "Top Camera", Vector3.zero);
 			World.Frames(1);
 			Assert.Equal(1, manager.cameraIndex);
-			Send(service, "OverrideOriginalCamera", "2");
+			string top = Array.IndexOf(manager.cameras, topCamera).ToString();
+			Send(service, "OverrideOriginalCamera", top);
 			World.Until(() => calls.Contains("OnReady()"));
-			Assert.Equal(2, manager.cameraIndex);
+			Assert.Equal(top, manager.cameraIndex.ToString());
 			Assert.Same(topCamera, service.GetOriginalCamera());
 		}
 

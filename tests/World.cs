@@ -85,10 +85,11 @@ namespace Tests {
 			return calls;
 		}
 
-		/// <summary>The sample project started alone in a fresh world, as the host's --service runs it, and settled.</summary>
-		public static kService Ready(Action<GameObject> before = null) {
+		/// <summary>The sample project (or another of the server's projects) started alone in a fresh world, as the host's --service
+		/// runs it, and settled.</summary>
+		public static kService Ready(Action<GameObject> before = null, string project = "sample") {
 			Fresh();
-			Start(Sample, before);
+			Start(Path.Combine(Server, "projects", project), before);
 			Frames(5);
 			return k.service;
 		}

@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine's legacy animation: Animation, AnimationState, AnimationClip and their
-// enums. Nothing is moved: clips keep their length and settings; the states' time advances every frame
+// enums. Clips keep their length and settings; the states' time advances every frame
 // (Time.deltaTime times speed) and follows the wrap mode. Curves on script fields are applied (the engine
-// animates a script's serialized fields; a bool is true where its curve is not 0).
+// animates a script's serialized fields; a bool is true where its curve is not 0), and so are curves on a
+// Transform's localPosition.x/y/z.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,15 +22,21 @@ namespace UnityEngine {
 			string key = relativePath + "/" + (type != null ? type.Name : "") + "/" + propertyName;
 			if (curve == null) { curves.Remove(key); return; }
 			curves[key] = curve;
-			if (type != null && typeof(MonoBehaviour).IsAssignableFrom(type)) fieldCurves[key] = new KeyValuePair<string, Type>(relativePath, type);
+			if (type != null && (typeof(MonoBehaviour).IsAssignableFrom(type) || type == typeof(Transform))) fieldCurves[key] = new KeyValuePair<string, Type>(relativePath, type);
 		}
 
 		readonly Dictionary<string, KeyValuePair<string, Type>> fieldCurves = new Dictionary<string, KeyValuePair<string, Type>>();
 
-		/// Sets the script fields that the clip's curves animate, on the object and the children the paths name.
+		/// Sets the script fields and local positions that the clip's curves animate, on the object and the children the paths name.
 		internal void ApplyFieldCurves(GameObject root, float time) {
 			foreach (KeyValuePair<string, KeyValuePair<string, Type>> f in fieldCurves) {
 				Transform t = string.IsNullOrEmpty(f.Value.Key) ? root.transform : root.transform.Find(f.Value.Key);
+				if (t != null && f.Value.Value == typeof(Transform)) {
+					Vector3 p = t.localPosition;
+					p["xyz".IndexOf(f.Key[f.Key.Length - 1])] = curves[f.Key].Evaluate(time);
+					t.localPosition = p;
+					continue;
+				}
 				Component c = t != null ? t.GetComponent(f.Value.Value) : null;
 				System.Reflection.FieldInfo field = c != null ? f.Value.Value.GetField(f.Key.Substring(f.Key.LastIndexOf('/') + 1)) : null;
 				if (field == null) continue;

@@ -2,7 +2,7 @@
 // reflection, whatever their visibility), coroutines, the GUI pass, the destroy queue and level loading.
 //
 // RunFrame(): Time advances 1/30 s * timeScale; pending Awake/OnEnable; Start; FixedUpdate (once, fixedDeltaTime = the
-// frame step); OnMouse* messages (a ray through Input.mousePosition of Camera.main against the colliders); Update;
+// frame step) and the physics step; OnMouse* messages (a ray through Input.mousePosition of Camera.main against the colliders); Update;
 // coroutines;
 // LateUpdate; GUI pass (each pending input Event, then one Repaint; OnGUIs ordered by GUI.depth); WaitForEndOfFrame coroutines; destroy queue;
 // level loads; per-frame input reset. Outside play mode (Application.isPlaying false) only [ExecuteInEditMode] scripts run.
@@ -50,6 +50,7 @@ namespace UnityEngine {
 				FlushPending();
 				StartPass();
 				if (Time.timeScale > 0f) CallPass("FixedUpdate");
+				if (Time.timeScale > 0f) Physics.Simulate(Time.fixedDeltaTime);
 				MousePass();
 				CallPass("Update");
 				CoroutinePass(false);
@@ -458,6 +459,13 @@ namespace UnityEngine {
 			if (ps.Length == 0) return null;
 			Type t = ps[0].ParameterType;
 			if (value == null) return new object[] { t.IsValueType ? Activator.CreateInstance(t) : null };
+			if (t.IsEnum && value is string) return new object[] { Enum.Parse(t, (string)value, true) };
+			// a lone value for a params array comes as its one item, as C# passes it
+			if (!t.IsInstanceOfType(value) && t.IsArray && ps[0].IsDefined(typeof(ParamArrayAttribute), false) && t.GetElementType().IsInstanceOfType(value)) {
+				Array items = Array.CreateInstance(t.GetElementType(), 1);
+				items.SetValue(value, 0);
+				return new object[] { items };
+			}
 			if (!t.IsInstanceOfType(value) && value is IConvertible && typeof(IConvertible).IsAssignableFrom(t)) {
 				try { value = Convert.ChangeType(value, t, System.Globalization.CultureInfo.InvariantCulture); } catch (Exception) { }
 			}

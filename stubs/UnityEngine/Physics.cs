@@ -1,7 +1,9 @@
 // Stand-in for UnityEngine's physics: Physics (ray casts), RaycastHit, the colliders, Rigidbody, Collision,
-// ContactPoint, CharacterController and their enums. No simulation runs: rays are tested against
-// the enabled colliders on active objects (boxes in the collider's own space), nearest first, with layer
-// masks; rigidbodies keep their values; a character controller moves its transform and looks for ground below.
+// ContactPoint, CharacterController and their enums. Rays are tested against the enabled colliders on
+// active objects (boxes in the collider's own space), nearest first, with layer masks; the physics step
+// moves each dynamic rigidbody by its velocity (forces, gravity, drag) and stops its fall on the collider
+// below it, nothing more (no collisions or rotation); a character controller moves its transform and
+// looks for ground below.
 using System;
 using System.Collections.Generic;
 
@@ -19,6 +21,12 @@ namespace UnityEngine {
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
 
 		public static bool raycastsHitTriggers = true;
+		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+
+		/// The physics step that follows the scripts' FixedUpdate.
+		internal static void Simulate(float dt) {
+			foreach (Object o in Object.FindObjectsOfType(typeof(Rigidbody))) ((Rigidbody)o).Step(dt);
+		}
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) {
 			List<RaycastHit> hits = Cast(origin, direction, distance, layerMask, null);
@@ -188,7 +196,7 @@ namespace UnityEngine {
 			}
 		}
 
-		/// The change of velocity that the force gives in one physics step (nothing moves the body here).
+		/// The change of velocity that the force gives in one physics step.
 		static Vector3 Change(Vector3 force, ForceMode mode, float mass) {
 			switch (mode) {
 				case ForceMode.Force: return force * (Time.fixedDeltaTime / mass);
@@ -201,6 +209,23 @@ namespace UnityEngine {
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) {
 			if (isKinematic) return;
 			velocity += Change(force, mode, mass);
+		}
+
+		/// One step of a dynamic body: gravity and drag change its velocity (frozen axes keep none), it moves by it, and a
+		/// fall stops on the first collider under the bottom of its own collider.
+		internal void Step(float dt) {
+			if (isKinematic) return;
+			if (useGravity) velocity += Physics.gravity * dt;
+			velocity *= Mathf.Clamp01(1f - drag * dt);
+			for (int i = 0; i < 3; i++) if (((int)constraints & (2 << i)) != 0) velocity[i] = 0f;
+			Vector3 move = velocity * dt;
+			Collider own = GetComponent<Collider>();
+			if (move.y < 0f && own != null) {
+				Bounds b = own.bounds;
+				List<RaycastHit> hits = Physics.Cast(new Vector3(b.center.x, b.min.y, b.center.z), Vector3.down, -move.y, Physics.DefaultRaycastLayers, own);
+				if (hits.Count > 0) { move.y = -hits[0].distance; velocity.y = 0f; }
+			}
+			transform.position += move;
 		}
 	}
 
