@@ -49,14 +49,12 @@ namespace Tests {
 			var calls = World.Record();
 			var service = Host.Scenes.BuildService(World.Sample);
 			var manager = service.transform.Find(kConstants.MAIN_CAMERA).GetComponent<kCameraManager>();
-			var topCamera = World.AddCamera<kCameraFixed>(service.gameObject, "Top Camera", Vector3.zero);
 			World.Frames(1);
 			Assert.Equal(1, manager.cameraIndex);
-			string top = Array.IndexOf(manager.cameras, topCamera).ToString();
-			Send(service, "OverrideOriginalCamera", top);
+			Send(service, "OverrideOriginalCamera", "2");
 			World.Until(() => calls.Contains("OnReady()"));
-			Assert.Equal(top, manager.cameraIndex.ToString());
-			Assert.Same(topCamera, service.GetOriginalCamera());
+			Assert.Equal(2, manager.cameraIndex);
+			Assert.Same(manager.cameras[2], service.GetOriginalCamera());
 		}
 
 		[Fact]

@@ -2,7 +2,7 @@
 // reflection, whatever their visibility), coroutines, the GUI pass, the destroy queue and level loading.
 //
 // RunFrame(): Time advances 1/30 s * timeScale; pending Awake/OnEnable; Start; FixedUpdate (once, fixedDeltaTime = the
-// frame step) and the physics step; OnMouse* messages (a ray through Input.mousePosition of Camera.main against the colliders); Update;
+// frame step); OnMouse* messages (a ray through Input.mousePosition of Camera.main against the colliders); Update;
 // coroutines;
 // LateUpdate; GUI pass (each pending input Event, then one Repaint; OnGUIs ordered by GUI.depth); WaitForEndOfFrame coroutines; destroy queue;
 // level loads; per-frame input reset. Outside play mode (Application.isPlaying false) only [ExecuteInEditMode] scripts run.
