@@ -203,22 +203,13 @@ namespace Host {
 			return logic;
 		}
 
-		/// <summary>The scene behaviours: "Views" fading between view A (item "viewA") and view B (item "viewB" in red); the animation
-		/// queue "Door" (its clip "open" moves it 2 units right, twice); the follower "marker" above the door; the "model" whose shared
+		/// <summary>The scene behaviours: the animation queue "Door" (its clip "open" moves it 2 units right, twice); "Views" fading
+		/// between view A (item "viewA") and view B (item "viewB" in red, the camera without layer 12, the door opening); the follower
+		/// "marker" above the door; the "model" whose shared
 		/// mesh gets white vertex colours, a footstep zone with its collider box "step"; the old scene text "label3d".</summary>
 		public static void BuildSceneBehaviours(GameObject root) {
 			GameObject viewA = Box("viewA", root, new Vector3(-7, 4, 3), Vector3.one, false, true);
 			GameObject viewB = Box("viewB", root, new Vector3(-5, 4, 3), Vector3.one, false, true);
-			var fader = Child(root, "Views").AddComponent<FadeObjects>();
-			fader.sceneCamera = MainCamera(root).camera;
-			fader.views = new[] {
-				new FadeViewData { name = "A", objects = new[] {
-					new FadeViewObjectData { items = new[] { viewA }, color = new Color(1, 1, 1, 1) },
-					new FadeViewObjectData { items = new[] { viewB }, color = new Color(1, 1, 1, 0) } } },
-				new FadeViewData { name = "B", objects = new[] {
-					new FadeViewObjectData { items = new[] { viewB }, color = new Color(1, 0, 0, 1), setRGB = true },
-					new FadeViewObjectData { items = new[] { viewA }, color = new Color(1, 1, 1, 0) } } } };
-
 			GameObject door = Box("Door", root, new Vector3(6, 3, 3), new Vector3(1, 2, 0.2f), true, true);
 			var open = new AnimationClip { name = "open", length = 1f };
 			open.SetCurve("", typeof(Transform), "localPosition.x", AnimationCurve.Linear(0, 6, 1, 8));
@@ -227,6 +218,17 @@ namespace Host {
 			animation.clip = open;
 			animation.playAutomatically = false;
 			door.AddComponent<AnimationQueue>().animationQueue = new[] { new AnimationQueueClass { animationClip = open, multiplier = 2 } };
+
+			var fader = Child(root, "Views").AddComponent<FadeObjects>();
+			fader.sceneCamera = MainCamera(root).camera;
+			fader.views = new[] {
+				new FadeViewData { name = "A", objects = new[] {
+					new FadeViewObjectData { items = new[] { viewA }, color = new Color(1, 1, 1, 1) },
+					new FadeViewObjectData { items = new[] { viewB }, color = new Color(1, 1, 1, 0) } } },
+				new FadeViewData { name = "B", cameraLayerMask = ~(1 << 12), objects = new[] {
+					new FadeViewObjectData { items = new[] { viewB }, color = new Color(1, 0, 0, 1), setRGB = true },
+					new FadeViewObjectData { items = new[] { viewA }, color = new Color(1, 1, 1, 0) } } } };
+			fader.views[1].changeAnim = new FadeViewChangeAnimData { animation = animation, clip = open, speed = 1f };
 			GameObject marker = Box("marker", root, new Vector3(6, 4.5f, 3), Vector3.one * 0.3f, false, true);
 			marker.AddComponent<FollowObject>().setPosition = new FollowObjectPositionClass { @object = door, offset = new Vector3(0, 1.5f, 0) };
 
@@ -243,11 +245,11 @@ namespace Host {
 
 		static readonly string[] AlphabetWords = { "ALMA", "TEA", "KERT" };
 
-		/// <summary>The alphabet word game: the letter objects, the language's game data "GameData" (words, their pictures' flags, the
-		/// restriction lists the editor builds) and its manager "GameDataManager" with the letter menu (the first language entry is
-		/// the menu), the drag-and-drop part "DragLogic" (hit plane, hierarchy, bounds, its alphabet control), the word logic
+		/// <summary>The alphabet word game: the letter objects, the Hungarian game data "GameData" (words, their pictures' flags, the
+		/// restriction lists the editor builds), the English "GameData en" (no words yet) and their manager "GameDataManager" with
+		/// the letter menu (the first language entry is the menu), the drag-and-drop part "DragLogic" (hit plane, hierarchy, bounds, its alphabet control), the word logic
 		/// "AlphabetLogic" (XML child 1) with its pool, trays and cube prototype and its control, the alphabet quiz window "WindowAbc"
-		/// with the word sounds "szavak_hu", and the language button "LangButton". The menu is entered when the service is ready.</summary>
+		/// with the word sounds "szavak_hu" and the pictures' names per language, and the language button "LangButton". The menu is entered when the service is ready.</summary>
 		public static LogicDragAndDropAlphabet BuildAlphabet(GameObject root) {
 			kCameraControl camera = MainCamera(root);
 			GameObject alphabet = Child(root, "Alphabet");
@@ -263,10 +265,12 @@ namespace Host {
 			data.orderScale = new float[7];
 			for (int i = 0; i < data.restrictionList.Length; i++)
 				data.restrictionList[i] = new GameDataAlphabetLetterRestrictionClass { letters = new GameObject[0], words = data.words, wordIndexes = Enumerable.Range(0, AlphabetWords.Length).ToArray() };
+			var english = Child(root, "GameData en").AddComponent<GameDataAlphabet>();
+			english.id = "en";
 			var manager = Child(root, "GameDataManager").AddComponent<GameDataManagerAlphabet>();
-			manager.gameData = new[] { data };
+			manager.gameData = new[] { data, english };
 			manager.langId = data.id;
-			manager.menus = new[] { menu };
+			manager.menus = new[] { menu, Child(alphabet, "menu_en") };
 			manager.menuText = Child(alphabet, "menuText").AddComponent<kText2D>();
 
 			GameObject plane = Box("HitPlane", alphabet, new Vector3(0, 0, 5), new Vector3(40, 0.01f, 40), true, true);
@@ -293,8 +297,11 @@ namespace Host {
 			GameObject alma = Child(sounds, "alma");
 			alma.AddComponent<AudioSource>();
 			alma.AddComponent<ExternalAudio>().fileName = "narration";
-			window.externalSzavak = new[] { sounds };
+			window.externalSzavak = new[] { sounds, Child(alphabet, "szavak_en") };
 			window.gameDataManager = manager;
+			window.psData = Child(alphabet, "pictures").AddComponent<PictureSoundDataAlphabet>();
+			string[] englishNames = { "apple", "tea", "garden" };
+			window.psData.noLangWords = data.words.Select((w, i) => new NoLangWordClassAlphabet { names = new[] { w.name, englishNames[i] } }).ToArray();
 
 			GameObject logicGo = Child(root, "AlphabetLogic");
 			var logic = logicGo.AddComponent<LogicDragAndDropAlphabet>();

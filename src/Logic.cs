@@ -700,8 +700,12 @@ public class Logic : MonoBehaviour
         // Marks the served entry in its display name; UpdateName rebuilds the name later.
         if (currentQuestionData != null) currentQuestionData.name += " <<";
     }
+    /// <summary>
+    /// The current question's item, from the items built anew (and handed on) from the current language's data.
+    /// </summary>
     public virtual QuizItem GetCurrentQuizItem()
     {
+        SendQuizItems(false);
         int index = allNodes != null ? Array.IndexOf(allNodes.children, currentNode) : -1;
         return index > -1 && index < quizItems.Length ? quizItems[index] : null;
     }

@@ -192,10 +192,11 @@ public class kCustomWindow : kAsset {
 
 	/// <summary>
 	/// A window that was not moved by the user follows its alignment, so it stays in place on a
-	/// screen resize; a moved window keeps its position.
+	/// screen resize; a moved window keeps its position (and takes its new size).
 	/// </summary>
 	public virtual void StickToScreen() {
 		if (!moved) AlignToScreen();
+		else UpdateWindowRect();
 	}
 
 	public virtual void SetMoved(bool _moved) {

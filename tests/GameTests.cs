@@ -215,11 +215,8 @@ namespace Tests {
 		public void TheAlphabetDataFollowsTheLanguageByIdAndTheMenuShowsTheWordCountOfTheHoveredLetters() {
 			var logic = Alphabet();
 			var manager = logic.gameDataManager;
-			var hu = manager.gameData[0];
-			var en = new GameObject("GameData en").AddComponent<GameDataAlphabet>(); en.id = "en";
-			var enMenu = new GameObject("menu_en");
-			manager.gameData = new[] { hu, en };
-			manager.menus = new[] { manager.menus[0], enMenu };
+			GameDataAlphabet hu = manager.gameData[0], en = manager.gameData[1];
+			var enMenu = manager.menus[1];
 			hu.restrictionList[6].words = hu.words.Take(2).ToArray();
 			Mouse(Screen(hu.order[1].transform.position));
 			World.Frames(2);
@@ -227,8 +224,7 @@ namespace Tests {
 			Assert.False(enMenu.activeSelf);
 			Assert.Equal("(2)", manager.menuText.text);
 			Assert.Equal(1.2f, hu.orderScale[6]);
-			var window = logic.windowQuizAlphabet; window.psData = new GameObject("pictures").AddComponent<PictureSoundDataAlphabet>();
-			window.psData.noLangWords = new[] { new NoLangWordClassAlphabet { names = new[] { "alma", "apple" } } };
+			var window = logic.windowQuizAlphabet;
 			Host.Program.Run("send LangButton SetLanguage en");
 			World.Until(() => manager.langId == "en");
 			World.Frames(1);

@@ -15,102 +15,71 @@ namespace Tests {
 			return go;
 		}
 
+		static GameObject Find(string name) { return GameObject.Find(name); }
+
 		[Fact]
 		public void FadingToAViewFadesTheOthersOutSwitchesTheMaskPlaysItsAnimationAndACameraChangeReappliesTheMask() {
-			World.Ready(root => World.AddCamera<kCameraFixed>(root, "Other", new Vector3(6, 2, -10)));
+			World.Ready();
 			var camera = k.cameraManager.GetCurrentCamera();
 			Assert.Equal("Main Camera", camera.name);
-			GameObject a = Item("a"), b = Item("b");
-			var door = new GameObject("door").AddComponent<Animation>();
-			var open = new AnimationClip { name = "open", length = 1f };
-			door.AddClip(open, "open");
-			var go = new GameObject("Views");
-			go.SetActive(false);
-			var fader = go.AddComponent<FadeObjects>();
-			fader.sceneCamera = camera.camera;
-			fader.views = new[] {
-				new FadeViewData { name = "A", cameraLayerMask = 1, objects = new[] {
-					new FadeViewObjectData { items = new[] { a }, color = new Color(1, 1, 1, 1) },
-					new FadeViewObjectData { items = new[] { b }, color = new Color(1, 1, 1, 0) } } },
-				new FadeViewData { name = "B", cameraLayerMask = 2, objects = new[] {
-					new FadeViewObjectData { items = new[] { b }, color = new Color(1, 0, 0, 1), setRGB = true },
-					new FadeViewObjectData { items = new[] { a }, color = new Color(1, 1, 1, 0) } } } };
-			fader.views[1].changeAnim = new FadeViewChangeAnimData { animation = door, clip = open, speed = 1f };
-			go.SetActive(true);
-			k.events.AddToReceivers(go, MessageSendingMethod.Send, false);
-			World.Frames(30);
-			Assert.Equal(1, camera.camera.cullingMask);
+			GameObject a = Find("viewA"), b = Find("viewB");
+			var door = Find("Door").GetComponent<Animation>();
+			Assert.Equal(-1, camera.camera.cullingMask);
 			Assert.True(a.renderer.enabled);
 			Assert.False(b.renderer.enabled);
-			fader.FadeView("B");
-			World.Frames(3);
-			Assert.Equal(1, camera.camera.cullingMask);
+			Host.Program.Run("send Views FadeView B");
+			World.Frames(2);
+			Assert.Equal(-1, camera.camera.cullingMask);
 			Assert.True(a.renderer.material.color.a < 1f);
 			World.Frames(30);
-			Assert.Equal(2, camera.camera.cullingMask);
+			Assert.Equal(~(1 << 12), camera.camera.cullingMask);
 			Assert.False(a.renderer.enabled);
 			Assert.True(b.renderer.enabled);
 			Color red = b.renderer.material.color;
 			Assert.True(red.r > 0.99f && red.g < 0.01f && red.a > 0.99f);
 			Assert.True(door.IsPlaying("open"));
 			Assert.Equal(1f, door["open"].speed);
-			fader.FadeView(new object[] { "A" });
+			Host.Program.Run("send Views FadeView A");
 			World.Frames(30);
-			Assert.Equal(1, camera.camera.cullingMask);
+			Assert.Equal(-1, camera.camera.cullingMask);
 			Assert.True(a.renderer.enabled && a.renderer.material.color.a > 0.99f);
 			Assert.Equal(-1f, door["open"].speed);
-			k.cameraManager.Match("Other");
+			Host.Program.Run("send MAIN_CAMERA Match Chem Camera");
 			World.Until(() => k.cameraManager.GetCurrentTransition() == null);
-			camera.camera.cullingMask = -1;
-			k.cameraManager.Match("Main Camera");
+			camera.camera.cullingMask = 5;
+			Host.Program.Run("send MAIN_CAMERA Match Main Camera");
 			World.Until(() => k.cameraManager.GetCurrentTransition() == null);
-			Assert.Equal(1, camera.camera.cullingMask);
+			Assert.Equal(-1, camera.camera.cullingMask);
 		}
 
 		[Fact]
-		public void AFollowerCopiesPositionRotationScaleRendererAndAnimationTimeWithItsOffsetsAndReparentsOnceAsAChild() {
-			World.Fresh();
-			var source = Item("source");
-			source.transform.position = new Vector3(1, 2, 3);
-			source.transform.rotation = Quaternion.Euler(0, 90, 0);
-			source.transform.localScale = new Vector3(2, 2, 2);
-			var sourceAnimation = source.AddComponent<Animation>();
-			var walk = new AnimationClip { name = "walk", length = 2f };
-			sourceAnimation.AddClip(walk, "walk");
-			sourceAnimation.clip = walk;
-			var follower = Item("follower");
-			var ownAnimation = follower.AddComponent<Animation>();
-			ownAnimation.AddClip(walk, "walk");
-			ownAnimation.clip = walk;
-			var follow = follower.AddComponent<FollowObject>();
-			follow.setPosition = new FollowObjectPositionClass { @object = source, offset = new Vector3(0, 1, 0), moveZ = false };
-			follow.setRotation = new FollowObjectRotationClass { @object = source, offset = new Vector3(0, 10, 0), rotateX = false };
-			follow.setScale = new FollowObjectScaleClass { @object = source, multiplierX = 1.5f, offset = new Vector3(0.1f, 0, 0) };
-			follow.setRenderer = new FollowObjectRendererClass { @object = (MeshRenderer)source.renderer, followEnabled = true, followMaterialColorAlpha = true };
-			follow.setAnimation = new FollowObjectAnimation { @object = sourceAnimation, offset = 0.5f };
-			sourceAnimation.Play();
-			source.renderer.enabled = false;
-			Color half = source.renderer.material.color;
-			half.a = 0.5f;
-			source.renderer.material.color = half;
-			World.Frames(2);
-			Assert.Equal(new Vector3(1, 3, 0), follower.transform.position);
-			Assert.Equal(100f, follower.transform.eulerAngles.y, 3);
-			Assert.Equal(new Vector3(3.1f, 2, 2), follower.transform.localScale);
-			Assert.False(follower.renderer.enabled);
-			Assert.Equal(0.5f, follower.renderer.material.color.a);
-			Assert.True(ownAnimation.isPlaying);
-			Assert.Equal(sourceAnimation["walk"].time + 0.5f, ownAnimation["walk"].time, 3);
-			follow.setPosition.dampening = 3f;
-			source.transform.position = new Vector3(11, 2, 3);
-			World.Frames(1);
-			Assert.InRange(follower.transform.position.x, 1.5f, 2.5f);
-			var parent = new GameObject("carrier");
-			follow.setPosition = new FollowObjectPositionClass { @object = parent, offset = new Vector3(0, 0.5f, 0), followAsChild = true };
-			World.Frames(1);
-			Assert.Same(parent.transform, follower.transform.parent);
-			Assert.Equal(new Vector3(0, 0.5f, 0), follower.transform.localPosition);
-			Assert.False(follow.setPosition.followAsChild);
+		public void TheDoorsQueuePlaysItsClipTwiceTheMarkerFollowsItAndOnlyAResetPlaysTheQueueAgain() {
+			World.Ready();
+			Transform door = Find("Door").transform, marker = Find("marker").transform;
+			Host.Program.Run("send Door Play");
+			World.Frames(15);
+			Assert.InRange(door.position.x, 6.5f, 7.5f);
+			Assert.Equal(door.position + new Vector3(0, 1.5f, 0), marker.position);
+			World.Frames(30);
+			Assert.True(door.GetComponent<Animation>().isPlaying);
+			Assert.InRange(door.position.x, 6.5f, 7.5f);
+			World.Frames(30);
+			Assert.Equal(8f, door.position.x, 3);
+			Host.Program.Run("send Door Play");
+			World.Frames(5);
+			Assert.Equal(8f, door.position.x, 3);
+			Host.Program.Run("send Door ResetAnimation");
+			World.Frames(5);
+			Assert.InRange(door.position.x, 6f, 6.5f);
+			Assert.Equal(door.position.x, marker.position.x, 3);
+		}
+
+		[Fact]
+		public void TheModelsSharedMeshTurnsWhiteAndItsFootstepCollidersAreHiddenInPlay() {
+			World.Ready();
+			Assert.All(Find("model").GetComponent<MeshFilter>().sharedMesh.colors, c => Assert.Equal(Color.white, c));
+			Assert.False(Find("step").renderer.enabled);
+			Assert.True(Find("model").renderer.enabled);
 		}
 
 		[Fact]
@@ -156,21 +125,11 @@ namespace Tests {
 
 		[Fact]
 		public void ASceneLabelIsReportedAsAnOldTextFollowsTheTextsSwitchAndHoldsTheMouseAsAText3D() {
-			Text3D label = null;
-			World.Ready(root => {
-				label = new GameObject("label").AddComponent<Text3D>();
-				label.transform.position = new Vector3(0, 2, 0);
-				label.gameObject.AddComponent<BoxCollider>();
-			});
+			World.Ready();
+			var label = Find("label3d").GetComponent<Text3D>();
 			Assert.Contains(kLogMessages.WRN_OLD_TEXTS_FOUND, kService.log.GetString(false));
 			Assert.Contains(label, k.textManager.text3Ds);
 			var camera = k.cameraManager.GetCurrentCamera();
-			var go = new GameObject("Views");
-			go.SetActive(false);
-			var fader = go.AddComponent<FadeObjects>();
-			fader.sceneCamera = camera.camera;
-			fader.views = new[] { new FadeViewData { name = "A" } };
-			go.SetActive(true);
 			kGlobals.texts = false;
 			World.Frames(2);
 			Assert.False(label.visible);
