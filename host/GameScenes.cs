@@ -70,7 +70,7 @@ namespace Host {
 		}
 
 		/// <summary>The chemistry game "Chem" (XML child 3): two H atoms and an O atom with their labels, the brush cursor, the side menu's
-		/// GUITextures (at the screen's top left, sized by their pixel insets) with the two type icons, its camera "Chem Camera" (which
+		/// GUITextures (placed and sized by their pixel insets from the screen's bottom left) with the two type icons, its camera "Chem Camera" (which
 		/// it freezes and thaws, not the orbit camera that the drag-and-drop round freezes) and its evaluation window "Evaluate";
 		/// `send Chem StartGame` starts a round.</summary>
 		public static ChemGame BuildChem(GameObject root) {
@@ -95,7 +95,6 @@ namespace Host {
 			chem.controls = new ChemGameControlClass();
 			chem.blinkCurveRight = chem.blinkCurveWrong = AnimationCurve.Linear(0, 0, 1, 1);
 			var menu = chem.menuHandler;
-			menuRoot.transform.position = new Vector3(0, 1, 0);
 			Func<string, GUITexture> texture = n => {
 				GameObject element = Child(menuRoot, n);
 				element.transform.localScale = Vector3.zero;
