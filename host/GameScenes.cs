@@ -237,7 +237,7 @@ namespace Host {
 			var zone = Child(model, "footsteps").AddComponent<FootstepZone>();
 			zone.zoneName = "grass";
 			zone.zoneMaterial = new Material(Shader.Find("Diffuse"));
-			Box("step", zone.gameObject, new Vector3(6, 0, -1), new Vector3(2, 0.1f, 2), true, true).AddComponent<FootstepCollider>();
+			Box("step", zone.gameObject, new Vector3(6, 0, -1), new Vector3(2, 0.1f, 2), false, true).AddComponent<FootstepCollider>();
 
 			Box("label3d", root, new Vector3(-6, 2, 0), Vector3.one, true, true).AddComponent<Text3D>();
 		}
