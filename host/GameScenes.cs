@@ -232,7 +232,7 @@ namespace Host {
 			marker.AddComponent<FollowObject>().setPosition = new FollowObjectPositionClass { @object = door, offset = new Vector3(0, 1.5f, 0) };
 
 			GameObject model = Box("model", root, new Vector3(6, 0.5f, 0), Vector3.one, false, true);
-			model.GetComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new Vector3[3], colors = Enumerable.Repeat(Color.red, 3).ToArray() };
+			model.GetComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { new Vector3(-0.5f, 0, 0), new Vector3(0.5f, 0, 0), new Vector3(0, 1, 0) }, colors = Enumerable.Repeat(Color.red, 3).ToArray() };
 			model.AddComponent<FixVertexColors>();
 			var zone = Child(model, "footsteps").AddComponent<FootstepZone>();
 			zone.zoneName = "grass";
