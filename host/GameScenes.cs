@@ -12,7 +12,7 @@ namespace Host {
 	public static partial class Scenes {
 
 		/// <summary>The games of the project's scene (by the project's id) under its service root.</summary>
-		public static void BuildGames(GameObject root, string project) {
+		static void BuildGames(GameObject root, string project) {
 			if (project == "sample") {
 				BuildChem(root);
 				BuildDragAndDrop(root);
@@ -51,7 +51,7 @@ namespace Host {
 		}
 
 		/// <summary>A fixed camera looking at its own target, added to the end of the camera manager's list.</summary>
-		public static kCameraFixed AddFixedCamera(GameObject root, string name, Vector3 position, Vector3 target) {
+		static kCameraFixed AddFixedCamera(GameObject root, string name, Vector3 position, Vector3 target) {
 			GameObject cams = root.transform.Find(kConstants.MAIN_CAMERA).gameObject;
 			var manager = cams.GetComponent<kCameraManager>();
 			GameObject go = Child(cams, name);
@@ -73,7 +73,7 @@ namespace Host {
 		/// GUITextures (placed and sized by their pixel insets from the screen's bottom left) with the two type icons, its camera "Chem Camera" (which
 		/// it freezes and thaws, not the orbit camera that the drag-and-drop round freezes) and its evaluation window "Evaluate";
 		/// `send Chem StartGame` starts a round.</summary>
-		public static ChemGame BuildChem(GameObject root) {
+		static ChemGame BuildChem(GameObject root) {
 			var evaluate = Child(root, "Evaluate").AddComponent<ChemGameEvaluate>();
 			evaluate.Reset();
 			evaluate.enabled = false;
@@ -123,7 +123,7 @@ namespace Host {
 		/// <summary>The drag-and-drop round "LogicDnD" (XML child 2) with its window "WindowDnD": the hit plane, three items (mesh and
 		/// click object each) named by the data's ids, a bound to share them out over, the logic and its control; it starts when the
 		/// service is ready.</summary>
-		public static LogicDragAndDrop BuildDragAndDrop(GameObject root) {
+		static LogicDragAndDrop BuildDragAndDrop(GameObject root) {
 			GameObject dnd = Child(root, "DnD");
 			GameObject plane = Box("HitPlane", dnd, new Vector3(0, 0, 5), new Vector3(40, 0.01f, 40), true, true);
 			plane.renderer.enabled = false;
@@ -155,7 +155,7 @@ namespace Host {
 		/// <summary>The shadow puzzle "PuzzleLogic" with its "Puzzle Camera": a stable grid with one upper surface, a table beside it, a
 		/// piece resting on the table (a dynamic rigidbody) and its target place in the layout; the reference bodies are dynamic (drag
 		/// brings a piece to rest) and kinematic. A pull below the minimum force lets a piece stick.</summary>
-		public static ShadowPuzzleLogic BuildShadowPuzzle(GameObject root) {
+		static ShadowPuzzleLogic BuildShadowPuzzle(GameObject root) {
 			kCameraFixed camera = AddFixedCamera(root, "Puzzle Camera", new Vector3(30, 4, -6), new Vector3(30, 0, 3));
 			GameObject puzzle = Child(root, "Puzzle");
 			GameObject logicGo = Child(puzzle, "PuzzleLogic");
@@ -196,7 +196,7 @@ namespace Host {
 		}
 
 		/// <summary>The shape game's "floor" (its click handler) and its logic "Shapes".</summary>
-		public static LogicAlakzatokKirakasa BuildShapeFloor(GameObject root) {
+		static LogicAlakzatokKirakasa BuildShapeFloor(GameObject root) {
 			var logic = Child(root, "Shapes").AddComponent<LogicAlakzatokKirakasa>();
 			Box("floor", root, new Vector3(-8, 0.1f, 8), new Vector3(4, 0.1f, 4), true, true).AddComponent<FloorHandlerAlakzatokKirakasa>();
 			return logic;
@@ -206,7 +206,7 @@ namespace Host {
 		/// between view A (item "viewA") and view B (item "viewB" in red, the camera without layer 12, the door opening); the follower
 		/// "marker" above the door; the "model" whose shared
 		/// mesh gets white vertex colours, a footstep zone with its collider box "step"; the old scene text "label3d".</summary>
-		public static void BuildSceneBehaviours(GameObject root) {
+		static void BuildSceneBehaviours(GameObject root) {
 			GameObject viewA = Box("viewA", root, new Vector3(-7, 4, 3), Vector3.one, false, true);
 			GameObject viewB = Box("viewB", root, new Vector3(-5, 4, 3), Vector3.one, false, true);
 			GameObject door = Box("Door", root, new Vector3(6, 3, 3), new Vector3(1, 2, 0.2f), true, true);
@@ -249,7 +249,7 @@ namespace Host {
 		/// the letter menu (the first language entry is the menu), the drag-and-drop part "DragLogic" (hit plane, hierarchy, bounds, its alphabet control), the word logic
 		/// "AlphabetLogic" (XML child 1) with its pool, trays and cube prototype and its control, the alphabet quiz window "WindowAbc"
 		/// with the word sounds "szavak_hu" and the pictures' names per language, and the language button "LangButton". The menu is entered when the service is ready.</summary>
-		public static LogicDragAndDropAlphabet BuildAlphabet(GameObject root) {
+		static LogicDragAndDropAlphabet BuildAlphabet(GameObject root) {
 			kCameraControl camera = MainCamera(root);
 			GameObject alphabet = Child(root, "Alphabet");
 			GameObject letterParent = Child(alphabet, "letters");
@@ -329,7 +329,7 @@ namespace Host {
 		/// <summary>The quiz windows: "Scale" (its title from XML child 0; a content script gives its question and state),
 		/// "TortTopoCsatak" (its content from its WindowInfo), and the quiz windows "Idospiral" and "Urgevar", each run by its control
 		/// on the question group of XML child 1 (the logic in its child), started as a content script does (`send NAME DoEnterLogic true`).</summary>
-		public static void BuildQuizWindows(GameObject root) {
+		static void BuildQuizWindows(GameObject root) {
 			var scale = Child(root, "Scale").AddComponent<WindowQuizScale>();
 			scale.Reset();
 			scale.enabled = false;
