@@ -333,6 +333,8 @@ public class Logic : MonoBehaviour
         {
             Debug.LogWarning("(" + this.GetType() + ") XML children count is 0 in #" + xmlChildIndex);
         }
+
+        if (logicControl && logicControl.windowQuiz) logicControl.windowQuiz.SetBoardGameQuizItems(quizItems);
     }
 
     /// <summary>
@@ -697,6 +699,15 @@ public class Logic : MonoBehaviour
 
         // Marks the served entry in its display name; UpdateName rebuilds the name later.
         if (currentQuestionData != null) currentQuestionData.name += " <<";
+    }
+    /// <summary>
+    /// The current question's item, from the items built anew (and handed on) from the current language's data.
+    /// </summary>
+    public virtual QuizItem GetCurrentQuizItem()
+    {
+        SendQuizItems(false);
+        int index = allNodes != null ? Array.IndexOf(allNodes.children, currentNode) : -1;
+        return index > -1 && index < quizItems.Length ? quizItems[index] : null;
     }
     public virtual LogicQuestionData[] GetRandomQuestions()
     {
