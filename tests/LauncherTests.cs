@@ -87,7 +87,7 @@ namespace Tests {
 			World.Click("MOZ");
 			World.Click("tool");
 			Assert.Contains("Rendezés:\nABC", World.Screen());
-			Assert.Equal(new[] { "3dmenu", "sample" }, Items(player));
+			Assert.Equal(new[] { "3dmenu", "abc", "sample" }, Items(player));
 			Host.Program.Run("clickat 307 81");
 			Host.Program.Run("type men");
 			Assert.Equal(new[] { "3dmenu" }, Items(player));
