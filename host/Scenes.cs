@@ -147,11 +147,13 @@ namespace Host {
 			string baseDir = projectDir;
 			while (baseDir != null && !Directory.Exists(Path.Combine(baseDir, "service", "js"))) baseDir = Path.GetDirectoryName(baseDir);
 			if (baseDir == null) throw new ArgumentException("no service/js folder above " + projectDir);
-			GameObject root = BuildSampleScene(BuildServiceScene("service"), null);
+			GameObject root = BuildServiceScene("service");
+			string project = Path.GetFileName(projectDir);
+			if (project == "sample") BuildSampleScene(root, null);
 			var source = root.transform.Find(kConstants.MAIN_DATA).GetComponent<kDataSource>();
 			source.baseUrl = "file://" + baseDir.Replace('\\', '/') + "/";
 			source.projectPath = Path.GetRelativePath(baseDir, projectDir).Replace('\\', '/');
-			BuildGames(root, Path.GetFileName(projectDir));
+			BuildGames(root, project);
 			return root.GetComponent<kService>();
 		}
 
