@@ -29,25 +29,25 @@ namespace Tests {
 			Assert.False(Application.quitRequested);
 		}
 
-		[Fact]
-		public void TheAndroidQuitScreenOpensTheClickedButtonsPageAndQuitsOrQuitsAfterItsTimeout() {
+		/// <summary>The sample started alone on Android, quit with Escape and Yes: the quit screen shows.</summary>
+		static void QuitScreen() {
 			World.Fresh();
 			Application.platform = RuntimePlatform.Android;
 			World.Start(World.Sample);
 			Host.Program.Run("key Escape");
 			World.Frames(30);
 			World.Click("Igen");
+		}
+
+		[Fact]
+		public void TheAndroidQuitScreenOpensTheClickedButtonsPageAndQuitsOrQuitsAfterItsTimeout() {
+			QuitScreen();
 			Assert.Null(GameObject.Find(kConstants.MAIN_CAMERA));
 			Assert.False(Application.quitRequested);
 			Assert.Contains("OpenURL file://" + World.Server + "/store/more/", Printed(() => Host.Program.Run("clickat 512 460")));
 			Assert.True(Application.quitRequested);
 
-			World.Fresh();
-			Application.platform = RuntimePlatform.Android;
-			World.Start(World.Sample);
-			Host.Program.Run("key Escape");
-			World.Frames(30);
-			World.Click("Igen");
+			QuitScreen();
 			World.Frames(140);
 			Assert.False(Application.quitRequested);
 			World.Frames(15);
