@@ -116,6 +116,7 @@ namespace Host {
 			Func<int, AtomContainerClass> atom = i => new AtomContainerClass { atomObj = atoms[i], textObj = texts.transform.GetChild(i).gameObject, typeID = i / 2 };
 			types[0].atoms = new[] { atom(0), atom(1) };
 			types[1].atoms = new[] { atom(2) };
+			foreach (var type in types) foreach (var a in type.atoms) a.atomObj.renderer.sharedMaterial.color = type.color;
 			chem.gameData = types;
 			return chem;
 		}
@@ -246,9 +247,9 @@ namespace Host {
 
 		/// <summary>The alphabet word game: the letter objects, the Hungarian game data "GameData" (words, their pictures' flags, the
 		/// restriction lists the editor builds), the English "GameData en" (no words yet) and their manager "GameDataManager" with
-		/// the letter menu (the first language entry is the menu), the drag-and-drop part "DragLogic" (hit plane, hierarchy, bounds, its alphabet control), the word logic
+		/// the letter menu (the first language entry is the menu; its letters named as the letter objects, in the menu's order TEALMKR), the drag-and-drop part "DragLogic" (hit plane, hierarchy, bounds, its alphabet control), the word logic
 		/// "AlphabetLogic" (XML child 1) with its pool, trays and cube prototype and its control, the alphabet quiz window "WindowAbc"
-		/// with the word sounds "szavak_hu" and the pictures' names per language, and the language button "LangButton". The menu is entered when the service is ready.</summary>
+		/// with the word sounds "szavak_hu" and the pictures' names per language, and the language button "LangButton"; the editor tools. The menu is entered when the service is ready.</summary>
 		static LogicDragAndDropAlphabet BuildAlphabet(GameObject root) {
 			kCameraControl camera = MainCamera(root);
 			GameObject alphabet = Child(root, "Alphabet");
@@ -260,7 +261,7 @@ namespace Host {
 			data.imageFlags = AlphabetWords.Select(w => 1).ToArray();
 			data.letters = letters.Values.Select(o => new GameDataAlphabetLetterClass { name = o.name, @object = o }).ToArray();
 			GameObject menu = Child(alphabet, "menu_hu");
-			data.order = Enumerable.Range(0, 7).Select(i => Box("menu" + i, menu, new Vector3(-3 + i, 3.5f, 0), Vector3.one * 0.8f, true, true)).ToArray();
+			data.order = Enumerable.Range(0, 7).Select(i => Box("TEALMKR".Substring(i, 1), menu, new Vector3(-3 + i, 3.5f, 0), Vector3.one * 0.8f, true, true)).ToArray();
 			data.orderScale = new float[7];
 			for (int i = 0; i < data.restrictionList.Length; i++)
 				data.restrictionList[i] = new GameDataAlphabetLetterRestrictionClass { letters = new GameObject[0], words = data.words, wordIndexes = Enumerable.Range(0, AlphabetWords.Length).ToArray() };
@@ -323,6 +324,7 @@ namespace Host {
 			logic.camera1 = (kCameraOrbit)camera;
 			logicGo.AddComponent<LogicControl>().logic = logic;
 			Child(root, "LangButton").AddComponent<SetLanguageScriptAlphabet>();
+			BuildAlphabetEditorTools(root, data, english, window);
 			return logic;
 		}
 

@@ -19,6 +19,8 @@ namespace Host {
 		public bool gyroscope;
 		public int startFrames = 30;
 		public bool returnToMenu3D;
+		/// <summary>The scene opened in the engine's editor: only [ExecuteInEditMode] scripts run.</summary>
+		public bool edit;
 
 		public static HostOptions Parse(string[] args) {
 			var o = new HostOptions();
@@ -33,7 +35,8 @@ namespace Host {
 					case "--frames": o.startFrames = int.Parse(next); i++; break;
 					case "--gyroscope": o.gyroscope = true; break;
 					case "--return-to-menu3d": o.returnToMenu3D = true; break;
-					default: throw new ArgumentException("unknown option " + args[i] + " (--service DIR, --mode MODE, --platform NAME, --server DIR, --data DIR, --frames N, --gyroscope, --return-to-menu3d)");
+					case "--edit": o.edit = true; break;
+					default: throw new ArgumentException("unknown option " + args[i] + " (--service DIR, --mode MODE, --platform NAME, --server DIR, --data DIR, --frames N, --gyroscope, --return-to-menu3d, --edit)");
 				}
 			}
 			if (o.serverDir == null) o.serverDir = FindServer();

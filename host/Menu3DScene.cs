@@ -10,15 +10,20 @@ namespace Host {
 
 		/// <summary>The 3D-menu project: its service scene and the menu built from its main bundle's menu3d.json.</summary>
 		public static GameObject BuildMenu3DScene() {
-			GameObject root = BuildBundleScene("3dmenu");
-			TextAsset json = LoadedBundle("3dmenu").Load<TextAsset>("menu3d.json");
+			return BuildMenu3DScene(BuildBundleScene("3dmenu"), LoadedBundle("3dmenu").Load<TextAsset>("menu3d.json"));
+		}
+
+		/// <summary>The menu "MENU3D" and the ambient light switch in the service scene, from the menu's data (the editor opens the
+		/// project's folder, whose menu3d.json is the file its bundle packs).</summary>
+		public static GameObject BuildMenu3DScene(GameObject root, TextAsset json) {
 			BuildMenu3D(Child(root, "MENU3D"), LitJson.JsonMapper.ToObject(json.text));
 			BuildAmbientLightSwitch(root);
 			return root;
 		}
 
 		/// <summary>The menu on the object: its data, a search with an index per language (made and serialized at its
-		/// start, as the editor would), the Menu3DManager settings, the RenderPlayerMenuControl that opens projects and a
+		/// start, as the editor would), the Menu3DManager settings, the RenderPlayerMenuControl that opens projects, the
+		/// editor's category table (RenderPlayerMenuProjectLogoManager) and a
 		/// wall of four rows over the synthetic categories, laid out and tiled at its first update (the editor's create
 		/// and createWall flags).</summary>
 		public static RenderPlayerMenuDataManager BuildMenu3D(GameObject menu, LitJson.JsonData json) {
@@ -36,6 +41,7 @@ namespace Host {
 			menu3D.data.settings.elementDummy = Child(menu, "elementDummy").AddComponent<RenderPlayerMenuData>();
 			menu3D.data.settings.projectDummy = Child(menu, "projectDummy").AddComponent<RenderPlayerMenuProjectData>();
 			menu.AddComponent<RenderPlayerMenuControl>();
+			menu.AddComponent<RenderPlayerMenuProjectLogoManager>().renderPlayerMenuDataManager = manager;
 			var wall = Child(menu, "wall").AddComponent<Menu3DWall>();
 			wall.rows = new GameObject[4];
 			for (int i = 0; i < wall.rows.Length; i++) {

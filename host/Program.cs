@@ -13,7 +13,7 @@ namespace Host {
 			Scenes.Setup(options);
 			if (options.serviceDir != null) Scenes.BuildService(options.serviceDir);
 			else Scenes.BuildLauncher(options);
-			Console.WriteLine("Started. Commands: frames N | click TEXT | clickat X Y | drag X1 Y1 X2 Y2 | wheel N [X Y] | key NAME[+NAME] | type TEXT | send OBJECT METHOD [ARG] | screen | camera | quit");
+			Console.WriteLine("Started. Commands: frames N | click TEXT | clickat X Y | drag X1 Y1 X2 Y2 | wheel N [X Y] | key NAME[+NAME] | type TEXT | send OBJECT METHOD [ARG] | set OBJECT COMPONENT FIELD [VALUE] | screen | camera | quit");
 			Frames(options.startFrames);
 			Console.Write(Screen());
 			string line;
@@ -28,8 +28,8 @@ namespace Host {
 				}
 				Console.Write(Screen());
 			}
-			// Closing the application: OnApplicationQuit reaches the objects (unless the program has quit already).
-			if (!Application.quitRequested) Application.Quit();
+			// Closing the application: OnApplicationQuit reaches the objects (unless the program has quit already, or it is the editor).
+			if (!Application.quitRequested && Application.isPlaying) Application.Quit();
 			return 0;
 		}
 
@@ -46,6 +46,7 @@ namespace Host {
 				case "key": Gestures.Keys(rest.Split('+')); break;
 				case "type": Gestures.Type(rest); break;
 				case "send": Send(rest); break;
+				case "set": Editor.Set(rest); break;
 				case "screen": break;
 				case "camera": Console.WriteLine(Camera()); break;
 				default: Console.WriteLine("! unknown command: " + words[0]); return;

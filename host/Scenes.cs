@@ -23,6 +23,7 @@ namespace Host {
 			Application.externalCallReceiver = HostPage;
 			Application.platform = o.platform == null ? RuntimePlatform.WindowsPlayer : (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), o.platform);
 			SystemInfo.supportsGyroscope = o.gyroscope;
+			if (o.edit) Editor.Open(o);
 		}
 
 		/// <summary>The host page's part: once a project says it has finished initializing, the page
@@ -150,6 +151,7 @@ namespace Host {
 			GameObject root = BuildServiceScene("service");
 			string project = Path.GetFileName(projectDir);
 			if (project == "sample") BuildSampleScene(root, null);
+			if (project == "3dmenu") BuildMenu3DScene(root, new TextAsset(File.ReadAllText(Path.Combine(projectDir, "menu3d.json"))));
 			var source = root.transform.Find(kConstants.MAIN_DATA).GetComponent<kDataSource>();
 			source.baseUrl = "file://" + baseDir.Replace('\\', '/') + "/";
 			source.projectPath = Path.GetRelativePath(baseDir, projectDir).Replace('\\', '/');

@@ -6,9 +6,10 @@ using System;
 /// ticked. On sceneData.createWall the tiles are made from the layout: a project tile (projectTile) for a
 /// project, a category tile (categoryTile) for a synthetic category, each in the row and column of its slot,
 /// the wall's columns (sceneData.fullColumnCount) centred on it; sceneData.emptyReferences removes them. The manager is the nearest
-/// Menu3DManager up the hierarchy unless one is set.
+/// Menu3DManager up the hierarchy unless one is set. The flags are the editor's, so it runs in the editor too.
 /// </summary>
 [Serializable]
+[ExecuteInEditMode]
 public class Menu3DWall : MonoBehaviour {
 	public GameObject[] rows = new GameObject[0];
 	public Menu3DWallSceneData sceneData = new Menu3DWallSceneData();

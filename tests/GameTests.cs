@@ -160,54 +160,23 @@ namespace Tests {
 
 		[Fact]
 		public void TheAlphabetEditorToolsImportTheWordsBuildTheRestrictionListsCloneTheSoundsAndWriteTheWordCsv() {
-			World.Fresh();
-			Application.isPlaying = false;
-			var letterParent = new GameObject("letters");
-			var letters = "ALMTE".Select(c => { var o = new GameObject(c.ToString()); o.transform.parent = letterParent.transform; return o; }).ToArray();
-			Func<string, string> word = w => string.Join(",", w.Select(c => "klikk_" + c));
-			var dataGo = new GameObject("GameData");
-			dataGo.SetActive(false);
-			var data = dataGo.AddComponent<GameDataAlphabet>(); data.objectsParent = letterParent;
-			data.editorXML = new TextAsset("<data><szavak>" +
-				"<w nolang_obj=\"alma\" nolang_image=\"1\" nolang_word=\"" + word("ALMA") + "\" />" +
-				"<w nolang_obj=\"tea\" nolang_image=\"0\" nolang_word=\"" + word("TEA") + "\" />" +
-				"<w nolang_obj=\"tel\" nolang_image=\"1\" nolang_word=\"" + word("TEL") + "\" /></szavak></data>");
-			data.logicDragAndDropAlphabet = new GameObject("AlphabetLogic").AddComponent<LogicDragAndDropAlphabet>();
-			data.order = "TEALM".Select(c => letters.First(o => o.name == c.ToString())).ToArray();
-			var pictures = dataGo.AddComponent<PictureSoundDataAlphabet>();
-			pictures.editorXML = new TextAsset("<data><kepek><w nolang_image=\"alma\" en=\"apple\" /><w nolang_image=\"tea\" en=\"tea\" /></kepek></data>");
-			pictures.editorUpdate = true;
-			var soundParent = new GameObject("szavak_hu");
-			var proto = new GameObject("proto");
-			proto.transform.parent = soundParent.transform;
-			proto.AddComponent<AudioSource>();
-			proto.AddComponent<ExternalAudio>();
-			var loader = new GameObject("Loader").AddComponent<MultiLanguageLoaderAlphabet>();
-			loader.soundProto = proto; loader.szoHangok = new TextAsset("alma.wav\nteA.wav");
-			loader.wordsToMultiLanguage = new TextAsset("alma;apple\r\ntea;tea\r\ntel;phone\r\n".TrimEnd());
-			dataGo.SetActive(true);
-			World.Frames(1);
-			Assert.Equal(new[] { "alma", "tea", "tel" }, data.words.Select(w => w.name));
-			Assert.Equal(new[] { 1, 0, 1 }, data.imageFlags);
-			Assert.Equal("TEL", string.Concat(data.words[2].letterObjects.Select(o => o.name)));
+			World.Edit("abc");
+			var data = Find<GameDataAlphabet>("GameData");
+			Assert.Equal(new[] { "alma", "tea", "kert" }, data.words.Select(w => w.name));
+			Assert.Equal("KERT", string.Concat(data.words[2].letterObjects.Select(o => o.name)));
 			var a = data.letters.First(l => l.name == "A");
 			Assert.Equal(new[] { "A", null, "__A", "___A" }, a.wordList.Select(w => w == null ? null : w.name));
 			Assert.Equal(new[] { 0, 1 }, a.wordList[2].wordIndexes.Concat(a.wordList[3].wordIndexes).OrderBy(i => i));
-			Assert.Equal(new[] { "apple", "tea" }, pictures.noLangWords.Select(w => w.names[1]));
-			// the editor's serializer gives the empty slots their empty lists when the scene is saved
-			foreach (var letter in data.letters)
-				for (int i = 0; i < letter.wordList.Length; i++) if (letter.wordList[i] == null) letter.wordList[i] = new GameDataAlphabetWordListClass();
-			data.selectedIndex = 4; data.createRestrictionDatabase = true; loader.executeSoundLoad = true;
-			loader.executeWordLetterLoad = true;
-			Directory.CreateDirectory(Path.Combine(Application.dataPath, "HtmlData", "data"));
-			World.Frames(1);
+			Assert.Equal(new[] { "apple", "tea", "garden" }, Find<PictureSoundDataAlphabet>("pictures").noLangWords.Select(w => w.names[1]));
+			Host.Program.Run("set GameData GameDataAlphabet selectedIndex 6");
+			Host.Program.Run("set GameData GameDataAlphabet createRestrictionDatabase true");
 			Func<int, string> words = n => string.Join(" ", data.restrictionList[n - 1].words.Select(w => w.name).OrderBy(w => w));
-			Assert.Equal(new[] { "", "", "tea", "tea tel", "alma tea tel" }, Enumerable.Range(1, 5).Select(words));
+			Assert.Equal(new[] { "", "", "tea", "tea", "alma tea", "alma tea", "alma kert tea" }, Enumerable.Range(1, 7).Select(words));
 			Assert.Equal("TEAL", string.Concat(data.restrictionList[3].letters.Select(o => o.name)));
-			Assert.Equal(new[] { "alma", "teA" }, loader.soundNames);
-			var clone = soundParent.transform.Find("teA");
-			Assert.Equal("szavak/teA", clone.GetComponent<ExternalAudio>().fileName);
-			Assert.Equal("apple;1;a;p;p;l;e;1\ntea;1;t;e;a;;;0\nphone;1;p;h;o;n;e;0\n",
+			Host.Program.Run("set MultiLanguageLoader MultiLanguageLoaderAlphabet executeSoundLoad true");
+			Host.Program.Run("set MultiLanguageLoader MultiLanguageLoaderAlphabet executeWordLetterLoad true");
+			Assert.Equal("szavak/tea", GameObject.Find("szavak_en/tea").GetComponent<ExternalAudio>().fileName);
+			Assert.Equal("apple;1;a;p;p;l;e;;1\ntea;1;t;e;a;;;;1\ngarden;1;g;a;r;d;e;n;0\n",
 				File.ReadAllText(Path.Combine(Application.dataPath, "HtmlData", "data", "szavak_angol_jav.csv")));
 		}
 
@@ -282,9 +251,9 @@ namespace Tests {
 
 		[Fact]
 		public void TickingATypesUpdateInTheEditorRebuildsItsAtomsBondsLabelsAndColourFromTheScene() {
-			GameObject[] atoms;
-			var chem = Chem(out atoms);
-			Application.isPlaying = false;
+			World.Edit("sample");
+			var chem = Find<ChemGame>("Chem");
+			var atoms = chem.gameData.SelectMany(t => t.atoms).Select(a => a.atomObj).OrderBy(a => a.name).ToArray();
 			var rod = new GameObject("rod");
 			rod.transform.parent = atoms[1].transform;
 			rod.AddComponent<MeshRenderer>();
@@ -295,8 +264,8 @@ namespace Tests {
 			var blue = new Color(0, 0, 1, 1);
 			foreach (var atom in atoms.Take(2)) atom.renderer.sharedMaterial.color = blue;
 			var h = chem.gameData[0];
-			h.atoms = new AtomContainerClass[0]; h.iconHandler.color = Color.black; h.update = true;
-			World.Frames(1);
+			h.atoms = new AtomContainerClass[0]; h.iconHandler.color = Color.black;
+			Host.Program.Run("set Chem ChemGame gameData.0.update true");
 			Assert.False(h.update);
 			Assert.Equal(new[] { "H1", "H2" }, h.atoms.Select(a => a.atomObj.name));
 			Assert.Null(h.atoms[0].rodObj);

@@ -88,16 +88,13 @@ namespace Tests {
 
 		[Fact]
 		public void TheCategoryTableSetsTheSyntheticCategoriesWritesItsHtmlAndTheLoadingScreenShowsTheProjectsLogo() {
-			var menu = Menu();
-			var logos = menu.gameObject.AddComponent<RenderPlayerMenuProjectLogoManager>();
-			logos.renderPlayerMenuDataManager = menu;
+			World.Edit("MOZ/tool/3dmenu");
+			var menu = (RenderPlayerMenuDataManager)UnityEngine.Object.FindObjectOfType(typeof(RenderPlayerMenuDataManager));
 			menu.GetProject("piramisok").mainSyntheticCategory = null;
-			logos.setMainSyntheticCategory = true;
-			logos.writeTable = true;
-			string cwd = Directory.GetCurrentDirectory();
-			Directory.SetCurrentDirectory(Application.persistentDataPath);
-			try { World.Frames(1); } finally { Directory.SetCurrentDirectory(cwd); }
+			Host.Program.Run("set MENU3D RenderPlayerMenuProjectLogoManager setMainSyntheticCategory true");
+			Host.Program.Run("set MENU3D RenderPlayerMenuProjectLogoManager writeTable true");
 			Assert.Same(menu.GetSyntheticCategory("okor"), menu.GetProject("piramisok").mainSyntheticCategory);
+			Assert.Null(menu.GetProject("szeleromu").mainSyntheticCategory);
 			Assert.Contains("piramisok", File.ReadAllText(Path.Combine(Application.persistentDataPath, "categoryTable.html")));
 
 			var screen = Host.Scenes.BuildLoadingScreen().GetComponent<RenderPlayerLoadingProgressData>();
@@ -109,16 +106,16 @@ namespace Tests {
 
 		[Fact]
 		public void TheWallPutsACategoryTileHighPriorityProjectsInTheMiddleRowsDummiesAtTheEndAndSkipsExcludedScenes() {
-			var menu = Menu();
+			World.Edit("MOZ/tool/3dmenu");
+			var menu = (RenderPlayerMenuDataManager)UnityEngine.Object.FindObjectOfType(typeof(RenderPlayerMenuDataManager));
 			var wall = menu.GetComponentInChildren<Menu3DWall>();
-			wall.GetManager().data.settings.excludedScenes = new[] { "colosseum" };
-			wall.sceneData = new Menu3DWallSceneData();
 			wall.sceneData.syntheticCategories = new[] { menu.GetSyntheticCategory("okor") };
-			wall.sceneData.minimumSceneCount = 1;
-			wall.sceneData.fullColumnCount = 2;
-			wall.sceneData.create = true;
-			wall.sceneData.createWall = true;
-			World.Frames(2);
+			Host.Program.Run("set MENU3D Menu3DManager data.settings.excludedScenes.0 colosseum");
+			Host.Program.Run("set MENU3D/wall Menu3DWall sceneData.minimumSceneCount 1");
+			Host.Program.Run("set MENU3D/wall Menu3DWall sceneData.fullColumnCount 2");
+			Host.Program.Run("set MENU3D/wall Menu3DWall sceneData.create true");
+			Host.Program.Run("set MENU3D/wall Menu3DWall sceneData.createWall true");
+			World.Frames(1);
 			var row = wall.sceneData.dataRow;
 			Assert.Equal(new[] { "project_triremis", "synthetic_okor", "project_piramisok" }, row.Take(3).Select(d => d.name));
 			Assert.DoesNotContain(row, d => d.name == "project_colosseum");
@@ -126,8 +123,7 @@ namespace Tests {
 			Assert.Same(wall.GetManager().data.settings.projectDummy, row.Last());
 			Assert.Equal(new[] { "synthetic_okor", "projectDummy" }, wall.rows[1].GetComponentsInChildren<Menu3DTile>().Select(t => t.name));
 			Assert.NotNull(wall.rows[1].GetComponentInChildren<Menu3DCategory>().GetComponent<Collider>());
-			wall.sceneData.emptyReferences = true;
-			World.Frames(1);
+			Host.Program.Run("set MENU3D/wall Menu3DWall sceneData.emptyReferences true");
 			Assert.Empty(wall.GetComponentsInChildren<Menu3DTile>());
 		}
 

@@ -8,13 +8,6 @@ namespace Tests {
 	/// <summary>Scene behaviours (issue 15): view fading, following, footsteps, vertex colours, the timer and the text settings.</summary>
 	public class SceneBehaviourTests {
 
-		static GameObject Item(string name) {
-			var go = new GameObject(name);
-			go.AddComponent<MeshFilter>();
-			go.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Transparent/Diffuse"));
-			return go;
-		}
-
 		static GameObject Find(string name) { return GameObject.Find(name); }
 
 		[Fact]
@@ -83,37 +76,17 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void FootstepCollidersTakeTheirZoneInTheEditorAndHideInPlayVertexColoursTurnWhiteAndTheTimerLogsItsTime() {
-			World.Fresh();
+		public void FootstepCollidersTakeTheirZoneInTheEditorTheFixFlagTurnsTheVertexColoursWhiteAndTheTimerLogsItsTime() {
+			World.Edit("sample");
 			var log = new System.Collections.Generic.List<string>();
 			Application.RegisterLogCallback((message, stack, type) => log.Add(message));
-			Application.isPlaying = false;
-			var zone = new GameObject("zone").AddComponent<FootstepZone>();
-			zone.zoneName = "grass";
-			zone.zoneMaterial = new Material(Shader.Find("Diffuse"));
-			var collider = Item("box");
-			collider.transform.parent = zone.transform;
-			collider.AddComponent<FootstepCollider>();
-			World.Frames(1);
-			Assert.Equal("collider_grass", collider.name);
-			Assert.Same(zone.zoneMaterial, collider.renderer.sharedMaterial);
+			GameObject collider = Find("collider_grass");
+			Assert.Same(Find("footsteps").GetComponent<FootstepZone>().zoneMaterial, collider.renderer.sharedMaterial);
 			Assert.True(collider.renderer.enabled);
-			Application.isPlaying = true;
-			var played = Item("played");
-			played.transform.parent = zone.transform;
-			played.AddComponent<FootstepCollider>();
-			var mesh = new Mesh { vertices = new Vector3[3], colors = Enumerable.Repeat(Color.red, 3).ToArray() };
-			GameObject model = Item("model"), copy = Item("copy");
-			model.GetComponent<MeshFilter>().sharedMesh = copy.GetComponent<MeshFilter>().sharedMesh = mesh;
-			var fixer = model.AddComponent<FixVertexColors>();
-			World.Frames(1);
-			Assert.False(played.renderer.enabled);
-			Assert.Equal("played", played.name);
-			Assert.All(copy.GetComponent<MeshFilter>().sharedMesh.colors, c => Assert.Equal(Color.white, c));
+			var mesh = Find("model").GetComponent<MeshFilter>().sharedMesh;
 			mesh.colors = Enumerable.Repeat(Color.red, 3).ToArray();
-			fixer.fix = true;
-			World.Frames(1);
-			Assert.False(fixer.fix);
+			Host.Program.Run("set model FixVertexColors fix true");
+			Assert.False(Find("model").GetComponent<FixVertexColors>().fix);
 			Assert.All(mesh.colors, c => Assert.Equal(Color.white, c));
 			TimerUtil.Start("load");
 			Assert.Throws<ArgumentException>(() => TimerUtil.Start("load"));

@@ -22,7 +22,7 @@ namespace Tests {
 		public static string Sample { get { return Path.Combine(Server, "projects", "sample"); } }
 
 		/// <summary>Clears the engine's world and puts every static field of the program back to its start value.</summary>
-		public static Host.HostOptions Fresh(string mode = null) {
+		public static Host.HostOptions Fresh(string mode = null, bool edit = false) {
 			if (statics == null) {
 				statics = new List<KeyValuePair<FieldInfo, object>>();
 				foreach (Type t in typeof(kService).Assembly.GetTypes()) {
@@ -39,6 +39,7 @@ namespace Tests {
 			string data = Path.Combine(Path.GetTempPath(), "renderplayer-tests", Guid.NewGuid().ToString("N"));
 			var options = Host.HostOptions.Parse(new[] { "--data", data });
 			options.mode = mode;
+			options.edit = edit;
 			Host.Scenes.Setup(options);
 			return options;
 		}
@@ -92,6 +93,14 @@ namespace Tests {
 			Start(Path.Combine(Server, "projects", project), before);
 			Frames(5);
 			return k.service;
+		}
+
+		/// <summary>A project's scene opened in the editor (--edit) in a fresh world, by its folder under the server's projects
+		/// ("abc", "MOZ/tool/3dmenu"), and one frame run.</summary>
+		public static void Edit(string project) {
+			Fresh(edit: true);
+			Host.Scenes.BuildService(Path.Combine(Server, "projects", project));
+			Frames(1);
 		}
 
 		/// <summary>Adds a camera object under MAIN_CAMERA, looking at the scene's target, to the end of the manager's list.</summary>
