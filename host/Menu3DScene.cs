@@ -70,7 +70,7 @@ namespace Host {
 		}
 
 		/// <summary>The menu's data on the object: the data manager with the main and sub categories, the synthetic
-		/// categories and the projects (titles and keywords per language).</summary>
+		/// categories and the projects (titles and keywords per language, their synthetic category).</summary>
 		public static RenderPlayerMenuDataManager BuildMenu3DData(GameObject menu, LitJson.JsonData json) {
 			var manager = menu.AddComponent<RenderPlayerMenuDataManager>();
 			manager.source.languages = Strings(json["languages"]);
@@ -115,6 +115,7 @@ namespace Host {
 				project.subCategory.projects = project.subCategory.projects.AddArrays(new[] { project });
 				project.mainSyntheticCategory = manager.GetSyntheticCategory((string)pd["synthetic"]);
 				project.mainSyntheticCategory.AddProject(project);
+				project.syntheticCategories = new[] { project.mainSyntheticCategory };
 				manager.projects = manager.projects.AddArrays(new[] { project });
 			}
 			return manager;
