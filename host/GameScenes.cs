@@ -247,7 +247,7 @@ namespace Host {
 
 		/// <summary>The alphabet word game: the letter objects, the Hungarian game data "GameData" (words, their pictures' flags, the
 		/// restriction lists the editor builds), the English "GameData en" (no words yet) and their manager "GameDataManager" with
-		/// the letter menu (the first language entry is the menu; its letters named as the letter objects, in the menu's order TEALMKR), the drag-and-drop part "DragLogic" (hit plane, hierarchy, bounds, its alphabet control), the word logic
+		/// the letter menu (the first language entry is the menu; its letters named as the letters, in the order TEALMKR), the drag-and-drop part "DragLogic" (hit plane, hierarchy, bounds, its alphabet control), the word logic
 		/// "AlphabetLogic" (XML child 1) with its pool, trays and cube prototype and its control, the alphabet quiz window "WindowAbc"
 		/// with the word sounds "szavak_hu" and the pictures' names per language, and the language button "LangButton"; the editor tools. The menu is entered when the service is ready.</summary>
 		static LogicDragAndDropAlphabet BuildAlphabet(GameObject root) {
