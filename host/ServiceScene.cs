@@ -86,15 +86,14 @@ namespace Host {
 			return camera;
 		}
 
-		/// <summary>The narration (the project's per-language "narration" clip, fetched when the service is ready and
-		/// played by the player bar) and the looping music ("music", one for every language), each an AudioSource with
+		/// <summary>The narration (the project's per-language "narration" clip, which the player bar loads when the service
+		/// is ready and on a language change, and plays) and the looping music ("music", one for every language), each an AudioSource with
 		/// ExternalAudio.</summary>
 		static AudioSource SampleAudio(GameObject scene) {
 			GameObject narration = SceneChild(scene, "Narration");
 			var narrationSource = narration.AddComponent<AudioSource>();
 			var narrationAudio = narration.AddComponent<ExternalAudio>();
 			narrationAudio.fileName = "narration";
-			narrationAudio.loadOnAwake = true;
 
 			GameObject music = SceneChild(scene, "Music");
 			music.AddComponent<AudioSource>().loop = true;

@@ -146,6 +146,22 @@ public class kAnimationPlayer : kPlayer {
 		}
 	}
 
+	/// <summary>
+	/// The narrations (an ExternalAudio beside a sound of the current item) are loaded by the player once the
+	/// service is ready and again on a language change, taking their clip in the current language at once.
+	/// </summary>
+	public virtual void OnReady() {
+		if (current == null) return;
+		for (int i = 0; i < current.sounds.Length; i++) {
+			ExternalAudio narration = current.sounds[i] ? current.sounds[i].GetComponent<ExternalAudio>() : null;
+			if (narration) narration.Load(true);
+		}
+	}
+
+	public virtual void OnLanguageChanged(object[] @params) {
+		OnReady();
+	}
+
 	private void SetSpeed(float speed) {
 		for (int i = 0; i < current.animations.Length; i++) {
 			Animation anim = current.animations[i];

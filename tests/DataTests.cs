@@ -152,32 +152,18 @@ namespace Tests {
 			Assert.Equal(4, receiver.loaded.Count + receiver.errors.Count);
 		}
 
-		// J24: the scene's narration is fetched when the service is ready (Load, which keeps the silent placeholder); the
-		// next Load takes the clip from kExternal's files without a new download; a language without the file falls back
-		// to the placeholder, and the first language's clip comes back with it.
+		// J24: the player bar loads the scene's narration when the service is ready and again on a language change, taking
+		// the current language's clip; a language without the file falls back to the placeholder, and the first clip comes back.
 		[Fact]
-		public void TheNarrationIsFetchedWhenReadyGetsItsClipOnTheNextLoadAndFollowsTheLanguage() {
-			World.Fresh();
-			string project = CopyOfSample();
-			World.Start(project);
-			var audio = GameObject.Find("Narration").GetComponent<ExternalAudio>();
-			var source = audio.GetAudioSource();
-			World.Until(() => audio.IsCompleted());
-			Assert.True(audio.IsLoaded());
-			Assert.Equal(kConstants.DUMMY_AUDIO_CLIP_NAME, source.clip.name);
-			File.Delete(Path.Combine(project, "languages", "hu", "audio", "narration.wav"));
-			audio.Load(true);
+		public void TheNarrationFollowsTheLanguage() {
+			World.Ready();
+			var source = GameObject.Find("Narration").GetComponent<AudioSource>();
+			World.Until(() => source.clip.name == "narration.wav");
 			AudioClip hu = source.clip;
-			Assert.Equal("narration.wav", hu.name);
 			k.control.SetLanguage("en");
-			World.Until(() => kData.language.id == "en");
-			audio.Load(true);
-			World.Until(() => audio.IsCompleted());
-			Assert.False(audio.IsLoaded());
-			Assert.Equal(kConstants.DUMMY_AUDIO_CLIP_NAME, source.clip.name);
+			World.Until(() => kData.language.id == "en" && source.clip.name == kConstants.DUMMY_AUDIO_CLIP_NAME);
 			k.control.SetLanguage("hu");
-			audio.Load(true);
-			Assert.Same(hu, source.clip);
+			World.Until(() => source.clip == hu);
 		}
 
 		// J24: the scene's music, missing from the project, falls back to the category music, which the host page is asked for.
