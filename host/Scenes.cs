@@ -246,6 +246,7 @@ namespace Host {
 				var texture = images[i].AddComponent<GUITexture>();
 				texture.enabled = false;
 				texture.pixelInset = new Rect(0, 0, 128, 64);
+				images[i].transform.localScale = Vector3.zero;
 				images[i].AddComponent<StartupHelpGuiTexturePositioner>();
 			}
 			BuildQuitHelpPlatforms(images[4]);
