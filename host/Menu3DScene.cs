@@ -29,6 +29,7 @@ namespace Host {
 		public static RenderPlayerMenuDataManager BuildMenu3D(GameObject menu, LitJson.JsonData json) {
 			RenderPlayerMenuDataManager manager = BuildMenu3DData(menu, json);
 			var search = Child(menu, "search").AddComponent<RenderPlayerMenuSearch>();
+			search.keyword = "";
 			foreach (string lang in manager.source.languages) {
 				var index = Child(search.gameObject, "searchData_" + lang).AddComponent<RenderPlayerMenuSearchData>();
 				index.languageId = lang;
@@ -123,7 +124,7 @@ namespace Host {
 
 		/// <summary>The loading screen's category logos: the logo image, a placeholder sprite per category type and the
 		/// project-to-category table that RenderPlayerMenuProjectLogoManager writes from the 3D menu's data (the menu
-		/// project's menu3d.json), as the editor saved them with the loading screen.</summary>
+		/// project's menu3d.json in the checkout, whatever --server names), as the editor saved them with the loading screen.</summary>
 		public static void BuildLoadingLogos(GameObject screen, RenderPlayerLoadingProgressData data) {
 			data.logoImage = Child(screen, "Logo").AddComponent<UnityEngine.UI.Image>();
 			foreach (RenderPlayerMenuSyntheticCategoryType type in Enum.GetValues(typeof(RenderPlayerMenuSyntheticCategoryType))) {
@@ -135,7 +136,7 @@ namespace Host {
 				data.logos = data.logos.AddArrays(new[] { logo });
 			}
 			data.logoData = ScriptableObject.CreateInstance<SerializableRenderPlayerMenuProjectLogoData>();
-			string file = Path.Combine(options.serverDir, "projects", "MOZ", "tool", "3dmenu", "menu3d.json");
+			string file = Path.Combine(HostOptions.FindServer(), "projects", "MOZ", "tool", "3dmenu", "menu3d.json");
 			EngineLoop.BuildPrefab(() => {
 				GameObject menu = new GameObject("menu3DLogoManager");
 				var logoManager = menu.AddComponent<RenderPlayerMenuProjectLogoManager>();

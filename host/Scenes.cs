@@ -133,7 +133,7 @@ namespace Host {
 			player.internetTestUrl = server + "/list/0_standalone_";
 			player.valdatroWebOpenUrl = server + "/web/{lang}/";
 			player.valdatroWebOpenUrlLangTemplate = "{lang}";
-			player.serviceJson = new TextAsset(File.ReadAllText(Path.Combine(o.serverDir, "service", "js", "service.json")));
+			player.serviceJson = new TextAsset(File.ReadAllText(Path.Combine(HostOptions.FindServer(), "service", "js", "service.json")));
 			player.keepTheseObjects = new GameObject[] { root };
 			player.externalCommunication = external;
 			player.bundleLoadFailedDisplay = failedDisplay;
@@ -218,7 +218,7 @@ namespace Host {
 			var source = data.GetComponent<kDataSource>();
 			source.accessMode = DataAccessMode.Internal;
 			source.internalFiles = data.AddComponent<InternalData>();
-			string service = Path.Combine(options.serverDir, kConstants.DIRECTORY_SERVICE);
+			string service = Path.Combine(HostOptions.FindServer(), kConstants.DIRECTORY_SERVICE);
 			source.internalFiles.service = new TextAsset(File.ReadAllText(Path.Combine(service, kConstants.DIRECTORY_SERVICE_JS, kConstants.FILENAME_SERVICE)));
 			source.internalFiles.dbinit = new TextAsset("{\"id\":\"BlankAssetScene\",\"settings\":{\"languages\":[\"en\",\"hu\"],\"language\":\"en\"}}");
 			source.internalFiles.languages = Array.ConvertAll(new[] { "en", "hu" }, id => new InternalFileLanguageStruct {

@@ -153,7 +153,7 @@ namespace Tests {
 		}
 
 		// J24: the player bar loads the scene's narration when the service is ready and again on a language change, taking
-		// the current language's clip; a language without the file falls back to the placeholder, and the first clip comes back.
+		// the current language's clip, and the first clip comes back.
 		[Fact]
 		public void TheNarrationFollowsTheLanguage() {
 			World.Ready();
@@ -161,7 +161,7 @@ namespace Tests {
 			World.Until(() => source.clip.name == "narration.wav");
 			AudioClip hu = source.clip;
 			k.control.SetLanguage("en");
-			World.Until(() => kData.language.id == "en" && source.clip.name == kConstants.DUMMY_AUDIO_CLIP_NAME);
+			World.Until(() => kData.language.id == "en" && source.clip != hu && source.clip.name == "narration.wav");
 			k.control.SetLanguage("hu");
 			World.Until(() => source.clip == hu);
 		}

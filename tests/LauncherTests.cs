@@ -144,9 +144,9 @@ namespace Tests {
 			string data = Application.persistentDataPath;
 			var o = World.Fresh();
 			o.dataDir = data;
+			o.serverDir = Path.Combine(data, "unreachable");
 			Host.Scenes.Setup(o);
 			player = Host.Scenes.BuildLauncher(o);
-			player.internetTestUrl = "file:///" + Path.Combine(World.Server, "missing");
 			World.Frames(3);
 			Assert.True(player.GetOfflineModeOn());
 			Assert.Equal(new[] { "MOZ/tool/sample" }, Items(player));

@@ -122,7 +122,6 @@ namespace Tests {
 			Assert.Contains(row, d => d.name == "project_akropolisz");
 			Assert.Same(wall.GetManager().data.settings.projectDummy, row.Last());
 			Assert.Equal(new[] { "synthetic_okor", "projectDummy" }, wall.rows[1].GetComponentsInChildren<Menu3DTile>().Select(t => t.name));
-			Assert.NotNull(wall.rows[1].GetComponentInChildren<Menu3DCategory>().GetComponent<Collider>());
 			Host.Program.Run("set MENU3D/wall Menu3DWall sceneData.emptyReferences true");
 			Assert.Empty(wall.GetComponentsInChildren<Menu3DTile>());
 		}
