@@ -15,7 +15,8 @@ namespace Host {
 			EngineLoop.RunFrame();
 		}
 
-		/// <summary>Drags with the left mouse button from one point to another over ten frames.</summary>
+		/// <summary>Drags with the left mouse button from one point to another over ten frames, then holds it there for ten
+		/// more before letting go, as a hand waits for what it drags to arrive.</summary>
 		public static void Drag(Vector2 from, Vector2 to) {
 			Press(from);
 			Vector2 last = from;
@@ -26,6 +27,7 @@ namespace Host {
 				last = p;
 				EngineLoop.RunFrame();
 			}
+			for (int i = 0; i < 10; i++) EngineLoop.RunFrame();
 			Input.SetMouseButton(0, false);
 			Event.Enqueue(Event.MouseUp(to));
 			EngineLoop.RunFrame();

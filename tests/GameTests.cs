@@ -296,7 +296,7 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void AShadowPuzzlePieceDraggedNearItsPlaceComesToRestOnTheGridAndSolvesTheLayout() {
+		public void AShadowPuzzlePieceDraggedNearItsPlaceFromTheTableComesToRestOnTheGridAndSolvesTheLayout() {
 			World.Ready();
 			Host.Program.Run("send MAIN_CAMERA Match Puzzle Camera");
 			World.Until(() => k.cameraManager.GetCurrentTransition() == null);
@@ -304,7 +304,11 @@ namespace Tests {
 			var piece = logic.pieces.layoutParents[0].puzzleElements.First(e => e.gameObject.layer == logic.gameLayer && e.name == "piece");
 			Assert.Equal(3, logic.pieces.layoutParents[0].puzzleElements.Length);
 			Vector3 target = logic.pieces.layoutParents[0].puzzleElements.First(e => e.gameObject.layer == logic.piecesLayer).transform.position;
-			Drag(piece.transform.position, target + new Vector3(0.3f, 0, 0.2f), step => { if (step == 1) Assert.Same(piece.gameObject, logic.clickHandler.selectedElement); });
+			Func<Vector3, string> at = w => { Vector2 p = Screen(w); return p.x + " " + (UnityEngine.Screen.height - p.y); };
+			Host.Program.Run("drag " + at(piece.transform.position) + " " + at(target + new Vector3(5, 0, 0)));
+			World.Frames(60);
+			Assert.False(logic.solved);
+			Host.Program.Run("drag " + at(piece.transform.position) + " " + at(target + new Vector3(0.3f, 0, 0.2f)));
 			Assert.False(piece.rigidbody.isKinematic);
 			World.Until(() => logic.solved, 60);
 			Assert.True(piece.rigidbody.isKinematic);
