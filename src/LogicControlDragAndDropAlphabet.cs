@@ -14,6 +14,7 @@ public class LogicControlDragAndDropAlphabet : LogicControl {
 
 	protected bool pendingEnter;
 	protected bool pendingReset;
+	protected int pendingFrame;
 
 	public LogicControlDragAndDropAlphabet() {
 		enterOnStart = false;
@@ -25,11 +26,12 @@ public class LogicControlDragAndDropAlphabet : LogicControl {
 		finished = false;
 		pendingEnter = true;
 		pendingReset = needReset;
+		pendingFrame = Time.frameCount;
 	}
 
 	public override void Update() {
 		base.Update();
-		if (pendingEnter) {
+		if (pendingEnter && Time.frameCount > pendingFrame) {
 			pendingEnter = false;
 			LogicDragAndDrop dragLogic = logic as LogicDragAndDrop;
 			if (dragLogic) dragLogic.CreateReferences();
