@@ -4,6 +4,7 @@
 // the alphabet game and the quiz windows, whose answer and restart events would reach the first project's games. The windows
 // start hidden (their component disabled, as saved in the scene) until their game shows them.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
@@ -243,34 +244,40 @@ namespace Host {
 			Box("label3d", root, new Vector3(-6, 2, 0), Vector3.one, true, true).AddComponent<Text3D>();
 		}
 
-		static readonly string[] AlphabetWords = { "ALMA", "TEA", "KERT" };
+		/// <summary>A language's game data "NAME": its words (of the letter objects, the first three with pictures), its letters (the
+		/// letter objects of its menu's letters), its letter menu "menu_ID" (its letters named as the letters, in the given order) and the restriction
+		/// lists the editor builds, each holding all the words.</summary>
+		static GameDataAlphabet AlphabetData(GameObject root, GameObject alphabet, string name, string id, string[] words, string menu, Dictionary<char, GameObject> letters) {
+			var data = Child(root, name).AddComponent<GameDataAlphabet>();
+			data.id = id;
+			data.words = words.Select(w => new GameDataAlphabetWordClass { name = w.ToLower(), letterObjects = w.Select(c => letters[c]).ToArray() }).ToArray();
+			data.imageFlags = words.Select((w, i) => i < 3 ? 1 : 0).ToArray();
+			data.letters = menu.Select(c => new GameDataAlphabetLetterClass { name = c.ToString(), @object = letters[c] }).ToArray();
+			GameObject parent = Child(alphabet, "menu_" + id);
+			data.order = menu.Select((c, i) => Box(c.ToString(), parent, new Vector3(i - (menu.Length - 1) / 2f, 3.5f, 0), Vector3.one * 0.8f, true, true)).ToArray();
+			data.orderScale = new float[menu.Length];
+			for (int i = 0; i < data.restrictionList.Length; i++)
+				data.restrictionList[i] = new GameDataAlphabetLetterRestrictionClass { letters = new GameObject[0], words = data.words, wordIndexes = Enumerable.Range(0, words.Length).ToArray() };
+			return data;
+		}
 
-		/// <summary>The alphabet word game: the letter objects, the Hungarian game data "GameData" (words, their pictures' flags, the
-		/// restriction lists the editor builds), the English "GameData en" (no words yet) and their manager "GameDataManager" with
-		/// the letter menu (the first language entry is the menu; its letters named as the letters, in the order TEALMKR), the drag-and-drop part "DragLogic" (hit plane, hierarchy, bounds, its alphabet control), the word logic
+		/// <summary>The alphabet word game: the letter objects, the Hungarian game data "GameData" and the English "GameData en"
+		/// (five words each, paired by their pictures; a language after the first is played as the task, the project's start button
+		/// "Feladat") and their manager "GameDataManager" with the letter menus (the first language
+		/// entry is the menu, in the order TEALMKR), the drag-and-drop part "DragLogic" (hit plane, hierarchy, bounds, its alphabet control), the word logic
 		/// "AlphabetLogic" (XML child 1) with its pool, trays and cube prototype and its control, the alphabet quiz window "WindowAbc"
 		/// with the word sounds "szavak_hu" and the pictures' names per language, and the language button "LangButton"; the editor tools. The menu is entered when the service is ready.</summary>
 		static LogicDragAndDropAlphabet BuildAlphabet(GameObject root) {
 			kCameraControl camera = MainCamera(root);
 			GameObject alphabet = Child(root, "Alphabet");
 			GameObject letterParent = Child(alphabet, "letters");
-			var letters = "ALMKRTE".ToDictionary(c => c, c => Box(c.ToString(), letterParent, new Vector3(0, -50, 0), Vector3.one * 0.8f, true, true));
-			var data = Child(root, "GameData").AddComponent<GameDataAlphabet>();
-			data.id = "hu";
-			data.words = AlphabetWords.Select(w => new GameDataAlphabetWordClass { name = w.ToLower(), letterObjects = w.Select(c => letters[c]).ToArray() }).ToArray();
-			data.imageFlags = AlphabetWords.Select(w => 1).ToArray();
-			data.letters = letters.Values.Select(o => new GameDataAlphabetLetterClass { name = o.name, @object = o }).ToArray();
-			GameObject menu = Child(alphabet, "menu_hu");
-			data.order = Enumerable.Range(0, 7).Select(i => Box("TEALMKR".Substring(i, 1), menu, new Vector3(-3 + i, 3.5f, 0), Vector3.one * 0.8f, true, true)).ToArray();
-			data.orderScale = new float[7];
-			for (int i = 0; i < data.restrictionList.Length; i++)
-				data.restrictionList[i] = new GameDataAlphabetLetterRestrictionClass { letters = new GameObject[0], words = data.words, wordIndexes = Enumerable.Range(0, AlphabetWords.Length).ToArray() };
-			var english = Child(root, "GameData en").AddComponent<GameDataAlphabet>();
-			english.id = "en";
+			var letters = "ALMKRTEPGDN".ToDictionary(c => c, c => Box(c.ToString(), letterParent, new Vector3(0, -50, 0), Vector3.one * 0.8f, true, true));
+			var data = AlphabetData(root, alphabet, "GameData", "hu", new[] { "ALMA", "TEA", "KERT", "KAR", "ELEM" }, "TEALMKR", letters);
+			var english = AlphabetData(root, alphabet, "GameData en", "en", new[] { "APPLE", "TEA", "GARDEN", "ARM", "ELEMENT" }, "ADEGLMNPRT", letters);
 			var manager = Child(root, "GameDataManager").AddComponent<GameDataManagerAlphabet>();
 			manager.gameData = new[] { data, english };
 			manager.langId = data.id;
-			manager.menus = new[] { menu, Child(alphabet, "menu_en") };
+			manager.menus = new[] { data.order[0].transform.parent.gameObject, english.order[0].transform.parent.gameObject };
 			manager.menuText = Child(alphabet, "menuText").AddComponent<kText2D>();
 
 			GameObject plane = Box("HitPlane", alphabet, new Vector3(0, 0, 5), new Vector3(40, 0.01f, 40), true, true);
@@ -300,12 +307,11 @@ namespace Host {
 			window.externalSzavak = new[] { sounds, Child(alphabet, "szavak_en") };
 			window.gameDataManager = manager;
 			window.psData = Child(alphabet, "pictures").AddComponent<PictureSoundDataAlphabet>();
-			string[] englishNames = { "apple", "tea", "garden" };
-			window.psData.noLangWords = data.words.Select((w, i) => new NoLangWordClassAlphabet { names = new[] { w.name, englishNames[i] } }).ToArray();
+			window.psData.noLangWords = data.words.Select((w, i) => new NoLangWordClassAlphabet { names = new[] { w.name, english.words[i].name } }).ToArray();
 
 			GameObject logicGo = Child(root, "AlphabetLogic");
 			var logic = logicGo.AddComponent<LogicDragAndDropAlphabet>();
-			logic.xmlChildIndex = 1; logic.testMode = true; logic.menuGameCamera = logic.puzzleFeladatGameCamera = camera.camera;
+			logic.xmlChildIndex = 1; logic.menuGameCamera = logic.puzzleFeladatGameCamera = camera.camera;
 			logic.gameDataManager = manager; logic.gameData = data; logic.dragAndDropHierarchy = hierarchy;
 			logic.logicControlDragAndDrop = dragControl; logic.windowQuizAlphabet = window;
 			logic.logicBetuKeresoAlphabet = Child(alphabet, "BetuKereso").AddComponent<LogicBetuKeresoAlphabet>();
@@ -324,7 +330,7 @@ namespace Host {
 			logic.camera1 = (kCameraOrbit)camera;
 			logicGo.AddComponent<LogicControl>().logic = logic;
 			Child(root, "LangButton").AddComponent<SetLanguageScriptAlphabet>();
-			BuildAlphabetEditorTools(root, data, english, window);
+			BuildAlphabetEditorTools(root, data, window);
 			return logic;
 		}
 
@@ -347,7 +353,7 @@ namespace Host {
 			Quiz(Child(root, "Urgevar").AddComponent<WindowQuizUrgevar>(), 700);
 		}
 
-		/// <summary>A quiz window run by its control (four questions in the data's order, going on 2 s after an answer or at Next)
+		/// <summary>A quiz window run by its control (four questions in random order, going on 2 s after an answer or at Next)
 		/// over a quiz logic in its child.</summary>
 		static LogicControl Quiz(WindowQuiz window, int left) {
 			window.Reset();
@@ -356,7 +362,6 @@ namespace Host {
 			var control = window.gameObject.AddComponent<LogicControl>();
 			control.windowQuiz = window;
 			control.enterOnStart = false;
-			control.testMode = true;
 			control.scores.maxQuestion = 4;
 			control.autoContinueDelay = 2f;
 			control.logic = Child(window.gameObject, window.name + " Logic").AddComponent<Logic>();

@@ -37,11 +37,11 @@ namespace Tests {
 		}
 
 		/// <summary>Drags the item by a point of it that the cursor reaches first (the others may hide part of it), so that it ends at
-		/// the given place: the item follows the cursor's point on the floor plane.</summary>
+		/// the given place (its height kept): the item follows the cursor's point on the hit plane's top, which is moved to it.</summary>
 		static void DragItem(LogicDragAndDrop logic, DragAndDropClick item, Vector3 to, Action<int> step = null) {
 			var camera = k.cameraManager.GetCurrentCamera().camera;
 			Bounds b = item.collider.bounds;
-			var floor = new Plane(Vector3.up, Vector3.zero);
+			var floor = new Plane(Vector3.up, item.transform.parent.position + Vector3.up * logic.settings.hitPlane.collider.bounds.extents.y);
 			foreach (float fx in new[] { 0.5f, 0.2f, 0.8f })
 				foreach (float fz in new[] { 0.2f, 0.5f, 0.8f }) {
 					Vector3 p = new Vector3(Mathf.Lerp(b.min.x, b.max.x, fx), b.max.y, Mathf.Lerp(b.min.z, b.max.z, fz));
@@ -51,7 +51,7 @@ namespace Tests {
 					float d;
 					floor.Raycast(ray, out d);
 					Vector3 grab = ray.GetPoint(d);
-					Drag(grab, grab + to - item.transform.parent.position, step);
+					Drag(grab, grab + Vector3.Scale(to - item.transform.parent.position, new Vector3(1, 0, 1)), step);
 					return;
 				}
 			Assert.Fail(item.name + " is hidden");
@@ -118,10 +118,20 @@ namespace Tests {
 			Assert.Equal(1, places.Count(z => z > 12.9f && z < 15.1f));
 		}
 
-		/// <summary>The abc project's alphabet game, entered at its menu.</summary>
-		static LogicDragAndDropAlphabet Alphabet() {
+		/// <summary>The abc project's alphabet game, entered at its menu, its words in the data's order (test mode) or at random.</summary>
+		static LogicDragAndDropAlphabet Alphabet(bool testMode = true) {
 			World.Ready(project: "abc");
-			return Find<LogicDragAndDropAlphabet>("AlphabetLogic");
+			var logic = Find<LogicDragAndDropAlphabet>("AlphabetLogic");
+			logic.testMode = testMode;
+			return logic;
+		}
+
+		/// <summary>Drags the current word's cubes (the first click objects) onto their trays.</summary>
+		static void PlayWord(LogicDragAndDropAlphabet logic) {
+			foreach (var cube in logic.dragAndDropHierarchy.clickObjects.Take(logic.thisCubePoolObjects.Length).ToArray()) {
+				DragItem((LogicDragAndDrop)logic.logicControlDragAndDrop.logic, cube, cube.GetOriginalPosition());
+				World.Frames(5);
+			}
 		}
 
 		[Fact]
@@ -130,7 +140,6 @@ namespace Tests {
 			var data = Find<GameDataAlphabet>("GameData");
 			var hierarchy = logic.dragAndDropHierarchy;
 			var window = logic.windowQuizAlphabet;
-			var drag = (LogicDragAndDrop)logic.logicControlDragAndDrop.logic;
 			Assert.True(logic.IsActive());
 			ClickAt(data.order[2].transform.position);
 			Assert.Equal(6, data.selectedIndex);
@@ -142,20 +151,23 @@ namespace Tests {
 				string name = words[word];
 				Assert.Equal("images/" + name.ToLower() + ".png", window.currentImageURL);
 				Assert.Equal(name.Length, logic.trayContainerElements.Length);
-				var cubes = hierarchy.clickObjects.Take(name.Length).ToArray();
-				Assert.Equal(name, string.Concat(cubes.Select(c => c.transform.parent.name.Substring(1, 1))));
+				Assert.Equal(name, string.Concat(hierarchy.clickObjects.Take(name.Length).Select(c => c.transform.parent.name.Substring(1, 1))));
 				Assert.True(hierarchy.clickObjects.Length > name.Length);
-				foreach (var cube in cubes) {
-					DragItem(drag, cube, cube.GetOriginalPosition());
-					World.Frames(5);
-				}
+				PlayWord(logic);
 				Assert.Equal(name.Length, logic.currentWordGoodCharNumber);
-				Assert.Contains((word + 1) + "/3", World.Screen());
+				Assert.Contains((word + 1) + "/" + words.Length, World.Screen());
 				World.Frames(60);
 			}
 			Assert.Equal(QuizButtonState.Evaluate, window.GetButtonState());
 			World.Frames(2);
 			Assert.Contains("Kiváló", World.Screen());
+			World.Click("Újra");
+			ClickAt(data.order[2].transform.position);
+			Host.Program.Run("send service SetLanguage en");
+			World.Until(() => logic.gameDataManager.langId == "en");
+			World.Frames(3);
+			Assert.Same(logic.gameDataManager.gameData[1], logic.gameData);
+			Assert.Equal(1, logic.questionIndex);
 		}
 
 		[Fact]
@@ -181,8 +193,8 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void TheAlphabetDataFollowsTheLanguageByIdAndTheMenuShowsTheWordCountOfTheHoveredLetters() {
-			var logic = Alphabet();
+		public void TheAlphabetDataFollowsTheLanguageByIdTheMenuShowsTheWordCountOfTheHoveredLettersAndTheEnglishTaskPlaysItsWordsAtRandom() {
+			var logic = Alphabet(false);
 			var manager = logic.gameDataManager;
 			GameDataAlphabet hu = manager.gameData[0], en = manager.gameData[1];
 			var enMenu = manager.menus[1];
@@ -203,6 +215,16 @@ namespace Tests {
 			Assert.False(manager.menus[0].activeSelf);
 			window.LoadCurrentQuestionImage("apple");
 			Assert.Equal("images/alma.png", window.currentImageURL);
+			string[] asked = logic.randomQuestionWords.Select(w => w.name).ToArray();
+			Assert.Equal(en.words.Select(w => w.name).OrderBy(w => w), asked.OrderBy(w => w));
+			Assert.NotEqual(en.words.Select(w => w.name), asked);
+			foreach (string word in asked) {
+				World.Frames(3);
+				PlayWord(logic);
+				World.Frames(60);
+			}
+			World.Frames(2);
+			Assert.Contains("Excellent", World.Screen());
 		}
 
 		/// <summary>The sample's chemistry game "Chem" with its atoms (two H, one O), started as a content script starts it.</summary>
