@@ -163,6 +163,7 @@ namespace Tests {
 			Assert.Contains("Kiváló", World.Screen());
 			World.Click("Újra");
 			ClickAt(data.order[2].transform.position);
+			World.Click("Feladat");
 			Host.Program.Run("send service SetLanguage en");
 			World.Until(() => logic.gameDataManager.langId == "en");
 			World.Frames(3);
@@ -206,6 +207,7 @@ namespace Tests {
 			Assert.Equal("(2)", manager.menuText.text);
 			Assert.Equal(1.2f, hu.orderScale[6]);
 			var window = logic.windowQuizAlphabet;
+			World.Click("Feladat");
 			Host.Program.Run("send LangButton SetLanguage en");
 			World.Until(() => manager.langId == "en");
 			World.Frames(1);
