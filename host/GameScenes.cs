@@ -262,8 +262,8 @@ namespace Host {
 		}
 
 		/// <summary>The alphabet word game: the letter objects, the Hungarian game data "GameData" and the English "GameData en"
-		/// (five words each, paired by their pictures; a language after the first is played as the task, the project's start button
-		/// "Feladat") and their manager "GameDataManager" with the letter menus (the first language
+		/// (five words each, paired by their pictures; a language after the first is played as the task, while its control button
+		/// "Feladat" is pressed) and their manager "GameDataManager" with the letter menus (the first language
 		/// entry is the menu, in the order TEALMKR), the drag-and-drop part "DragLogic" (hit plane, hierarchy, bounds, its alphabet control), the word logic
 		/// "AlphabetLogic" (XML child 1) with its pool, trays and cube prototype and its control, the alphabet quiz window "WindowAbc"
 		/// with the word sounds "szavak_hu" and the pictures' names per language, and the language button "LangButton"; the editor tools. The menu is entered when the service is ready.</summary>
