@@ -1,8 +1,8 @@
-// Stands in for the Unity engine's Random: a seeded System.Random, so runs repeat.
+// Stands in for the Unity engine's Random: a System.Random seeded afresh at each start, as the engine is; EngineLoop.Reset (the tests' world) seeds it with 0, so tests repeat.
 namespace UnityEngine {
 	public static class Random {
-		static int m_seed;
-		static System.Random rng = new System.Random(0);
+		static int m_seed = System.Environment.TickCount;
+		static System.Random rng = new System.Random(m_seed);
 
 		public static int seed {
 			get { return m_seed; }
