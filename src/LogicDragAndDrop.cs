@@ -602,14 +602,15 @@ public class LogicDragAndDrop : Logic
 		DragAndDropClick [] boundItems = new DragAndDropClick[0];
 		int k = 0;
 		// Items are gathered in order and handed to the current bound once its quota is reached,
-		// then the next bound starts collecting.
+		// then the next bound starts collecting; the last bound takes whatever is left, and the
+		// last item goes to the bound that is collecting, as rounded quotas need not add up.
 		for (int i = 0; i < randomItems.Length; i++) {
 			boundItems = boundItems.Concat (new DragAndDropClick[] {randomItems[i]}).ToArray ();
 			k++;
 
 			// A bound whose quota rounds to zero still receives the first item it sees, because k
 			// is at least 1 here.
-			if (k >= itemsPerBounds[j])
+			if (i == randomItems.Length - 1 || (j < settings.bounds.Length - 1 && k >= itemsPerBounds[j]))
 			{
 				settings.bounds[j].AddItems (boundItems);
 				boundItems = new DragAndDropClick[0];
