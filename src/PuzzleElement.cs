@@ -644,7 +644,7 @@ public class PuzzleElement : MonoBehaviour {
 	public virtual void OnCollisionStay(Collision collision) {
 		PuzzleElement pe = (PuzzleElement)collision.collider.gameObject.GetComponent(typeof(PuzzleElement));
 		// Only contacts with kinematic puzzle pieces raise the collision factor.
-		if (pe && logic && collision.collider.gameObject.rigidbody.isKinematic) {
+		if (pe && logic && collision.collider.gameObject.rigidbody && collision.collider.gameObject.rigidbody.isKinematic) {
 			if (gameObject == logic.clickHandler.selectedElement) {
 				collidingData = collision;
 				Debug.DrawLine(transform.position, transform.position + collision.relativeVelocity * 10, new Color(1, 1, 1, 1));
