@@ -36,8 +36,8 @@ public class FloorHandlerAlakzatokKirakasa : MonoBehaviour
 
     public void OnMouseDown()
     {
-        // A press only counts when no other input holds the mouse or touch.
-        if (occlusion && k.input.IsMouseFree() && k.input.IsTouchFree())
+        // With occlusion on, a press only counts when no other input holds the mouse or touch.
+        if (!occlusion || (k.input.IsMouseFree() && k.input.IsTouchFree()))
         {
             lastMousePosition = Input.mousePosition;
             clicked = true;
