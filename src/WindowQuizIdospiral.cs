@@ -249,6 +249,8 @@ public class WindowQuizIdospiral : WindowQuiz
 		
 		questionEventHeader = header;
 		rawQuestionEventHeader = header;
+		
+		UpdateQuestionEvent();
 	}
 	
 	/// <summary>
@@ -268,9 +270,10 @@ public class WindowQuizIdospiral : WindowQuiz
 		questionYearHeader = header;
 		rawQuestionYearHeader = header;
 		
-		// The year is compared after the newlines were added, so a bare question mark passed in
-		// never matches this check exactly.
-		if (!kUtils.StringsEqual(rawQuestionYear, "?")) 
+		UpdateQuestionYear();
+		
+		// An unknown year, a bare question mark, is not spoken.
+		if (!kUtils.StringsEqual(text, "?")) 
 			k.textToSpeech.GetSpeechByType(rawQuestionYear, "WindowQuiz");
 	}
 	
