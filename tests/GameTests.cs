@@ -118,6 +118,27 @@ namespace Tests {
 			Assert.Equal(1, places.Count(z => z > 12.9f && z < 15.1f));
 		}
 
+		/// <summary>Shares that round to more items than there are (two equal bounds, three items) or fewer (three equal bounds, four
+		/// items, the fourth a copy of the last) still place every item in a bound.</summary>
+		[Fact]
+		public void EveryItemEndsInABoundWhenTheRoundedSharesMissTheItemCount() {
+			foreach (int count in new[] { 2, 3 }) {
+				World.Ready(root => {
+					var logic = root.transform.Find("LogicDnD").GetComponent<LogicDragAndDrop>();
+					var first = logic.settings.bounds[0];
+					logic.settings.bounds = Enumerable.Range(0, count).Select(i => i == 0 ? first : ((GameObject)UnityEngine.Object.Instantiate(first.gameObject)).GetComponent<DragAndDropBounds>()).ToArray();
+					for (int i = 0; i < count; i++) logic.settings.bounds[i].transform.position = new Vector3(0, 0, 8 + 3 * i);
+					if (count < 3) return;
+					logic.GetComponent<LogicControl>().scores.maxQuestion = 4;
+					foreach (string parent in new[] { "DnD/clickParent", "DnD/meshParent" })
+						((GameObject)UnityEngine.Object.Instantiate(root.transform.Find(parent).GetChild(2).gameObject)).transform.parent = root.transform.Find(parent);
+				});
+				var places = UnityEngine.Object.FindObjectsOfType<DragAndDropClick>().Select(item => item.transform.parent.position.z).ToArray();
+				Assert.Equal(count + 1, places.Length);
+				Assert.All(places, z => Assert.InRange(z, 6.9f, 9.1f + 3 * (count - 1)));
+			}
+		}
+
 		/// <summary>The abc project's alphabet game, entered at its menu, its words in the data's order (test mode) or at random.</summary>
 		static LogicDragAndDropAlphabet Alphabet(bool testMode = true) {
 			World.Ready(project: "abc");
@@ -339,6 +360,8 @@ namespace Tests {
 			Assert.True(piece.inPlace && piece.stable);
 			World.Frames(30);
 			Assert.True(Vector3.Distance(target, piece.transform.position) < 0.05f);
+			// the engine's message for each physics step the piece rests on the grid, which has no rigidbody
+			piece.OnCollisionStay(new Collision { collider = logic.field.gridPuzzleElement.collider });
 		}
 
 		[Fact]
@@ -356,6 +379,8 @@ namespace Tests {
 			Assert.True(reaches("clickat " + at));
 			Assert.False(reaches("drag " + at + " " + at));
 			Assert.False(reaches("drag " + at + " " + (p.x + 30) + " " + (UnityEngine.Screen.height - p.y)));
+			Host.Program.Run("set floor FloorHandlerAlakzatokKirakasa occlusion false");
+			Assert.True(reaches("clickat " + at));
 		}
 	}
 }
