@@ -64,11 +64,12 @@ public class GameDataAlphabet : MonoBehaviour
 			if(createRestrictionDatabase == true){
 				if (Application.isPlaying == false){
 					
-					// selectedIndex is decremented inside the loop, so it ends at -1 after
+					// selectedIndex is decremented inside the loop down to 0, where it stays after
 					// building the database.
 					for (int i = selectedIndex; i >= 0; i--){
 						SetRestriction();
-						selectedIndex --;
+						if(selectedIndex > 0)
+							selectedIndex --;
 						UpdateGame();
 					}
 				}
@@ -292,7 +293,7 @@ public class GameDataAlphabet : MonoBehaviour
 				
 				for (int j = 0; j<letters[lettersInOrder[i]].wordList.Length; j++){
 					
-					for (int k = 0; k<letters[lettersInOrder[i]].wordList[j].wordIndexes.Length; k++){
+					for (int k = 0; letters[lettersInOrder[i]].wordList[j] != null && k<letters[lettersInOrder[i]].wordList[j].wordIndexes.Length; k++){
 						
 						wordsInCurrentWord = AddToArray(wordsInCurrentWord, letters[lettersInOrder[i]].wordList[j].wordIndexes[k]);
 					}

@@ -183,6 +183,7 @@ namespace Tests {
 			Assert.Equal(new[] { "apple", "tea", "garden" }, Find<PictureSoundDataAlphabet>("pictures").noLangWords.Select(w => w.names[1]));
 			Host.Program.Run("set GameData GameDataAlphabet selectedIndex 6");
 			Host.Program.Run("set GameData GameDataAlphabet createRestrictionDatabase true");
+			Assert.Equal(0, data.selectedIndex);
 			Func<int, string> words = n => string.Join(" ", data.restrictionList[n - 1].words.Select(w => w.name).OrderBy(w => w));
 			Assert.Equal(new[] { "", "", "tea", "tea", "alma tea", "alma tea", "alma kert tea" }, Enumerable.Range(1, 7).Select(words));
 			Assert.Equal("TEAL", string.Concat(data.restrictionList[3].letters.Select(o => o.name)));
