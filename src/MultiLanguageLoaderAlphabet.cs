@@ -49,7 +49,7 @@ public class MultiLanguageLoaderAlphabet : UnityEngine.MonoBehaviour
     }
     
     /// <summary>
-    /// Writes one row per input line: second field, ";1", each character of it (without the line's CR), empty
+    /// Writes one row per input line that has a second field: that field, ";1", each character of it (without the line's CR), empty
     /// fields up to the longest word, then ";1" or ";0". Example: "cat;cat\r" with longest word 5
     /// gives "cat;1;c;a;t;;;1\n".
     /// </summary>
@@ -64,6 +64,8 @@ public class MultiLanguageLoaderAlphabet : UnityEngine.MonoBehaviour
         for (i = 0; i < wordTranslates.Length; i++)
         {
             wordSplits = wordTranslates[i].Split(new [] {Convert.ToChar(";")} as char[]);
+            if (wordSplits.Length < 2)
+                continue;
             // First pass finds the widest word so every output row has the same number of columns.
             if (wordSplits[1].TrimEnd('\r').Length > maxLetters)
                 maxLetters = wordSplits[1].TrimEnd('\r').Length;
@@ -73,6 +75,8 @@ public class MultiLanguageLoaderAlphabet : UnityEngine.MonoBehaviour
         {
             equalSoundName = false;
             wordSplits = wordTranslates[i].Split(new [] {Convert.ToChar(";")} as char[]);
+            if (wordSplits.Length < 2)
+                continue;
             tempWordString[i] = tempWordString[i] + wordSplits[1] + ";1";
             // The field was appended with its trailing line-break characters, so they are stripped
             // here.
@@ -112,7 +116,7 @@ public class MultiLanguageLoaderAlphabet : UnityEngine.MonoBehaviour
     }
     
     /// <summary>
-    /// One clone of soundProto per line of szoHangok, named by the text before the first '.':
+    /// One clone of soundProto per non-blank line of szoHangok, named by the text before the first '.':
     /// "dog.wav" gives object "dog" with fileName "szavak/dog". Earlier clones stay in the scene.
     /// </summary>
     public virtual void LoadSounds()
@@ -125,6 +129,8 @@ public class MultiLanguageLoaderAlphabet : UnityEngine.MonoBehaviour
         szoHangokSplits = szoHangok.text.Split(new [] {Convert.ToChar("\n")} as char[]);
         for (i = 0; i < szoHangokSplits.Length; i++)
         {
+            if (szoHangokSplits[i].Trim().Length == 0)
+                continue;
             szoHangNameSplits = szoHangokSplits[i].Split(new [] {Convert.ToChar(".")} as char[]);
             var tempObj = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(soundProto);
             tempObj.transform.parent = soundProto.transform.parent;

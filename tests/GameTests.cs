@@ -188,6 +188,8 @@ namespace Tests {
 			Assert.Equal(new[] { "", "", "tea", "tea", "alma tea", "alma tea", "alma kert tea" }, Enumerable.Range(1, 7).Select(words));
 			Assert.Equal("TEAL", string.Concat(data.restrictionList[3].letters.Select(o => o.name)));
 			Host.Program.Run("set MultiLanguageLoader MultiLanguageLoaderAlphabet executeSoundLoad true");
+			var loader = Find<MultiLanguageLoaderAlphabet>("MultiLanguageLoader");
+			loader.wordsToMultiLanguage = new TextAsset(loader.wordsToMultiLanguage.text + "\n");
 			Host.Program.Run("set MultiLanguageLoader MultiLanguageLoaderAlphabet executeWordLetterLoad true");
 			Assert.Equal("szavak/tea", GameObject.Find("szavak_en/tea").GetComponent<ExternalAudio>().fileName);
 			Assert.Equal("apple;1;a;p;p;l;e;;1\ntea;1;t;e;a;;;;1\ngarden;1;g;a;r;d;e;n;0\n",
