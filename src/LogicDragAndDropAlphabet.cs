@@ -182,7 +182,7 @@ public class LogicDragAndDropAlphabet : Logic {
 		yield return new WaitForSeconds(1.5f);
 		
 		// After the last word the evaluate button is offered instead of a new word.
-		if (questionIndex < maxQuestion) {
+		if ((questionIndex < maxQuestion) && (questionIndex < randomQuestionWords.Length)) {
 			
 			currentWordGoodCharNumber = 0;
 			
@@ -292,7 +292,7 @@ public class LogicDragAndDropAlphabet : Logic {
 	
 	public virtual void GetRandomQuestionsWithEnoughImages() {
 		int i = 0, j = 0;
-		int wordImageCounter = 0;
+		int wordImageCounter = 0, imageWordCounter = 0;
 		
 		// Test mode keeps every restricted word in data order, so every word can be played
 		// through.
@@ -338,11 +338,22 @@ public class LogicDragAndDropAlphabet : Logic {
 			}
 			
 			// When no window qualifies, GetQuestions rebuilds and reshuffles the whole list and
-			// this method runs again, repeating until a qualifying window turns up.
+			// this method runs again, repeating until a qualifying window turns up. A list of fewer
+			// than five words, or of fewer than three with pictures, has no such window, so its
+			// words are asked as they are.
+			for (j = 0; j < randomWordIndexes.Length; j++)
+				if (gameData.imageFlags[randomWordIndexes[j]] == 1)
+					imageWordCounter++;
+			
 			if (wordImageCounter > 2)
 				GetCurrentQuestionCubes();
-			else
+			else if ((randomWordIndexes.Length >= 5) && (imageWordCounter > 2))
 				GetQuestions();
+			else {
+				randomQuestionWordIndexes = randomWordIndexes;
+				randomQuestionWords = randomWords;
+				GetCurrentQuestionCubes();
+			}
 		}
 	}
 	

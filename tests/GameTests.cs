@@ -197,6 +197,22 @@ namespace Tests {
 		}
 
 		[Fact]
+		public void AnAlphabetMenuLetterWithFewerThanFiveWordsPlaysThoseWordsAndThenOffersTheEvaluation() {
+			var logic = Alphabet(false);
+			var data = Find<GameDataAlphabet>("GameData");
+			data.restrictionList[6].words = data.words.Take(2).ToArray();
+			data.restrictionList[6].wordIndexes = new[] { 0, 1 };
+			ClickAt(data.order[2].transform.position);
+			World.Frames(3);
+			Assert.Equal(new[] { "alma", "tea" }, logic.randomQuestionWords.Select(w => w.name).OrderBy(w => w));
+			for (int word = 0; word < 2; word++) {
+				PlayWord(logic);
+				World.Frames(60);
+			}
+			Assert.Equal(QuizButtonState.Evaluate, logic.windowQuizAlphabet.GetButtonState());
+		}
+
+		[Fact]
 		public void TheAlphabetDataFollowsTheLanguageByIdTheMenuShowsTheWordCountOfTheHoveredLettersAndTheEnglishTaskPlaysItsWordsAtRandom() {
 			var logic = Alphabet(false);
 			var manager = logic.gameDataManager;
