@@ -127,14 +127,14 @@ public class LogicDragAndDropAlphabet : Logic {
 	}
 	
 	/// <summary>
-	/// minWordLength starts at 100 so the first shorter word replaces it. Because of the else-if, a
-	/// word that sets the maximum is not checked against the minimum.
+	/// minWordLength starts at 100 so the first shorter word replaces it. Every word is checked
+	/// against both the maximum and the minimum.
 	/// </summary>
 	public virtual void GetMinMaxWordLength() {
 		for (int wordIndex = 0; wordIndex < gameData.words.Length; wordIndex++) {
 			if (gameData.words[wordIndex].letterObjects.Length > maxWordLength)
 				maxWordLength = gameData.words[wordIndex].letterObjects.Length;
-			else if (gameData.words[wordIndex].letterObjects.Length < minWordLength)
+			if (gameData.words[wordIndex].letterObjects.Length < minWordLength)
 				minWordLength = gameData.words[wordIndex].letterObjects.Length;
 		}
 	}
@@ -145,7 +145,7 @@ public class LogicDragAndDropAlphabet : Logic {
 			gameData = gameDataManager.GetCurrentGameData();
 			
 			if (testMode)
-				maxQuestion = gameData.words.Length;
+				maxQuestion = gameData.restriction.words.Length;
 			
 			questionIndex = 0;
 			currentWordGoodCharNumber = 0;
