@@ -304,6 +304,8 @@ public class WindowQuizAlphabet : WindowQuiz
                     if (externalAudio)
                         externalAudio.audio.Play();
                 }
+                else if (buttonState == QuizButtonState.Next)
+                    DoNextClick();
                 else if (buttonState == QuizButtonState.Evaluate)
                     DoRestartClick();
             }
