@@ -193,10 +193,11 @@ public class WindowQuizAlphabet : WindowQuiz
         currentImageURL = "images/" + currentImageName + ".png";
         // Cleared so ContentQuiz requests the new image from the loader.
         currentImage = null;
+        externalAudio = null;
         for (i = 0; i < allExternalAudio.Length; i++)
         {
-            // Clip object names are compared without case; if none matches, externalAudio keeps
-            // its earlier value.
+            // Clip object names are compared without case; if none matches, externalAudio stays
+            // null.
             if (allExternalAudio[i].name.ToLower() == currentImageName.ToLower())
             {
                 externalAudio = allExternalAudio[i];
@@ -300,7 +301,7 @@ public class WindowQuizAlphabet : WindowQuiz
             {
                 if (buttonState == QuizButtonState.None)
                 {
-                    // externalAudio is null until a question has loaded a clip.
+                    // externalAudio is null while the question has no clip.
                     if (externalAudio)
                         externalAudio.audio.Play();
                 }
