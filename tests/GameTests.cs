@@ -204,14 +204,33 @@ namespace Tests {
 			Assert.Equal(new[] { "apple", "tea", "garden" }, Find<PictureSoundDataAlphabet>("pictures").noLangWords.Select(w => w.names[1]));
 			Host.Program.Run("set GameData GameDataAlphabet selectedIndex 6");
 			Host.Program.Run("set GameData GameDataAlphabet createRestrictionDatabase true");
+			Assert.Equal(0, data.selectedIndex);
 			Func<int, string> words = n => string.Join(" ", data.restrictionList[n - 1].words.Select(w => w.name).OrderBy(w => w));
 			Assert.Equal(new[] { "", "", "tea", "tea", "alma tea", "alma tea", "alma kert tea" }, Enumerable.Range(1, 7).Select(words));
 			Assert.Equal("TEAL", string.Concat(data.restrictionList[3].letters.Select(o => o.name)));
 			Host.Program.Run("set MultiLanguageLoader MultiLanguageLoaderAlphabet executeSoundLoad true");
+			var loader = Find<MultiLanguageLoaderAlphabet>("MultiLanguageLoader");
+			loader.wordsToMultiLanguage = new TextAsset(loader.wordsToMultiLanguage.text + "\n");
 			Host.Program.Run("set MultiLanguageLoader MultiLanguageLoaderAlphabet executeWordLetterLoad true");
 			Assert.Equal("szavak/tea", GameObject.Find("szavak_en/tea").GetComponent<ExternalAudio>().fileName);
 			Assert.Equal("apple;1;a;p;p;l;e;;1\ntea;1;t;e;a;;;;1\ngarden;1;g;a;r;d;e;n;0\n",
 				File.ReadAllText(Path.Combine(Application.dataPath, "HtmlData", "data", "szavak_angol_jav.csv")));
+		}
+
+		[Fact]
+		public void AnAlphabetMenuLetterWithFewerThanFiveWordsPlaysThoseWordsAndThenOffersTheEvaluation() {
+			var logic = Alphabet(false);
+			var data = Find<GameDataAlphabet>("GameData");
+			data.restrictionList[6].words = data.words.Take(2).ToArray();
+			data.restrictionList[6].wordIndexes = new[] { 0, 1 };
+			ClickAt(data.order[2].transform.position);
+			World.Frames(3);
+			Assert.Equal(new[] { "alma", "tea" }, logic.randomQuestionWords.Select(w => w.name).OrderBy(w => w));
+			for (int word = 0; word < 2; word++) {
+				PlayWord(logic);
+				World.Frames(60);
+			}
+			Assert.Equal(QuizButtonState.Evaluate, logic.windowQuizAlphabet.GetButtonState());
 		}
 
 		[Fact]
