@@ -244,9 +244,10 @@ public class FadeObjects : MonoBehaviour
                     }
                 }
             }
-            else if (Time.time < fadeEndTime)
+            else if (Time.time < fadeEndTime || !viewSwitched)
             {
-                // Runs once per switch, at the start of the fade-in phase.
+                // Runs once per switch, at the start of the fade-in phase (or on the first frame
+                // past its end, when a zero fadeTime or a long frame skipped that phase).
                 if (!viewSwitched)
                 {
                     sceneCamera.cullingMask = view.cameraLayerMask;
@@ -261,8 +262,10 @@ public class FadeObjects : MonoBehaviour
                     if (view.changeAnim.animation && view.changeAnim.clip)
                         view.changeAnim.animation.clip = view.changeAnim.clip;
 
-                    // a view without its own animation plays the previous one backwards
-                    if (!view.changeAnim.animation && currentChangeAnim)
+                    // a view without its own animation plays the previous one backwards; the
+                    // borrowed one is cleared after playing, so the next visit borrows afresh
+                    bool borrowedChangeAnim = !view.changeAnim.animation && currentChangeAnim;
+                    if (borrowedChangeAnim)
                     {
                         view.changeAnim.animation = currentChangeAnim;
                         view.changeAnim.speed = -1 * Mathf.Abs(currentChangeAnimSpeed);
@@ -295,6 +298,9 @@ public class FadeObjects : MonoBehaviour
                         clipState.speed = view.changeAnim.speed;
                         view.changeAnim.animation.Play();
                     }
+
+                    if (borrowedChangeAnim)
+                        view.changeAnim.animation = null;
 
                     viewSwitched = true;
                 }

@@ -180,6 +180,27 @@ namespace Tests {
 			Assert.True(proto.IsEnabled() && !fix.IsEnabled() && !anim.IsEnabled());
 		}
 
+		[Fact]
+		public void AViewChangeWithoutFadeTimeAppliesItsMaskAndAnimationAndAViewWithoutOneReversesThePreviousViews() {
+			World.Ready();
+			var fader = GameObject.Find("Views").GetComponent<FadeObjects>();
+			var door = GameObject.Find("Door").GetComponent<Animation>();
+			var lift = GameObject.Find("viewA").AddComponent<Animation>();
+			var clip = new AnimationClip { name = "lift", length = 1f };
+			lift.AddClip(clip, "lift");
+			fader.views = new[] { fader.views[0], fader.views[1], new FadeViewData { name = "C", changeAnim = new FadeViewChangeAnimData { animation = lift, clip = clip } } };
+			fader.fadeTime = 0;
+			Host.Program.Run("send Views FadeView B");
+			World.Frames(2);
+			Assert.Equal(~(1 << 12), k.cameraManager.GetCurrentCamera().camera.cullingMask);
+			Assert.True(door.IsPlaying("open"));
+			foreach (string view in new[] { "A", "C", "A" }) {
+				Host.Program.Run("send Views FadeView " + view);
+				World.Frames(2);
+			}
+			Assert.Equal(-1f, lift["lift"].speed);
+		}
+
 		/// <summary>Records the camera events the service broadcasts, as "Name from>to" (with the fade method if any).</summary>
 		public class CameraEvents : MonoBehaviour {
 			public List<string> log = new List<string>();
