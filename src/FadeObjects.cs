@@ -202,6 +202,7 @@ public class FadeObjects : MonoBehaviour
                         Color color = itemRenderer.material.color;
                         color.a = 0;
                         itemRenderer.material.color = color;
+                        fadeObject.originalColors[itemIndex] = color;
                         itemRenderer.enabled = true;
                     }
                 }
