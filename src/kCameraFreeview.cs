@@ -200,9 +200,9 @@ public class kCameraFreeview : kCameraControl
                 }
                 else
                 {
-                    // The original angles plus the offsets are written as world eulerAngles,
-                    // although they were taken from local angles.
-                    parent.eulerAngles = permanentOriginals.cameraTransform.localEulerAngles + new Vector3(-currentRotationY, currentRotationX, 0);
+                    // The original local angles plus the offsets are written as local angles, as
+                    // UpdateLocalEulerAngles does, so a turned parent turns the view with it.
+                    parent.localEulerAngles = permanentOriginals.cameraTransform.localEulerAngles + new Vector3(-currentRotationY, currentRotationX, 0);
                 }
 
                 // With no holder, the target is moved to stay in front of the camera at the

@@ -181,6 +181,17 @@ namespace Tests {
 		}
 
 		[Fact]
+		public void TheFreeViewCameraKeepsItsLocalViewUnderATurnedParent() {
+			World.Ready();
+			var free = Scene<kCameraFreeview>("Free View Camera");
+			Quaternion local = free.transform.localRotation;
+			free.transform.parent.rotation = Quaternion.Euler(0, 90, 0);
+			k.cameraManager.Switch(free.name, FadingMethod.None);
+			World.Frames(5);
+			Assert.True(Quaternion.Angle(local, free.transform.localRotation) < 1, "local " + free.transform.localEulerAngles);
+		}
+
+		[Fact]
 		public void AViewChangeWithoutFadeTimeAppliesItsMaskAndAnimationAndAViewWithoutOneReversesThePreviousViews() {
 			World.Ready();
 			var fader = GameObject.Find("Views").GetComponent<FadeObjects>();
