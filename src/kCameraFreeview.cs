@@ -150,7 +150,7 @@ public class kCameraFreeview : kCameraControl
 
                     if(rotating)
                     {
-                        desiredRotationX = desiredRotationX + appliedRotationSpeed;
+                        desiredRotationX = desiredRotationX + appliedRotationSpeed * Time.deltaTime;
 
                         if(lookMinimumX != -360 && lookMaximumX != 360)
                             desiredRotationX = Mathf.Clamp(desiredRotationX, lookMinimumX, lookMaximumX);
