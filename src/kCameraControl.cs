@@ -701,6 +701,7 @@ public class kCameraControl : kModifiedInput {
 		transform.localScale = struct_.cameraTransform.localScale;
 		GetComponent<Camera>().fieldOfView = struct_.fieldOfView;
 		GetComponent<Camera>().orthographicSize = struct_.orthographicSize;
+		GetComponent<Camera>().cullingMask = struct_.cullingMask;
 		this.shadowDistance = struct_.shadowDistance;
 		this.anaglyphSettings.eyeDistance = struct_.eyeDistance;
 		this.anaglyphSettings.focalPointDistance = struct_.focalPointDistance;
