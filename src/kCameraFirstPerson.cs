@@ -125,10 +125,11 @@ public class kCameraFirstPerson : kCameraControl {
 			autoWalkIconEnabledMaterial = (Material)Instantiate(Resources.Load("Materials/Auto Walk Icon Enabled", typeof(Material)));
 			autoWalkIconDisabledMaterial = (Material)Instantiate(Resources.Load("Materials/Auto Walk Icon Disabled", typeof(Material)));
 			autoWalkIconObject = (GameObject)Instantiate((GameObject)Resources.Load("Prefabs/Auto Walk Icon/Auto Walk Icon", typeof(GameObject)));
-			// Visible only while this camera is the current one; later changes go through the
-			// camera change and anaglyph handlers.
-			autoWalkIconObject.SetActive(k.cameraManager.GetCurrentCamera() == this);
 			if (autoWalkIconObject != null) {
+				// Visible only while this camera is the current one; later changes go through the
+				// camera change and anaglyph handlers.
+				autoWalkIconVisible = k.cameraManager.GetCurrentCamera() == this;
+				autoWalkIconObject.SetActive(autoWalkIconVisible);
 				autoWalkIconObject.name = "Auto Walk Icon";
 				if (controller != null) {
 					autoWalkIconObject.transform.parent = controller.transform;
