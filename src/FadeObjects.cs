@@ -202,6 +202,7 @@ public class FadeObjects : MonoBehaviour
                         Color color = itemRenderer.material.color;
                         color.a = 0;
                         itemRenderer.material.color = color;
+                        fadeObject.originalColors[itemIndex] = color;
                         itemRenderer.enabled = true;
                     }
                 }
@@ -244,9 +245,10 @@ public class FadeObjects : MonoBehaviour
                     }
                 }
             }
-            else if (Time.time < fadeEndTime)
+            else if (Time.time < fadeEndTime || !viewSwitched)
             {
-                // Runs once per switch, at the start of the fade-in phase.
+                // Runs once per switch, at the start of the fade-in phase (or on the first frame
+                // past its end, when a zero fadeTime or a long frame skipped that phase).
                 if (!viewSwitched)
                 {
                     sceneCamera.cullingMask = view.cameraLayerMask;
@@ -261,8 +263,10 @@ public class FadeObjects : MonoBehaviour
                     if (view.changeAnim.animation && view.changeAnim.clip)
                         view.changeAnim.animation.clip = view.changeAnim.clip;
 
-                    // a view without its own animation plays the previous one backwards
-                    if (!view.changeAnim.animation && currentChangeAnim)
+                    // a view without its own animation plays the previous one backwards; the
+                    // borrowed one is cleared after playing, so the next visit borrows afresh
+                    bool borrowedChangeAnim = !view.changeAnim.animation && currentChangeAnim;
+                    if (borrowedChangeAnim)
                     {
                         view.changeAnim.animation = currentChangeAnim;
                         view.changeAnim.speed = -1 * Mathf.Abs(currentChangeAnimSpeed);
@@ -295,6 +299,9 @@ public class FadeObjects : MonoBehaviour
                         clipState.speed = view.changeAnim.speed;
                         view.changeAnim.animation.Play();
                     }
+
+                    if (borrowedChangeAnim)
+                        view.changeAnim.animation = null;
 
                     viewSwitched = true;
                 }
