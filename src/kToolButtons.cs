@@ -167,26 +167,25 @@ public class kToolButtons : kGUIBase {
 		UpdatePendingButtonStateSettings();
 	}
 	protected override void UpdatePendingButtonVisibilitySettings() {
-		// All-or-nothing: the queue is cleared only when every id resolves. Entries that already
-		// resolved are applied again every frame while any id is still missing.
+		// Entries whose id resolves are applied once and dropped; the rest stay queued.
 		if (pendingButtonVisibility.Length > 0) {
-			bool flag = true;
+			PendingButtonVisibilityStruct[] pending = new PendingButtonVisibilityStruct[0];
 			for (int i = 0; i < pendingButtonVisibility.Length; i++) {
 				button = GetButton(pendingButtonVisibility[i].id);
-				if (!(RuntimeServices.EqualityOperator(button, null))) button.SetVisible(pendingButtonVisibility[i].visibility); else flag = false;
+				if (!(RuntimeServices.EqualityOperator(button, null))) button.SetVisible(pendingButtonVisibility[i].visibility); else pending = (PendingButtonVisibilityStruct[])RuntimeServices.AddArrays(typeof(PendingButtonVisibilityStruct), pending, new PendingButtonVisibilityStruct[]{ pendingButtonVisibility[i]});
 			}
 			// Replay here does not call UpdateRects, unlike a direct SetVisible call.
-			if (flag) pendingButtonVisibility = new PendingButtonVisibilityStruct[0];
+			pendingButtonVisibility = pending;
 		}
 	}
 	protected override void UpdatePendingButtonStateSettings() {
 		if (pendingButtonState.Length > 0) {
-			bool flag = true;
+			PendingButtonStateStruct[] pending = new PendingButtonStateStruct[0];
 			for (int i = 0; i < pendingButtonState.Length; i++) {
 				button = GetButton(pendingButtonState[i].id);
-				if (!(RuntimeServices.EqualityOperator(button, null))) button.SetState(pendingButtonState[i].state); else flag = false;
+				if (!(RuntimeServices.EqualityOperator(button, null))) button.SetState(pendingButtonState[i].state); else pending = (PendingButtonStateStruct[])RuntimeServices.AddArrays(typeof(PendingButtonStateStruct), pending, new PendingButtonStateStruct[]{ pendingButtonState[i]});
 			}
-			if (flag) pendingButtonState = new PendingButtonStateStruct[0];
+			pendingButtonState = pending;
 		}
 	}
 	public override void UpdateHints() {
