@@ -333,7 +333,7 @@ public class kToolBar : kAsset
 			titleStyle = currentSkin.GetStyle("Tool Bar Title");
 			labelStyle = currentSkin.GetStyle("Tool Bar Title Label");
 			iconStyle = currentSkin.GetStyle("Tool Bar Title Icon");
-			if (exitIconVisible && currentSkin.GetStyle("Tool Bar Title Icon Exit") != null)
+			if (exitIconVisible && currentSkin.FindStyle("Tool Bar Title Icon Exit") != null)
 			{
 				iconStyle = currentSkin.GetStyle("Tool Bar Title Icon Exit");
 			}
@@ -440,7 +440,7 @@ public class kToolBar : kAsset
 	{
 		labelStyle = GUI.skin.GetStyle("Tool Bar Title Label");
 		iconStyle = GUI.skin.GetStyle("Tool Bar Title Icon");
-		if (exitIconVisible && GUI.skin.GetStyle("Tool Bar Title Icon Exit") != null)
+		if (exitIconVisible && GUI.skin.FindStyle("Tool Bar Title Icon Exit") != null)
 		{
 			iconStyle = GUI.skin.GetStyle("Tool Bar Title Icon Exit");
 		}
