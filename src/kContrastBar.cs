@@ -101,8 +101,8 @@ public override void HideImmediate()
 /// Is only used if the Contrast needs to be refreshed.
 public override void SetValue(float _value)
 {
-	// The value is stored inverted, so an input of 1 puts the thumb at the top of the track.
-	this.value = 1-_value;
+	// OnGUI measures the thumb from the bottom of the track, so an input of 1 puts the thumb at the top.
+	this.value = _value;
 }
 
 /// Returns the value of the Contrast Bar.
