@@ -90,9 +90,9 @@ public class kTestMode : kModifiedInput
 					{
 						// With Shift held the camera is matched, otherwise it is switched to.
 						if (Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift))
-							mgr.Match(i);
+							mgr.Match(i % 10);
 						else
-							mgr.Switch(i);
+							mgr.Switch(i % 10);
 					}
 				}
 				
