@@ -178,7 +178,7 @@ public class kWindow : kCustomWindow
     {
         // titleRect is relative to the header area, so the window position and header padding are
         // added; headerStyle is null until the first OnGUI.
-        Rect mouseRect = new Rect(windowRect.x + titleRect.x + headerStyle.padding.left, windowRect.y + titleRect.y, titleRect.width, titleRect.height);
+        Rect mouseRect = new Rect(windowRect.x + titleRect.x + headerStyle.padding.left, windowRect.y + titleRect.y + headerStyle.padding.top, titleRect.width, titleRect.height);
         return enabled && mouseRect.Contains(kUtils.ReverseY(Input.mousePosition));
     }
 
@@ -245,7 +245,7 @@ public class kWindow : kCustomWindow
         {
             // Only the header strip starts a drag, so controls in the content area stay clickable.
             Rect dragRect = new Rect(0f, 0f, windowRect.width, headerStyle.fixedHeight);
-            isDragged = (Event.current.type == EventType.MouseDown);
+            isDragged = (Event.current.type == EventType.MouseDrag);
             kService.input.SetGUIDragging(isDragged);
             GUI.DragWindow(dragRect);
         }
