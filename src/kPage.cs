@@ -243,7 +243,7 @@ public class kPage : kGUIBase
 	public override GUIStyle GetPageStyle()
 	{
 		var currentSkin = kService.skinManager.GetCurrentGUISkin();
-		return currentSkin.GetStyle(GetPageStylePrefix());
+		return currentSkin ? currentSkin.GetStyle(GetPageStylePrefix()) : null;
 	}
 
 	/// <inheritdoc />
@@ -512,8 +512,9 @@ public class kPage : kGUIBase
 				}
 			}
 		}
-		catch (Exception)
+		catch (Exception e)
 		{
+			UnityEngine.Debug.LogException(e);
 		}
 	}
 
