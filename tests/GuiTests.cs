@@ -120,13 +120,33 @@ namespace Tests {
 		}
 
 		[Fact]
+		public void AQueuedToolButtonSettingIsAppliedOnceAndALaterDirectOneHolds() {
+			Ready();
+			k.toolButtons.AddPendingButtonVisibility("help", false);
+			k.toolButtons.AddPendingButtonVisibility("none", true);
+			World.Frames(2);
+			Assert.False(k.toolButtons.GetVisible("help"));
+			k.toolButtons.SetVisible("help", true);
+			World.Frames(2);
+			Assert.Contains("Tool Button help", World.Screen());
+		}
+
+		[Fact]
+		public void ASkinWithoutTheExitIconStyleKeepsTheTitleIcon() {
+			Ready();
+			k.skinManager.GetCurrentGUISkin().FindStyle("Tool Bar Title Icon Exit").name = "Unused";
+			World.Frames(2);
+			Assert.Equal(40, GUI.drawn.Last(d => d.kind == "button" && d.rect.xMax <= At("Minta projekt").x).rect.width);
+		}
+
+		[Fact]
 		public void ContrastBarShowsWhileContrastChangesAndFadesAfterItsUptime() {
 			Ready();
 			k.control.SetContrastVisible(true);
 			k.control.SetContrast(1.5f, 0f, 2f);
 			World.Frames(3);
 			Assert.True(k.contrastBar.enabled);
-			Assert.Equal(0.25f, k.contrastBar.GetValue(), 3);
+			Assert.Equal(0.75f, k.contrastBar.GetValue(), 3);
 			Assert.Equal(2, GUI.drawn.Count(d => d.kind == "box" && d.rect.height > 300));
 			World.Frames(90);
 			Assert.False(k.contrastBar.enabled);
