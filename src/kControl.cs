@@ -973,7 +973,7 @@ public class kControl : kAsset {
             // Showing is animated through coroutines, while hiding is immediate.
             StartCoroutine(k.controlBar.Show());
             StartCoroutine(k.toolBar.Show());
-            k.menuButtonBar.Show();
+            if (kGlobals.menuButtonVisible) k.menuButtonBar.Show();
         }
         kService.events.DoUpdateDbinitData("settings", "fullScreen", fullScreen);
     }

@@ -117,6 +117,10 @@ namespace Tests {
 			World.Frames(60);
 			Assert.Contains("Bevezetés", World.Screen());
 			Assert.False(k.watermark.enabled);
+			Assert.True(k.menuButtonBar.enabled);
+			k.control.SetMenuButtonVisible(false);
+			k.control.SetFullScreen(false);
+			Assert.False(k.menuButtonBar.enabled);
 		}
 
 		[Fact]
