@@ -13,8 +13,8 @@ public class LanguageData: kAsset {
 	public PendingLanguageDataLoad[] pendingLanguageDataLoad;
 		private int[] pendingLanguageDataLoadOrder;
 	private bool doLoadNextLanguage;
-	private bool languageChangeInbound; // used to change language AFTER on-demand loading it
-	private bool secondaryLanguageChangeInbound;
+	private string languageChangeInbound; // id of the language to change to AFTER on-demand loading it
+	private string secondaryLanguageChangeInbound;
 	
 	// Constructor
 	public LanguageData() {
@@ -170,12 +170,12 @@ public class LanguageData: kAsset {
 			this.pendingLanguageDataLoadOrder[nextLangOrder] = lang;
 			this.doLoadNextLanguage = true; 
 			
-			// The queued change is applied in EndLanguageDataLoad to whichever language finishes
-			// next, not matched by id.
+			// The queued change is applied in EndLanguageDataLoad when this language finishes,
+			// matched by id.
 			if (primaryLanguage)
-				this.languageChangeInbound = true;
+				this.languageChangeInbound = langId;
 			else
-				this.secondaryLanguageChangeInbound = true;
+				this.secondaryLanguageChangeInbound = langId;
 		}
 	} // DoLoadLanguage
 	
@@ -282,13 +282,13 @@ public class LanguageData: kAsset {
 		pendingLanguageDataLoad[i].stage = PendingLanguageDataLoadStage.Done; 
 		pendingLanguageDataLoad[i].name = pendingLanguageDataLoad[i].langId + " - Done!";
 		// check for excisting language change bound
-		if (this.languageChangeInbound) {
+		if (this.languageChangeInbound == pendingLanguageDataLoad[i].langId) {
 			k.control.SetLanguage(pendingLanguageDataLoad[i].langId);
-			this.languageChangeInbound = false;
+			this.languageChangeInbound = null;
 		}
-		if (this.secondaryLanguageChangeInbound) {
+		if (this.secondaryLanguageChangeInbound == pendingLanguageDataLoad[i].langId) {
 			k.control.SetSecondaryLanguage(pendingLanguageDataLoad[i].langId);
-			this.secondaryLanguageChangeInbound = false;
+			this.secondaryLanguageChangeInbound = null;
 		}
 		// continue to next data load
 		if (this.autoLoadNextLanguage)
@@ -470,7 +470,7 @@ public class LanguageData: kAsset {
 			}
 			xmlParseWasSuccessful = kService.data.ParseDataXMLLang(id, xml);
 			if (xmlParseWasSuccessful)
-				k.popupMenu.AddPopupMenuLanguageItem(id);
+				kService.data.SortLanguages();
 			else {
 				k.dataSource.SetLoadingState(DataLoadingState.Error);
 				kService.events.DoDataLoadError("");

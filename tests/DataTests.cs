@@ -83,6 +83,35 @@ namespace Tests {
 			Assert.DoesNotContain(calls, c => c.StartsWith("OnUpdateDbinitData(settings, secondaryLanguage"));
 		}
 
+		// J5: a language chosen while another loads in the background is the one changed to once its own files are in.
+		[Fact]
+		public void ALanguageChosenWhileAnotherLoadsIsSetWhenItsOwnFilesAreIn() {
+			World.Fresh();
+			string project = CopyOfSample();
+			string server = Path.GetDirectoryName(Path.GetDirectoryName(project));
+			Replace(Path.Combine(project, "dbinit.json"), "[\"hu\", \"en\"]", "[\"hu\", \"en\", \"de\"]");
+			Copy(Path.Combine(project, "languages", "en"), Path.Combine(project, "languages", "de"));
+			Copy(Path.Combine(server, "service", "languages", "en"), Path.Combine(server, "service", "languages", "de"));
+			World.Start(project);
+			k.control.SetSecondaryLanguage("en");
+			World.Frames(1);
+			k.control.SetLanguage("de");
+			World.Until(() => Array.TrueForAll(k.languageData.pendingLanguageDataLoad, p => p.stage == PendingLanguageDataLoadStage.Done));
+			Assert.Equal("de", kData.language.id);
+			Assert.Equal("en", k.data.secondaryLanguageId);
+		}
+
+		// J5 internal data (the load-failed display's blank scene): the languages are sorted by their order once read.
+		[Fact]
+		public void InternalLanguagesAreSortedByTheirOrderOnceRead() {
+			World.Fresh();
+			Application.LoadLevelAdditive("BlankAssetScene");
+			World.Frames(1);
+			k.service.Initialize();
+			World.Until(() => k.data.GetLanguageStruct("en") != null && k.data.GetLanguageStruct("en").service != null);
+			Assert.Equal(new[] { "hu", "en" }, Array.ConvertAll(kData.languages, l => l.id));
+		}
+
 		// J5 fallbacks: no language data XML is only a warning, no flag takes the default one, the service
 		// language file comes from beside the application when the service folder lacks it; no dbinit.lang is an error.
 		[Fact]
