@@ -68,7 +68,7 @@ public class SettingsGroupStruct {
 				if(kJson.JsonContainsKey(jsonData, "minVersion")) {
 					// GET INFO
 					string minimumVersion = kJson.JsonToString(jsonData["minVersion"]);
-					string currentVersion = kService.self.GetVersionInfo();
+					VersionInfoStruct currentVersion = kService.self.GetVersionInfo();
 										
 					// CHECK
 					if(currentVersion.CompareTo(minimumVersion) < 0)

@@ -163,6 +163,17 @@ namespace Tests {
 			Assert.Equal(0.3, (double)kData.dbinit["settings"]["volume"], 3);
 		}
 
+		// J4: a minimum version compares part by part: 1.1.36, the service's version, is above 1.1.4
+		[Fact]
+		public void ASettingAndAGroupWhoseMinimumVersionIsBelowTheServicesStayEnabled() {
+			World.Ready();
+			var group = new SettingsGroupStruct();
+			group.JsonToObject("g", JsonMapper.ToObject("{\"order\":1,\"visible\":true,\"minVersion\":\"1.1.4\",\"settings\":{\"s\":"
+				+ "{\"type\":\"slider\",\"order\":1,\"visible\":true,\"sliderMin\":0,\"sliderMax\":1,\"sliderValue\":0,\"minVersion\":\"1.1.4\"}}}"));
+			Assert.True(group.enabled);
+			Assert.True(group.settings[0].enabled);
+		}
+
 		// ---- J17: popup menu ----
 
 		[Fact]
