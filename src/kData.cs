@@ -577,9 +577,9 @@ public class NarrationPhaseManagerConfigLanguagePhaseStruct {
 	{
 		if (!string.IsNullOrEmpty (@string)) {
 			float parsed = 0;
-			// float.TryParse uses the current culture, so whether "1.5" or "1,5" parses depends on
-			// the device locale. Null, empty or unparseable text gives 0.
-			if (float.TryParse (@string, out parsed)) {
+			// The text is read with a dot decimal separator whatever the device locale. Null, empty
+			// or unparseable text gives 0.
+			if (float.TryParse (@string, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out parsed)) {
 				return parsed;
 			}
 		}

@@ -112,6 +112,21 @@ namespace Tests {
 			Assert.Equal(new[] { "hu", "en" }, Array.ConvertAll(kData.languages, l => l.id));
 		}
 
+		// J24: the narration phases of config.xml read with a dot decimal separator on a comma-decimal locale.
+		[Fact]
+		public void NarrationPhasesReadTheirTimesOnACommaDecimalLocale() {
+			var culture = System.Globalization.CultureInfo.CurrentCulture;
+			try {
+				System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("hu-HU");
+				World.Ready();
+				NarrationPhaseManagerConfigLanguageStruct hu = k.configData.config.narrationPhaseManager.narrations[0].languages[0];
+				Assert.Equal(0.25f, hu.length);
+				Assert.Equal(0.1f, hu.phases[1].from);
+			} finally {
+				System.Globalization.CultureInfo.CurrentCulture = culture;
+			}
+		}
+
 		// J5 fallbacks: no language data XML is only a warning, no flag takes the default one, the service
 		// language file comes from beside the application when the service folder lacks it; no dbinit.lang is an error.
 		[Fact]
