@@ -21,8 +21,8 @@ public class kExternal : kAsset
 	public virtual IEnumerator LoadRaw(string id, string relativePath, string langId, bool errorIfExists)
 	{
 		// An id already in the table, whether finished or still downloading, is never requested
-		// again. With errorIfExists it only logs; otherwise the loaded event fires again with the
-		// stored entry and the last argument set to true.
+		// again. With errorIfExists it only logs; otherwise the loaded event fires again, once the
+		// download is done, with the stored entry and the last argument set to true.
 		if (files.ContainsKey(id))
 		{
 			if (errorIfExists)
@@ -32,6 +32,7 @@ public class kExternal : kAsset
 			else
 			{
 				ExternalFileStruct loadedFile = files[id];
+				yield return loadedFile.www;
 				kService.events.DoExternalLoaded(id, loadedFile.url, FileType.Raw, loadedFile, true);
 			}
 		}
@@ -125,6 +126,7 @@ public class kExternal : kAsset
 			else
 			{
 				ExternalFileStruct loadedFile = files[id];
+				yield return loadedFile.www;
 				kService.events.DoExternalLoaded(id, loadedFile.url, FileType.Text, loadedFile, true);
 			}
 		}
@@ -208,6 +210,7 @@ public class kExternal : kAsset
 			else
 			{
 				ExternalFileStruct loadedFile = files[id];
+				yield return loadedFile.www;
 				kService.events.DoExternalLoaded(id, loadedFile.url, FileType.Texture, loadedFile, true);
 			}
 		}
@@ -299,6 +302,7 @@ public class kExternal : kAsset
 			else
 			{
 				ExternalFileStruct loadedFile = files[id];
+				yield return loadedFile.www;
 				k.events.DoExternalLoaded(id, loadedFile.url, FileType.Audio, loadedFile, true);
 			}
 		}
@@ -402,7 +406,10 @@ public class kExternal : kAsset
 	public virtual void CancelAllLoads()
 	{
 		// This stops every coroutine on this component, including any other loads it is running.
+		// Entries left without content by a stopped download leave the table, so a later load
+		// starts again.
 		StopAllCoroutines();
+		foreach (string id in new List<string>(files.Keys)) if (files[id].type == FileType.None) files.Remove(id);
 	}
 
 	/// <summary>

@@ -194,6 +194,11 @@ namespace Tests {
 			k.external.CancelAllLoads();
 			World.Frames(5);
 			Assert.Equal(4, receiver.loaded.Count + receiver.errors.Count);
+			// A cancelled load leaves no entry: the next load of the id reads the file.
+			Assert.False(k.external.IsLoaded("late"));
+			k.external.LoadText("late", "data/data.xml", "en");
+			World.Until(() => receiver.loaded.Count == 4);
+			Assert.Equal(false, receiver.loaded[3][4]);
 		}
 
 		// J24: the player bar loads the scene's narration when the service is ready and again on a language change, taking
@@ -246,6 +251,11 @@ namespace Tests {
 			World.Frames(1);
 			Assert.Equal(2, receiver.loaded.Count);
 			Assert.Empty(receiver.errors);
+			// A second load of an id still downloading hears of it only after the first has set its content.
+			k.external.LoadText("twice", "note.txt", "pt_BR");
+			k.external.LoadText("twice", "note.txt", "pt_BR");
+			World.Until(() => receiver.loaded.Count == 4);
+			Assert.Equal(new object[] { false, true }, new[] { receiver.loaded[2][4], receiver.loaded[3][4] });
 		}
 	}
 }
