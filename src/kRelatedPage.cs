@@ -341,6 +341,7 @@ public class kRelatedPage : kPage {
 					else {
 						Debug.LogError(kLogMessages.ERR_RELATED_DOWNLOAD_ERROR, this);
 						this.completed = true;
+						this.wwwRelatedData = null;
 						yield break;
 					}
 				}
@@ -349,7 +350,7 @@ public class kRelatedPage : kPage {
 				if (this.loaded && !kUtils.StringEmpty(this.wwwRelatedData.text)) {
 					// JSON DATA
 					try {
-						// Every top-level key becomes an item id. A parse failure is swallowed and
+						// Every top-level key becomes an item id. A parse failure is logged and
 						// leaves the list empty or partial.
 						JsonData jsonData = JsonMapper.ToObject<JsonData>(kJson.CleanJsonDataString(this.wwwRelatedData.text));
 						foreach (KeyValuePair<string, JsonData> jsonObject in jsonData) {
@@ -362,6 +363,7 @@ public class kRelatedPage : kPage {
 							this.related = this.related.Concat(new RelatedStruct[] { relatedData }).ToArray();
 						}
 					} catch(System.Exception) {
+						Debug.LogError(kLogMessages.ERR_RELATED_FORMAT_ERROR, this);
 					}
 				}
 				
@@ -376,8 +378,7 @@ public class kRelatedPage : kPage {
 				this.completed = true;
 				
 				// Event
-				if(!this.HasRelated())
-					k.events.DoRelatedUpdated(this.HasRelated());
+				k.events.DoRelatedUpdated(this.HasRelated());
 				
 				// Clean
 				this.wwwRelatedData = null;

@@ -251,6 +251,25 @@ namespace Tests {
 			Assert.True(source.mute);
 		}
 
+		// ---- related items, exercise drops ----
+
+		[Fact]
+		public void TheRelatedListLoadsAgainAfterAFailedDownloadAndItsItemsShowTheRelatedMenuItem() {
+			Ready(out var calls);
+			kData.dbinit["settings"]["relatedAddress"] = "related/missing.json";
+			k.relatedPage.UpdateRelated();
+			World.Frames(10);
+			kData.dbinit["settings"]["relatedAddress"] = "related/empty.json";
+			k.relatedPage.UpdateRelated();
+			World.Frames(10);
+			Assert.False(k.popupMenu.GetItem("related").visible);
+			kData.dbinit["settings"]["relatedAddress"] = "related/related.json";
+			k.relatedPage.UpdateRelated();
+			World.Frames(10);
+			Assert.True(k.relatedPage.HasRelated());
+			Assert.True(k.popupMenu.GetItem("related").visible);
+		}
+
 		// ---- quit requests by quit mode ----
 
 		[Fact]
