@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using Boo.Lang.Runtime;
 using UnityEngine;
 
@@ -472,12 +473,12 @@ public class kImageDrop : kAsset
                     {
                         answersString += "\"answer_" + counter + "\":{";
                         answersString += "\"text\":\"" + kConverter.ReplaceQuoteMarks(text2D.GetRawText()) + "\",";
-                        answersString += "\"pinx1\":" + source.x + ",";
-                        answersString += "\"piny1\":" + (1 - source.y) + ",";
+                        answersString += "\"pinx1\":" + source.x.ToString(CultureInfo.InvariantCulture) + ",";
+                        answersString += "\"piny1\":" + (1 - source.y).ToString(CultureInfo.InvariantCulture) + ",";
                         // pinx2 and piny2 are offsets from the pin to the label, with y flipped so
                         // it counts from the top.
-                        answersString += "\"pinx2\":" + (pos.x - source.x) + ",";
-                        answersString += "\"piny2\":" + (1 - pos.y - (1 - source.y));
+                        answersString += "\"pinx2\":" + (pos.x - source.x).ToString(CultureInfo.InvariantCulture) + ",";
+                        answersString += "\"piny2\":" + (1 - pos.y - (1 - source.y)).ToString(CultureInfo.InvariantCulture);
                         answersString += "},";
                         counter++;
                     }
@@ -509,11 +510,12 @@ public class kImageDrop : kAsset
                         && kUtils.StringsEqual(kJson.JsonToString(language[j]["type"]), "Hint")
                     )
                     {
-                        charDataString += kJson.JsonToString(language[j]["question"] + "\",");
+                        charDataString += kJson.JsonToString(language[j]["question"]);
                         break;
                     }
                 }
             }
+            charDataString += "\",";
 
             var hints = new string[] { };
             var hintedTexts = new string[] { };
@@ -663,11 +665,12 @@ public class kImageDrop : kAsset
                         && kUtils.StringsEqual(kJson.JsonToString(language[n]["type"]), "Info")
                     )
                     {
-                        charDataString += kJson.JsonToString(language[n]["question"] + "\",");
+                        charDataString += kJson.JsonToString(language[n]["question"]);
                         break;
                     }
                 }
             }
+            charDataString += "\",";
 
             var answersText = new string[] { };
             var completionText = string.Empty;
@@ -791,7 +794,7 @@ public class kImageDrop : kAsset
 
             charDataString += "\"completion_text\":\"" + kConverter.ReplaceQuoteMarks(completionText) + "\",";
 
-            charDataString += "\"num_of_answers\":" + answersText.Length + ",";
+            charDataString += "\"num_of_answers\":" + answersText.Length + (answersText.Length > 0 ? "," : "");
 
             for (n = 0; n < answersText.Length; n++)
                 charDataString += "\"answer_" + n + "\":{" + "\"text\":" + "\"" + kConverter.ReplaceQuoteMarks(answersText[n]) + ((n != (answersText.Length - 1)) ? "\"}," : "\"}");

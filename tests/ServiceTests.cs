@@ -270,6 +270,32 @@ namespace Tests {
 			Assert.True(k.popupMenu.GetItem("related").visible);
 		}
 
+		// The exercise state is JSON on a comma-decimal locale, without a question text in the language data, and for an
+		// info whose bold run is too long to be a gap.
+		[Fact]
+		public void ExerciseDropsSendJsonStateOnACommaDecimalLocale() {
+			var culture = CultureInfo.CurrentCulture;
+			try {
+				CultureInfo.CurrentCulture = new CultureInfo("hu-HU");
+				var service = Ready(out var calls);
+				service.mozaBookCommunicationMode = MozaBookCommunicationMode.InternalService;
+				foreach (var (type, info) in new[] { (ImageDropType.Text, ""), (ImageDropType.Hint, ""), (ImageDropType.Info, "A <b>minta</b> projekt."),
+					(ImageDropType.Info, "A <b>minta projekt hosszú, részletes bemutatása</b>.") }) {
+					k.infoPage.SetInfo(new InfoStruct { text = info });
+					calls.Clear();
+					k.textManager.SetScreenshotColors(type);
+					World.Frames(3);
+					string sent = calls.Find(c => c.StartsWith("OnSendJsonMsgToMozaBook("));
+					JsonData drop = JsonMapper.ToObject(sent.Substring(24, sent.Length - 25))["OnExerciseDrop"];
+					JsonData state = JsonMapper.ToObject(kConverter.SwapBrackets(Encoding.UTF8.GetString(Convert.FromBase64String((string)drop["state"]))));
+					Assert.Equal("", (string)state["question_text"]);
+					if (type == ImageDropType.Text) Assert.Equal(0.3, (double)state["answer_0"]["piny1"], 3);
+				}
+			} finally {
+				CultureInfo.CurrentCulture = culture;
+			}
+		}
+
 		// ---- quit requests by quit mode ----
 
 		[Fact]
