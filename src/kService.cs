@@ -277,8 +277,9 @@ public class kService : kAsset {
 			if (!kPlatform.IsWebPlatform() || kPlatform.IsEditor() || dataSource.accessMode == DataAccessMode.Internal) {
 				var intServ = internalService;
 				internalService = null;
-				if (internalService) {
-					internalService.OnRequestForExternalInit();
+				if (intServ) {
+					CreateInitializationProcessData();
+					intServ.OnRequestForExternalInit();
 				} else {
 					CreateInitializationProcessData();
 					DoInitialize();
@@ -869,12 +870,14 @@ public class kService : kAsset {
 
 	protected virtual void DoReady() {
 		if (!kGlobals.sceneStartedWithErrors) {
-            // projectStarted is set here and cleared by RenderPlayer.ClearRunningScene. Ready and scene-changed
-            // events are therefore raised only for the first scene of a project that starts cleanly.
+            // projectStarted is set here and cleared by RenderPlayer.ClearRunningScene. The ready
+            // event is therefore raised only for the first scene of a project that starts cleanly,
+            // the scene-changed event for each scene that starts cleanly.
+            kGlobals.sceneStarted = true;
             if (!kGlobals.projectStarted) {
-    			kGlobals.sceneStarted = true;
     			kGlobals.projectStarted = true;
     			events.DoReady();
+            }
 
     			if (kGlobals.projectStarted) {
     				events.DoSceneChanged(kGlobals.lastSceneIndex, Application.loadedLevel);
@@ -882,7 +885,6 @@ public class kService : kAsset {
     				// the old index and the new one.
     				kGlobals.lastSceneIndex = Application.loadedLevel;
     			}
-            }
 		}
 	}
 

@@ -83,6 +83,31 @@ namespace Tests {
 			Assert.Contains("Browser: Firefox", World.Screen());
 		}
 
+		// An internal service in the scene stands in for the host page: it is asked for the init and passes its dbinit.
+		[Fact]
+		public void AnInternalServiceInTheSceneAnswersTheRequestForTheInitWithItsDbinit() {
+			World.Fresh();
+			World.Start(World.Sample, root => {
+				var internalService = root.AddComponent<InternalService>();
+				internalService.dbinit = new TextAsset("{\"id\":\"passed\",\"settings\":{\"languages\":[\"en\"],\"language\":\"en\"}}");
+				root.GetComponent<kService>().internalService = internalService;
+			});
+			Assert.Equal("passed", kJson.JsonToString(kData.dbinit["id"]));
+			Assert.Equal("en", kData.language.id);
+		}
+
+		// A second scene of the project starts as the first did; the host page hears the scene change, not ready again.
+		[Fact]
+		public void ASecondSceneOfTheProjectStartsAndReportsTheSceneChange() {
+			var service = Ready(out var calls);
+			UnityEngine.Object.DestroyImmediate(service.gameObject);
+			Host.Scenes.BuildService(World.Sample);
+			World.Frames(120);
+			Assert.True(kGlobals.sceneStarted);
+			Assert.Equal(2, calls.Count(c => c.StartsWith("OnSceneChanged(")));
+			Assert.Single(calls, "OnReady()");
+		}
+
 		// ---- J3: messages to the host ----
 
 		[Fact]
