@@ -83,6 +83,50 @@ namespace Tests {
 			Assert.DoesNotContain(calls, c => c.StartsWith("OnUpdateDbinitData(settings, secondaryLanguage"));
 		}
 
+		// J5: a language chosen while another loads in the background is the one changed to once its own files are in.
+		[Fact]
+		public void ALanguageChosenWhileAnotherLoadsIsSetWhenItsOwnFilesAreIn() {
+			World.Fresh();
+			string project = CopyOfSample();
+			string server = Path.GetDirectoryName(Path.GetDirectoryName(project));
+			Replace(Path.Combine(project, "dbinit.json"), "[\"hu\", \"en\"]", "[\"hu\", \"en\", \"de\"]");
+			Copy(Path.Combine(project, "languages", "en"), Path.Combine(project, "languages", "de"));
+			Copy(Path.Combine(server, "service", "languages", "en"), Path.Combine(server, "service", "languages", "de"));
+			World.Start(project);
+			k.control.SetSecondaryLanguage("en");
+			World.Frames(1);
+			k.control.SetLanguage("de");
+			World.Until(() => Array.TrueForAll(k.languageData.pendingLanguageDataLoad, p => p.stage == PendingLanguageDataLoadStage.Done));
+			Assert.Equal("de", kData.language.id);
+			Assert.Equal("en", k.data.secondaryLanguageId);
+		}
+
+		// J5 internal data (the load-failed display's blank scene): the languages are sorted by their order once read.
+		[Fact]
+		public void InternalLanguagesAreSortedByTheirOrderOnceRead() {
+			World.Fresh();
+			Application.LoadLevelAdditive("BlankAssetScene");
+			World.Frames(1);
+			k.service.Initialize();
+			World.Until(() => k.data.GetLanguageStruct("en") != null && k.data.GetLanguageStruct("en").service != null);
+			Assert.Equal(new[] { "hu", "en" }, Array.ConvertAll(kData.languages, l => l.id));
+		}
+
+		// J24: the narration phases of config.xml read with a dot decimal separator on a comma-decimal locale.
+		[Fact]
+		public void NarrationPhasesReadTheirTimesOnACommaDecimalLocale() {
+			var culture = System.Globalization.CultureInfo.CurrentCulture;
+			try {
+				System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("hu-HU");
+				World.Ready();
+				NarrationPhaseManagerConfigLanguageStruct hu = k.configData.config.narrationPhaseManager.narrations[0].languages[0];
+				Assert.Equal(0.25f, hu.length);
+				Assert.Equal(0.1f, hu.phases[1].from);
+			} finally {
+				System.Globalization.CultureInfo.CurrentCulture = culture;
+			}
+		}
+
 		// J5 fallbacks: no language data XML is only a warning, no flag takes the default one, the service
 		// language file comes from beside the application when the service folder lacks it; no dbinit.lang is an error.
 		[Fact]
@@ -150,6 +194,11 @@ namespace Tests {
 			k.external.CancelAllLoads();
 			World.Frames(5);
 			Assert.Equal(4, receiver.loaded.Count + receiver.errors.Count);
+			// A cancelled load leaves no entry: the next load of the id reads the file.
+			Assert.False(k.external.IsLoaded("late"));
+			k.external.LoadText("late", "data/data.xml", "en");
+			World.Until(() => receiver.loaded.Count == 4);
+			Assert.Equal(false, receiver.loaded[3][4]);
 		}
 
 		// J24: the player bar loads the scene's narration when the service is ready and again on a language change, taking
@@ -202,6 +251,11 @@ namespace Tests {
 			World.Frames(1);
 			Assert.Equal(2, receiver.loaded.Count);
 			Assert.Empty(receiver.errors);
+			// A second load of an id still downloading hears of it only after the first has set its content.
+			k.external.LoadText("twice", "note.txt", "pt_BR");
+			k.external.LoadText("twice", "note.txt", "pt_BR");
+			World.Until(() => receiver.loaded.Count == 4);
+			Assert.Equal(new object[] { false, true }, new[] { receiver.loaded[2][4], receiver.loaded[3][4] });
 		}
 	}
 }

@@ -83,6 +83,31 @@ namespace Tests {
 			Assert.Contains("Browser: Firefox", World.Screen());
 		}
 
+		// An internal service in the scene stands in for the host page: it is asked for the init and passes its dbinit.
+		[Fact]
+		public void AnInternalServiceInTheSceneAnswersTheRequestForTheInitWithItsDbinit() {
+			World.Fresh();
+			World.Start(World.Sample, root => {
+				var internalService = root.AddComponent<InternalService>();
+				internalService.dbinit = new TextAsset("{\"id\":\"passed\",\"settings\":{\"languages\":[\"en\"],\"language\":\"en\"}}");
+				root.GetComponent<kService>().internalService = internalService;
+			});
+			Assert.Equal("passed", kJson.JsonToString(kData.dbinit["id"]));
+			Assert.Equal("en", kData.language.id);
+		}
+
+		// A second scene of the project starts as the first did; the host page hears the scene change, not ready again.
+		[Fact]
+		public void ASecondSceneOfTheProjectStartsAndReportsTheSceneChange() {
+			var service = Ready(out var calls);
+			UnityEngine.Object.DestroyImmediate(service.gameObject);
+			Host.Scenes.BuildService(World.Sample);
+			World.Frames(120);
+			Assert.True(kGlobals.sceneStarted);
+			Assert.Equal(2, calls.Count(c => c.StartsWith("OnSceneChanged(")));
+			Assert.Single(calls, "OnReady()");
+		}
+
 		// ---- J3: messages to the host ----
 
 		[Fact]
@@ -163,6 +188,17 @@ namespace Tests {
 			Assert.Equal(0.3, (double)kData.dbinit["settings"]["volume"], 3);
 		}
 
+		// J4: a minimum version compares part by part: 1.1.36, the service's version, is above 1.1.4
+		[Fact]
+		public void ASettingAndAGroupWhoseMinimumVersionIsBelowTheServicesStayEnabled() {
+			World.Ready();
+			var group = new SettingsGroupStruct();
+			group.JsonToObject("g", JsonMapper.ToObject("{\"order\":1,\"visible\":true,\"minVersion\":\"1.1.4\",\"settings\":{\"s\":"
+				+ "{\"type\":\"slider\",\"order\":1,\"visible\":true,\"sliderMin\":0,\"sliderMax\":1,\"sliderValue\":0,\"minVersion\":\"1.1.4\"}}}"));
+			Assert.True(group.enabled);
+			Assert.True(group.settings[0].enabled);
+		}
+
 		// ---- J17: popup menu ----
 
 		[Fact]
@@ -238,6 +274,51 @@ namespace Tests {
 			Assert.True((bool)kData.dbinit["settings"]["music"]);
 			k.control.SetMusic(false);
 			Assert.True(source.mute);
+		}
+
+		// ---- related items, exercise drops ----
+
+		[Fact]
+		public void TheRelatedListLoadsAgainAfterAFailedDownloadAndItsItemsShowTheRelatedMenuItem() {
+			Ready(out var calls);
+			kData.dbinit["settings"]["relatedAddress"] = "related/missing.json";
+			k.relatedPage.UpdateRelated();
+			World.Frames(10);
+			kData.dbinit["settings"]["relatedAddress"] = "related/empty.json";
+			k.relatedPage.UpdateRelated();
+			World.Frames(10);
+			Assert.False(k.popupMenu.GetItem("related").visible);
+			kData.dbinit["settings"]["relatedAddress"] = "related/related.json";
+			k.relatedPage.UpdateRelated();
+			World.Frames(10);
+			Assert.True(k.relatedPage.HasRelated());
+			Assert.True(k.popupMenu.GetItem("related").visible);
+		}
+
+		// The exercise state is JSON on a comma-decimal locale, without a question text in the language data, and for an
+		// info whose bold run is too long to be a gap.
+		[Fact]
+		public void ExerciseDropsSendJsonStateOnACommaDecimalLocale() {
+			var culture = CultureInfo.CurrentCulture;
+			try {
+				CultureInfo.CurrentCulture = new CultureInfo("hu-HU");
+				var service = Ready(out var calls);
+				service.mozaBookCommunicationMode = MozaBookCommunicationMode.InternalService;
+				foreach (var (type, info) in new[] { (ImageDropType.Text, ""), (ImageDropType.Hint, ""), (ImageDropType.Info, "A <b>minta</b> projekt."),
+					(ImageDropType.Info, "A <b>minta projekt hosszú, részletes bemutatása</b>.") }) {
+					k.infoPage.SetInfo(new InfoStruct { text = info });
+					calls.Clear();
+					k.textManager.SetScreenshotColors(type);
+					World.Frames(3);
+					string sent = calls.Find(c => c.StartsWith("OnSendJsonMsgToMozaBook("));
+					JsonData drop = JsonMapper.ToObject(sent.Substring(24, sent.Length - 25))["OnExerciseDrop"];
+					JsonData state = JsonMapper.ToObject(kConverter.SwapBrackets(Encoding.UTF8.GetString(Convert.FromBase64String((string)drop["state"]))));
+					Assert.Equal("", (string)state["question_text"]);
+					if (type == ImageDropType.Text) Assert.Equal(0.3, (double)state["answer_0"]["piny1"], 3);
+				}
+			} finally {
+				CultureInfo.CurrentCulture = culture;
+			}
 		}
 
 		// ---- quit requests by quit mode ----
