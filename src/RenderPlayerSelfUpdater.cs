@@ -112,10 +112,11 @@ public class RenderPlayerSelfUpdater : MonoBehaviour
         updateInProgress = true;
         Debug.Log(@"Frissítés kicsomagolása, fájlok felülírása.");
 
-        ZipFile zip = ZipFile.Read(updateFile);
-        
-        zip.ExtractExistingFile = Ionic.Zip.ExtractExistingFileAction.OverwriteSilently;
-        zip.ExtractAll(Application.dataPath);
+        using (ZipFile zip = ZipFile.Read(updateFile))
+        {
+            zip.ExtractExistingFile = Ionic.Zip.ExtractExistingFileAction.OverwriteSilently;
+            zip.ExtractAll(Application.dataPath);
+        }
 
         if (IsRunningInTelrilia())
         {
