@@ -115,7 +115,10 @@ public class RenderPlayerSelfUpdater : MonoBehaviour
         using (ZipFile zip = ZipFile.Read(updateFile))
         {
             zip.ExtractExistingFile = Ionic.Zip.ExtractExistingFileAction.OverwriteSilently;
-            zip.ExtractAll(Application.dataPath);
+            // An entry whose path leaves the data folder is not extracted.
+            foreach (ZipEntry entry in zip)
+                if (Path.GetFullPath(Path.Combine(Application.dataPath, entry.FileName)).StartsWith(Path.GetFullPath(Application.dataPath + "/")))
+                    entry.Extract(Application.dataPath, zip.ExtractExistingFile);
         }
 
         if (IsRunningInTelrilia())
