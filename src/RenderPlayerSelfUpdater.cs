@@ -124,6 +124,7 @@ public class RenderPlayerSelfUpdater : MonoBehaviour
         if (IsRunningInTelrilia())
         {
             decompressionCompleted = true;
+            updateInProgress = false;
             Application.Quit();
         }
         else

@@ -327,6 +327,15 @@ namespace Tests {
 		}
 
 		[Fact]
+		public void ABookPlayerUnpacksATestUpdateAtOnceAndQuits() {
+			var player = Launcher("ValdatroBook_Windows");
+			File.Copy(Path.Combine(World.Server, "update", "files", "update.zip"), Application.dataPath + "/test_update.zip");
+			player.GetComponent<RenderPlayerSelfUpdater>().InitSelfUpdateWithBaseUrl("file:///" + Path.Combine(World.Server, "update"));
+			Assert.True(File.Exists(Path.Combine(Application.dataPath, "update_applied.txt")));
+			Assert.True(Application.quitRequested);
+		}
+
+		[Fact]
 		public void LocalAppDataModeListsTheProjectsUnderTheDataFolderAndForcedDownloadLeavesTheCacheAlone() {
 			var player = Launcher();
 			string source = Path.Combine(World.Server, "projects", "MOZ", "tool", "sample", "bundles");
