@@ -53,7 +53,7 @@ public class RenderPlayerAssetBundleLoader : MonoBehaviour {
 		bool onlyCreate = false;
 		RenderPlayer.renderPlayer.SetupAssetBundleContainer(container);
 		// Create Instance
-		if (container.createInstance && !container.loadFailed && container.assetBundle == null) {
+		if (container.createInstance && !container.loadFailed && container.assetBundle != null) {
 			yield return StartCoroutine_Auto(CreateInstance(container));
 			onlyCreate = true;
 		// Load Bundle not from cache (no CRC check)
