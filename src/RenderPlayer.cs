@@ -1584,11 +1584,11 @@ public partial class RenderPlayer : MonoBehaviour
     {
         if (container.type != AssetBundleType.CustomSetup)
         {
-            // Non-custom containers get their id and URL built from urlBase; narration URLs get
-            // the current language. The session postfix is always applied.
+            // Non-custom containers get their id and URL built from urlBase; narration ids, and so
+            // their URLs, get the current language. The session postfix is always applied.
             container.bundleId = container.id + AssetBundleTypeSubNames.GetFilePostFix(container.type);
             if (container.type == AssetBundleType.ProjectBundleNarr)
-                container.bundleUrl = container.bundleUrl + currentLang;
+                container.bundleId = container.bundleId + currentLang;
             container.bundleUrl = urlBase + kConstants.BUNDLE_SUB_DIR + platformDir + AssetBundleTypeSubNames.GetSubDir(container.type) + "/" + container.bundleId;
             container.bundleUrl = container.bundleUrl + platformExt;
         }

@@ -228,6 +228,19 @@ namespace Tests {
 		}
 
 		[Fact]
+		public void ANarrationContainerIsDownloadedInTheCurrentLanguageAndItsInstanceMade() {
+			var player = Launcher();
+			var calls = LoadFromMenu("sample");
+			World.Until(() => player.GetComponents<RenderPlayerBundleWWW>().Any(w => w.bundleID == "sample_langnarr_hu"));
+			// as a scene's container holds it: its flags unset
+			var container = new AssetBundleContainer { id = "sample", type = AssetBundleType.ProjectBundleNarr, loadFailed = false };
+			player.NewAssetBundleLoadRequest(container);
+			World.Until(() => container.isDone);
+			Assert.EndsWith("/langnarrs/sample_langnarr_hu.unity3d", container.bundleUrl);
+			Assert.Equal("sample_langnarr_hu(Clone)", container.bundleInstance.name);
+		}
+
+		[Fact]
 		public void QuittingAProjectGoesBackToThe3DMenuOnlyWhenOpenedFromItAndSaysGoodbyeToTheHost() {
 			var player = Launcher();
 			player.returnToMenu3D = true;
