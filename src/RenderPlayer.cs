@@ -805,9 +805,9 @@ public partial class RenderPlayer : MonoBehaviour
         {
             Debug.Log("ValdatroBookLoad: Egy betöltés már fut!!!!");
         }
-        // This runs after the branch above has already reset loadingInProgress, so it can only
-        // fire on the already-loading path.
-        if (!loadSuccess && loadingInProgress && !hasErrorId && k.service)
+        // This runs after the branch above has already reset loadingInProgress, so it never fires
+        // on the already-loading path, which leaves the running load alone.
+        if (!loadSuccess && !loadingInProgress && !hasErrorId && k.service)
             BundleLoadFailedDisplay(loadSuccess, "errorUnknown");
     }
 
