@@ -260,7 +260,7 @@ public class LoaderObjectManager : MonoBehaviour
 			{
 				TransitionStruct transitionStructure = k.cameraManager.GetCurrentTransition();
 
-				if (transitionStructure.flyingStruct != null && transitionStructure.flyingStruct.interpolatedCamera == fadeOutCamera)
+				if (transitionStructure != null && transitionStructure.flyingStruct != null && transitionStructure.flyingStruct.interpolatedCamera == fadeOutCamera)
 				{
 					// An invisible camera with an empty culling mask and depth-only clear stands
 					// in as the flight target, freeing the loader camera from the transition.
