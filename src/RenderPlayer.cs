@@ -1545,7 +1545,7 @@ public partial class RenderPlayer : MonoBehaviour
             // element 1 the value. For "skin": "Flat" the pieces are [": ", "Flat", ...] and
             // "Flat" is returned.
             splitted = json.Substring(hasSkin + skinKey.Length).Split('"');
-            if (splitted.Length > 3 && splitted[1] != String.Empty)
+            if (splitted.Length > 2 && splitted[1] != String.Empty)
                 return splitted[1];
         }
         return null;
