@@ -704,8 +704,8 @@ public partial class RenderPlayer : MonoBehaviour
                 if (!String.IsNullOrEmpty(bundleUrl) && bundleUrl != string.Empty)
                 {
                     bundleUrl = bundleUrl.TrimEnd('/');
-                    // Local file URLs choose the bundle subdirectory by probing the disk, and they
-                    // always bypass the download cache.
+                    // Local file URLs choose the bundle subdirectory by probing the disk (other URLs
+                    // take the standard one), and they always bypass the download cache.
                     if (bundleUrl.Contains(FILE_PREFIX))
                     {
                         if (System.IO.Directory.Exists(bundleUrl.Replace(FILE_PREFIX, string.Empty) + kConstants.BUNDLE_SUB_DIR))
@@ -714,6 +714,8 @@ public partial class RenderPlayer : MonoBehaviour
                             bundleDir = string.Empty;
                         ignoreCachedBundleLoading = true;
                     }
+                    else
+                        bundleDir = kConstants.BUNDLE_SUB_DIR;
                     // The last path segment of bundleUrl is the bundle id. For ".../cat/sub/proj"
                     // the id is "proj". Trailing slashes were trimmed above so this segment is
                     // never empty.
