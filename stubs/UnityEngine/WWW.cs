@@ -234,6 +234,9 @@ namespace UnityEngine {
 			}
 		}
 
+		/// Frees the request; nothing is held here beyond managed memory.
+		public void Dispose() { }
+
 		/// The bundle from the cache when that version of it is there (no download), else downloaded and stored.
 		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) { return new WWW(url, version, crc); }
 	}
