@@ -26,6 +26,7 @@ public class RenderPlayerAssetBundleLoader : MonoBehaviour {
 		} else {
 			RenderPlayer.renderPlayer.SetBundleLoadFailedErrorIdFromWWWError(container.www.error);
 		}
+		container.www.Dispose();
 	}
 
 	public virtual IEnumerator LoadFromCacheOrDownload(AssetBundleContainer container) {

@@ -79,6 +79,7 @@ public class RenderPlayerBundleWWW : MonoBehaviour
 		{
 			RenderPlayer.renderPlayer.SetBundleLoadFailedErrorIdFromWWWError(www.error);
 		}
+		www.Dispose();
 	}
 
 	public IEnumerator LoadFromCacheOrDownload(int bundleVersion, uint bundleCRC, bool createInstance)
