@@ -704,8 +704,8 @@ public partial class RenderPlayer : MonoBehaviour
                 if (!String.IsNullOrEmpty(bundleUrl) && bundleUrl != string.Empty)
                 {
                     bundleUrl = bundleUrl.TrimEnd('/');
-                    // Local file URLs choose the bundle subdirectory by probing the disk, and they
-                    // always bypass the download cache.
+                    // Local file URLs choose the bundle subdirectory by probing the disk (other URLs
+                    // take the standard one), and they always bypass the download cache.
                     if (bundleUrl.Contains(FILE_PREFIX))
                     {
                         if (System.IO.Directory.Exists(bundleUrl.Replace(FILE_PREFIX, string.Empty) + kConstants.BUNDLE_SUB_DIR))
@@ -714,6 +714,8 @@ public partial class RenderPlayer : MonoBehaviour
                             bundleDir = string.Empty;
                         ignoreCachedBundleLoading = true;
                     }
+                    else
+                        bundleDir = kConstants.BUNDLE_SUB_DIR;
                     // The last path segment of bundleUrl is the bundle id. For ".../cat/sub/proj"
                     // the id is "proj". Trailing slashes were trimmed above so this segment is
                     // never empty.
@@ -805,9 +807,9 @@ public partial class RenderPlayer : MonoBehaviour
         {
             Debug.Log("ValdatroBookLoad: Egy betöltés már fut!!!!");
         }
-        // This runs after the branch above has already reset loadingInProgress, so it can only
-        // fire on the already-loading path.
-        if (!loadSuccess && loadingInProgress && !hasErrorId && k.service)
+        // This runs after the branch above has already reset loadingInProgress, so it never fires
+        // on the already-loading path, which leaves the running load alone.
+        if (!loadSuccess && !loadingInProgress && !hasErrorId && k.service)
             BundleLoadFailedDisplay(loadSuccess, "errorUnknown");
     }
 
@@ -1545,7 +1547,7 @@ public partial class RenderPlayer : MonoBehaviour
             // element 1 the value. For "skin": "Flat" the pieces are [": ", "Flat", ...] and
             // "Flat" is returned.
             splitted = json.Substring(hasSkin + skinKey.Length).Split('"');
-            if (splitted.Length > 3 && splitted[1] != String.Empty)
+            if (splitted.Length > 2 && splitted[1] != String.Empty)
                 return splitted[1];
         }
         return null;
@@ -1584,11 +1586,11 @@ public partial class RenderPlayer : MonoBehaviour
     {
         if (container.type != AssetBundleType.CustomSetup)
         {
-            // Non-custom containers get their id and URL built from urlBase; narration URLs get
-            // the current language. The session postfix is always applied.
+            // Non-custom containers get their id and URL built from urlBase; narration ids, and so
+            // their URLs, get the current language. The session postfix is always applied.
             container.bundleId = container.id + AssetBundleTypeSubNames.GetFilePostFix(container.type);
             if (container.type == AssetBundleType.ProjectBundleNarr)
-                container.bundleUrl = container.bundleUrl + currentLang;
+                container.bundleId = container.bundleId + currentLang;
             container.bundleUrl = urlBase + kConstants.BUNDLE_SUB_DIR + platformDir + AssetBundleTypeSubNames.GetSubDir(container.type) + "/" + container.bundleId;
             container.bundleUrl = container.bundleUrl + platformExt;
         }

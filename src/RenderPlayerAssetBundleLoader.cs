@@ -26,6 +26,7 @@ public class RenderPlayerAssetBundleLoader : MonoBehaviour {
 		} else {
 			RenderPlayer.renderPlayer.SetBundleLoadFailedErrorIdFromWWWError(container.www.error);
 		}
+		container.www.Dispose();
 	}
 
 	public virtual IEnumerator LoadFromCacheOrDownload(AssetBundleContainer container) {
@@ -53,7 +54,7 @@ public class RenderPlayerAssetBundleLoader : MonoBehaviour {
 		bool onlyCreate = false;
 		RenderPlayer.renderPlayer.SetupAssetBundleContainer(container);
 		// Create Instance
-		if (container.createInstance && !container.loadFailed && container.assetBundle == null) {
+		if (container.createInstance && !container.loadFailed && container.assetBundle != null) {
 			yield return StartCoroutine_Auto(CreateInstance(container));
 			onlyCreate = true;
 		// Load Bundle not from cache (no CRC check)

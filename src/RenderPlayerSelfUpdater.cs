@@ -112,14 +112,19 @@ public class RenderPlayerSelfUpdater : MonoBehaviour
         updateInProgress = true;
         Debug.Log(@"Frissítés kicsomagolása, fájlok felülírása.");
 
-        ZipFile zip = ZipFile.Read(updateFile);
-        
-        zip.ExtractExistingFile = Ionic.Zip.ExtractExistingFileAction.OverwriteSilently;
-        zip.ExtractAll(Application.dataPath);
+        using (ZipFile zip = ZipFile.Read(updateFile))
+        {
+            zip.ExtractExistingFile = Ionic.Zip.ExtractExistingFileAction.OverwriteSilently;
+            // An entry whose path leaves the data folder is not extracted.
+            foreach (ZipEntry entry in zip)
+                if (Path.GetFullPath(Path.Combine(Application.dataPath, entry.FileName)).StartsWith(Path.GetFullPath(Application.dataPath + "/")))
+                    entry.Extract(Application.dataPath, zip.ExtractExistingFile);
+        }
 
         if (IsRunningInTelrilia())
         {
             decompressionCompleted = true;
+            updateInProgress = false;
             Application.Quit();
         }
         else

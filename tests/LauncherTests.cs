@@ -228,6 +228,19 @@ namespace Tests {
 		}
 
 		[Fact]
+		public void ANarrationContainerIsDownloadedInTheCurrentLanguageAndItsInstanceMade() {
+			var player = Launcher();
+			var calls = LoadFromMenu("sample");
+			World.Until(() => player.GetComponents<RenderPlayerBundleWWW>().Any(w => w.bundleID == "sample_langnarr_hu"));
+			// as a scene's container holds it: its flags unset
+			var container = new AssetBundleContainer { id = "sample", type = AssetBundleType.ProjectBundleNarr, loadFailed = false };
+			player.NewAssetBundleLoadRequest(container);
+			World.Until(() => container.isDone);
+			Assert.EndsWith("/langnarrs/sample_langnarr_hu.unity3d", container.bundleUrl);
+			Assert.Equal("sample_langnarr_hu(Clone)", container.bundleInstance.name);
+		}
+
+		[Fact]
 		public void QuittingAProjectGoesBackToThe3DMenuOnlyWhenOpenedFromItAndSaysGoodbyeToTheHost() {
 			var player = Launcher();
 			player.returnToMenu3D = true;
@@ -322,6 +335,15 @@ namespace Tests {
 			World.Frames(2);
 			Assert.False(File.Exists(Path.Combine(Application.dataPath, "update_applied.txt")));
 			Application.Quit();
+			Assert.True(File.Exists(Path.Combine(Application.dataPath, "update_applied.txt")));
+			Assert.True(Application.quitRequested);
+		}
+
+		[Fact]
+		public void ABookPlayerUnpacksATestUpdateAtOnceAndQuits() {
+			var player = Launcher("ValdatroBook_Windows");
+			File.Copy(Path.Combine(World.Server, "update", "files", "update.zip"), Application.dataPath + "/test_update.zip");
+			player.GetComponent<RenderPlayerSelfUpdater>().InitSelfUpdateWithBaseUrl("file:///" + Path.Combine(World.Server, "update"));
 			Assert.True(File.Exists(Path.Combine(Application.dataPath, "update_applied.txt")));
 			Assert.True(Application.quitRequested);
 		}
