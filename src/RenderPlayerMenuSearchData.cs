@@ -132,13 +132,12 @@ public class RenderPlayerMenuSearchData : MonoBehaviour
 		
 		if( maxSearchDataIndex > searchDataLength )
 		{
-			searchDataIndex = maxSearchDataIndex;
 			maxSearchDataIndex = searchDataLength;
 		}
 		
 		for( var i = searchDataIndex; i < maxSearchDataIndex; i++ )
 		{
-			if( !AddSearchData(searchData[i]) )
+			if( !AddSearchData(searchData[i]) && maxSearchDataIndex < searchDataLength )
 				maxSearchDataIndex++;
 		}
 		
@@ -221,7 +220,7 @@ public class RenderPlayerMenuSearchData : MonoBehaviour
 		
 		var keywordArray = keyword.Split(" "[0]);
 		
-		var projects = new RenderPlayerMenuProjectData[0];
+		RenderPlayerMenuProjectData[] projects = null;
 		
 		for( var j = 0; j < keywordArray.Length; j++ )
 		{
@@ -229,18 +228,21 @@ public class RenderPlayerMenuSearchData : MonoBehaviour
 			{
 				var searchDataStruct = _searchData[(int)searchDataIndexTable[keywordArray[j]]];
 				
-				if( projects.Length > 0 )
+				if( projects != null )
 					projects = GetProjectArraySection(projects,searchDataStruct.projects);
 				else
 					projects = searchDataStruct.projects;
 			}
 		}
 		
-		return projects;
+		return projects ?? new RenderPlayerMenuProjectData[0];
 	}
 	
 	public virtual string[] FindProjectId ( string keyword ) 
 	{
+		if( !serializedData )
+			return Array.ConvertAll(FindProject(keyword),p => p.id);
+		
 		return FindProjectId(keyword,serializedData.searchData);
 	}
 	
@@ -251,7 +253,7 @@ public class RenderPlayerMenuSearchData : MonoBehaviour
 		
 		var keywordArray = keyword.Split(" "[0]);
 		
-		var projects = new string[0];
+		string[] projects = null;
 		
 		for( var j = 0; j < keywordArray.Length; j++ )
 		{
@@ -264,14 +266,14 @@ public class RenderPlayerMenuSearchData : MonoBehaviour
 				for( var k = 0; k < searchDataStruct.projects.Length; k++ )
 					temp = (string[])AddArrays(temp,new string[]{searchDataStruct.projects[k]});
 				
-				if( projects.Length > 0 )
+				if( projects != null )
 					projects = GetProjectArraySection(projects,temp);
 				else
 					projects = temp;
 			}
 		}
 		
-		return projects;
+		return projects ?? new string[0];
 	}
 	
 	/// <summary>

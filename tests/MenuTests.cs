@@ -51,7 +51,7 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void ASearchLeavesTheMatchingTilesAShortOrUnknownWordAllAndALanguageChangeSearchesInThatLanguage() {
+		public void ASearchLeavesTheMatchingTilesAShortOrUnknownWordOrWordsWithNoCommonProjectAllAndALanguageChangeSearchesInThatLanguage() {
 			var menu = Menu();
 			Host.Program.Run("send search Search PIRA");
 			Assert.True(Shown("Egyiptomi piramisok"));
@@ -61,6 +61,8 @@ namespace Tests {
 			Assert.Equal("akropolisz", string.Join(" ", menu.projects.Where(p => p.IsVisible()).Select(p => p.id)));
 			Host.Program.Run("send search Search p");
 			Assert.True(Shown("Mintaprojekt") && Shown("Egyiptomi piramisok"));
+			Host.Program.Run("send search Search piramisok colosseum róma");
+			Assert.True(Shown("Mintaprojekt") && Shown("Egyiptomi piramisok"));
 			Host.Program.Run("send search Search xyz");
 			Assert.True(Shown("Mintaprojekt") && Shown("Egyiptomi piramisok"));
 			Assert.True(menu.GetSubCategory("BIO", "allat").visible);
@@ -69,6 +71,36 @@ namespace Tests {
 			Host.Program.Run("send search Search pyramid");
 			Assert.True(Shown("Egyptian pyramids"));
 			Assert.False(Shown("Sample project"));
+		}
+
+		[Fact]
+		public void ASearchInALanguageWhoseIndexIsMadeAtItsStartUsesThatIndex() {
+			Menu();
+			var search = (RenderPlayerMenuSearch)UnityEngine.Object.FindObjectOfType(typeof(RenderPlayerMenuSearch));
+			search.languageData = new RenderPlayerMenuSearchData[0];
+			search.UpdateLanguageData();
+			Host.Program.Run("send RENDERPLAYER_MANAGER ExecuteValdatroBookRequest {\"SetLanguage\":{\"id\":\"en\"}}");
+			World.Until(() => Shown("Sample project"));
+			Host.Program.Run("send search Search pyramid");
+			Assert.True(Shown("Egyptian pyramids"));
+			Assert.False(Shown("Sample project"));
+		}
+
+		[Fact]
+		public void AnExpansionStepReachesTheEndOfTheIndexPastShortWordsAndThenItsLastBatch() {
+			World.Fresh();
+			var search = new GameObject("search").AddComponent<RenderPlayerMenuSearch>();
+			var child = new GameObject("searchData_hu");
+			child.transform.parent = search.transform;
+			var data = child.AddComponent<RenderPlayerMenuSearchData>();
+			var project = new GameObject("piramisok").AddComponent<RenderPlayerMenuProjectData>();
+			data.searchData = "a az s is ki be le de ha ne ő piramis".Split(' ').Select(w => new RenderPlayerMenuSearchDataStruct(w, project)).ToArray();
+			World.Frames(1);
+			data.InitSearchTable();
+			data.ExpandSearchData();
+			Assert.Same(project, data.FindProject("pirami").Single());
+			data.ExpandSearchData();
+			Assert.Same(project, data.FindProject("piram").Single());
 		}
 
 		[Fact]
