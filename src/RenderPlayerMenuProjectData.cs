@@ -240,14 +240,15 @@ public class RenderPlayerMenuProjectData : RenderPlayerMenuData
     }
 
     /// <summary>
-    /// Checks the local titles first. A title found only through the serialized data is appended
+    /// Checks the local titles first; with serialized data, only a local title in langId itself
+    /// counts. A title found only through the serialized data is appended
     /// locally under langId, so later calls find it at once. The text is cached per font size and
     /// width. For example, the same title drawn at size 14 and at size 18 is converted twice and
     /// stored twice.
     /// </summary>
     public override System.String GetTitleText(System.String langId, bool ignoreSerializedData, GUIStyle labelStyle, int maxWidth)
     {
-        GUITextData textObject = GetTitle(langId, true);
+        GUITextData textObject = GetTitle(langId, serializedData ? titles.Where(t => t.id == langId).ToArray() : titles);
 
         if(textObject == null)
         {
@@ -316,7 +317,7 @@ public class RenderPlayerMenuProjectData : RenderPlayerMenuData
         {
             for(int i=0;i<_titles.Length;++i)
             {
-                if (kUtils.StringsEqual(_titles[i].id, langId) || kUtils.StringsEqual(locales[j], langId))
+                if (kUtils.StringsEqual(_titles[i].id, langId) || kUtils.StringsEqual(_titles[i].id, locales[j]))
                 {
                     title.Set(_titles[i].label);
                     title.GetText();
@@ -350,9 +351,8 @@ public class RenderPlayerMenuProjectData : RenderPlayerMenuData
         {
             for(int i=0;i<_keywords.Length;++i)
             {
-                // When langId is "", "en" or "hu", the first keyword entry is taken whatever its
-                // language.
-                if (kUtils.StringsEqual(_keywords[i].id, langId) || kUtils.StringsEqual(locales[j], langId))
+                // Without an entry in langId, the first entry in "", then "en", then "hu" is taken.
+                if (kUtils.StringsEqual(_keywords[i].id, langId) || kUtils.StringsEqual(_keywords[i].id, locales[j]))
                 {
                     keyword = _keywords[i].label;
                     SplitKeyword();

@@ -127,7 +127,7 @@ public class RenderPlayerMenuSyntheticCategoryData : RenderPlayerMenuData
 		{
 			for( var i = 0; i < titles.Length; i++ )
 			{
-				if( kUtils.StringsEqual(titles[i].id,langId) || kUtils.StringsEqual(languages[j],langId) )
+				if( kUtils.StringsEqual(titles[i].id,langId) || kUtils.StringsEqual(titles[i].id,languages[j]) )
 				{
 					title.Set(titles[i].label);
 					title.GetText();

@@ -48,6 +48,16 @@ namespace Tests {
 			akropolisz.filterState = RenderPlayerMenuProjectDataFilterState.Denied;
 			Assert.False(akropolisz.IsVisible());
 			Assert.Same(menu.GetSyntheticCategory("okor"), akropolisz.mainSyntheticCategory);
+			akropolisz.SetTitle("de");
+			akropolisz.SetKeyword("de");
+			Assert.Equal("Acropolis of Athens", akropolisz.title.GetText());
+			Assert.Equal(new[] { "Athens", "temple" }, akropolisz.keywordList);
+
+			var sample = menu.GetProject("sample");
+			sample.serializedData = ScriptableObject.CreateInstance<SerializableRenderPlayerMenuProjectData>();
+			sample.serializedData.Setup(sample, true);
+			Assert.Equal("Sample project", sample.GetTitleText("en", new GUIStyle(), 1000));
+			Assert.Equal("Mintaprojekt", sample.GetTitleText("hu", new GUIStyle(), 1000));
 		}
 
 		[Fact]
