@@ -175,6 +175,10 @@ public class RenderPlayerMenuProjectLogoManager : MonoBehaviour
 						}
 					}
 				}
+				else
+				{
+					syntheicCategorySizes = AddToArray(syntheicCategorySizes, GetBaseProjectCount(renderPlayerMenuDataManager.syntheticCategories[i]));
+				}
 			}
 			
 			if (smallestSyntheticCategory)
@@ -204,6 +208,7 @@ public class RenderPlayerMenuProjectLogoManager : MonoBehaviour
 						{
 							biggestProjectSizeId = i;
 							biggestProjectSize = projectSize;
+							biggestProjectData = smallestSyntheticCategory.projects[i];
 						}
 					}
 				}

@@ -147,6 +147,19 @@ namespace Tests {
 		}
 
 		[Fact]
+		public void TheOptimizerMovesTheBestScoredProjectIntoTheSmallestCategoryPastAMenuCategory() {
+			World.Edit("MOZ/tool/3dmenu");
+			var menu = (RenderPlayerMenuDataManager)UnityEngine.Object.FindObjectOfType(typeof(RenderPlayerMenuDataManager));
+			var kozepkor = menu.GetSyntheticCategory("kozepkor");
+			var elefant = menu.GetProject("afrikaielefant");
+			menu.GetSyntheticCategory("technika").type = RenderPlayerMenuSyntheticCategoryType.Menu;
+			kozepkor.AddProject(elefant);
+			Host.Program.Run("set MENU3D RenderPlayerMenuProjectLogoManager iteration 1");
+			Host.Program.Run("set MENU3D RenderPlayerMenuProjectLogoManager optimizeMainSyntheticCategory true");
+			Assert.Same(kozepkor, elefant.mainSyntheticCategory);
+		}
+
+		[Fact]
 		public void TheWallPutsACategoryTileHighPriorityProjectsInTheMiddleRowsDummiesAtTheEndAndSkipsExcludedScenes() {
 			World.Edit("MOZ/tool/3dmenu");
 			var menu = (RenderPlayerMenuDataManager)UnityEngine.Object.FindObjectOfType(typeof(RenderPlayerMenuDataManager));
