@@ -37,8 +37,6 @@ public class Menu3DWallSceneData {
 		categoryPriorityData = new Menu3DWallCategoryPriorityData[0];
 		CreatePriorityData (syntheticCategories);
 
-		// Slots are column-major: slot = column * rowCount + row.
-		dataRow = new RenderPlayerMenuData[fullColumnCount*wall.rows.Length];
 		sceneIndex = 0;
 		projectIndex = 0;
 
@@ -65,6 +63,9 @@ public class Menu3DWallSceneData {
 				fullColumnCount += categoryPriorityData [i].categoryElementGap;
 			}
 		}
+
+		// Slots are column-major: slot = column * rowCount + row.
+		dataRow = new RenderPlayerMenuData[fullColumnCount*wall.rows.Length];
 
 		// projectIndex is not reset between categories, so each category fills the slots right
 		// after the previous one.

@@ -160,6 +160,16 @@ namespace Tests {
 		}
 
 		[Fact]
+		public void TheWallOfSeveralCategoriesIsAsWideAsTheirSections() {
+			World.Edit("MOZ/tool/3dmenu");
+			var wall = (Menu3DWall)UnityEngine.Object.FindObjectOfType(typeof(Menu3DWall));
+			Host.Program.Run("set MENU3D/wall Menu3DWall sceneData.fullColumnCount 2");
+			Host.Program.Run("set MENU3D/wall Menu3DWall sceneData.create true");
+			Assert.Equal(wall.sceneData.fullColumnCount * 4, wall.sceneData.dataRow.Length);
+			Assert.Contains(wall.sceneData.dataRow, d => d != null && d.name == "synthetic_elovilag");
+		}
+
+		[Fact]
 		public void TheWallPutsACategoryTileHighPriorityProjectsInTheMiddleRowsDummiesAtTheEndAndSkipsExcludedScenes() {
 			World.Edit("MOZ/tool/3dmenu");
 			var menu = (RenderPlayerMenuDataManager)UnityEngine.Object.FindObjectOfType(typeof(RenderPlayerMenuDataManager));
