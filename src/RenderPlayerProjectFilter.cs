@@ -52,7 +52,7 @@ public class RenderPlayerProjectFilter : MonoBehaviour {
 			float letterW = leftW*0.1f;
 			float letterH = leftW*0.13f;
 			float letterSpace = leftW*0.03f;
-			float charPaddingX = 0;
+			float charPaddingX = -1;
 			
 			int i;
 			
@@ -92,7 +92,7 @@ public class RenderPlayerProjectFilter : MonoBehaviour {
 					// charPaddingX holds the first index that overflowed, so that index starts at
 					// the row's left.
 					if (btnW*3+letterH*2+letterH*i +letterSpace +letterW >= Screen.width) {
-						if (charPaddingX == 0){
+						if (charPaddingX == -1){
 							charPaddingX = i;
 						}
 
