@@ -48,10 +48,20 @@ namespace Tests {
 			akropolisz.filterState = RenderPlayerMenuProjectDataFilterState.Denied;
 			Assert.False(akropolisz.IsVisible());
 			Assert.Same(menu.GetSyntheticCategory("okor"), akropolisz.mainSyntheticCategory);
+			akropolisz.SetTitle("de");
+			akropolisz.SetKeyword("de");
+			Assert.Equal("Acropolis of Athens", akropolisz.title.GetText());
+			Assert.Equal(new[] { "Athens", "temple" }, akropolisz.keywordList);
+
+			var sample = menu.GetProject("sample");
+			sample.serializedData = ScriptableObject.CreateInstance<SerializableRenderPlayerMenuProjectData>();
+			sample.serializedData.Setup(sample, true);
+			Assert.Equal("Sample project", sample.GetTitleText("en", new GUIStyle(), 1000));
+			Assert.Equal("Mintaprojekt", sample.GetTitleText("hu", new GUIStyle(), 1000));
 		}
 
 		[Fact]
-		public void ASearchLeavesTheMatchingTilesAShortOrUnknownWordAllAndALanguageChangeSearchesInThatLanguage() {
+		public void ASearchLeavesTheMatchingTilesAShortOrUnknownWordOrWordsWithNoCommonProjectAllAndALanguageChangeSearchesInThatLanguage() {
 			var menu = Menu();
 			Host.Program.Run("send search Search PIRA");
 			Assert.True(Shown("Egyiptomi piramisok"));
@@ -61,6 +71,8 @@ namespace Tests {
 			Assert.Equal("akropolisz", string.Join(" ", menu.projects.Where(p => p.IsVisible()).Select(p => p.id)));
 			Host.Program.Run("send search Search p");
 			Assert.True(Shown("Mintaprojekt") && Shown("Egyiptomi piramisok"));
+			Host.Program.Run("send search Search piramisok colosseum róma");
+			Assert.True(Shown("Mintaprojekt") && Shown("Egyiptomi piramisok"));
 			Host.Program.Run("send search Search xyz");
 			Assert.True(Shown("Mintaprojekt") && Shown("Egyiptomi piramisok"));
 			Assert.True(menu.GetSubCategory("BIO", "allat").visible);
@@ -69,6 +81,36 @@ namespace Tests {
 			Host.Program.Run("send search Search pyramid");
 			Assert.True(Shown("Egyptian pyramids"));
 			Assert.False(Shown("Sample project"));
+		}
+
+		[Fact]
+		public void ASearchInALanguageWhoseIndexIsMadeAtItsStartUsesThatIndex() {
+			Menu();
+			var search = (RenderPlayerMenuSearch)UnityEngine.Object.FindObjectOfType(typeof(RenderPlayerMenuSearch));
+			search.languageData = new RenderPlayerMenuSearchData[0];
+			search.UpdateLanguageData();
+			Host.Program.Run("send RENDERPLAYER_MANAGER ExecuteValdatroBookRequest {\"SetLanguage\":{\"id\":\"en\"}}");
+			World.Until(() => Shown("Sample project"));
+			Host.Program.Run("send search Search pyramid");
+			Assert.True(Shown("Egyptian pyramids"));
+			Assert.False(Shown("Sample project"));
+		}
+
+		[Fact]
+		public void AnExpansionStepReachesTheEndOfTheIndexPastShortWordsAndThenItsLastBatch() {
+			World.Fresh();
+			var search = new GameObject("search").AddComponent<RenderPlayerMenuSearch>();
+			var child = new GameObject("searchData_hu");
+			child.transform.parent = search.transform;
+			var data = child.AddComponent<RenderPlayerMenuSearchData>();
+			var project = new GameObject("piramisok").AddComponent<RenderPlayerMenuProjectData>();
+			data.searchData = "a az s is ki be le de ha ne ő piramis".Split(' ').Select(w => new RenderPlayerMenuSearchDataStruct(w, project)).ToArray();
+			World.Frames(1);
+			data.InitSearchTable();
+			data.ExpandSearchData();
+			Assert.Same(project, data.FindProject("pirami").Single());
+			data.ExpandSearchData();
+			Assert.Same(project, data.FindProject("piram").Single());
 		}
 
 		[Fact]
@@ -102,6 +144,29 @@ namespace Tests {
 			Assert.Equal("logo_AntiqueHistory", screen.logoImage.sprite.name);
 			screen.SetupLogo("MOZ", "tool", "3dmenu");
 			Assert.False(screen.logoImage.enabled);
+		}
+
+		[Fact]
+		public void TheOptimizerMovesTheBestScoredProjectIntoTheSmallestCategoryPastAMenuCategory() {
+			World.Edit("MOZ/tool/3dmenu");
+			var menu = (RenderPlayerMenuDataManager)UnityEngine.Object.FindObjectOfType(typeof(RenderPlayerMenuDataManager));
+			var kozepkor = menu.GetSyntheticCategory("kozepkor");
+			var elefant = menu.GetProject("afrikaielefant");
+			menu.GetSyntheticCategory("technika").type = RenderPlayerMenuSyntheticCategoryType.Menu;
+			kozepkor.AddProject(elefant);
+			Host.Program.Run("set MENU3D RenderPlayerMenuProjectLogoManager iteration 1");
+			Host.Program.Run("set MENU3D RenderPlayerMenuProjectLogoManager optimizeMainSyntheticCategory true");
+			Assert.Same(kozepkor, elefant.mainSyntheticCategory);
+		}
+
+		[Fact]
+		public void TheWallOfSeveralCategoriesIsAsWideAsTheirSections() {
+			World.Edit("MOZ/tool/3dmenu");
+			var wall = (Menu3DWall)UnityEngine.Object.FindObjectOfType(typeof(Menu3DWall));
+			Host.Program.Run("set MENU3D/wall Menu3DWall sceneData.fullColumnCount 2");
+			Host.Program.Run("set MENU3D/wall Menu3DWall sceneData.create true");
+			Assert.Equal(wall.sceneData.fullColumnCount * 4, wall.sceneData.dataRow.Length);
+			Assert.Contains(wall.sceneData.dataRow, d => d != null && d.name == "synthetic_elovilag");
 		}
 
 		[Fact]
