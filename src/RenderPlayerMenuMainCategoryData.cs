@@ -75,8 +75,8 @@ public class RenderPlayerMenuMainCategoryData : RenderPlayerMenuData
 
     /// <summary>
     /// Copies the label into the existing title object, so that object must not be null. A title
-    /// matches when its id equals langId. If langId is itself "", "en" or "hu", the first title is
-    /// taken whatever its id. If nothing matches, the title is left unchanged.
+    /// matches when its id equals langId; without one, the first title in "", then "en", then "hu"
+    /// is taken. If nothing matches, the title is left unchanged.
     /// </summary>
     public override void SetTitle(string langId)
     {
@@ -85,7 +85,7 @@ public class RenderPlayerMenuMainCategoryData : RenderPlayerMenuData
         {
             for(int i=0;i<titles.Length;++i)
             {
-                if(kUtils.StringsEqual(titles[i].id, langId) || kUtils.StringsEqual(locales[j], langId))
+                if(kUtils.StringsEqual(titles[i].id, langId) || kUtils.StringsEqual(titles[i].id, locales[j]))
                 {
                     title.Set(titles[i].label);
                     title.GetText();

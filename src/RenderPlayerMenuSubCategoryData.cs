@@ -73,8 +73,8 @@ public class RenderPlayerMenuSubCategoryData : RenderPlayerMenuData
 	}
 	
 	/// <summary>
-	/// Takes the first title whose language matches langId. If langId is empty, "en" or "hu", the
-	/// second condition is true, so the first stored title is used whatever its language.
+	/// Takes the first title whose language matches langId; without one, the first title in "",
+	/// then "en", then "hu".
 	/// </summary>
 	public override void SetTitle ( string langId ) 
 	{
@@ -84,7 +84,7 @@ public class RenderPlayerMenuSubCategoryData : RenderPlayerMenuData
 		{
 			for( var i = 0; i < titles.Length; i++ )
 			{
-				if( kUtils.StringsEqual(titles[i].id,langId) || kUtils.StringsEqual(languages[j],langId) )
+				if( kUtils.StringsEqual(titles[i].id,langId) || kUtils.StringsEqual(titles[i].id,languages[j]) )
 				{
 					title.Set(titles[i].label);
 					title.GetText();
