@@ -469,8 +469,10 @@ public class LanguageData: kAsset {
 				xml = GetAlternateLanguageText(id, files.dataXML.text);
 			}
 			xmlParseWasSuccessful = kService.data.ParseDataXMLLang(id, xml);
-			if (xmlParseWasSuccessful)
+			if (xmlParseWasSuccessful) {
 				kService.data.SortLanguages();
+				k.popupMenu.AddPopupMenuLanguageItem(id);
+			}
 			else {
 				k.dataSource.SetLoadingState(DataLoadingState.Error);
 				kService.events.DoDataLoadError("");

@@ -162,6 +162,8 @@ public class QuitScreenCleaner : MonoBehaviour
         {
         case @"rate_app":
         {
+            if (Application.platform == RuntimePlatform.IPhonePlayer)
+                Application.OpenURL(this.iosRateappPath);
             string[] splittedPersPath   =   Application.persistentDataPath.Split('/');
             for (int i = 0; i < splittedPersPath.Length; ++i)
             {
@@ -171,7 +173,7 @@ public class QuitScreenCleaner : MonoBehaviour
         } break;
         case @"see_more":
         {
-            Application.OpenURL(this.androidMoreappsPath);
+            Application.OpenURL(Application.platform == RuntimePlatform.IPhonePlayer ? this.iosMoreappsPath : this.androidMoreappsPath);
         } break;
         case @"visit_us":
         {
