@@ -160,10 +160,11 @@ public class RenderPlayerMenuProjectLogoManager : MonoBehaviour
 			int[] syntheicCategorySizes = new int[0];
 			for (i = 0; i < renderPlayerMenuDataManager.syntheticCategories.Length; i++)
 			{
+				// Every category has a size entry, so the sizes line up with the full list.
+				syntheticCategorySize = GetBaseProjectCount(renderPlayerMenuDataManager.syntheticCategories[i]);
+				syntheicCategorySizes = AddToArray(syntheicCategorySizes, syntheticCategorySize);
 				if (renderPlayerMenuDataManager.syntheticCategories[i].type != RenderPlayerMenuSyntheticCategoryType.Menu)
 				{
-					syntheticCategorySize = GetBaseProjectCount(renderPlayerMenuDataManager.syntheticCategories[i]);
-					syntheicCategorySizes = AddToArray(syntheicCategorySizes, syntheticCategorySize);
 					if (syntheticCategorySize < smallestSyntheticCategorySize)
 					{
 						// Excluded categories are never picked as the smallest, even when they
@@ -174,10 +175,6 @@ public class RenderPlayerMenuProjectLogoManager : MonoBehaviour
 							smallestSyntheticCategory = renderPlayerMenuDataManager.syntheticCategories[i];
 						}
 					}
-				}
-				else
-				{
-					syntheicCategorySizes = AddToArray(syntheicCategorySizes, GetBaseProjectCount(renderPlayerMenuDataManager.syntheticCategories[i]));
 				}
 			}
 			

@@ -76,6 +76,11 @@ namespace Tests {
 			Host.Program.Run("send search Search xyz");
 			Assert.True(Shown("Mintaprojekt") && Shown("Egyiptomi piramisok"));
 			Assert.True(menu.GetSubCategory("BIO", "allat").visible);
+			SearchInEnglish();
+		}
+
+		/// <summary>Switches the menu to English and searches "pyramid" there: the pyramids' tile stays, the sample's goes.</summary>
+		void SearchInEnglish() {
 			Host.Program.Run("send RENDERPLAYER_MANAGER ExecuteValdatroBookRequest {\"SetLanguage\":{\"id\":\"en\"}}");
 			World.Until(() => Shown("Sample project"));
 			Host.Program.Run("send search Search pyramid");
@@ -89,11 +94,7 @@ namespace Tests {
 			var search = (RenderPlayerMenuSearch)UnityEngine.Object.FindObjectOfType(typeof(RenderPlayerMenuSearch));
 			search.languageData = new RenderPlayerMenuSearchData[0];
 			search.UpdateLanguageData();
-			Host.Program.Run("send RENDERPLAYER_MANAGER ExecuteValdatroBookRequest {\"SetLanguage\":{\"id\":\"en\"}}");
-			World.Until(() => Shown("Sample project"));
-			Host.Program.Run("send search Search pyramid");
-			Assert.True(Shown("Egyptian pyramids"));
-			Assert.False(Shown("Sample project"));
+			SearchInEnglish();
 		}
 
 		[Fact]
