@@ -223,7 +223,7 @@ public partial class RenderPlayer : MonoBehaviour
             ignoreCachedBundleLoading = !useBundleCaching;
             // The cache size is in MB; 150 gives 157286400 bytes. The int product overflows above
             // 2047 MB.
-            Caching.maximumAvailableDiskSpace = (long)(bundleCacheSizeInMB * 1024 * 1024);
+            Caching.maximumAvailableDiskSpace = bundleCacheSizeInMB * 1024 * 1024;
             localDriveModePath = Application.persistentDataPath;
             localDriveModePath = localDriveModePath.TrimEnd('/');
 
@@ -285,8 +285,7 @@ public partial class RenderPlayer : MonoBehaviour
                 {
                     // Going up from level 2 keeps only the main category: "MOZ/tool/" becomes
                     // "MOZ/".
-                    string tmp = directory.Split('/')[0];
-                    directory = tmp + "/";
+                    directory = directory.Split('/')[0] + "/";
                 }
             }
             else
@@ -476,10 +475,10 @@ public partial class RenderPlayer : MonoBehaviour
     public void OnExecuteRelated(object[] @params)
     {
         RelatedStruct related = (RelatedStruct)@params[0];
-        LoaderObjectManager i_am_manager = FindObjectOfType(typeof(LoaderObjectManager)) as LoaderObjectManager;
-        if (i_am_manager)
+        LoaderObjectManager loaderObjectManager = FindObjectOfType(typeof(LoaderObjectManager)) as LoaderObjectManager;
+        if (loaderObjectManager)
         {
-            i_am_manager.DoFadeOut(related.id);
+            loaderObjectManager.DoFadeOut(related.id);
             pendingMessage = new GameObjectReSendMessageStruct("DoExecuteRelated", @params);
         }
         else
@@ -563,10 +562,10 @@ public partial class RenderPlayer : MonoBehaviour
 
     public void OnExternalExecuteMenu3D(object[] @params)
     {
-        LoaderObjectManager i_am_manager = FindObjectOfType(typeof(LoaderObjectManager)) as LoaderObjectManager;
-        if (i_am_manager)
+        LoaderObjectManager loaderObjectManager = FindObjectOfType(typeof(LoaderObjectManager)) as LoaderObjectManager;
+        if (loaderObjectManager)
         {
-            i_am_manager.DoFadeOut("menu");
+            loaderObjectManager.DoFadeOut("menu");
             pendingMessage = new GameObjectReSendMessageStruct("DoExternalExecuteMenu3D", @params);
         }
         else
@@ -641,7 +640,7 @@ public partial class RenderPlayer : MonoBehaviour
 
     public IEnumerator LoadBundleFromValdatroBook(string valdatroBookJson)
     {
-        string urlTmp = null;
+        string bundleFileUrl = null;
         bool loadSuccess = false;
         RenderPlayerBundleWWW langTextBundle = null;
         RenderPlayerBundleWWW mainBundle = null;
@@ -729,8 +728,8 @@ public partial class RenderPlayer : MonoBehaviour
                     // before loadFailed is read.
                     if (!IsExternalDataMode())
                     {
-                        urlTmp = bundleUrl + bundleDir + platformDir + kConstants.BUNDLE_LANGTEXT_DIR + "/" + bundleID + kConstants.BUNDLE_LANGTEXT + platformExt;
-                        langTextBundle = RenderPlayerBundleWWW.GetWWW(bundleID + kConstants.BUNDLE_LANGTEXT, urlTmp);
+                        bundleFileUrl = bundleUrl + bundleDir + platformDir + kConstants.BUNDLE_LANGTEXT_DIR + "/" + bundleID + kConstants.BUNDLE_LANGTEXT + platformExt;
+                        langTextBundle = RenderPlayerBundleWWW.GetWWW(bundleID + kConstants.BUNDLE_LANGTEXT, bundleFileUrl);
                         yield return StartCoroutine(langTextBundle.LoadRenderPlayerBundle(false));
                         ErrorLog(langTextBundle.ResultLog());
                     }
@@ -741,8 +740,8 @@ public partial class RenderPlayer : MonoBehaviour
                             UnityAnalytics.StartSDK(analyticsProjectId);
                             analyticsStarted = true;
                         }
-                        urlTmp = bundleUrl + bundleDir + platformDir + kConstants.BUNDLE_MAINBUNDE_DIR + "/" + bundleID + platformExt;
-                        mainBundle = RenderPlayerBundleWWW.GetWWW(bundleID, urlTmp);
+                        bundleFileUrl = bundleUrl + bundleDir + platformDir + kConstants.BUNDLE_MAINBUNDE_DIR + "/" + bundleID + platformExt;
+                        mainBundle = RenderPlayerBundleWWW.GetWWW(bundleID, bundleFileUrl);
                         yield return StartCoroutine(mainBundle.LoadRenderPlayerBundle(true));
                         ErrorLog(mainBundle.ResultLog());
                         if (!mainBundle.loadFailed)
@@ -912,11 +911,10 @@ public partial class RenderPlayer : MonoBehaviour
 
     public void Load3DFromMenuControl(string mainCategory, string subCategory, string bundleID)
     {
-        RelatedStruct relater = new RelatedStruct();
-        LoaderObjectManager i_am_manager = FindObjectOfType(typeof(LoaderObjectManager)) as LoaderObjectManager;
-        relater.id = bundleID;
-        relater.category = mainCategory + "/" + subCategory;
-        StartCoroutine(DoExecuteRelated(new object[] { relater }));
+        RelatedStruct related = new RelatedStruct();
+        related.id = bundleID;
+        related.category = mainCategory + "/" + subCategory;
+        StartCoroutine(DoExecuteRelated(new object[] { related }));
     }
 
     public void Prepare3DLoading(string baseUrl, string skin, string projectId)
@@ -952,16 +950,16 @@ public partial class RenderPlayer : MonoBehaviour
             {
                 urlBase = developmentBundleBaseUrl + directory + bundleID;
             }
-            string urlTmp;
+            string bundleFileUrl;
             ErrorLog("RenderPalyerDevelopment Load: " + urlBase + " ______________________");
             bool loadSuccess = false;
             RenderPlayerBundleWWW langTextBundle = null;
             RenderPlayerBundleWWW mainBundle = null;
             Prepare3DLoading(urlBase, null, bundleID);
-            urlTmp = urlBase + bundleDir + platformDir + kConstants.BUNDLE_LANGTEXT_DIR + "/" + bundleID + kConstants.BUNDLE_LANGTEXT + platformExt;
+            bundleFileUrl = urlBase + bundleDir + platformDir + kConstants.BUNDLE_LANGTEXT_DIR + "/" + bundleID + kConstants.BUNDLE_LANGTEXT + platformExt;
             if (!IsExternalDataMode())
             {
-                langTextBundle = RenderPlayerBundleWWW.GetWWW(bundleID + kConstants.BUNDLE_LANGTEXT, urlTmp);
+                langTextBundle = RenderPlayerBundleWWW.GetWWW(bundleID + kConstants.BUNDLE_LANGTEXT, bundleFileUrl);
                 yield return StartCoroutine(langTextBundle.LoadRenderPlayerBundle(false));
                 ErrorLog(langTextBundle.ResultLog());
             }
@@ -972,8 +970,8 @@ public partial class RenderPlayer : MonoBehaviour
                     UnityAnalytics.StartSDK(analyticsProjectId);
                     analyticsStarted = true;
                 }
-                urlTmp = urlBase + bundleDir + platformDir + kConstants.BUNDLE_MAINBUNDE_DIR + "/" + bundleID + platformExt;
-                mainBundle = RenderPlayerBundleWWW.GetWWW(bundleID, urlTmp);
+                bundleFileUrl = urlBase + bundleDir + platformDir + kConstants.BUNDLE_MAINBUNDE_DIR + "/" + bundleID + platformExt;
+                mainBundle = RenderPlayerBundleWWW.GetWWW(bundleID, bundleFileUrl);
                 yield return StartCoroutine(mainBundle.LoadRenderPlayerBundle(true));
                 ErrorLog(mainBundle.ResultLog());
                 if (!mainBundle.loadFailed)
@@ -1020,7 +1018,7 @@ public partial class RenderPlayer : MonoBehaviour
 
     public IEnumerator LoadNarration()
     {
-        string urlTmp = null;
+        string bundleFileUrl = null;
         bool found = false;
         RenderPlayerBundleWWW narrBundle = null;
         // Skips the download if a narration bundle for currentLang is already among the loaded
@@ -1037,9 +1035,9 @@ public partial class RenderPlayer : MonoBehaviour
         {
             // Narration URL is urlBase + bundleDir + platformDir + narr dir + "/" + mainBundleName
             // + narr suffix + language + extension.
-            urlTmp = urlBase + bundleDir + platformDir + kConstants.BUNDLE_LANGNARRS_DIR + "/" + mainBundleName + kConstants.BUNDLE_LANGNARRS + currentLang + platformExt;
-            ErrorLog(urlTmp);
-            narrBundle = RenderPlayerBundleWWW.GetWWW(mainBundleName + kConstants.BUNDLE_LANGNARRS + currentLang, urlTmp);
+            bundleFileUrl = urlBase + bundleDir + platformDir + kConstants.BUNDLE_LANGNARRS_DIR + "/" + mainBundleName + kConstants.BUNDLE_LANGNARRS + currentLang + platformExt;
+            ErrorLog(bundleFileUrl);
+            narrBundle = RenderPlayerBundleWWW.GetWWW(mainBundleName + kConstants.BUNDLE_LANGNARRS + currentLang, bundleFileUrl);
             yield return StartCoroutine(narrBundle.LoadRenderPlayerBundle(false));
             ErrorLog(narrBundle.ResultLog());
             if (!narrBundle.loadFailed)
@@ -1057,12 +1055,12 @@ public partial class RenderPlayer : MonoBehaviour
     {
         if (!IsExternalDataMode())
         {
-            foreach (ExternalAudio er in FindObjectsOfType(typeof(ExternalAudio)))
+            foreach (ExternalAudio externalAudio in FindObjectsOfType(typeof(ExternalAudio)))
             {
-                if (er && er.type == ExternalAudioType.Audio)
+                if (externalAudio && externalAudio.type == ExternalAudioType.Audio)
                 {
-                    er.SetWaitBundleLoad(true);
-                    er.SetWasBundleLoad(false);
+                    externalAudio.SetWaitBundleLoad(true);
+                    externalAudio.SetWasBundleLoad(false);
                 }
             }
         }
@@ -1070,16 +1068,16 @@ public partial class RenderPlayer : MonoBehaviour
 
     private void LoadExternalAudioNarrs()
     {
-        foreach (ExternalAudio er in FindObjectsOfType(typeof(ExternalAudio)))
+        foreach (ExternalAudio externalAudio in FindObjectsOfType(typeof(ExternalAudio)))
         {
-            if (er && er.type == ExternalAudioType.Audio)
+            if (externalAudio && externalAudio.type == ExternalAudioType.Audio)
             {
                 // The wait flag is cleared only around Load so the load goes through, then set
                 // again so later loads wait for the next narration bundle.
-                er.SetWaitBundleLoad(false);
-                er.Load(true);
-                er.SetWaitBundleLoad(true);
-                er.SetWasBundleLoad(true);
+                externalAudio.SetWaitBundleLoad(false);
+                externalAudio.Load(true);
+                externalAudio.SetWaitBundleLoad(true);
+                externalAudio.SetWasBundleLoad(true);
             }
         }
     }
@@ -1460,7 +1458,7 @@ public partial class RenderPlayer : MonoBehaviour
                     serviceDelay = loadingProgress.gameObject.AddComponent<RenderPlayerServiceInitializationDelay>();
                     processData = AppendToArray(processData, new InitializationProcess(serviceDelay, new kAsset[0], new kAsset[0]));
                     processData = AppendToArray(processData, k.service.initializationProcessData[i]);
-                    k.service.initializationProcessData[i].waitQueue = AppendToArray(k.service.initializationProcessData[i].waitQueue, serviceDelay as kAsset);
+                    k.service.initializationProcessData[i].waitQueue = AppendToArray(k.service.initializationProcessData[i].waitQueue, serviceDelay);
                 }
             }
             // Replaces the service's list with the rebuilt one; if no entry targets k.dbinitData,
@@ -1537,16 +1535,16 @@ public partial class RenderPlayer : MonoBehaviour
     public string ExtractSkinTypeFromJson(string json)
     {
         string skinKey = "\"skin\"";
-        int hasSkin = json.IndexOf(skinKey);
+        int skinKeyIndex = json.IndexOf(skinKey);
         string[] splitted = null;
         // Uses > 0 rather than >= 0, so a key at the very start of the text is treated as absent;
         // valid JSON always starts with a brace, so this does not lose a real match.
-        if (hasSkin > 0)
+        if (skinKeyIndex > 0)
         {
             // After the "skin" key the text splits on quotes: element 0 is the colon and spaces,
             // element 1 the value. For "skin": "Flat" the pieces are [": ", "Flat", ...] and
             // "Flat" is returned.
-            splitted = json.Substring(hasSkin + skinKey.Length).Split('"');
+            splitted = json.Substring(skinKeyIndex + skinKey.Length).Split('"');
             if (splitted.Length > 2 && splitted[1] != String.Empty)
                 return splitted[1];
         }
