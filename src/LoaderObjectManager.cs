@@ -129,11 +129,11 @@ public class LoaderObjectManager : MonoBehaviour
 				currentCamera.target = newTargetObj.transform;
 
 				float zoomDistance = 1.0f;
-				kCameraFirstPerson kcfp = (kCameraFirstPerson)(currentCamera.gameObject.GetComponent(typeof(kCameraFirstPerson)));
+				kCameraFirstPerson firstPersonCamera = (kCameraFirstPerson)(currentCamera.gameObject.GetComponent(typeof(kCameraFirstPerson)));
 
 				// First-person cameras look twice the controller height ahead, e.g. height 2 gives
 				// 4.
-				if (kcfp && kcfp.controller) zoomDistance = (kcfp.controller.height)*2.0f;
+				if (firstPersonCamera && firstPersonCamera.controller) zoomDistance = (firstPersonCamera.controller.height)*2.0f;
 				else if (k.cameraManager)
 				{
 					float cumulatedDistance = 0;
@@ -156,8 +156,8 @@ public class LoaderObjectManager : MonoBehaviour
 				currentCamera.target.position = currentCamera.transform.position + currentCamera.transform.forward * zoomDistance;
 			}
 			
-			float argetCameraDistance = Vector3.Distance(currentCamera.transform.position, currentCamera.target.position);
-			float targetCameraFovWidthAtDistans = 2.0f * Mathf.Tan(currentCamera.camera.fieldOfView * 0.5f * Mathf.PI / 180.0f) * argetCameraDistance; 
+			float targetCameraDistance = Vector3.Distance(currentCamera.transform.position, currentCamera.target.position);
+			float targetCameraFovWidthAtDistans = 2.0f * Mathf.Tan(currentCamera.camera.fieldOfView * 0.5f * Mathf.PI / 180.0f) * targetCameraDistance; 
 			// Distance at which the loader camera's wider angle covers the same width as the
 			// current camera at its target, so the cut matches framing.
 			targetCameraDistanceToMatchWidth = targetCameraFovWidthAtDistans / (2.0f * Mathf.Tan(fadeOutCamera.camera.fieldOfView * 0.5f * Mathf.PI / 180.0f));
