@@ -23,7 +23,7 @@ public class RenderPlayerBundleLoadFailed : MonoBehaviour
 	{
 		if (!this.showLoadFailedDialog)
 		{
-			((MonoBehaviour)this).StartCoroutine_Auto(this.ShowLoadFailedDialogSetup());
+			this.StartCoroutine_Auto(this.ShowLoadFailedDialogSetup());
 		}
 	}
 
@@ -31,7 +31,7 @@ public class RenderPlayerBundleLoadFailed : MonoBehaviour
 	{
 		if (this.showLoadFailedDialog && k.windowDialogManager != null && k.windowDialogManager.initialized)
 		{
-			((MonoBehaviour)this).StartCoroutine_Auto(this.ShowLoadFailedDialogShow());
+			this.StartCoroutine_Auto(this.ShowLoadFailedDialogShow());
 		}
 	}
 
@@ -52,21 +52,20 @@ public class RenderPlayerBundleLoadFailed : MonoBehaviour
 		RenderPlayer.renderPlayer.AddDBInitOverrides();
 		// Appends a settings override such as {"settings":{"language":"hu"}} to the existing
 		// additive strings before the service is initialized.
-		k.dbinitData.additiveDbInitJsons = (JsonData[])RuntimeServices.AddArrays(typeof(JsonData), k.dbinitData.additiveDbInitJsons, new JsonData[1] { JsonMapper.ToObject((string)RuntimeServices.op_Addition(RuntimeServices.op_Addition("{\"settings\":{\"language\":\"", language), "\"}}")) });
+		k.dbinitData.additiveDbInitJsons = (JsonData[])RuntimeServices.AddArrays(typeof(JsonData), k.dbinitData.additiveDbInitJsons, new JsonData[1] { JsonMapper.ToObject("{\"settings\":{\"language\":\"" + language + "\"}}") });
 		k.service.Initialize();
 	}
 
 	public virtual System.Collections.IEnumerator ShowLoadFailedDialogShow()
 	{
-		JsonData service = null;
 		// Cleared before the wait so the next Update frames, which still see the dialog manager
 		// ready, do not start this coroutine again.
 		this.showLoadFailedDialog = false;
 		yield return new WaitForSeconds(0.5f);
-		service = kData.language.service;
-		if (!((object)service["windows"][kConstants.WDIALOG_LOAD_FAILED_WINDOW] as System.Collections.IDictionary).Contains(kConstants.WDIALOG_DIALOGMSG))
+		JsonData service = kData.language.service;
+		if (!(service["windows"][kConstants.WDIALOG_LOAD_FAILED_WINDOW] as System.Collections.IDictionary).Contains(kConstants.WDIALOG_DIALOGMSG))
 		{
-			((object)service["windows"][kConstants.WDIALOG_LOAD_FAILED_WINDOW] as System.Collections.IDictionary).Add(kConstants.WDIALOG_DIALOGMSG, string.Empty);
+			(service["windows"][kConstants.WDIALOG_LOAD_FAILED_WINDOW] as System.Collections.IDictionary).Add(kConstants.WDIALOG_DIALOGMSG, string.Empty);
 		}
 		if (string.IsNullOrEmpty(this.errorId))
 		{
@@ -83,6 +82,6 @@ public class RenderPlayerBundleLoadFailed : MonoBehaviour
 	public virtual void ShowError(string errorId)
 	{
 		this.errorId = errorId;
-		((Component)this).gameObject.SetActive(value: true);
+		this.gameObject.SetActive(true);
 	}
 }
