@@ -59,18 +59,18 @@ public class RenderPlayerOfflineBundleManager : MonoBehaviour {
 	/// entry prefixed with the bundle ID.
 	/// </summary>
 	public virtual void RemoveFromOfflineSet (string bundle, bool clearRelated) {
-		RenderPlayerOfflineBundleStruct[] temp = new RenderPlayerOfflineBundleStruct[0];
+		RenderPlayerOfflineBundleStruct[] keptBundles = new RenderPlayerOfflineBundleStruct[0];
 		
 		for (int i = 0; i < offlineList.Length; i++) {
 			if (offlineList[i].bundleID != bundle &&
 			    !(clearRelated && offlineList[i].bundleID == bundle + kConstants.BUNDLE_LANGTEXT) &&
 			    !(clearRelated && offlineList[i].bundleID.StartsWith(bundle + kConstants.BUNDLE_LANGNARRS))
 			    ) {
-				   temp = AddArrays(temp, new RenderPlayerOfflineBundleStruct[] {offlineList[i]});
+				   keptBundles = AddArrays(keptBundles, new RenderPlayerOfflineBundleStruct[] {offlineList[i]});
 			}
 		}
 		
-		offlineList = temp;
+		offlineList = keptBundles;
 		SaveOfflineBundleList();
 	}
 	
@@ -88,12 +88,12 @@ public class RenderPlayerOfflineBundleManager : MonoBehaviour {
 		// An empty list deletes the key instead of storing an empty string, so
 		// LoadOfflineBundleList sees no key and leaves the list untouched.
 		if (offlineList.Length > 0) {
-			StringBuilder tempString = new StringBuilder();
+			StringBuilder listText = new StringBuilder();
 			for (int i = 0; i < offlineList.Length; i++) {
-				tempString.AppendLine(JsonMapper.ToJson(offlineList[i]));
+				listText.AppendLine(JsonMapper.ToJson(offlineList[i]));
 			}
 			
-			PlayerPrefs.SetString(OFFLINE_BUNDLE_LIST, tempString.ToString());
+			PlayerPrefs.SetString(OFFLINE_BUNDLE_LIST, listText.ToString());
 		}
 		else {
 			PlayerPrefs.DeleteKey(OFFLINE_BUNDLE_LIST);
