@@ -220,12 +220,12 @@ public class StartupHelp : MonoBehaviour {
         kCameraControl cameraControl = k.service.GetOriginalCamera();
         if (cameraControl)
         {
-            int index = cameraControl.camera.cullingMask;
+            int cullingMask = cameraControl.camera.cullingMask;
 
             //Find active bit
             for (int i = 0; i <= 31; ++i)
             {
-                if ((index >> (i & 31)) % 2 != 0)
+                if ((cullingMask >> i) % 2 != 0)
                 {
                     this.gameObject.layer       =   i;
                     break;
@@ -234,7 +234,7 @@ public class StartupHelp : MonoBehaviour {
 
             Component[] childElements  =   this.gameObject.GetComponentsInChildren(typeof(Transform));
             for (int i = 1; i < childElements.Length; ++i)
-                ((Transform)childElements[i]).gameObject.layer  =   this.gameObject.layer;
+                childElements[i].gameObject.layer  =   this.gameObject.layer;
         }
 
         if (Application.isPlaying && typeof(k) != null && k.events)
