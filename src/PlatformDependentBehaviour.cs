@@ -82,8 +82,7 @@ public class PlatformDependentBehaviour : MonoBehaviour {
 	/// <summary>
 	/// Compares against fixed quality indices 1, 3 and 5, so other levels match only anyQuality.
 	/// </summary>
-	public virtual bool IsQualityMatch (PlatformDependentBehaviourQuality q) {
-		PlatformDependentBehaviourQuality quality = q;
+	public virtual bool IsQualityMatch (PlatformDependentBehaviourQuality quality) {
 		if(quality ==PlatformDependentBehaviourQuality.anyQuality) {
 			return true;
 

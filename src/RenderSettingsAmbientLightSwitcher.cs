@@ -23,9 +23,9 @@ public class RenderSettingsAmbientLightSwitcher : MonoBehaviour
 		return ambientLightIndex;
 	}
 	
-	public virtual void SetAmbientLightIndex ( int _index ) 
+	public virtual void SetAmbientLightIndex ( int index ) 
 	{
-		ambientLightIndex = _index;
+		ambientLightIndex = index;
 	}
 	
 	/// <summary>
@@ -33,8 +33,7 @@ public class RenderSettingsAmbientLightSwitcher : MonoBehaviour
 	/// </summary>
 	public virtual void SetAmbientLightIndex ( object[] @params ) 
 	{
-		var index = Convert.ToInt32(@params[0]);
-		ambientLightIndex = index;
+		ambientLightIndex = Convert.ToInt32(@params[0]);
 	}
 	
 	public virtual void Update () 

@@ -20,14 +20,12 @@ public class ResizeTextureToScreen : MonoBehaviour
 			
 			if( guiTexture )
 			{
-				var width = Screen.width;
 				var widthInset = guiTexture.pixelInset;
-				widthInset.width = width;
+				widthInset.width = Screen.width;
 				guiTexture.pixelInset = widthInset;
 				
-				var height = Screen.height;
 				var heightInset = guiTexture.pixelInset;
-				heightInset.height = height;
+				heightInset.height = Screen.height;
 				guiTexture.pixelInset = heightInset;
 			}
 		}
