@@ -83,9 +83,9 @@ public class Menu3DWallSceneData {
 		for (int i=0; i<categories.Length; i++) {
 			Menu3DWallScenePriorityData[] newPriorityData = new Menu3DWallScenePriorityData[0];
 
-			Menu3DWallCategoryPriorityData c = new Menu3DWallCategoryPriorityData(categories [i], newPriorityData);
+			Menu3DWallCategoryPriorityData categoryData = new Menu3DWallCategoryPriorityData(categories [i], newPriorityData);
 			if (wall) {
-				c.SetManager(wall.GetManager());
+				categoryData.SetManager(wall.GetManager());
 			}
 
 
@@ -96,14 +96,14 @@ public class Menu3DWallSceneData {
 					addData = false;
 				}
 				if (addData) {
-					c.AddPriorityData (categories [i].projects [j]);
+					categoryData.AddPriorityData (categories [i].projects [j]);
 				}
 			}
 
-			for (int j=0;j<c.priorityData.Length;j++) {
-				c.priorityData [j].name = c.priorityData [j].priority + " ("+c.priorityData [j].projects.Length + ")";
+			for (int j=0;j<categoryData.priorityData.Length;j++) {
+				categoryData.priorityData [j].name = categoryData.priorityData [j].priority + " ("+categoryData.priorityData [j].projects.Length + ")";
 			}
-			categoryPriorityData = categoryPriorityData.AddArrays (new Menu3DWallCategoryPriorityData[1] {c});
+			categoryPriorityData = categoryPriorityData.AddArrays (new Menu3DWallCategoryPriorityData[1] {categoryData});
 		}
 	}
 
@@ -116,15 +116,15 @@ public class Menu3DWallSceneData {
 			if (sceneCount >= minimumSceneCount) {
 				// Example: 28 scenes on 4 rows gives 7 columns; with gap 7 that is 1 category
 				// tile.
-				columnCount = (int)(Mathf.Ceil((float)(sceneCount + 0) / (float)rowCount));
+				columnCount = (int)Mathf.Ceil(sceneCount / (float)rowCount);
 	
-				maximumCategoryElementCount = (int)Mathf.Max (1, Mathf.Floor((columnCount + 0) / (float)categoryPriorityData.categoryElementGap));
+				maximumCategoryElementCount = (int)Mathf.Max (1, Mathf.Floor(columnCount / (float)categoryPriorityData.categoryElementGap));
 				elementRemainderCount = maximumCategoryElementCount;	
 				// The first tile goes in row 1 of column floor(gap/2) of this section, e.g. gap 7,
 				// 4 rows: 3*4+1 = 13 after the section start.
-				int indexOffset = (int)(((int)Mathf.Floor((float)categoryPriorityData.categoryElementGap*0.5f))*rowCount+1)+projectIndex;
+				int indexOffset = (int)Mathf.Floor(categoryPriorityData.categoryElementGap*0.5f)*rowCount+1+projectIndex;
 				// Tiles are spaced by whole columns, so each one stays in the same row.
-				int indexGap = (int)(Mathf.Floor((columnCount + 0) / (float)elementRemainderCount) * rowCount);
+				int indexGap = (int)(Mathf.Floor(columnCount / (float)elementRemainderCount) * rowCount);
 	
 				for (int i=0; i<elementRemainderCount; i++) {
 					if (indexOffset < dataRow.Length) {
@@ -141,13 +141,12 @@ public class Menu3DWallSceneData {
 			for (int i=0; i<dataRow.Length; i++) {
 				if (projectIndex < dataRow.Length) {
 
-					// This is the row within the column, despite the name. Rows 1 and 2 are the
-					// middle rows that get high-priority projects.
-					int columnIndex = projectIndex%rowCount;
+					// Rows 1 and 2 are the middle rows that get high-priority projects.
+					int rowIndex = projectIndex%rowCount;
 
 					//check if category wasn't placed on index
 					if (dataRow[projectIndex] == null || dataRow[projectIndex] == wall.GetManager().data.settings.elementDummy) {
-						if (columnIndex >= 1 && columnIndex <= 2) {
+						if (rowIndex >= 1 && rowIndex <= 2) {
 							dataRow [projectIndex] = GetHighPriorityProject (categoryPriorityData, dataRow);
 						} else {
 							dataRow [projectIndex] = GetLowPriorityProject (categoryPriorityData, dataRow);
