@@ -29,17 +29,17 @@ public class RenderPlayerMenuSearchDataStruct
 	public virtual void AddProject(RenderPlayerMenuProjectData _project)
 	{
 		int i = 0;
-		bool isExist = false;
+		bool alreadyAdded = false;
 		for (i = 0; i < projects.Length; i++)
 		{
 			if (projects[i] == _project)
 			{
-				isExist = true;
+				alreadyAdded = true;
 				break;
 			}
 		}
 		
-		if (!isExist)
+		if (!alreadyAdded)
 		{
 			projects = AddToArray(projects, _project);
 		}
@@ -171,14 +171,14 @@ public class RenderPlayerMenuSearch : MonoBehaviour
 			// The search data is built or refreshed before every lookup.
 			currentSearchData.CreateSearchData(false);
 			
-			string[] foundProjectId = currentSearchData.FindProjectId(keyword);
-			if (foundProjectId.Length > 0)
+			string[] foundProjectIds = currentSearchData.FindProjectId(keyword);
+			if (foundProjectIds.Length > 0)
 			{
-				for (i = 0; i < foundProjectId.Length; i++)
+				for (i = 0; i < foundProjectIds.Length; i++)
 				{
-					RenderPlayerMenuProjectData foundProjectData = renderPlayerMenuDataManager.GetProject(foundProjectId[i]);
+					RenderPlayerMenuProjectData foundProjectData = renderPlayerMenuDataManager.GetProject(foundProjectIds[i]);
 					// Empty ids and excluded projects are left out of the results.
-					if (foundProjectId[i] != null && foundProjectId[i] != string.Empty && !IsProjectDataInArray(foundProjectData, excludedProjects))
+					if (foundProjectIds[i] != null && foundProjectIds[i] != string.Empty && !IsProjectDataInArray(foundProjectData, excludedProjects))
 					{
 						searchResults = AddToArray(searchResults, foundProjectData);
 					}

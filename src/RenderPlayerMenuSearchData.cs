@@ -178,27 +178,27 @@ public class RenderPlayerMenuSearchData : MonoBehaviour
 	/// </summary>
 	public virtual void FullExpandSearchData () 
 	{
-		var lastLength = 0;
-		var length = 1;
-		var targetLength = 0;
+		var lastExpandedCount = 0;
+		var growth = 1;
+		var expandedCount = 0;
 		
-		while( length > 0 )
+		while( growth > 0 )
 		{
-			targetLength = 0;
+			expandedCount = 0;
 			
 			for( var i = 0; i < searchData.Length; i++ )
 			{
 				if( AddSearchData(searchData[i]) )
-					targetLength += searchData[i].projects.Length;
+					expandedCount += searchData[i].projects.Length;
 			}
 			
-			length = targetLength-lastLength;
-			lastLength = targetLength;
+			growth = expandedCount-lastExpandedCount;
+			lastExpandedCount = expandedCount;
 			
-			Debug.Log("expand - "+targetLength+" +"+length);
+			Debug.Log("expand - "+expandedCount+" +"+growth);
 		}
 		
-		Debug.Log("DONE - "+targetLength);
+		Debug.Log("DONE - "+expandedCount);
 	}
 	
 	public virtual RenderPlayerMenuProjectData[] FindProject ( string keyword ) 
@@ -218,7 +218,7 @@ public class RenderPlayerMenuSearchData : MonoBehaviour
 		if( searchDataIndexTable.Count == 0 )
 			InitSearchTable();
 		
-		var keywordArray = keyword.Split(" "[0]);
+		var keywordArray = keyword.Split(' ');
 		
 		RenderPlayerMenuProjectData[] projects = null;
 		
@@ -251,7 +251,7 @@ public class RenderPlayerMenuSearchData : MonoBehaviour
 		if( searchDataIndexTable.Count == 0 )
 			InitSearchTable();
 		
-		var keywordArray = keyword.Split(" "[0]);
+		var keywordArray = keyword.Split(' ');
 		
 		string[] projects = null;
 		
@@ -261,15 +261,15 @@ public class RenderPlayerMenuSearchData : MonoBehaviour
 			{
 				var searchDataStruct = _searchData[(int)searchDataIndexTable[keywordArray[j]]];
 				
-				var temp = new string[0];
+				var wordProjects = new string[0];
 				
 				for( var k = 0; k < searchDataStruct.projects.Length; k++ )
-					temp = (string[])AddArrays(temp,new string[]{searchDataStruct.projects[k]});
+					wordProjects = AddArrays(wordProjects,new string[]{searchDataStruct.projects[k]});
 				
 				if( projects != null )
-					projects = GetProjectArraySection(projects,temp);
+					projects = GetProjectArraySection(projects,wordProjects);
 				else
-					projects = temp;
+					projects = wordProjects;
 			}
 		}
 		
@@ -290,7 +290,7 @@ public class RenderPlayerMenuSearchData : MonoBehaviour
 			{
 				if( projects1[i] == projects2[j] )
 				{
-					projects = (RenderPlayerMenuProjectData[])AddArrays(projects,new RenderPlayerMenuProjectData[]{projects1[i]});
+					projects = AddArrays(projects,new RenderPlayerMenuProjectData[]{projects1[i]});
 					break;
 				}
 			}
@@ -312,7 +312,7 @@ public class RenderPlayerMenuSearchData : MonoBehaviour
 			{
 				if( projects1[i] == projects2[j] )
 				{
-					projects = (string[])AddArrays(projects,new string[]{projects1[i]});
+					projects = AddArrays(projects,new string[]{projects1[i]});
 					break;
 				}
 			}
@@ -402,7 +402,7 @@ public class RenderPlayerMenuSearchData : MonoBehaviour
 					// type.
 					titleText = TrimWord(titleText);
 					
-					var title = titleText.Split(" "[0]);
+					var title = titleText.Split(' ');
 					
 					for( var j = 0; j < title.Length; j++ )
 					{
@@ -418,13 +418,13 @@ public class RenderPlayerMenuSearchData : MonoBehaviour
 				
 				if( !string.IsNullOrEmpty(keywordText) )
 				{
-					var keywords = keywordText.Split(","[0]);
+					var keywords = keywordText.Split(',');
 					
 					for( var j = 0; j < keywords.Length; j++ )
 					{
 						// Keywords are separated by commas; quotes, spaces and line breaks around
 						// each one are stripped. Keywords are not lowercased, unlike titles.
-						keywords[j] = keywords[j].Trim(new char[]{"\""[0],"”"[0]," "[0], "\n"[0], "\r"[0]});
+						keywords[j] = keywords[j].Trim(new char[]{'"','”',' ', '\n', '\r'});
 						
 						if( keywords[j] != string.Empty )
 							AddSearchData(keywords[j],renderPlayerMenuDataManager.projects[i]);
@@ -448,7 +448,7 @@ public class RenderPlayerMenuSearchData : MonoBehaviour
 		else
 		{
 			var searchDataStruct = new RenderPlayerMenuSearchDataStruct(word,project);
-			searchData = (RenderPlayerMenuSearchDataStruct[])AddArrays(searchData,new RenderPlayerMenuSearchDataStruct[]{searchDataStruct});
+			searchData = AddArrays(searchData,new RenderPlayerMenuSearchDataStruct[]{searchDataStruct});
 			searchDataIndexTable.Add(word,searchData.Length-1);
 		}
 	}

@@ -36,9 +36,9 @@ public class SerializableRenderPlayerMenuSearchData : ScriptableObject
 			var projects = new string[0];
 			
 			for( var j = 0; j < _object.searchData[i].projects.Length; j++ )
-				projects = (string[])AddArrays(projects,new string[]{_object.searchData[i].projects[j].id});
+				projects = AddArrays(projects,new string[]{_object.searchData[i].projects[j].id});
 			
-			searchData = (SerializableRenderPlayerMenuSearchDataStruct[])AddArrays(searchData,new SerializableRenderPlayerMenuSearchDataStruct[]{new SerializableRenderPlayerMenuSearchDataStruct(word,projects)});
+			searchData = AddArrays(searchData,new SerializableRenderPlayerMenuSearchDataStruct[]{new SerializableRenderPlayerMenuSearchDataStruct(word,projects)});
 		}
 	}
 	
