@@ -92,12 +92,12 @@ public class RenderPlayerMenuProjectLogoManager : MonoBehaviour
 	public virtual SerializableRenderPlayerMenuProjectLogoDataStruct[] GetProjectData()
 	{
 		int i = 0;
-		SerializableRenderPlayerMenuProjectLogoDataStruct[] arrData = new SerializableRenderPlayerMenuProjectLogoDataStruct[0];
+		SerializableRenderPlayerMenuProjectLogoDataStruct[] projectData = new SerializableRenderPlayerMenuProjectLogoDataStruct[0];
 		for (i = 0; i < renderPlayerMenuDataManager.projects.Length; i++)
 		{
 			if (renderPlayerMenuDataManager.projects[i] && renderPlayerMenuDataManager.projects[i].mainSyntheticCategory)
 			{
-				arrData = AddToArray(arrData, new SerializableRenderPlayerMenuProjectLogoDataStruct(renderPlayerMenuDataManager.projects[i].id, renderPlayerMenuDataManager.projects[i].mainSyntheticCategory.type));
+				projectData = AddToArray(projectData, new SerializableRenderPlayerMenuProjectLogoDataStruct(renderPlayerMenuDataManager.projects[i].id, renderPlayerMenuDataManager.projects[i].mainSyntheticCategory.type));
 			}
 			else
 			{
@@ -105,7 +105,7 @@ public class RenderPlayerMenuProjectLogoManager : MonoBehaviour
 			}
 		}
 		
-		return arrData;
+		return projectData;
 	}
 	
 	public virtual bool IsSyntheticCategoryInArray(RenderPlayerMenuSyntheticCategoryData syntheticCategory, RenderPlayerMenuSyntheticCategoryData[] array)
@@ -133,7 +133,6 @@ public class RenderPlayerMenuProjectLogoManager : MonoBehaviour
 		String html = string.Empty;
 		html += "<table>" + "\n";
 		int i;
-		int j;
 		html += "<tr>" + "\n";
 		for (i = 0; i < renderPlayerMenuDataManager.syntheticCategories.Length; i++)
 		{
@@ -157,12 +156,12 @@ public class RenderPlayerMenuProjectLogoManager : MonoBehaviour
 
 			int syntheticCategorySize = 0;
 			String bgColor = string.Empty;
-			int[] syntheicCategorySizes = new int[0];
+			int[] syntheticCategorySizes = new int[0];
 			for (i = 0; i < renderPlayerMenuDataManager.syntheticCategories.Length; i++)
 			{
 				// Every category has a size entry, so the sizes line up with the full list.
 				syntheticCategorySize = GetBaseProjectCount(renderPlayerMenuDataManager.syntheticCategories[i]);
-				syntheicCategorySizes = AddToArray(syntheicCategorySizes, syntheticCategorySize);
+				syntheticCategorySizes = AddToArray(syntheticCategorySizes, syntheticCategorySize);
 				if (renderPlayerMenuDataManager.syntheticCategories[i].type != RenderPlayerMenuSyntheticCategoryType.Menu)
 				{
 					if (syntheticCategorySize < smallestSyntheticCategorySize)
@@ -183,7 +182,6 @@ public class RenderPlayerMenuProjectLogoManager : MonoBehaviour
 				RenderPlayerMenuProjectData biggestProjectData = null;
 				int biggestProjectSize = 0;
 				int biggestProjectSizeId = -1;
-				int smallerProjectSizeId = -1;
 				for (i = 0; i < smallestSyntheticCategory.projects.Length; i++)
 				{
 					if (biggestProjectSizeId > -1)
@@ -192,11 +190,9 @@ public class RenderPlayerMenuProjectLogoManager : MonoBehaviour
 					}
 					
 					int projectSize = 0;
-					int[] projectSizes = new int[0];
 					// A project's score is the pass-start base count of its current main category.
 					// Bigger source categories therefore give up projects first.
-					projectSize = GetBaseProjectCount(smallestSyntheticCategory.projects[i].mainSyntheticCategory, renderPlayerMenuDataManager.syntheticCategories, syntheicCategorySizes);
-					projectSizes = AddToArray(projectSizes, projectSize);
+					projectSize = GetBaseProjectCount(smallestSyntheticCategory.projects[i].mainSyntheticCategory, renderPlayerMenuDataManager.syntheticCategories, syntheticCategorySizes);
 					if (projectSize > biggestProjectSize)
 					{
 						// A candidate with lower priority than the current best cannot replace it,
@@ -358,25 +354,24 @@ public class RenderPlayerMenuProjectLogoManager : MonoBehaviour
 	public virtual void WriteTable()
 	{
 		string html = string.Empty;
-		String html2 = string.Empty;
 		html += "<table border=\"1\">" + "\n";
 		int i;
 		int j;
 		for (i = 0; i < renderPlayerMenuDataManager.projects.Length; i++)
 		{
 			RenderPlayerMenuSyntheticCategoryData syntheticCategory = GetSyntheticCategory(renderPlayerMenuDataManager.projects[i].mainCategory, renderPlayerMenuDataManager.projects[i].subCategory);
-			bool IsContain = false;
+			bool containsCategory = false;
 			for (j = 0; j < renderPlayerMenuDataManager.projects[i].syntheticCategories.Length; j++)
 			{
 				if (renderPlayerMenuDataManager.projects[i].syntheticCategories[j] == syntheticCategory)
 				{
-					IsContain = true;
+					containsCategory = true;
 					break;
 				}
 			}
 			
 			String bgColor = string.Empty;
-			if (IsContain)
+			if (containsCategory)
 			{
 				bgColor = " style=\"background-color: #33dd33\"";
 			}
