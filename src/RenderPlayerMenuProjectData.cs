@@ -420,7 +420,7 @@ public class RenderPlayerMenuProjectData : RenderPlayerMenuData
     {
         // Rebuilds the array without every entry equal to the given category. The category is told
         // to drop this project once for each removed entry.
-        RenderPlayerMenuSyntheticCategoryData[] tempData = new RenderPlayerMenuSyntheticCategoryData[0];
+        RenderPlayerMenuSyntheticCategoryData[] keptCategories = new RenderPlayerMenuSyntheticCategoryData[0];
 
         for(int i=0;i<syntheticCategories.Length;++i)
         {
@@ -430,10 +430,10 @@ public class RenderPlayerMenuProjectData : RenderPlayerMenuData
             }
             else
             {
-                tempData = tempData.Concat(new RenderPlayerMenuSyntheticCategoryData[]{syntheticCategories[i]}).ToArray();
+                keptCategories = keptCategories.Concat(new RenderPlayerMenuSyntheticCategoryData[]{syntheticCategories[i]}).ToArray();
             }
         }
 
-        syntheticCategories = tempData;
+        syntheticCategories = keptCategories;
     }
 }

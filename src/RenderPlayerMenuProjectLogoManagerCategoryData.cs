@@ -16,7 +16,6 @@ public class RenderPlayerMenuProjectLogoManagerCategoryData
     public RenderPlayerMenuProjectLogoManagerCategoryData(RenderPlayerMenuMainCategoryData mainCategory, RenderPlayerMenuSubCategoryData subCategory, RenderPlayerMenuSyntheticCategoryData syntheticCategory)
     {
         name = String.Empty;
-        name = String.Empty;
         // Builds the name as "main / sub - synthetic", with "?" for each missing part. For
         // example, ids "a" and "c" with no subcategory give "a / ? - c".
         if(mainCategory){name += mainCategory.id;}else{name += "?";}

@@ -58,7 +58,7 @@ public class RenderPlayerMenuSubCategoryData : RenderPlayerMenuData
 			}
 		}
 		
-		titles = (GUITextLanguageData[])AddArrays(titles,new GUITextLanguageData[]{_title});
+		titles = AddArrays(titles,new GUITextLanguageData[]{_title});
 	}
 	
 	public override void SetTitle ( int index ) 

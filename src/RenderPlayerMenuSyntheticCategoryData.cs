@@ -60,7 +60,7 @@ public class RenderPlayerMenuSyntheticCategoryData : RenderPlayerMenuData
 	
 	public override void AddProject ( RenderPlayerMenuProjectData projectData ) 
 	{
-		projects = (RenderPlayerMenuProjectData[])AddArrays(projects,new RenderPlayerMenuProjectData[]{projectData});
+		projects = AddArrays(projects,new RenderPlayerMenuProjectData[]{projectData});
 	}
 	
 	/// <summary>
@@ -68,15 +68,15 @@ public class RenderPlayerMenuSyntheticCategoryData : RenderPlayerMenuData
 	/// </summary>
 	public override void RemoveProject ( RenderPlayerMenuProjectData projectData ) 
 	{
-		var projects = new RenderPlayerMenuProjectData[0];
+		var keptProjects = new RenderPlayerMenuProjectData[0];
 		
 		for( var i = 0; i < this.projects.Length; i++ )
 		{
 			if( projectData != this.projects[i] )
-				projects = (RenderPlayerMenuProjectData[])AddArrays(projects,new RenderPlayerMenuProjectData[]{this.projects[i]});
+				keptProjects = AddArrays(keptProjects,new RenderPlayerMenuProjectData[]{this.projects[i]});
 		}
 		
-		this.projects = projects;
+		this.projects = keptProjects;
 	}
 	
 	/// <summary>
@@ -100,7 +100,7 @@ public class RenderPlayerMenuSyntheticCategoryData : RenderPlayerMenuData
 			}
 		}
 		
-		titles = (GUITextLanguageData[])AddArrays(titles,new GUITextLanguageData[]{_title});
+		titles = AddArrays(titles,new GUITextLanguageData[]{_title});
 	}
 	
 	public override void SetTitle ( int index ) 

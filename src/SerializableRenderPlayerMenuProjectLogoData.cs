@@ -73,7 +73,7 @@ public class SerializableRenderPlayerMenuProjectLogoData : ScriptableObject
 		
 		for( var i = 0; i < logoData.categoryData.Length; i++ )
 		{
-			categoryData = (SerializableRenderPlayerMenuCategoryLogoDataStruct[])AddArrays(categoryData,new SerializableRenderPlayerMenuCategoryLogoDataStruct[]{new SerializableRenderPlayerMenuCategoryLogoDataStruct
+			categoryData = AddArrays(categoryData,new SerializableRenderPlayerMenuCategoryLogoDataStruct[]{new SerializableRenderPlayerMenuCategoryLogoDataStruct
 				(
 					logoData.categoryData[i].mainCategory.id,
 					logoData.categoryData[i].subCategory.id,
