@@ -172,10 +172,9 @@ public class kToolBar : kAsset
 
 	public virtual void SetTitleText(string _text, string _rawText)
 	{
-		kToolBar _self_ = this;
 		text = _text;
 		rawText = _rawText;
-		_self_.UpdateTitle();
+		UpdateTitle();
 		k.events.DoTitleChanged(_rawText);
 	}
 
@@ -218,27 +217,24 @@ public class kToolBar : kAsset
 
 	public virtual bool IsTouchOverBar()
 	{
-		bool flag;
 		bool _result;
-		if (flag = this.enabled)
+		if (_result = this.enabled)
 		{
-			flag = Input.touchCount > 0;
+			_result = Input.touchCount > 0;
 		}
-		if (flag)
+		if (_result)
 		{
 			// Only the most recent touch is tested.
-			flag = barRect.Contains(kUtils.ReverseY(Input.GetTouch(Input.touchCount - 1).position));
+			_result = barRect.Contains(kUtils.ReverseY(Input.GetTouch(Input.touchCount - 1).position));
 		}
-		_result = flag;
 		return _result;
 	}
 
 	public virtual string GetDefaultTitleText(bool isRaw)
 	{
-		kToolBar _self_ = this;
 		string _text = string.Empty;
-		titleText = isRaw ? _self_.GetCurrentTitleRawText() : _self_.GetCurrentTitleText();
-		buttonText = isRaw ? _self_.GetCurrentButtonRawText() : _self_.GetCurrentButtonText();
+		titleText = isRaw ? GetCurrentTitleRawText() : GetCurrentTitleText();
+		buttonText = isRaw ? GetCurrentButtonRawText() : GetCurrentButtonText();
 		switch (showTitleElements)
 		{
 		case TitleShowElements.TitleOnly:
@@ -260,11 +256,10 @@ public class kToolBar : kAsset
 
 	public virtual void RefreshButtons()
 	{
-		kToolBar _self_ = this;
 		if (initialized)
 		{
 			kService.toolButtons.UpdateRects();
-			_self_.UpdateTitle();
+			UpdateTitle();
 		}
 	}
 
@@ -358,7 +353,6 @@ public class kToolBar : kAsset
 
 	public virtual void OnGUI()
 	{
-		kToolBar _self_ = this;
 		if (initialized)
 		{
 			guiChangeHandled = false;
@@ -380,7 +374,7 @@ public class kToolBar : kAsset
 				toolbuttonsStyle = lastSkin.GetStyle("Tool Bar Buttons");
 			}
 			GUI.skin = lastSkin;
-			GUI.depth = (int)kConstants.GUI_DEPTH_TOOLBAR;
+			GUI.depth = kConstants.GUI_DEPTH_TOOLBAR;
 			barStyle = GUI.skin.GetStyle("Tool Bar");
 			// The bar hangs above the screen and is pulled down by currentPositionY: with height
 			// 48 and position 12, y is -36 and 12 px show.
@@ -411,19 +405,19 @@ public class kToolBar : kAsset
 			if (buttonsWidth != totalButtonsWidth)
 			{
 				buttonsWidth = totalButtonsWidth;
-				_self_.UpdateTitle();
+				UpdateTitle();
 			}
 			GUILayout.BeginArea(barRect, barStyle);
 			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
 			if (lastRTL)
 			{
-				_self_.GUIDrawButtons(lastRTL, Event.current);
-				_self_.GUIDrawTitle(lastRTL, Event.current);
+				GUIDrawButtons(lastRTL, Event.current);
+				GUIDrawTitle(lastRTL, Event.current);
 			}
 			else
 			{
-				_self_.GUIDrawTitle(lastRTL, Event.current);
-				_self_.GUIDrawButtons(lastRTL, Event.current);
+				GUIDrawTitle(lastRTL, Event.current);
+				GUIDrawButtons(lastRTL, Event.current);
 			}
 			GUILayout.EndHorizontal();
 			GUILayout.EndArea();
@@ -483,7 +477,6 @@ public class kToolBar : kAsset
 
 	private void GUIDrawButtons(bool isRTL, Event _event)
 	{
-		kToolBar _self_ = this;
 		GUILayout.BeginVertical(string.Empty, "Tool Bar Buttons", new GUILayoutOption[0]);
 		GUILayout.BeginHorizontal(new GUILayoutOption[0]);
 		if (isRTL)
@@ -491,14 +484,14 @@ public class kToolBar : kAsset
 			// The RTL order is reversed so the first button ends up rightmost.
 			for (int index = buttons.Length - 1; index >= 0; index--)
 			{
-				_self_.GUIDrawButton(buttons[index], isRTL, _event);
+				GUIDrawButton(buttons[index], isRTL, _event);
 			}
 		}
 		else
 		{
 			for (int index = 0; index < buttons.Length; index++)
 			{
-				_self_.GUIDrawButton(buttons[index], isRTL, _event);
+				GUIDrawButton(buttons[index], isRTL, _event);
 			}
 		}
 		GUILayout.EndHorizontal();
@@ -666,13 +659,12 @@ public class ToolButtonStruct
 	/// </summary>
 	public virtual void JsonToObject(string _id, JsonData jsonData)
 	{
-		ToolButtonStruct _self_ = this;
 		if (jsonData != null)
 		{
 			try
 			{
 				id = _id;
-				type = _self_.ButtonTypeToEnum(kJson.JsonToString(jsonData["type"]));
+				type = ButtonTypeToEnum(kJson.JsonToString(jsonData["type"]));
 				order = kJson.JsonToInt(jsonData["order"]);
 				visible = kJson.JsonToBoolean(jsonData["visible"]);
 				if (type == ToolButtonType.Slider)
@@ -681,7 +673,7 @@ public class ToolButtonStruct
 					sliderMax = kJson.JsonToFloat(jsonData["sliderMax"]);
 					sliderValue = kJson.JsonToFloat(jsonData["sliderValue"]);
 				}
-				_self_.LoadIcons();
+				LoadIcons();
 				if (kJson.JsonContainsKey(jsonData, "minVersion"))
 				{
 					string minVersion = kJson.JsonToString(jsonData["minVersion"]);
@@ -711,14 +703,13 @@ public class ToolButtonStruct
 
 	public virtual void SetVisible(bool _visible)
 	{
-		ToolButtonStruct _self_ = this;
-		bool flag = _visible;
+		bool newVisible = _visible;
 		// Showing is honoured only for enabled buttons. Hiding always applies.
 		if (_visible)
 		{
-			flag = enabled;
+			newVisible = enabled;
 		}
-		_self_.visible = flag;
+		visible = newVisible;
 		// Clearing the rect forces it to be re-captured on the next Repaint.
 		ResetRect();
 	}
@@ -744,8 +735,7 @@ public class ToolButtonStruct
 
 	public virtual void ReloadIcons()
 	{
-		ToolButtonStruct _self_ = this;
-		_self_.LoadIcons();
+		LoadIcons();
 	}
 
 	private ToolButtonType ButtonTypeToEnum(string typeString)
