@@ -39,11 +39,10 @@ public class kToolButtons : kGUIBase {
 		});
 	}
 	public override void Initialize() {
-		kToolButtons self = this;
 		base.Initialize();
 		if (!(initialized)) {
 			// Built only once per instance; later Initialize calls keep the existing array.
-			self.CreateButtonsArray();
+			CreateButtonsArray();
 			initialized = true;
 		}
 	}
@@ -55,9 +54,9 @@ public class kToolButtons : kGUIBase {
 		ToolButtonStruct result = null;
 		ToolButtonStruct toolButton;
 		int i = 0;
-		ToolButtonStruct[] toolButtonStruct = buttons;
-		for (int length = (toolButtonStruct).Length; i < length; i++) {
-			toolButton = toolButtonStruct[i];
+		ToolButtonStruct[] buttonList = buttons;
+		for (int length = buttonList.Length; i < length; i++) {
+			toolButton = buttonList[i];
 			if (kUtils.StringsEqual(id, toolButton.id, true)) {
 				result = toolButton;
 				break;
@@ -75,17 +74,17 @@ public class kToolButtons : kGUIBase {
 			try {
 				LitJson.JsonData item = jsonData["toolButtons"];
 				KeyValuePair<string, LitJson.JsonData> keyValuePair;
-				LitJson.JsonData jsonData2;
-				string b;
+				LitJson.JsonData buttonData;
+				string buttonId;
 				System.Collections.IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(item);
 				while (enumerator.MoveNext()) {
 					keyValuePair = (System.Collections.Generic.KeyValuePair<string, LitJson.JsonData>)enumerator.Current;
-					jsonData2 = keyValuePair.Value;
-					UnityRuntimeServices.Update(enumerator, (object)keyValuePair);
-					b = keyValuePair.Key;
-					UnityRuntimeServices.Update(enumerator, (object)keyValuePair);
-					if (kUtils.StringsEqual(id, b, true)) {
-						result = jsonData2;
+					buttonData = keyValuePair.Value;
+					UnityRuntimeServices.Update(enumerator, keyValuePair);
+					buttonId = keyValuePair.Key;
+					UnityRuntimeServices.Update(enumerator, keyValuePair);
+					if (kUtils.StringsEqual(id, buttonId, true)) {
+						result = buttonData;
 						break;
 					}
 				}
@@ -192,9 +191,9 @@ public class kToolButtons : kGUIBase {
 		ToolButtonStruct toolButton;
 		LitJson.JsonData item;
 		int i = 0;
-		ToolButtonStruct[] toolButtonStruct = buttons;
-		for (int length = (toolButtonStruct).Length; i < length; i++) {
-			toolButton = toolButtonStruct[i];
+		ToolButtonStruct[] buttonList = buttons;
+		for (int length = buttonList.Length; i < length; i++) {
+			toolButton = buttonList[i];
 			item = GetButtonData(kData.language.service, toolButton.id);
 			if ((object)item != null) {
 				// Buttons with no localized entry show the triple-dots placeholder rather than
@@ -208,18 +207,18 @@ public class kToolButtons : kGUIBase {
 	public override void UpdateRects() {
 		ToolButtonStruct toolButton;
 		int i = 0;
-		ToolButtonStruct[] toolButtonStruct = buttons;
-		for (int length = (toolButtonStruct).Length; i < length; i++) {
-			toolButton = toolButtonStruct[i];
+		ToolButtonStruct[] buttonList = buttons;
+		for (int length = buttonList.Length; i < length; i++) {
+			toolButton = buttonList[i];
 			toolButton.rect = kConstants.NULLRECT;
 		} 
 	}
 	public override void UpdateIcons() {
 		ToolButtonStruct toolButton;
 		int i = 0;
-		ToolButtonStruct[] toolButtonStruct = buttons;
-		for (int length = (toolButtonStruct).Length; i < length; i++) {
-			toolButton = toolButtonStruct[i];
+		ToolButtonStruct[] buttonList = buttons;
+		for (int length = buttonList.Length; i < length; i++) {
+			toolButton = buttonList[i];
 			toolButton.ReloadIcons();
 		} 
 	}
@@ -230,12 +229,12 @@ public class kToolButtons : kGUIBase {
 		if (kJson.JsonContainsKey(kData.service, "toolButtons")) {
 			LitJson.JsonData item = kData.service["toolButtons"];
 			if ((object)item != null) {
-				System.Collections.IEnumerator enumerator6 = UnityRuntimeServices.GetEnumerator(item);
-				while (enumerator6.MoveNext()) {
-					KeyValuePair<string, LitJson.JsonData> keyValuePair = (KeyValuePair<string, LitJson.JsonData>)enumerator6.Current;
+				System.Collections.IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(item);
+				while (enumerator.MoveNext()) {
+					KeyValuePair<string, LitJson.JsonData> keyValuePair = (KeyValuePair<string, LitJson.JsonData>)enumerator.Current;
 					button = new ToolButtonStruct();
 					button.JsonToObject(keyValuePair.Key, keyValuePair.Value);
-					UnityRuntimeServices.Update(enumerator6, (object)keyValuePair);
+					UnityRuntimeServices.Update(enumerator, keyValuePair);
 					buttons = (ToolButtonStruct[])RuntimeServices.AddArrays(typeof(ToolButtonStruct), buttons, new ToolButtonStruct[]{ button});
 				}
 			} 
