@@ -106,27 +106,24 @@ public class kWindowDialog : kWindow {
 			title = kConverter.TextToRTL(titleMsg);
 			yesButton = kConverter.TextToRTL(yes);
 			noButton = kConverter.TextToRTL(no);
-			kWindowDialog kWindowDialog2 = this;
-			object obj = cancel;
+			object cancelText = cancel;
 			if (!(cancel is string)) {
-				obj = RuntimeServices.Coerce(obj, typeof(string));
+				cancelText = RuntimeServices.Coerce(cancelText, typeof(string));
 			} 
-			kWindowDialog2.cancelButton = kConverter.TextToRTL((string)obj);
+			cancelButton = kConverter.TextToRTL((string)cancelText);
 		} else {
 			title = titleMsg;
 			yesButton = yes;
 			noButton = no;
-			kWindowDialog kWindowDialog3 = this;
-			object obj2 = cancel;
+			object cancelText = cancel;
 			if (!(cancel is string)) {
-				obj2 = RuntimeServices.Coerce(obj2, typeof(string));
+				cancelText = RuntimeServices.Coerce(cancelText, typeof(string));
 			} 
-			kWindowDialog3.cancelButton = (string)obj2;
+			cancelButton = (string)cancelText;
 		} 
 		textUpdated = false;
 	}
 	protected override void Content(Rect rect, bool isRTL, Event @event) {
-		kWindowDialog self = this;
 		if (!(origContentHeightSet)) {
 			origContentHeight = rect.height;
 			origContentHeightSet = true;
@@ -150,11 +147,11 @@ public class kWindowDialog : kWindow {
 				dialogMsgSet = true;
 				// The wrap width is the wider of the header and 250, so the text never gets
 				// narrower than the title.
-				float num = Mathf.Max(new float[]{minimumHeaderWidth, minWidth});
+				float wrapWidth = Mathf.Max(new float[]{minimumHeaderWidth, minWidth});
 				if (kService.data.IsRightToLeft()) {
-					dialogMsg = kConverter.TextToRTL(dialogMsg, num, labelStyle);
+					dialogMsg = kConverter.TextToRTL(dialogMsg, wrapWidth, labelStyle);
 				} else {
-					dialogMsg = kConverter.WordWrap(dialogMsg, num, labelStyle);
+					dialogMsg = kConverter.WordWrap(dialogMsg, wrapWidth, labelStyle);
 				} 
 			} 
 		} 
@@ -165,12 +162,12 @@ public class kWindowDialog : kWindow {
 			GUILayout.FlexibleSpace();
 			GUILayout.Label(dialogMsg, labelStyle, new GUILayoutOption[]{});
 			if (!(dialogSizeUpdated)) {
-				Rect rect2 = GUILayoutUtility.GetLastRect();
+				Rect messageRect = GUILayoutUtility.GetLastRect();
 				// Layout passes may report a zero-sized rect, so only a real measurement is kept
 				// and the measuring repeats until one arrives.
-				if (rect2.width > 1 && rect2.height > 1) {
-					dialogWidth = rect2.width;
-					dialogHeight = rect2.height;
+				if (messageRect.width > 1 && messageRect.height > 1) {
+					dialogWidth = messageRect.width;
+					dialogHeight = messageRect.height;
 					dialogSizeUpdated = true;
 				} 
 			} 
@@ -185,13 +182,13 @@ public class kWindowDialog : kWindow {
 			if (!(kUtils.StringEmpty(cancelButton)) && GUILayout.Button(cancelButton, buttonStyle, new GUILayoutOption[]{GUILayout.MinHeight(maxButtonHeight)})) k.windowDialogManager.ProcessButtonPress(this, kConstants.WDIALOG_CANCELBUTTON);
 			if (!(kUtils.StringEmpty(noButton))) {
 				if (!(kUtils.StringEmpty(cancelButton))) {
-					self.DrawSeparator();
+					DrawSeparator();
 				} 
 				if (GUILayout.Button(noButton, buttonStyle, new GUILayoutOption[]{GUILayout.MinHeight(maxButtonHeight)})) k.windowDialogManager.ProcessButtonPress(this, kConstants.WDIALOG_NOBUTTON);
 			} 
 			if (!(kUtils.StringEmpty(yesButton))) {
 				if (!(kUtils.StringEmpty(cancelButton)) || !(kUtils.StringEmpty(noButton))) {
-					self.DrawSeparator();
+					DrawSeparator();
 				} 
 				if (GUILayout.Button(yesButton, buttonStyle, new GUILayoutOption[]{GUILayout.MinHeight(maxButtonHeight)})) k.windowDialogManager.ProcessButtonPress(this, kConstants.WDIALOG_YESBUTTON);
 			} 
@@ -199,30 +196,30 @@ public class kWindowDialog : kWindow {
 			if (!(kUtils.StringEmpty(yesButton)) && GUILayout.Button(yesButton, buttonStyle, new GUILayoutOption[]{GUILayout.MinHeight(maxButtonHeight)})) k.windowDialogManager.ProcessButtonPress(this, kConstants.WDIALOG_YESBUTTON);
 			if (!(kUtils.StringEmpty(noButton))) {
 				if (!(kUtils.StringEmpty(yesButton))) {
-					self.DrawSeparator();
+					DrawSeparator();
 				} 
 				if (GUILayout.Button(noButton, buttonStyle, new GUILayoutOption[]{GUILayout.MinHeight(maxButtonHeight)})) k.windowDialogManager.ProcessButtonPress(this, kConstants.WDIALOG_NOBUTTON);
 			} 
 			if (!(kUtils.StringEmpty(cancelButton))) {
 				if (!(kUtils.StringEmpty(yesButton)) || !(kUtils.StringEmpty(noButton))) {
-					self.DrawSeparator();
+					DrawSeparator();
 				} 
 				if (GUILayout.Button(cancelButton, buttonStyle, new GUILayoutOption[]{GUILayout.MinHeight(maxButtonHeight)})) k.windowDialogManager.ProcessButtonPress(this, kConstants.WDIALOG_CANCELBUTTON);
 			} 
 		} 
 		GUILayout.EndHorizontal();
 		GUILayout.EndVertical();
-		Rect rect3 = GUILayoutUtility.GetLastRect();
+		Rect areaRect = GUILayoutUtility.GetLastRect();
 		GUILayout.EndArea();
 		// The width of two buttons plus a 2% screen margin. With 50 px buttons on a 1000 px screen
 		// that is 120.
-		float num2 = maxButtonWidth*2 + Screen.width*0.02f;
-		float num3 = Mathf.Max(new float[]{minimumHeaderWidth, minWidth, num2, dialogWidth});
-		float num4 = buttonStyle.CalcHeight(new GUIContent(string.Empty), maxButtonWidth) + ((dialogMsg != string.Empty) ? labelStyle.CalcHeight(new GUIContent(dialogMsg), maxButtonWidth) : 0 );
+		float buttonsWidth = maxButtonWidth*2 + Screen.width*0.02f;
+		float contentWidth = Mathf.Max(new float[]{minimumHeaderWidth, minWidth, buttonsWidth, dialogWidth});
+		float contentHeight = buttonStyle.CalcHeight(new GUIContent(string.Empty), maxButtonWidth) + ((dialogMsg != string.Empty) ? labelStyle.CalcHeight(new GUIContent(dialogMsg), maxButtonWidth) : 0 );
 		if (@event.type == EventType.Repaint) {
 			// Resizing only on Repaint keeps the window size unchanged between the Layout and
 			// Repaint passes of one frame.
-			ResizeToContentSize((int)num3, (int)num4);
+			ResizeToContentSize((int)contentWidth, (int)contentHeight);
 		} 
 	}
 	private void DrawSeparator() {

@@ -28,30 +28,27 @@ public class kWindowDialogManager : kAsset {
 		} 
 	}
 	public virtual void ShowQuitWindowDialog() {
-		kWindowDialogManager self = this;
 		if (!(quitDialog)) {
 			quitDialog = gameObject.AddComponent<kWindowDialog>();
 			k.windowManager.AddWindow(quitDialog);
-			self.SetupMessages(kConstants.WDIALOG_QUITWINDOW, quitDialog);
+			SetupMessages(kConstants.WDIALOG_QUITWINDOW, quitDialog);
 		} 
 		// Calling this again while the dialog is open does not restart its popup.
 		if (!(quitDialog.enabled)) quitDialog.ShowDialog();
 	}
 	public virtual void ShowNavigateToMenu3DDialog() {
-		kWindowDialogManager self = this;
 		if (!(navigateToMenu3DDialog)) {
 			navigateToMenu3DDialog = gameObject.AddComponent<kWindowDialog>();
 			k.windowManager.AddWindow(navigateToMenu3DDialog);
-			self.SetupMessages(kConstants.WDIALOG_NAVIGATE_TO_Menu3D_WINDOW, navigateToMenu3DDialog);
+			SetupMessages(kConstants.WDIALOG_NAVIGATE_TO_Menu3D_WINDOW, navigateToMenu3DDialog);
 		} 
 		if (!(navigateToMenu3DDialog.enabled)) navigateToMenu3DDialog.ShowDialog();
 	}
 	public virtual void ShowLoadFailedDialog() {
-		kWindowDialogManager self = this;
 		if (!(loadFailedDialog)) {
 			loadFailedDialog = gameObject.AddComponent<kWindowDialog>();
 			k.windowManager.AddWindow(loadFailedDialog);
-			self.SetupMessages(kConstants.WDIALOG_LOAD_FAILED_WINDOW, loadFailedDialog);
+			SetupMessages(kConstants.WDIALOG_LOAD_FAILED_WINDOW, loadFailedDialog);
 		} 
 		if (!(loadFailedDialog.enabled)) loadFailedDialog.ShowDialog();
 	}
@@ -60,10 +57,10 @@ public class kWindowDialogManager : kAsset {
 			if (button == kConstants.WDIALOG_YESBUTTON) {
 				// A quit-screen object in the scene takes over quitting. Without one the request
 				// goes straight to the service.
-				GameObject gameObject = GameObject.Find(kConstants.QUIT_SCREEN_OBJECT);
-				if (gameObject) {
-					gameObject.SetActive(true);
-					gameObject.SendMessage(kConstants.QUIT_SCREEN_DOQUITSCREEN);
+				GameObject quitScreen = GameObject.Find(kConstants.QUIT_SCREEN_OBJECT);
+				if (quitScreen) {
+					quitScreen.SetActive(true);
+					quitScreen.SendMessage(kConstants.QUIT_SCREEN_DOQUITSCREEN);
 				} else k.service.ApplicationQuitRequest(ApplicationQuitEvent.QuitDialogWindowYes);
 			} 
 			quitDialog.Hide();
@@ -76,16 +73,15 @@ public class kWindowDialogManager : kAsset {
 		}
 	}
 	public virtual void OnLanguageChanged(object[] @params) {
-		kWindowDialogManager self = this;
 		if (initialized) {
 			// The load-failed dialog is not refreshed on a language change.
-			if ((quitDialog)) self.SetupMessages(kConstants.WDIALOG_QUITWINDOW, quitDialog);
-			if ((navigateToMenu3DDialog)) self.SetupMessages(kConstants.WDIALOG_NAVIGATE_TO_Menu3D_WINDOW, navigateToMenu3DDialog);
+			if ((quitDialog)) SetupMessages(kConstants.WDIALOG_QUITWINDOW, quitDialog);
+			if ((navigateToMenu3DDialog)) SetupMessages(kConstants.WDIALOG_NAVIGATE_TO_Menu3D_WINDOW, navigateToMenu3DDialog);
 		} 
 	}
 	private void SetupMessages(string dialogName, kWindowDialog dialog) {
 		string titleMsg = kConstants.STRING_TRIPLE_DOTS;
-		string dialog2 = kConstants.STRING_TRIPLE_DOTS;
+		string dialogMsg = kConstants.STRING_TRIPLE_DOTS;
 		string yes = kConstants.STRING_TRIPLE_DOTS;
 		string no = kConstants.STRING_TRIPLE_DOTS;
 		string cancel = kConstants.STRING_TRIPLE_DOTS;
@@ -97,8 +93,8 @@ public class kWindowDialogManager : kAsset {
 				titleMsg = kJson.JsonToString(jsonData[kConstants.WDIALOG_TITLEMSG]);
 			} else titleMsg = string.Empty;
 			if (kJson.JsonContainsKey(jsonData, kConstants.WDIALOG_DIALOGMSG)) {
-				dialog2 = kJson.JsonToString(jsonData[kConstants.WDIALOG_DIALOGMSG]);
-			} else dialog2 = string.Empty;
+				dialogMsg = kJson.JsonToString(jsonData[kConstants.WDIALOG_DIALOGMSG]);
+			} else dialogMsg = string.Empty;
 			if (kJson.JsonContainsKey(jsonData, kConstants.WDIALOG_YESBUTTON)) {
 				yes = kJson.JsonToString(jsonData[kConstants.WDIALOG_YESBUTTON]);
 			} else yes = string.Empty;
@@ -111,6 +107,6 @@ public class kWindowDialogManager : kAsset {
 		} catch (System.Exception) {
 			Debug.LogError(kLogMessages.ERR_DATA_MISSINGKEY_SERVICE_LANG);
 		} 
-		dialog.UpdateText(titleMsg, dialog2, yes, no, cancel);
+		dialog.UpdateText(titleMsg, dialogMsg, yes, no, cancel);
 	}
 }
