@@ -143,9 +143,9 @@ public override void OnGUI()
 		float currentThumbTop = thumbTrackHeight - (thumbTrackHeight * value);
 		
 		//we apply the current alpha to the GUI color
-		Color yellow = GUI.color;
-		yellow.a = currentAlpha;
-		GUI.color = yellow;
+		Color guiColor = GUI.color;
+		guiColor.a = currentAlpha;
+		GUI.color = guiColor;
 
 		GUI.Box(
 			new Rect(
@@ -189,9 +189,9 @@ public override void OnGUI()
 			thumbStyle
 		);
 		// The alpha is restored so that GUI drawn after this is not faded.
-		yellow = GUI.color;
-		yellow.a = 1;
-		GUI.color = yellow;
+		guiColor = GUI.color;
+		guiColor.a = 1;
+		GUI.color = guiColor;
 	}
 }
 

@@ -43,12 +43,10 @@ public class kWatermark : kGUIBase {
 		base.SetEnabled(false);
 	}
 	public override void Update() {
-		kWatermark self = this;
 		// Inspector edits outside 0..1 are clamped every frame before being used as a target.
-		alpha = Mathf.Clamp(alpha, (float)0, 1f);
+		alpha = Mathf.Clamp(alpha, 0f, 1f);
 		if (fadingState != GUIFadingState.None) {
-			GUIFadingState gUIFadingState = fadingState;
-			if (gUIFadingState == GUIFadingState.FadingIn) {
+			if (fadingState == GUIFadingState.FadingIn) {
 				// Exponential ease toward the target: at 60 fps with speed 5 each frame covers
 				// about 8% of the remaining gap. The 0.02 threshold snaps it to the end so it does
 				// not approach forever.
@@ -57,13 +55,13 @@ public class kWatermark : kGUIBase {
 					fadingState = GUIFadingState.None;
 					currentAlpha = alpha;
 				} 
-			} else if (gUIFadingState == GUIFadingState.FadingOut) {
-				currentAlpha = Mathf.Lerp(currentAlpha, (float)0, Time.deltaTime*(speed));
+			} else if (fadingState == GUIFadingState.FadingOut) {
+				currentAlpha = Mathf.Lerp(currentAlpha, 0f, Time.deltaTime*(speed));
 				if (currentAlpha < 0.0200000009f) {
 					fadingState = GUIFadingState.None;
 					// The component disables itself only when fully faded, and OnDisable then
 					// resets alpha, rect and state.
-					self.HideImmediate();
+					HideImmediate();
 				} 
 			} 
 		} else {
@@ -72,7 +70,7 @@ public class kWatermark : kGUIBase {
 		// Realigns only when the alignment inputs differ from those at the last alignment. Screen
 		// size changes go through OnScreenResize instead.
 		if (lastAlignHorizontal != alignHorizontal || lastAlignVertical != alignVertical || lastAlignOffset != alignOffset) {
-			self.AlignToScreen();
+			AlignToScreen();
 		} 
 	}
 	public override void Initialize() {
@@ -98,9 +96,8 @@ public class kWatermark : kGUIBase {
 		base.SetEnabled(false);
 	}
 	public override void UpdateWatermark() {
-		kWatermark self = this;
 		UpdateRects();
-		self.AlignToScreen();
+		AlignToScreen();
 	}
 	public override bool IsMouseOverWatermark() {
 		bool result = enabled;
@@ -123,11 +120,11 @@ public class kWatermark : kGUIBase {
 		return result;
 	}
 	public override void UpdateRects() {
-		GUISkin gUISkin = kService.skinManager.GetCurrentGUISkin();
-		if (gUISkin) {
-			GUIStyle gUIStyle = gUISkin.GetStyle("Watermark");
-			GUIStyle gUIStyle2 = gUISkin.GetStyle("Watermark Logo");
-			watermarkRect = new Rect((float)0, (float)0, gUIStyle.fixedWidth, gUIStyle.fixedHeight);
+		GUISkin currentSkin = kService.skinManager.GetCurrentGUISkin();
+		if (currentSkin) {
+			GUIStyle watermarkStyle = currentSkin.GetStyle("Watermark");
+			GUIStyle logoStyle = currentSkin.GetStyle("Watermark Logo");
+			watermarkRect = new Rect(0f, 0f, watermarkStyle.fixedWidth, watermarkStyle.fixedHeight);
 		} 
 	}
 	private void AlignToScreen() {
@@ -150,7 +147,7 @@ public class kWatermark : kGUIBase {
 	}
 	public override void OnGUI() {
 		if (initialized) {
-			bool controlEnabled = kService.data.IsRightToLeft();
+			bool isRTL = kService.data.IsRightToLeft();
 			GUI.skin = kService.skinManager.GetCurrentGUISkin();
 			GUI.depth = kConstants.GUI_DEPTH_WATERMARK;
 			Color color = GUI.color;
