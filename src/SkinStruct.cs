@@ -109,7 +109,7 @@ public class SkinStruct {
 	/// </summary>
 	private RectOffset GetOffset(JsonData data, string key) {
 		if (!kJson.JsonContainsKey(data, key)) return new RectOffset(0, 0, 0, 0);
-		JsonData o = data[key];
-		return new RectOffset((int)(kJson.JsonToFloat(o[0]) * size), (int)(kJson.JsonToFloat(o[1]) * size), (int)(kJson.JsonToFloat(o[2]) * size), (int)(kJson.JsonToFloat(o[3]) * size));
+		JsonData offsets = data[key];
+		return new RectOffset((int)(kJson.JsonToFloat(offsets[0]) * size), (int)(kJson.JsonToFloat(offsets[1]) * size), (int)(kJson.JsonToFloat(offsets[2]) * size), (int)(kJson.JsonToFloat(offsets[3]) * size));
 	}
 }

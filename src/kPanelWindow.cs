@@ -123,7 +123,7 @@ public class kPanelWindow : kCustomWindow
 		GUILayout.EndArea();
 	}
 
-	protected override void Content(Rect rect, bool isRTL, Event Current)
+	protected override void Content(Rect rect, bool isRTL, Event _event)
 	{
 		// OVERRIDABLE
 	}

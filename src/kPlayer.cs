@@ -290,9 +290,9 @@ public class kPlayer : kCustomWindow
     {
         // Works in hundredths of a second, so 125.7 s becomes 12570, giving 2 minutes and 5
         // seconds, shown as "2:05".
-        float i = _time * 100;
-        int mm = Mathf.FloorToInt(i / 6000);
-        int ss = Mathf.FloorToInt((i % 6000) / 100);
+        float hundredths = _time * 100;
+        int mm = Mathf.FloorToInt(hundredths / 6000);
+        int ss = Mathf.FloorToInt((hundredths % 6000) / 100);
         return string.Format("{0:0}:{1:00}", mm, ss);
     }
 
