@@ -6,5 +6,5 @@ public static class CompilerGenerated {
 	/// Comparer of two items: negative, zero or positive as the first sorts before, with or after
 	/// the second (used by kUtils.SelectionSort for the tool buttons).
 	/// </summary>
-	public delegate int mz(object item1, object item2);
+	public delegate int ItemComparison(object item1, object item2);
 }

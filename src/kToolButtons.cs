@@ -27,14 +27,14 @@ public class kToolButtons : kGUIBase {
 	[NonSerialized]
 	public static ToolButtonStruct[] buttons = new ToolButtonStruct[0];
 
-	private CompilerGenerated.mz CompareButtonOrders;
+	private CompilerGenerated.ItemComparison CompareButtonOrders;
 
 	public kToolButtons() {
 		pendingButtonVisibility = new PendingButtonVisibilityStruct[0];
 		pendingButtonState = new PendingButtonStateStruct[0];
 		// Ascending order by the "order" field, for example orders 3, 1, 2 sort to 1, 2, 3. Equal
 		// orders compare as 0, so their relative position depends on the sort used.
-		CompareButtonOrders = new CompilerGenerated.mz(delegate (object item1, object item2) {
+		CompareButtonOrders = new CompilerGenerated.ItemComparison(delegate (object item1, object item2) {
 			return (item1 as ToolButtonStruct).order >= (item2 as ToolButtonStruct).order ? (item1 as ToolButtonStruct).order <= (item2 as ToolButtonStruct).order ? 0 : 1 : -1;
 		});
 	}

@@ -160,7 +160,7 @@ public class kUtils : MonoBehaviour {
 	/// <summary>
 	/// Sorts the array in place with the comparer (negative: first item comes first).
 	/// </summary>
-	public static void SelectionSort(object[] items, CompilerGenerated.mz compare) {
+	public static void SelectionSort(object[] items, CompilerGenerated.ItemComparison compare) {
 		for (int i = 0; i < items.Length - 1; i++) {
 			int min = i;
 			for (int j = i + 1; j < items.Length; j++) {
