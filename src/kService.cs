@@ -218,8 +218,6 @@ public class kService : kAsset {
 // ==============================================================
 // ==============================================================
 	public virtual void Awake() {
-		kService self = this;
-
 		initState = InitState.Start;
 		kGlobals.sceneStarted = false;
 		kGlobals.sceneStartedWithErrors = false;
@@ -231,7 +229,7 @@ public class kService : kAsset {
 		// below all use them.
 		CreateScriptReferences();
 		CreateQuickReferences();
-		self.CreateObjects();
+		CreateObjects();
 
 		// This needs log to be resolved, so the MAIN_LOG child must exist.
 		log.RegisterLogCallback();
@@ -242,8 +240,8 @@ public class kService : kAsset {
 		// Outside the editor the test mode starts disabled. It can still be toggled with
 		// Ctrl+Shift+F12 in DoTestMode.
 		if (!Application.isEditor) testMode.enabled = false;
-		self.LogVersionInfo();
-		self.CheckOldies();
+		LogVersionInfo();
+		CheckOldies();
 
 		// The warning and event are raised only for the first scene of a project.
 		if (!kGlobals.projectStarted && kGlobals.runsWithoutExternalData) {
@@ -264,15 +262,13 @@ public class kService : kAsset {
 // ==============================================================
 // ==============================================================
 	public override void Initialize() {
-		kService self = this;
-
 		base.Initialize();
 		// no DB, display view without any data come from external service (if exists)
 		if (dataSource.accessMode != DataAccessMode.NoData) {
 			// The list is cleared so that the next build makes it from scratch with the current
 			// references.
 			initializationProcessData = new InitializationProcess[0];
-			self.InitializeLoader();
+			InitializeLoader();
 			// TeltatixAssets Service
 			if (!kPlatform.IsWebPlatform() || kPlatform.IsEditor() || dataSource.accessMode == DataAccessMode.Internal) {
 				var intServ = internalService;
@@ -337,8 +333,6 @@ public class kService : kAsset {
 	}
 
 	public virtual void Update() {
-		kService self = this;
-
 		var processReady = false;
 		var allReady = false;
 		// This only runs while the list is filled and the state is below Done. EndInitialization
@@ -361,7 +355,7 @@ public class kService : kAsset {
 			if (allReady) EndInitialization();
 		}
 
-		self.DoTestMode();
+		DoTestMode();
 		UpdateFunctionQueue();
 	}
 
@@ -422,12 +416,12 @@ public class kService : kAsset {
 	}
 
 	public virtual void OnRequestForFullScreen(int state) {
-		var _fs = default(bool);
+		var fullScreen = default(bool);
 		// Only 0 means windowed, and any other value turns full screen on.
-		if (state == 0) _fs = false; else _fs = true;
-		control.SetFullScreen(_fs);
+		if (state == 0) fullScreen = false; else fullScreen = true;
+		control.SetFullScreen(fullScreen);
 		// The second argument is passed as false for requests that come from the host.
-		events.DoFullScreen(_fs, false);
+		events.DoFullScreen(fullScreen, false);
 	}
 
 	public virtual void OverrideOriginalCamera(int newIndex) {
@@ -670,10 +664,8 @@ public class kService : kAsset {
 	}
 
 	public virtual void DoInitialize() {
-		kService self = this;
-
 		initState = InitState.PreSetup;
-		self.PreSetup();
+		PreSetup();
 		// Without external data, loading is disabled and the state skips straight to PostSetup.
 		// Once a project has already started, data loading is skipped and only texts are loaded.
 		if (kGlobals.runsWithoutExternalData) {
@@ -842,10 +834,10 @@ public class kService : kAsset {
 		// the loader objects still exist.
 		int _index = cameraManager.GetCameraIndex(@params[0] as kCameraControl);
 		if ((_index > -1) && (_index == loaderCameraIndex) && loader.Exists()) {
-			var _o = loader.GetObject();
-			if (_o) {
-				GUITexture _loader = (GUITexture)_o.GetComponentInChildren(typeof(GUITexture));
-				if (_loader) _loader.enabled = false;
+			var loaderObject = loader.GetObject();
+			if (loaderObject) {
+				GUITexture loaderTexture = (GUITexture)loaderObject.GetComponentInChildren(typeof(GUITexture));
+				if (loaderTexture) loaderTexture.enabled = false;
 			}
 		}
 	}
@@ -947,8 +939,8 @@ public class kService : kAsset {
 		if (k.audioListener.GetOriginalVolume() > 0) k.audioListener.Unmute();
 
 		SendServiceStateToMozaBook(kData.dbinit);
-	    var _l = audioListener.GetListener();
-		if (_l) AudioListener.volume = 0;
+	    var listener = audioListener.GetListener();
+		if (listener) AudioListener.volume = 0;
 	}
 
 	/// <summary>
