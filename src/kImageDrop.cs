@@ -97,7 +97,7 @@ public class kImageDrop : kAsset
 
         // The post effect is added for the duration of the capture and destroyed afterwards; its
         // material is switched between the two passes.
-        var sp = (ScreenshotPost)cam.gameObject.AddComponent<ScreenshotPost>();
+        var sp = cam.gameObject.AddComponent<ScreenshotPost>();
 
         sp.material = material1;
         // First pass on a magenta clear; only its alpha channel is used later, as the coverage
@@ -273,12 +273,10 @@ public class kImageDrop : kAsset
     /// </summary>
     public virtual void SendBoardGameDatas()
     {
-        var self = this;
-
         k.mozaBookJsonInspector.AddExerciseDropFunction(
             string.Empty,
             string.Empty,
-            kConverter.EncodeBase64(self.CreateBoardGameStateData()),
+            kConverter.EncodeBase64(CreateBoardGameStateData()),
             "boardgame"
         );
 
@@ -367,7 +365,7 @@ public class kImageDrop : kAsset
     private Color32[] Rotate90(Color32[] pn)
     {
         var p1 = new Color32[pn.Length];
-        var k = 0;
+        var index = 0;
         for (var x = 0; x < cw; x++)
         {
             for (var y = 0; y < ch; y++)
@@ -375,8 +373,8 @@ public class kImageDrop : kAsset
                 // Reads column x from the right, top to bottom; for cw 4 and x 0 the indexes are
                 // 3, 7, 11 and so on.
                 var w = cw * y + cw - x - 1;
-                p1[k] = pn[w];
-                k++;
+                p1[index] = pn[w];
+                index++;
             }
         }
         var W = cw;
@@ -547,7 +545,7 @@ public class kImageDrop : kAsset
                 {
                     if (kUtils.StringsEqual(hintedTexts[n], hintedTexts[j]))
                     {
-                        if (kUtils.StringsEqual(hints[n], ((kHint)k.textHint).GetHint().rawText))
+                        if (kUtils.StringsEqual(hints[n], k.textHint.GetHint().rawText))
                         {
                             hintedTexts = kUtils.RemoveItemFromArrayAtIndex(hintedTexts, j);
                             hints = kUtils.RemoveItemFromArrayAtIndex(hints, j);
@@ -583,7 +581,7 @@ public class kImageDrop : kAsset
             {
                 randomIndex = UnityEngine.Random.Range(0, hints.Length);
 
-                if (!kUtils.StringsEqual(hints[randomIndex], ((kHint)k.textHint).GetHint().rawText))
+                if (!kUtils.StringsEqual(hints[randomIndex], k.textHint.GetHint().rawText))
                 {
                     hints = kUtils.RemoveItemFromArrayAtIndex(hints, randomIndex);
                     hintedTexts = kUtils.RemoveItemFromArrayAtIndex(hintedTexts, randomIndex);
@@ -929,8 +927,6 @@ public class kImageDrop : kAsset
 
     public virtual void OnScreenshotModeEnabled(object[] @params)
     {
-        var self = this;
-
         // The first parameter picks the capture type and must be an ImageDropType.
         type = (ImageDropType)@params[0];
 
@@ -954,7 +950,7 @@ public class kImageDrop : kAsset
         if (k.virtualJoystick.IsAttached())
             k.virtualJoystick.SetActive(false);
 
-        self.Shot();
+        Shot();
     }
 
     public virtual void OnScreenshotModeDisabled()
