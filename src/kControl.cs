@@ -98,14 +98,14 @@ public class kControl : kAsset {
     /// </summary>
     public virtual void SetupStartButton() {
         if (this.automated.startButton && kJson.JsonContainsKey(kData.dbinit, "settings/startButton")) {
-            string str = kJson.JsonToString(kData.dbinit["settings"]["startButton"]);
+            string buttonId = kJson.JsonToString(kData.dbinit["settings"]["startButton"]);
             ControlButtonStruct controlButtonStruct;
-            controlButtonStruct = kService.controlButtons.GetButton(str);
+            controlButtonStruct = kService.controlButtons.GetButton(buttonId);
             if (controlButtonStruct != null) {
-                kGlobals.startButtonId = str;
-                kGlobals.currentButtonId = str;
+                kGlobals.startButtonId = buttonId;
+                kGlobals.currentButtonId = buttonId;
                 if (k.controlButtons.fallbackControlButton == string.Empty) {
-                    k.controlButtons.fallbackControlButton = str;
+                    k.controlButtons.fallbackControlButton = buttonId;
                 }
                 kService.controlButtons.SetCurrentButton(controlButtonStruct);
                 // Toggle buttons keep the current info text. Only a button that replaces the view
@@ -163,7 +163,7 @@ public class kControl : kAsset {
                 if (kJson.JsonContainsKey(kData.service, "settings/fontSize") && !kJson.JsonContainsKey(kData.dbinit, "settings/fontSize")) {
                     // The font size is read as an integer and widened to float, so a fractional
                     // value in the data is not kept.
-                    this.SetFontSize((float) kJson.JsonToInt(kData.service["settings"]["fontSize"]));
+                    this.SetFontSize(kJson.JsonToInt(kData.service["settings"]["fontSize"]));
                 }
             } catch (Exception) {
             }
@@ -379,7 +379,7 @@ public class kControl : kAsset {
                     this.SetFontSizeVisible(kJson.JsonToBoolean(kData.dbinit["controls"]["fontSize"]));
                 }
                 if (kJson.JsonContainsKey(kData.dbinit, "settings/fontSize")) {
-                    this.SetFontSize((float) kJson.JsonToInt(kData.dbinit["settings"]["fontSize"]));
+                    this.SetFontSize(kJson.JsonToInt(kData.dbinit["settings"]["fontSize"]));
                 }
             } catch (Exception) {
             }
@@ -933,19 +933,19 @@ public class kControl : kAsset {
     public virtual void SetFontSize(float fontSize, SenderType senderType) {
         kGlobals.fontSize = fontSize;
         if (senderType != SenderType.Value) {
-            kService.textManager.SetRelativeFontSize((float) fontSize);
+            kService.textManager.SetRelativeFontSize(fontSize);
         }
         if (senderType == SenderType.Value || senderType == SenderType.Anything) {
-            string str;
+            string submenuItemId;
             // Item ids are built from a prefix plus the size, e.g. a size of 2 selects the item
             // with the prefix followed by "2".
-            str = kConstants.SMI_PREFIX_TEXTS + fontSize;
+            submenuItemId = kConstants.SMI_PREFIX_TEXTS + fontSize;
             kService.submenu.ResetItemStates(kConstants.PMI_ID_TEXTS);
-            kService.submenu.SetItemState(kConstants.PMI_ID_TEXTS, str, true);
-            string str2;
-            str2 = kConstants.SETTING_PREFIX_FONTSIZE + fontSize;
+            kService.submenu.SetItemState(kConstants.PMI_ID_TEXTS, submenuItemId, true);
+            string settingId;
+            settingId = kConstants.SETTING_PREFIX_FONTSIZE + fontSize;
             kService.settingsPage.ResetSettingStates(kConstants.SETTING_GROUP_ID_FONTSIZE);
-            kService.settingsPage.SetSettingState(kConstants.SETTING_GROUP_ID_FONTSIZE, str2, true);
+            kService.settingsPage.SetSettingState(kConstants.SETTING_GROUP_ID_FONTSIZE, settingId, true);
             kService.events.DoUpdateDbinitData("settings", "fontSize", fontSize);
         }
     }
@@ -1021,23 +1021,23 @@ public class kControl : kAsset {
             kService.virtualJoystick.SetHorizontalAlign(joystickAlign);
         }
         if (senderType == SenderType.Value || senderType == SenderType.Anything) {
-            string str;
-            str = string.Empty;
+            string settingId;
+            settingId = string.Empty;
             // An alignment outside the three cases leaves the id empty, so after the reset no
             // joystick setting is selected.
             switch (joystickAlign) {
             case JoystickHorizontalAlign.Left:
-                str = kConstants.SETTING_ID_JOYSTICK_LEFT;
+                settingId = kConstants.SETTING_ID_JOYSTICK_LEFT;
                 break;
             case JoystickHorizontalAlign.Center:
-                str = kConstants.SETTING_ID_JOYSTICK_CENTER;
+                settingId = kConstants.SETTING_ID_JOYSTICK_CENTER;
                 break;
             case JoystickHorizontalAlign.Right:
-                str = kConstants.SETTING_ID_JOYSTICK_RIGHT;
+                settingId = kConstants.SETTING_ID_JOYSTICK_RIGHT;
                 break;
             }
             kService.settingsPage.ResetSettingStates(kConstants.SETTING_GROUP_ID_JOYSTICK);
-            kService.settingsPage.SetSettingState(kConstants.SETTING_GROUP_ID_JOYSTICK, str, true);
+            kService.settingsPage.SetSettingState(kConstants.SETTING_GROUP_ID_JOYSTICK, settingId, true);
             kService.events.DoUpdateDbinitData("settings", "joystickAlign", kService.virtualJoystick.HorizontalAlignEnumToString(joystickAlign));
         }
     }
@@ -1328,21 +1328,21 @@ public class kControl : kAsset {
             kService.performance.level = performanceLevel;
         }
         if (senderType == SenderType.Value || senderType == SenderType.Anything) {
-            string str;
-            str = string.Empty;
+            string settingId;
+            settingId = string.Empty;
             switch (performanceLevel) {
             case PerformanceLevel.Low:
-                str = kConstants.SETTING_ID_PERFORMANCE_LOW;
+                settingId = kConstants.SETTING_ID_PERFORMANCE_LOW;
                 break;
             case PerformanceLevel.Medium:
-                str = kConstants.SETTING_ID_PERFORMANCE_MEDIUM;
+                settingId = kConstants.SETTING_ID_PERFORMANCE_MEDIUM;
                 break;
             case PerformanceLevel.High:
-                str = kConstants.SETTING_ID_PERFORMANCE_HIGH;
+                settingId = kConstants.SETTING_ID_PERFORMANCE_HIGH;
                 break;
             }
             kService.settingsPage.ResetSettingStates(kConstants.SETTING_GROUP_ID_PERFORMANCE);
-            kService.settingsPage.SetSettingState(kConstants.SETTING_GROUP_ID_PERFORMANCE, str, true);
+            kService.settingsPage.SetSettingState(kConstants.SETTING_GROUP_ID_PERFORMANCE, settingId, true);
         }
     }
     
@@ -1613,7 +1613,7 @@ public class kControl : kAsset {
         for (i = hints.Length - 1; i > 0; i--) {
             for (j = i - 1; j >= 0; j--) {
                 if (kUtils.StringsEqual(hints[i], hints[j])) {
-                    hints = (string[]) kUtils.RemoveItemFromArrayAtIndex(hints, i);
+                    hints = kUtils.RemoveItemFromArrayAtIndex(hints, i);
                     break;
                 }
             }
@@ -1646,14 +1646,14 @@ public class kControl : kAsset {
     /// request to hide it is ignored; a request to show it always passes.
     /// </summary>
     public virtual void SetExerciseVisible(bool exerciseVisible) {
-        bool bl;
-        bl = false;
+        bool anyLockHeld;
+        anyLockHeld = false;
         foreach (bool exerciseLock in exerciseLocks) {
             if (exerciseLock) {
-                bl = true;
+                anyLockHeld = true;
             }
         }
-        if (!bl || exerciseVisible) {
+        if (!anyLockHeld || exerciseVisible) {
             for (int i = 0; i < kControlIcons.icons.Length; i++) {
                 if (kControlIcons.icons[i].style == ControlIconStyle.AddTask) {
                     kControlIcons.icons[i].SetVisible(exerciseVisible);
@@ -1751,51 +1751,51 @@ public class kControl : kAsset {
     }
     
     public virtual void UpdatePopupMenuTextMode(TextMode textMode) {
-        PopupMenuItemStruct popupMenuItemStruct;
-        PopupMenuItemStruct popupMenuItemStruct2;
-        SubmenuItemStruct submenuItemStruct;
-        SubmenuItemStruct submenuItemStruct2;
-        popupMenuItemStruct = kService.popupMenu.GetItem(kConstants.PMI_ID_TEXTMODE);
-        popupMenuItemStruct2 = kService.popupMenu.GetItem(kConstants.PMI_ID_TEXTGAME);
-        submenuItemStruct = kService.submenu.GetItem(kConstants.PMI_ID_TEXTMODE, kConstants.SMI_ID_TEXTMODECOMMON);
-        submenuItemStruct2 = kService.submenu.GetItem(kConstants.PMI_ID_TEXTMODE, kConstants.SMI_ID_TEXTMODEEXTRA);
+        PopupMenuItemStruct textModeItem;
+        PopupMenuItemStruct textGameItem;
+        SubmenuItemStruct commonModeItem;
+        SubmenuItemStruct extraModeItem;
+        textModeItem = kService.popupMenu.GetItem(kConstants.PMI_ID_TEXTMODE);
+        textGameItem = kService.popupMenu.GetItem(kConstants.PMI_ID_TEXTGAME);
+        commonModeItem = kService.submenu.GetItem(kConstants.PMI_ID_TEXTMODE, kConstants.SMI_ID_TEXTMODECOMMON);
+        extraModeItem = kService.submenu.GetItem(kConstants.PMI_ID_TEXTMODE, kConstants.SMI_ID_TEXTMODEEXTRA);
         kService.submenu.ResetItemStates(kConstants.PMI_ID_TEXTMODE);
         kService.submenu.ResetIconLeftStates(kConstants.PMI_ID_TEXTMODE);
         kService.submenu.ResetIconRightStates(kConstants.PMI_ID_TEXTMODE);
-        if (submenuItemStruct != null && submenuItemStruct2 != null) {
+        if (commonModeItem != null && extraModeItem != null) {
             // The text mode item takes its icon from the chosen submenu entry. Game mode clears
             // the icon and marks the text game item instead.
             switch (textMode) {
             case TextMode.Common:
-                submenuItemStruct.SetState(true);
-                popupMenuItemStruct.SetIcon(submenuItemStruct.iconLeftEnabled, true);
-                popupMenuItemStruct.SetIcon(submenuItemStruct.iconLeftDisabled, false);
-                popupMenuItemStruct.SetState(false);
-                popupMenuItemStruct2.SetState(false);
+                commonModeItem.SetState(true);
+                textModeItem.SetIcon(commonModeItem.iconLeftEnabled, true);
+                textModeItem.SetIcon(commonModeItem.iconLeftDisabled, false);
+                textModeItem.SetState(false);
+                textGameItem.SetState(false);
                 break;
             case TextMode.ExtraVisible:
-                submenuItemStruct2.SetIconLeftState(false);
-                submenuItemStruct2.SetIconRightState(true);
-                submenuItemStruct2.SetState(true);
-                popupMenuItemStruct.SetIcon(submenuItemStruct2.iconRightEnabled, true);
-                popupMenuItemStruct.SetIcon(submenuItemStruct2.iconRightDisabled, false);
-                popupMenuItemStruct.SetState(false);
-                popupMenuItemStruct2.SetState(false);
+                extraModeItem.SetIconLeftState(false);
+                extraModeItem.SetIconRightState(true);
+                extraModeItem.SetState(true);
+                textModeItem.SetIcon(extraModeItem.iconRightEnabled, true);
+                textModeItem.SetIcon(extraModeItem.iconRightDisabled, false);
+                textModeItem.SetState(false);
+                textGameItem.SetState(false);
                 break;
             case TextMode.ExtraHidden:
-                submenuItemStruct2.SetIconLeftState(true);
-                submenuItemStruct2.SetIconRightState(false);
-                submenuItemStruct2.SetState(true);
-                popupMenuItemStruct.SetIcon(submenuItemStruct2.iconLeftEnabled, true);
-                popupMenuItemStruct.SetIcon(submenuItemStruct2.iconLeftDisabled, false);
-                popupMenuItemStruct.SetState(false);
-                popupMenuItemStruct2.SetState(false);
+                extraModeItem.SetIconLeftState(true);
+                extraModeItem.SetIconRightState(false);
+                extraModeItem.SetState(true);
+                textModeItem.SetIcon(extraModeItem.iconLeftEnabled, true);
+                textModeItem.SetIcon(extraModeItem.iconLeftDisabled, false);
+                textModeItem.SetState(false);
+                textGameItem.SetState(false);
                 break;
             case TextMode.Game:
-                popupMenuItemStruct.SetIcon((Texture2D) null, true);
-                popupMenuItemStruct.SetIcon((Texture2D) null, false);
-                popupMenuItemStruct.SetState(false);
-                popupMenuItemStruct2.SetState(true);
+                textModeItem.SetIcon((Texture2D) null, true);
+                textModeItem.SetIcon((Texture2D) null, false);
+                textModeItem.SetState(false);
+                textGameItem.SetState(true);
                 break;
             }
         }
@@ -1865,11 +1865,11 @@ public class kControl : kAsset {
         if (k.settingsPage.initialized) {
             k.settingsPage.UpdateTexts();
             k.settingsPage.UpdateRects();
-            ((kPage) k.settingsPage).ResetScrollPosition();
+            k.settingsPage.ResetScrollPosition();
         }
         if (k.helpPage.initialized) {
             k.helpPage.UpdateTexts();
-            ((kPage) k.helpPage).ResetScrollPosition();
+            k.helpPage.ResetScrollPosition();
         }
         if (k.relatedPage.initialized) {
             k.relatedPage.UpdateRelated();
@@ -1963,7 +1963,7 @@ public class kControl : kAsset {
             k.toolBar.Hide();
         }
         if (k.settingsPage.initialized) {
-            ((kPage) k.settingsPage).Hide();
+            k.settingsPage.Hide();
         }
     }
     
@@ -2031,7 +2031,7 @@ public class kControl : kAsset {
                             kService.textGame.Stop(false);
                         }
                     } else if (fadeStructure != null && fadeStructure.method != FadingMethod.None) {
-                        ((kCustomWindow) kService.textGameWindow).Hide();
+                        kService.textGameWindow.Hide();
                     }
                 }
                 // Texts stay active only for a switch that fades through the camera view.
@@ -2122,7 +2122,7 @@ public class kControl : kAsset {
                 kService.textManager.DeactivateLines();
                 kService.textManager.DeactivateObjects();
                 if (kService.textManager.textMode == TextMode.Game) {
-                    ((kCustomWindow) kService.textGameWindow).Hide();
+                    kService.textGameWindow.Hide();
                 }
             }
         }
@@ -2137,7 +2137,7 @@ public class kControl : kAsset {
         fadeStructure = (@params[2] == null) ? null : (FadingStruct) @params[2];
         // Texts are activated for the target camera, but not while the service is still
         // initializing.
-        if (kGlobals.texts && !((kAsset) k.service).InitializingInProgress()) {
+        if (kGlobals.texts && !k.service.InitializingInProgress()) {
             kService.textManager.ActivateTexts(toCamera, true);
             kService.textManager.ActivateLines(toCamera);
             kService.textManager.ActivateObjects(toCamera);
@@ -2219,7 +2219,7 @@ public class kControl : kAsset {
             hasQuiz = false;
             for (int i = 0; i < windowQuiz.Length; i++) {
                 // A quiz counts only if its window is visible and it has answers.
-                if (windowQuiz[i] && ((kCustomWindow) windowQuiz[i]).GetVisible() && windowQuiz[i].GetAnswersCount() > 0) {
+                if (windowQuiz[i] && windowQuiz[i].GetVisible() && windowQuiz[i].GetAnswersCount() > 0) {
                     hasQuiz = true;
                 }
             }
@@ -2232,11 +2232,11 @@ public class kControl : kAsset {
                 selectedText = k.infoPage.GetSelectedText();
                 // Screenshot colours follow priority: bold selection on an open info page, then a
                 // visible quiz, then a hint, otherwise plain text.
-                if (((kPage) k.infoPage).GetState() == PageState.Opened && !kUtils.StringEmpty(selectedText) && selectedText.IndexOf("<b>") > -1) {
+                if (k.infoPage.GetState() == PageState.Opened && !kUtils.StringEmpty(selectedText) && selectedText.IndexOf("<b>") > -1) {
                     k.textManager.SetScreenshotColors(ImageDropType.Info);
                 } else if (hasQuiz) {
                     k.textManager.SetScreenshotColors(ImageDropType.Quiz);
-                } else if (((kHint) k.textHint).GetHint() != null && !kUtils.StringEmpty(((kHint) k.textHint).GetHint().rawText)) {
+                } else if (k.textHint.GetHint() != null && !kUtils.StringEmpty(k.textHint.GetHint().rawText)) {
                     k.textManager.SetScreenshotColors(ImageDropType.Hint);
                 } else {
                     k.textManager.SetScreenshotColors(ImageDropType.Text);
