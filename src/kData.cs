@@ -141,7 +141,7 @@ public class RenderPlayerBundleVersionData{
 			
 			int _version	=int.Parse(lines[0]);
 			
-			uint _crc		=(uint)uint.Parse(lines[1]);
+			uint _crc		=uint.Parse(lines[1]);
 			
 			// This path always gets DateTime.MinValue, so both version strings stay "Not
 			// available".
@@ -493,7 +493,7 @@ public class NarrationPhaseManagerConfigStruct {
 		NarrationPhaseManagerConfigNarrationStruct newNarration;
 		// One narration is added for each child of the parsed root, in document order. The array
 		// is regrown by one element per child.
-		for (int i = 0, child; i < (child= xmlData.children.Length); i++) {
+		for (int i = 0; i < xmlData.children.Length; i++) {
 			newNarration = new NarrationPhaseManagerConfigNarrationStruct (xmlData.children[i]);
 			narrations = (NarrationPhaseManagerConfigNarrationStruct[])RuntimeServices.AddArrays(typeof(NarrationPhaseManagerConfigNarrationStruct), narrations, new NarrationPhaseManagerConfigNarrationStruct[]{ newNarration });
 		}
@@ -508,7 +508,7 @@ public class NarrationPhaseManagerConfigNarrationStruct {
 		if (xmlData != null) {
 			languages = new NarrationPhaseManagerConfigLanguageStruct[0];
 			NarrationPhaseManagerConfigLanguageStruct newLanguage;
-			for (int i = 0, child; i < (child= xmlData.children.Length); i++) {
+			for (int i = 0; i < xmlData.children.Length; i++) {
 				newLanguage = new NarrationPhaseManagerConfigLanguageStruct (xmlData.children[i]);
 				languages = (NarrationPhaseManagerConfigLanguageStruct[])RuntimeServices.AddArrays(typeof(NarrationPhaseManagerConfigLanguageStruct), languages, new NarrationPhaseManagerConfigLanguageStruct[]{ newLanguage });
 			}
@@ -526,7 +526,7 @@ public class NarrationPhaseManagerConfigLanguageStruct {
 		if (xmlData != null) {
 			phases = new NarrationPhaseManagerConfigLanguagePhaseStruct[0];
 			NarrationPhaseManagerConfigLanguagePhaseStruct newPhase;
-			for (int i = 0, child; i < (child= xmlData.children.Length); i++) {
+			for (int i = 0; i < xmlData.children.Length; i++) {
 				newPhase = new NarrationPhaseManagerConfigLanguagePhaseStruct (xmlData.children[i]);
 				phases = (NarrationPhaseManagerConfigLanguagePhaseStruct[])RuntimeServices.AddArrays(typeof(NarrationPhaseManagerConfigLanguagePhaseStruct), phases, new NarrationPhaseManagerConfigLanguagePhaseStruct[]{ newPhase });
 			}
@@ -573,37 +573,37 @@ public class NarrationPhaseManagerConfigLanguagePhaseStruct {
 		}
 	}
 	
-	public virtual float StringToFloat(string @string)
+	public virtual float StringToFloat(string text)
 	{
-		if (!string.IsNullOrEmpty (@string)) {
+		if (!string.IsNullOrEmpty (text)) {
 			float parsed = 0;
 			// The text is read with a dot decimal separator whatever the device locale. Null, empty
 			// or unparseable text gives 0.
-			if (float.TryParse (@string, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out parsed)) {
+			if (float.TryParse (text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out parsed)) {
 				return parsed;
 			}
 		}
 		return 0;
 	}
 	
-	public virtual bool StringToBoolean(string @string)
+	public virtual bool StringToBoolean(string text)
 	{
 		// Only the exact text "1" is true. "true" and "yes" are false.
-		return @string == "1";
+		return text == "1";
 	}
 	
-	public virtual NarrationPhaseManagerPhaseType StringToNarrationPhaseManagerPhaseType(string @string)
+	public virtual NarrationPhaseManagerPhaseType StringToNarrationPhaseManagerPhaseType(string text)
 	{
 		// Unrecognized or null text returns the enum default.
-		NarrationPhaseManagerPhaseType val = default(NarrationPhaseManagerPhaseType);
-		if (@string == kConstants.CONFIG_NARRATION_PHASE_MANAGER_TYPE_STRETCH) {
-			val = NarrationPhaseManagerPhaseType.Stretch;
-		} else if (@string == kConstants.CONFIG_NARRATION_PHASE_MANAGER_TYPE_BEGIN) {
-			val = NarrationPhaseManagerPhaseType.Begin;
-		} else if (@string == kConstants.CONFIG_NARRATION_PHASE_MANAGER_TYPE_END) {
-			val = NarrationPhaseManagerPhaseType.End;
+		NarrationPhaseManagerPhaseType phaseType = default(NarrationPhaseManagerPhaseType);
+		if (text == kConstants.CONFIG_NARRATION_PHASE_MANAGER_TYPE_STRETCH) {
+			phaseType = NarrationPhaseManagerPhaseType.Stretch;
+		} else if (text == kConstants.CONFIG_NARRATION_PHASE_MANAGER_TYPE_BEGIN) {
+			phaseType = NarrationPhaseManagerPhaseType.Begin;
+		} else if (text == kConstants.CONFIG_NARRATION_PHASE_MANAGER_TYPE_END) {
+			phaseType = NarrationPhaseManagerPhaseType.End;
 		}
-		return val;
+		return phaseType;
 	}
 }
 
