@@ -298,14 +298,14 @@ public class SettingStruct {
 	public virtual void CheckResources(SettingsGroupStruct group) {
 		// Check
 		if(this.type == SettingType.Toggle && group != null) {
-			// Despite its name, hasIcon is true when there is no additional icon and the group is
+			// True when there is no additional icon and the group is
 			// the languages group, which forces an icon update.
-			bool hasIcon = !this.iconAdditional;
-			if(hasIcon)
-				hasIcon = kUtils.StringsEqual(group.id, kConstants.SETTING_GROUP_ID_LANGUAGES, true);
+			bool forceIconUpdate = !this.iconAdditional;
+			if(forceIconUpdate)
+				forceIconUpdate = kUtils.StringsEqual(group.id, kConstants.SETTING_GROUP_ID_LANGUAGES, true);
 			
 			// Texture DISABLED
-			if(!this.iconDisabled || !this.iconEnabled || hasIcon)
+			if(!this.iconDisabled || !this.iconEnabled || forceIconUpdate)
 				if(group.settingsPage)
 					group.settingsPage.UpdateIcons(this);
 			
