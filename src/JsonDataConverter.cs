@@ -77,7 +77,7 @@ public class JsonDataConverter : kAsset {
 
 	private JsonData ScaleVolume(JsonData value, float factor) {
 		float volume = kJson.JsonToFloat(value) * factor;
-		return new JsonData(Math.Round((double)volume, 3));
+		return new JsonData(Math.Round(volume, 3));
 	}
 
 	public override void Main() {

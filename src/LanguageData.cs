@@ -194,7 +194,7 @@ public class LanguageData: kAsset {
 			hasActiveLoadings = false;
 			int j = pendingLanguageDataLoadOrder[i];
 			// if data hasnt finished loading, proceed
-			if ((int)pendingLanguageDataLoad[j].stage<(int)PendingLanguageDataLoadStage.Done) {
+			if (pendingLanguageDataLoad[j].stage<PendingLanguageDataLoadStage.Done) {
 				// load one language at a time (depening on flow triggered by LoadLanguage)
 				if (pendingLanguageDataLoad[j].stage == PendingLanguageDataLoadStage.None) {									// start loading language
 					// A new language starts only when this flag is set. Initialize,
