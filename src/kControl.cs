@@ -1081,10 +1081,10 @@ public class kControl : kAsset {
                     submenuItemStruct.SetIconRightState(true);
                 }
             }
-            string str;
-            str = kConstants.SETTING_PREFIX_LANGUAGES + id;
+            string settingId;
+            settingId = kConstants.SETTING_PREFIX_LANGUAGES + id;
             k.settingsPage.ResetSettingStates(kConstants.SETTING_GROUP_ID_LANGUAGES);
-            k.settingsPage.SetSettingState(kConstants.SETTING_GROUP_ID_LANGUAGES, str, true);
+            k.settingsPage.SetSettingState(kConstants.SETTING_GROUP_ID_LANGUAGES, settingId, true);
             if (updateDbInit) {
                 k.events.DoUpdateDbinitData("settings", "language", id);
             }
@@ -1546,12 +1546,12 @@ public class kControl : kAsset {
             k.events.DoUpdateDbinitData("settings", "skin", id);
         }
         if (senderType == SenderType.Value || senderType == SenderType.Anything) {
-            string str;
+            string settingId;
             // Settings are keyed by the skin base id, so all variants of one skin select the same
             // entry.
-            str = kConstants.SETTING_PREFIX_SKINS + k.skinManager.GetSkinBaseId(id);
+            settingId = kConstants.SETTING_PREFIX_SKINS + k.skinManager.GetSkinBaseId(id);
             k.settingsPage.ResetSettingStates(kConstants.SETTING_GROUP_ID_SKINS);
-            k.settingsPage.SetSettingState(kConstants.SETTING_GROUP_ID_SKINS, str, true);
+            k.settingsPage.SetSettingState(kConstants.SETTING_GROUP_ID_SKINS, settingId, true);
             k.events.DoUpdateDbinitData("settings", "skin", id);
         }
     }
