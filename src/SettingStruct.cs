@@ -298,8 +298,8 @@ public class SettingStruct {
 	public virtual void CheckResources(SettingsGroupStruct group) {
 		// Check
 		if(this.type == SettingType.Toggle && group != null) {
-			// True when there is no additional icon and the group is
-			// the languages group, which forces an icon update.
+			// True when there is no additional icon and the group is the languages group, which
+			// forces an icon update.
 			bool forceIconUpdate = !this.iconAdditional;
 			if(forceIconUpdate)
 				forceIconUpdate = kUtils.StringsEqual(group.id, kConstants.SETTING_GROUP_ID_LANGUAGES, true);
