@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Tests {
 
-	/// <summary>A bundle's version file, as RenderPlayer reads it before a cached load (launcher J6; both forms and
+	/// <summary>A bundle's version file, as RenderPlayer reads it before a cached load (both forms and
 	/// the "bad" check: LauncherTests).</summary>
 	public class BundleVersionTests {
 

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests {
 
-	/// <summary>The scene's cameras in the running service (service J7–J12, J30).</summary>
+	/// <summary>The scene's cameras in the running service.</summary>
 	public class CameraTests {
 
 		static kCameraOrbit Orbit() { return (kCameraOrbit)k.cameraManager.GetCamera("Main Camera"); }

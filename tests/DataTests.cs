@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests {
 
-	/// <summary>The service's data (issue 3): passed dbinits, languages, external files and audio (the project's own files: ServiceStartTests).</summary>
+	/// <summary>The service's data: passed dbinits, languages, external files and audio (the project's own files: ServiceStartTests).</summary>
 	public class DataTests {
 
 		/// <summary>Records the external file events that kEvents sends.</summary>
@@ -39,7 +39,7 @@ namespace Tests {
 			File.WriteAllText(file, text.Replace(from, to));
 		}
 
-		// J1, the dbinit the host passes (ExternalInitialize) with the additive overrides a launcher adds
+		// The dbinit the host passes (ExternalInitialize) with the additive overrides a launcher adds
 		[Fact]
 		public void APassedDbinitWithAdditiveOverridesReplacesTheProjectFileAndABrokenOneIsALoadError() {
 			World.Fresh();
@@ -62,7 +62,6 @@ namespace Tests {
 			Assert.DoesNotContain("OnReady", calls);
 		}
 
-		// J5
 		[Fact]
 		public void TheDefaultLanguageLoadsFirstAndAnotherLoadsWhenChosen() {
 			World.Ready();
@@ -83,7 +82,7 @@ namespace Tests {
 			Assert.DoesNotContain(calls, c => c.StartsWith("OnUpdateDbinitData(settings, secondaryLanguage"));
 		}
 
-		// J5: a language chosen while another loads in the background is the one changed to once its own files are in.
+		// A language chosen while another loads in the background is the one changed to once its own files are in.
 		[Fact]
 		public void ALanguageChosenWhileAnotherLoadsIsSetWhenItsOwnFilesAreIn() {
 			World.Fresh();
@@ -101,7 +100,7 @@ namespace Tests {
 			Assert.Equal("en", k.data.secondaryLanguageId);
 		}
 
-		// J5 internal data (the load-failed display's blank scene): the languages are sorted by their order once read.
+		// Internal data (the load-failed display's blank scene): the languages are sorted by their order once read.
 		[Fact]
 		public void InternalLanguagesAreSortedByTheirOrderOnceRead() {
 			World.Fresh();
@@ -112,7 +111,7 @@ namespace Tests {
 			Assert.Equal(new[] { "hu", "en" }, Array.ConvertAll(kData.languages, l => l.id));
 		}
 
-		// J24: the narration phases of config.xml read with a dot decimal separator on a comma-decimal locale.
+		// The narration phases of config.xml read with a dot decimal separator on a comma-decimal locale.
 		[Fact]
 		public void NarrationPhasesReadTheirTimesOnACommaDecimalLocale() {
 			var culture = System.Globalization.CultureInfo.CurrentCulture;
@@ -127,7 +126,7 @@ namespace Tests {
 			}
 		}
 
-		// J5 fallbacks: no language data XML is only a warning, no flag takes the default one, the service
+		// Fallbacks: no language data XML is only a warning, no flag takes the default one, the service
 		// language file comes from beside the application when the service folder lacks it; no dbinit.lang is an error.
 		[Fact]
 		public void LanguageStagesFallBackWhenFilesAreMissing() {
@@ -154,7 +153,7 @@ namespace Tests {
 			Assert.DoesNotContain("OnReady", calls);
 		}
 
-		// J5: Serbian Latin has no files of its own; it reads the Serbian (Cyrillic) ones transliterated.
+		// Serbian Latin has no files of its own; it reads the Serbian (Cyrillic) ones transliterated.
 		[Fact]
 		public void SerbianLatinReadsTheSerbianFilesTransliterated() {
 			World.Fresh();
@@ -172,7 +171,6 @@ namespace Tests {
 			Assert.Equal("Primer projekta Džej", kJson.JsonToString(kData.language.dbinit["title"]));
 		}
 
-		// J23
 		[Fact]
 		public void ExternalFilesLoadByIdAndPathAndReportLoadedOrError() {
 			World.Ready();
@@ -201,7 +199,7 @@ namespace Tests {
 			Assert.Equal(false, receiver.loaded[3][4]);
 		}
 
-		// J24: the player bar loads the scene's narration when the service is ready and again on a language change, taking
+		// The player bar loads the scene's narration when the service is ready and again on a language change, taking
 		// the current language's clip, and the first clip comes back.
 		[Fact]
 		public void TheNarrationFollowsTheLanguage() {
@@ -215,7 +213,7 @@ namespace Tests {
 			World.Until(() => source.clip == hu);
 		}
 
-		// J24: the scene's music, missing from the project, falls back to the category music, which the host page is asked for.
+		// The scene's music, missing from the project, falls back to the category music, which the host page is asked for.
 		[Fact]
 		public void MissingMusicAsksThePageForTheCategoryMusic() {
 			World.Fresh();

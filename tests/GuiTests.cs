@@ -37,7 +37,7 @@ namespace Tests {
 		void Update() { if (action != null) action(); action = null; Destroy(gameObject); }
 	}
 
-	/// <summary>The service's on-screen parts on the sample project: bars, menus, pages, windows, dialogs and texts (issues 5 and 6).</summary>
+	/// <summary>The service's on-screen parts on the sample project: bars, menus, pages, windows, dialogs and texts.</summary>
 	public class GuiTests {
 
 		List<string> calls;
@@ -62,7 +62,7 @@ namespace Tests {
 		/// <summary>Clicks the menu button (the 48 px button above the control bar) that opens the popup menu.</summary>
 		static void MenuButton() { Host.Gestures.Click(GUI.drawn.Last(d => d.kind == "button" && d.rect.width == 48).rect.center); }
 
-		// ---- issue 5: bars and menus ----
+		// ---- bars and menus ----
 
 		[Fact]
 		public void ToolBarShowsTheServiceButtonsAndAClickRunsTheirAction() {
@@ -156,7 +156,7 @@ namespace Tests {
 			Assert.False(k.contrastBar.enabled);
 		}
 
-		// ---- issue 6: pages, windows, dialogs and texts ----
+		// ---- pages, windows, dialogs and texts ----
 
 		[Fact]
 		public void PagesFromTheToolBarAndPopupMenuOpenOneAtATimeSlideInAndCloseWithTheirButton() {
@@ -345,7 +345,7 @@ namespace Tests {
 			Assert.False(kGlobals.textToSpeech);
 		}
 
-		// ---- rules the jobs rest on ----
+		// ---- settings, pages and scrolling ----
 
 		[Fact]
 		public void StereoSettingsExcludeEachOtherAndTheContrastSliderAndPerformanceTogglesApply() {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests {
 
-	/// <summary>What the host shows and how its input reaches the program as the engine gives it (issue 18).</summary>
+	/// <summary>What the host shows and how its input reaches the program as the engine gives it.</summary>
 	public class HostTests {
 
 		[Fact]

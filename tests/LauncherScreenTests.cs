@@ -6,7 +6,7 @@ using Xunit;
 namespace Tests {
 
 	/// <summary>The web and Android builds' own screens as the host builds them: the iOS free-view canvas, the quit
-	/// screen, and the open-time check between two programs on one data folder (launcher J12).</summary>
+	/// screen, and the open-time check between two programs on one data folder.</summary>
 	public class LauncherScreenTests {
 
 		/// <summary>What the program printed on standard output (Application.OpenURL's lines) while the action ran.</summary>

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests {
 
-	/// <summary>The launcher scene the host builds: start-up, server menu, bundle loads and hand-over (launcher J1-J13).</summary>
+	/// <summary>The launcher scene the host builds: start-up, server menu, bundle loads and hand-over.</summary>
 	public class LauncherTests {
 
 		public static RenderPlayer Launcher(string mode = null, Host.HostOptions o = null) {

@@ -7,7 +7,7 @@ using Xunit;
 namespace Tests {
 
 	/// <summary>The 3D menu's data, search, logos and wall as the 3D-menu project's prefab builds them, and the small
-	/// launcher behaviours: startup help, internal skins, platform behaviour, ambient light, full-screen texture (J14-J16).</summary>
+	/// launcher behaviours: startup help, internal skins, platform behaviour, ambient light, full-screen texture.</summary>
 	public class MenuTests {
 
 		/// <summary>The 3D-menu project opened from the server menu, as a user opens it, and started.</summary>

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests {
 
-	/// <summary>Animation playback, test mode, FPS and image drop in the running service (service J14, J25–J27).</summary>
+	/// <summary>Animation playback, test mode, FPS and image drop in the running service.</summary>
 	public class PlayerTests {
 
 		/// <summary>The sample project's player bar (its item "intro" plays the first 40 s of the model's clip) and the model.</summary>

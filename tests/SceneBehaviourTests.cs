@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests {
 
-	/// <summary>Scene behaviours (issue 15): view fading, following, footsteps, vertex colours, the timer and the text settings.</summary>
+	/// <summary>Scene behaviours: view fading, following, footsteps, vertex colours, the timer and the text settings.</summary>
 	public class SceneBehaviourTests {
 
 		static GameObject Find(string name) { return GameObject.Find(name); }

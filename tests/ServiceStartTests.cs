@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests {
 
-	/// <summary>The service started alone on the sample project, as the host's --service option does (service J1, data J1).</summary>
+	/// <summary>The service started alone on the sample project, as the host's --service option does.</summary>
 	public class ServiceStartTests {
 
 		[Fact]

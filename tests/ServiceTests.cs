@@ -10,7 +10,7 @@ using Xunit;
 namespace Tests {
 
 	/// <summary>The service scene the host builds, driven as the host page and the user drive it
-	/// (service J2 host page, J3 messages, J4 settings, J6 language, J32 volume, quit modes).</summary>
+	/// (host page, messages, settings, language, volume, quit modes).</summary>
 	public class ServiceTests {
 
 		/// <summary>The sample project started alone and ready, the host page's calls recorded.</summary>
@@ -23,7 +23,7 @@ namespace Tests {
 
 		static void Send(kService service, string method, string arg) { Host.Program.Run("send " + service.name + " " + method + " " + arg); }
 
-		// ---- J2: the host page interface ----
+		// ---- the host page interface ----
 
 		[Theory]
 		[InlineData("{\"id\":\"passed\",\"settings\":{\"languages\":[\"en\"],\"language\":\"en\"}}", "passed", "Sample project")]
@@ -108,7 +108,7 @@ namespace Tests {
 			Assert.Single(calls, "OnReady()");
 		}
 
-		// ---- J3: messages to the host ----
+		// ---- messages to the host ----
 
 		[Fact]
 		public void QuittingInInternalModeSendsTheServiceStateToTheBookApp() {
@@ -157,7 +157,7 @@ namespace Tests {
 			Assert.DoesNotContain(calls, c => c.Contains("OnVolumeChanged"));
 		}
 
-		// ---- J4: settings ----
+		// ---- settings ----
 
 		[Fact]
 		public void ServiceDefaultsApplyWhereTheDbinitIsSilentAndTheDbinitOverridesThem() {
@@ -188,7 +188,7 @@ namespace Tests {
 			Assert.Equal(0.3, (double)kData.dbinit["settings"]["volume"], 3);
 		}
 
-		// J4: a minimum version compares part by part: 1.1.36, the service's version, is above 1.1.4
+		// A minimum version compares part by part: 1.1.36, the service's version, is above 1.1.4
 		[Fact]
 		public void ASettingAndAGroupWhoseMinimumVersionIsBelowTheServicesStayEnabled() {
 			World.Ready();
@@ -199,7 +199,7 @@ namespace Tests {
 			Assert.True(group.settings[0].enabled);
 		}
 
-		// ---- J17: popup menu ----
+		// ---- popup menu ----
 
 		[Fact]
 		public void ThePopupMenus3DMenuItemAsksToGoBackToTheMenu() {
@@ -211,7 +211,7 @@ namespace Tests {
 			Assert.Contains("OnExecuteMenu3D()", calls);
 		}
 
-		// J18: a skin the build lacks, chosen on the settings page (the page scrolled to it)
+		// A skin the build lacks, chosen on the settings page (the page scrolled to it)
 		[Fact]
 		public void ASkinThatIsNotInstalledKeepsTheOldOneAndBringsTheBarsBack() {
 			Ready(out var calls);
@@ -227,7 +227,7 @@ namespace Tests {
 			Assert.Contains("Minta projekt", World.Screen());
 		}
 
-		// ---- J6: language ----
+		// ---- language ----
 
 		[Fact]
 		public void ChoosingEnglishOnTheSettingsPageSwitchesTheLanguage() {
@@ -245,7 +245,7 @@ namespace Tests {
 			Assert.Equal("en", PlayerPrefs.GetString(kConstants.PLAYERPREFS_USER_SELECTED_LANG));
 		}
 
-		// ---- J32: volume, mute, music ----
+		// ---- volume, mute, music ----
 
 		[Fact]
 		public void TheVolumeIconMutesAndUnmutesAndMusicMutesTheMusic() {
