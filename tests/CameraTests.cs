@@ -19,7 +19,7 @@ namespace Tests {
 			return (kCameraFirstPerson)k.cameraManager.GetCurrentCamera();
 		}
 
-		static T Scene<T>(string name) where T : kCameraControl { return (T)k.cameraManager.GetCamera(name); }
+		static T SceneCamera<T>(string name) where T : kCameraControl { return (T)k.cameraManager.GetCamera(name); }
 
 		private static void Wheel(float amount) {
 			Input.SetMousePosition(new Vector3(500, 400, 0));
@@ -148,7 +148,7 @@ namespace Tests {
 		[Fact]
 		public void TheFreeViewCameraLooksByADragWithinItsLimits() {
 			World.Ready();
-			var free = Scene<kCameraFreeview>("Free View Camera");
+			var free = SceneCamera<kCameraFreeview>("Free View Camera");
 			k.cameraManager.Switch(free.name, FadingMethod.None);
 			World.Frames(5);
 			float yaw = free.transform.eulerAngles.y;
@@ -161,9 +161,9 @@ namespace Tests {
 		[Fact]
 		public void FixedAnimatedAndPrototypeCamerasKeepLookingAtTheTarget() {
 			World.Ready();
-			var fix = Scene<kCameraFixed>(kConstants.LOADER_CAMERA_OBJECT);
-			var anim = Scene<kCameraAnimated>("Animated Camera");
-			var proto = Scene<kCameraPrototype>("Prototype Camera");
+			var fix = SceneCamera<kCameraFixed>(kConstants.LOADER_CAMERA_OBJECT);
+			var anim = SceneCamera<kCameraAnimated>("Animated Camera");
+			var proto = SceneCamera<kCameraPrototype>("Prototype Camera");
 			Assert.True(anim.HasFlag(CameraFlag.Animated) && anim.HasFlag(CameraFlag.SwitchOnly));
 			Transform target = fix.target;
 			foreach (kCameraControl c in new kCameraControl[] { fix, anim }) {
@@ -183,7 +183,7 @@ namespace Tests {
 		[Fact]
 		public void TheFreeViewCameraKeepsItsLocalViewUnderATurnedParent() {
 			World.Ready();
-			var free = Scene<kCameraFreeview>("Free View Camera");
+			var free = SceneCamera<kCameraFreeview>("Free View Camera");
 			Quaternion local = free.transform.localRotation;
 			free.transform.parent.rotation = Quaternion.Euler(0, 90, 0);
 			k.cameraManager.Switch(free.name, FadingMethod.None);
@@ -229,7 +229,7 @@ namespace Tests {
 		public void SwitchingByIndexOrNameCutsFadesOrFlies() {
 			CameraEvents events = null;
 			World.Ready(root => events = root.AddComponent<CameraEvents>());
-			var other = Scene<kCameraPrototype>("Prototype Camera");
+			var other = SceneCamera<kCameraPrototype>("Prototype Camera");
 			events.log.Clear();
 			int index = k.cameraManager.GetCameraIndex(other);
 
@@ -263,7 +263,7 @@ namespace Tests {
 		[Fact]
 		public void AnaglyphAndSplitExcludeEachOtherAndTheEyesFollowTheCurrentCamera() {
 			World.Ready();
-			var other = Scene<kCameraPrototype>("Prototype Camera");
+			var other = SceneCamera<kCameraPrototype>("Prototype Camera");
 			k.control.SetAnaglyph(true);
 			World.Frames(1);
 			Assert.Same(Orbit(), k.anaglyph.GetReferenceCamera());
@@ -317,7 +317,7 @@ namespace Tests {
 		public void MatchToASwitchOnlyCameraSwitchesAndAChangeDuringAnotherIsIgnored() {
 			CameraEvents events = null;
 			World.Ready(root => events = root.AddComponent<CameraEvents>());
-			var anim = Scene<kCameraAnimated>("Animated Camera");
+			var anim = SceneCamera<kCameraAnimated>("Animated Camera");
 			events.log.Clear();
 			k.cameraManager.Match(anim.name);
 			Assert.False(k.cameraManager.IsFlying());
@@ -338,7 +338,7 @@ namespace Tests {
 		public void AReversedFlightFliesTheNewCameraFromTheOldPoseAndAViewFadeSwapsAtOnce() {
 			CameraEvents events = null;
 			World.Ready(root => events = root.AddComponent<CameraEvents>());
-			var other = Scene<kCameraPrototype>("Prototype Camera");
+			var other = SceneCamera<kCameraPrototype>("Prototype Camera");
 			Vector3 otherPose = other.transform.position;
 			Orbit().flyingReversed = true;
 			k.cameraManager.Match(other.name);

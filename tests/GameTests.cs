@@ -12,7 +12,7 @@ namespace Tests {
 
 		static T Find<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
 
-		static Vector2 Screen(Vector3 world) {
+		static Vector2 ScreenPoint(Vector3 world) {
 			Vector3 p = k.cameraManager.GetCurrentCamera().camera.WorldToScreenPoint(world);
 			return new Vector2(p.x, p.y);
 		}
@@ -21,13 +21,13 @@ namespace Tests {
 
 		/// <summary>Holds the button on a still cursor, then moves it over ten frames and lets go after a rest, as a hand drags.</summary>
 		static void Drag(Vector3 from, Vector3 to, Action<int> step = null) {
-			Vector2 a = Screen(from), b = Screen(to);
-			Mouse(a);
+			Vector2 start = ScreenPoint(from), end = ScreenPoint(to);
+			Mouse(start);
 			World.Frames(1);
 			Input.SetMouseButton(0, true);
 			World.Frames(1);
 			for (int s = 1; s <= 10; s++) {
-				Mouse(Vector2.Lerp(a, b, s / 10f));
+				Mouse(Vector2.Lerp(start, end, s / 10f));
 				World.Frames(1);
 				if (step != null) step(s);
 			}
@@ -67,7 +67,7 @@ namespace Tests {
 			World.Frames(2);
 		}
 
-		static void ClickAt(Vector3 world) { ClickAt(Screen(world)); }
+		static void ClickAt(Vector3 world) { ClickAt(ScreenPoint(world)); }
 
 		[Fact]
 		public void ADragAndDropRoundSharesTheItemsOutAndCountsEachDroppedOnItsPlaceRight() {
@@ -98,8 +98,8 @@ namespace Tests {
 			var item = UnityEngine.Object.FindObjectsOfType<DragAndDropClick>()[0];
 			var camera = k.cameraManager.GetCurrentCamera();
 			Vector3 cameraBefore = camera.transform.position, targetBefore = camera.target.position;
-			Vector2 a = Screen(item.transform.parent.position);
-			Drag(item.transform.parent.position, item.transform.parent.position, step => Mouse(Vector2.Lerp(a, new Vector2(UnityEngine.Screen.width - 5, a.y), step / 10f)));
+			Vector2 start = ScreenPoint(item.transform.parent.position);
+			Drag(item.transform.parent.position, item.transform.parent.position, step => Mouse(Vector2.Lerp(start, new Vector2(Screen.width - 5, start.y), step / 10f)));
 			Assert.True(camera.transform.position.x > cameraBefore.x + 0.1f);
 			Assert.Equal(camera.transform.position.x - cameraBefore.x, camera.target.position.x - targetBefore.x, 3);
 		}
@@ -126,12 +126,12 @@ namespace Tests {
 				World.Ready(root => {
 					var logic = root.transform.Find("LogicDnD").GetComponent<LogicDragAndDrop>();
 					var first = logic.settings.bounds[0];
-					logic.settings.bounds = Enumerable.Range(0, count).Select(i => i == 0 ? first : ((GameObject)UnityEngine.Object.Instantiate(first.gameObject)).GetComponent<DragAndDropBounds>()).ToArray();
+					logic.settings.bounds = Enumerable.Range(0, count).Select(i => i == 0 ? first : UnityEngine.Object.Instantiate(first.gameObject).GetComponent<DragAndDropBounds>()).ToArray();
 					for (int i = 0; i < count; i++) logic.settings.bounds[i].transform.position = new Vector3(0, 0, 8 + 3 * i);
 					if (count < 3) return;
 					logic.GetComponent<LogicControl>().scores.maxQuestion = 4;
 					foreach (string parent in new[] { "DnD/clickParent", "DnD/meshParent" })
-						((GameObject)UnityEngine.Object.Instantiate(root.transform.Find(parent).GetChild(2).gameObject)).transform.parent = root.transform.Find(parent);
+						UnityEngine.Object.Instantiate(root.transform.Find(parent).GetChild(2).gameObject).transform.parent = root.transform.Find(parent);
 				});
 				var places = UnityEngine.Object.FindObjectsOfType<DragAndDropClick>().Select(item => item.transform.parent.position.z).ToArray();
 				Assert.Equal(count + 1, places.Length);
@@ -198,9 +198,9 @@ namespace Tests {
 			var data = Find<GameDataAlphabet>("GameData");
 			Assert.Equal(new[] { "alma", "tea", "kert" }, data.words.Select(w => w.name));
 			Assert.Equal("KERT", string.Concat(data.words[2].letterObjects.Select(o => o.name)));
-			var a = data.letters.First(l => l.name == "A");
-			Assert.Equal(new[] { "A", null, "__A", "___A" }, a.wordList.Select(w => w == null ? null : w.name));
-			Assert.Equal(new[] { 0, 1 }, a.wordList[2].wordIndexes.Concat(a.wordList[3].wordIndexes).OrderBy(i => i));
+			var letterA = data.letters.First(l => l.name == "A");
+			Assert.Equal(new[] { "A", null, "__A", "___A" }, letterA.wordList.Select(w => w == null ? null : w.name));
+			Assert.Equal(new[] { 0, 1 }, letterA.wordList[2].wordIndexes.Concat(letterA.wordList[3].wordIndexes).OrderBy(i => i));
 			Assert.Equal(new[] { "apple", "tea", "garden" }, Find<PictureSoundDataAlphabet>("pictures").noLangWords.Select(w => w.names[1]));
 			Host.Program.Run("set GameData GameDataAlphabet selectedIndex 6");
 			Host.Program.Run("set GameData GameDataAlphabet createRestrictionDatabase true");
@@ -240,7 +240,7 @@ namespace Tests {
 			GameDataAlphabet hu = manager.gameData[0], en = manager.gameData[1];
 			var enMenu = manager.menus[1];
 			hu.restrictionList[6].words = hu.words.Take(2).ToArray();
-			Mouse(Screen(hu.order[1].transform.position));
+			Mouse(ScreenPoint(hu.order[1].transform.position));
 			World.Frames(2);
 			Assert.Equal(0, manager.gameDataIndex);
 			Assert.False(enMenu.activeSelf);
@@ -345,7 +345,7 @@ namespace Tests {
 			GameObject[] atoms;
 			var chem = Chem(out atoms);
 			Host.Program.Run("send Chem StartGame");
-			Mouse(Screen(atoms[1].transform.position));
+			Mouse(ScreenPoint(atoms[1].transform.position));
 			World.Frames(30);
 			float preview = atoms[1].renderer.material.GetFloat("_Fill");
 			Assert.InRange(preview, 0.35f, 0.41f);
@@ -368,7 +368,7 @@ namespace Tests {
 			var piece = logic.pieces.layoutParents[0].puzzleElements.First(e => e.gameObject.layer == logic.gameLayer && e.name == "piece");
 			Assert.Equal(3, logic.pieces.layoutParents[0].puzzleElements.Length);
 			Vector3 target = logic.pieces.layoutParents[0].puzzleElements.First(e => e.gameObject.layer == logic.piecesLayer).transform.position;
-			Func<Vector3, string> at = w => { Vector2 p = Screen(w); return p.x + " " + (UnityEngine.Screen.height - p.y); };
+			Func<Vector3, string> at = w => { Vector2 p = ScreenPoint(w); return p.x + " " + (Screen.height - p.y); };
 			Host.Program.Run("drag " + at(piece.transform.position) + " " + at(target + new Vector3(5, 0, 0)));
 			World.Frames(60);
 			Assert.False(logic.solved);
@@ -388,8 +388,8 @@ namespace Tests {
 			World.Ready();
 			var logic = Find<LogicAlakzatokKirakasa>("Shapes");
 			var floor = GameObject.Find("floor");
-			Vector2 p = Screen(floor.transform.position);
-			string at = p.x + " " + (UnityEngine.Screen.height - p.y);
+			Vector2 p = ScreenPoint(floor.transform.position);
+			string at = p.x + " " + (Screen.height - p.y);
 			Func<string, bool> reaches = command => {
 				logic.lastClickedFloor = null; logic.selectedShape = logic.gameObject;
 				Host.Program.Run(command);
@@ -397,7 +397,7 @@ namespace Tests {
 			};
 			Assert.True(reaches("clickat " + at));
 			Assert.False(reaches("drag " + at + " " + at));
-			Assert.False(reaches("drag " + at + " " + (p.x + 30) + " " + (UnityEngine.Screen.height - p.y)));
+			Assert.False(reaches("drag " + at + " " + (p.x + 30) + " " + (Screen.height - p.y)));
 			Host.Program.Run("set floor FloorHandlerAlakzatokKirakasa occlusion false");
 			Assert.True(reaches("clickat " + at));
 		}

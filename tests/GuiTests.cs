@@ -12,12 +12,12 @@ namespace Tests {
 		public List<string> events = new List<string>();
 		void Add(string name, object[] p) { events.Add(name + " " + (p != null && p.Length > 0 ? Id(p[0]) : "")); }
 		static string Id(object o) {
-			if (o is ToolButtonStruct) return ((ToolButtonStruct)o).id;
-			if (o is ControlButtonStruct) return ((ControlButtonStruct)o).id;
-			if (o is ControlIconStruct) return ((ControlIconStruct)o).id;
-			if (o is PopupMenuItemStruct) return ((PopupMenuItemStruct)o).id;
-			if (o is kText2D) return ((kText2D)o).GetRawText();
-			if (o is ThumbnailStruct) return ((ThumbnailStruct)o).parent.id;
+			if (o is ToolButtonStruct toolButton) return toolButton.id;
+			if (o is ControlButtonStruct controlButton) return controlButton.id;
+			if (o is ControlIconStruct controlIcon) return controlIcon.id;
+			if (o is PopupMenuItemStruct menuItem) return menuItem.id;
+			if (o is kText2D text) return text.GetRawText();
+			if (o is ThumbnailStruct thumbnail) return thumbnail.parent.id;
 			return o == null ? "null" : o.ToString();
 		}
 		void OnToolButtonClick(object[] p) { Add("OnToolButtonClick", p); }
