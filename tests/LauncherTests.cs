@@ -22,7 +22,7 @@ namespace Tests {
 
 		static string[] Items(RenderPlayer player) { return player.menuList.Where(i => !i.isFiltered).Select(i => i.menuText).ToArray(); }
 
-		static List<string> LoadFromMenu(string project) {
+		public static List<string> LoadFromMenu(string project) {
 			var calls = World.Calls();
 			World.Click("MOZ");
 			World.Click("tool");
@@ -295,7 +295,7 @@ namespace Tests {
 				server.Start();
 				System.Threading.Tasks.Task.Run(() => {
 					while (server.IsListening) {
-						try { var c = server.GetContext(); c.Response.StatusCode = 404; c.Response.Close(); } catch (Exception) { return; }
+						try { var context = server.GetContext(); context.Response.StatusCode = 404; context.Response.Close(); } catch (Exception) { return; }
 					}
 				});
 				player.RunAsValdatroApp("{\"bundleUrl\":\"http://127.0.0.1:" + port + "/MOZ/tool/sample\"}");

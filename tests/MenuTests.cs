@@ -13,10 +13,7 @@ namespace Tests {
 		/// <summary>The 3D-menu project opened from the server menu, as a user opens it, and started.</summary>
 		static RenderPlayerMenuDataManager Menu() {
 			LauncherTests.Launcher();
-			var calls = World.Calls();
-			World.Click("MOZ");
-			World.Click("tool");
-			World.Click("3dmenu");
+			var calls = LauncherTests.LoadFromMenu("3dmenu");
 			World.Until(() => calls.Contains("OnReady"));
 			return (RenderPlayerMenuDataManager)UnityEngine.Object.FindObjectOfType(typeof(RenderPlayerMenuDataManager));
 		}
