@@ -24,20 +24,20 @@ namespace Host {
 		/// dotted path (`editor.update`, `gameData.0.update`); without a value it prints the field. A set writes the component back as the
 		/// inspector does, through the serializer (which keeps no null serializable class), and the next frame runs.</summary>
 		public static void Set(string rest) {
-			string[] p = rest.Split(new[] { ' ' }, 4);
-			GameObject go = GameObject.Find(p[0]);
-			if (go == null) { Console.WriteLine("! no object " + p[0]); return; }
-			Component c = go.GetComponents<Component>().FirstOrDefault(x => x.GetType().Name == p[1]);
-			if (c == null) { Console.WriteLine("! no component " + p[1] + " on " + p[0]); return; }
-			string[] path = p[2].Split('.');
-			if (p.Length < 4) {
-				object value = c;
+			string[] words = rest.Split(new[] { ' ' }, 4);
+			GameObject go = GameObject.Find(words[0]);
+			if (go == null) { Console.WriteLine("! no object " + words[0]); return; }
+			Component component = go.GetComponents<Component>().FirstOrDefault(x => x.GetType().Name == words[1]);
+			if (component == null) { Console.WriteLine("! no component " + words[1] + " on " + words[0]); return; }
+			string[] path = words[2].Split('.');
+			if (words.Length < 4) {
+				object value = component;
 				foreach (string name in path) value = value is IList list ? list[int.Parse(name)] : Field(value, name).GetValue(value);
-				Console.WriteLine(p[2] + " = " + Show(value, 4));
+				Console.WriteLine(words[2] + " = " + Show(value, 4));
 				return;
 			}
-			Serialize(c, 7);
-			Put(c, path, 0, p[3]);
+			Serialize(component, 7);
+			Put(component, path, 0, words[3]);
 			Program.Frames(1);
 		}
 

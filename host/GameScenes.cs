@@ -31,10 +31,7 @@ namespace Host {
 		static void RegisterAbc() {
 			PrefabRegistry.Register("abc", () => BuildBundleScene("abc"));
 			PrefabRegistry.Register("abc_langtext", () => new GameObject("abc_langtext"));
-			foreach (string lang in new[] { "hu", "en" }) {
-				string name = "abc_langnarr_" + lang;
-				PrefabRegistry.Register(name, () => { var go = new GameObject(name); BundleData(go, LoadedBundle(name)); return go; });
-			}
+			RegisterNarrations("abc");
 		}
 
 		/// <summary>A box: scaled, with a box collider and a mesh renderer of its own material as asked (a hit plane's or a click

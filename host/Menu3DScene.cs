@@ -76,45 +76,45 @@ namespace Host {
 			var manager = menu.AddComponent<RenderPlayerMenuDataManager>();
 			manager.source.languages = Strings(json["languages"]);
 			var mains = new System.Collections.Generic.List<RenderPlayerMenuMainCategoryData>();
-			foreach (LitJson.JsonData m in json["mainCategories"]) {
-				var main = Child(menu, (string)m["id"]).AddComponent<RenderPlayerMenuMainCategoryData>();
-				main.id = (string)m["id"];
+			foreach (LitJson.JsonData mainJson in json["mainCategories"]) {
+				var main = Child(menu, (string)mainJson["id"]).AddComponent<RenderPlayerMenuMainCategoryData>();
+				main.id = (string)mainJson["id"];
 				main.title = new GUITextData();
-				main.titles = Texts(m["titles"]);
-				foreach (LitJson.JsonData sd in m["subCategories"]) {
-					var sub = Child(main.gameObject, (string)sd["id"]).AddComponent<RenderPlayerMenuSubCategoryData>();
-					sub.id = (string)sd["id"];
+				main.titles = Texts(mainJson["titles"]);
+				foreach (LitJson.JsonData subJson in mainJson["subCategories"]) {
+					var sub = Child(main.gameObject, (string)subJson["id"]).AddComponent<RenderPlayerMenuSubCategoryData>();
+					sub.id = (string)subJson["id"];
 					sub.title = new GUITextData();
-					sub.titles = Texts(sd["titles"]);
+					sub.titles = Texts(subJson["titles"]);
 					sub.mainCategory = main;
 					main.subCategories = main.subCategories.AddArrays(new[] { sub });
 				}
 				mains.Add(main);
 			}
 			manager.mainCategories = mains.ToArray();
-			foreach (LitJson.JsonData c in json["syntheticCategories"]) {
-				var synthetic = Child(menu, "synthetic_" + (string)c["id"]).AddComponent<RenderPlayerMenuSyntheticCategoryData>();
-				synthetic.id = (string)c["id"];
+			foreach (LitJson.JsonData syntheticJson in json["syntheticCategories"]) {
+				var synthetic = Child(menu, "synthetic_" + (string)syntheticJson["id"]).AddComponent<RenderPlayerMenuSyntheticCategoryData>();
+				synthetic.id = (string)syntheticJson["id"];
 				synthetic.title = new GUITextData();
-				synthetic.titles = Texts(c["titles"]);
+				synthetic.titles = Texts(syntheticJson["titles"]);
 				synthetic.SetType();
 				manager.syntheticCategories = manager.syntheticCategories.AddArrays(new[] { synthetic });
 			}
-			foreach (LitJson.JsonData pd in json["projects"]) {
-				var project = Child(menu, "project_" + (string)pd["id"]).AddComponent<RenderPlayerMenuProjectData>();
-				project.id = (string)pd["id"];
-				project.available = (bool)pd["available"];
-				project.priority = (int)pd["priority"];
-				project.languages = Strings(pd["languages"]);
-				project.icons = Strings(pd["icons"]);
+			foreach (LitJson.JsonData projectJson in json["projects"]) {
+				var project = Child(menu, "project_" + (string)projectJson["id"]).AddComponent<RenderPlayerMenuProjectData>();
+				project.id = (string)projectJson["id"];
+				project.available = (bool)projectJson["available"];
+				project.priority = (int)projectJson["priority"];
+				project.languages = Strings(projectJson["languages"]);
+				project.icons = Strings(projectJson["icons"]);
 				project.title = new GUITextData();
 				project.keyword = new GUITextData();
-				foreach (GUITextLanguageData t in Texts(pd["titles"])) project.AddTitle(t);
-				foreach (GUITextLanguageData t in Texts(pd["keywords"])) project.AddKeyword(t);
-				project.subCategory = manager.GetSubCategory((string)pd["main"], (string)pd["sub"]);
+				foreach (GUITextLanguageData t in Texts(projectJson["titles"])) project.AddTitle(t);
+				foreach (GUITextLanguageData t in Texts(projectJson["keywords"])) project.AddKeyword(t);
+				project.subCategory = manager.GetSubCategory((string)projectJson["main"], (string)projectJson["sub"]);
 				project.mainCategory = project.subCategory.mainCategory;
 				project.subCategory.projects = project.subCategory.projects.AddArrays(new[] { project });
-				project.mainSyntheticCategory = manager.GetSyntheticCategory((string)pd["synthetic"]);
+				project.mainSyntheticCategory = manager.GetSyntheticCategory((string)projectJson["synthetic"]);
 				project.mainSyntheticCategory.AddProject(project);
 				project.syntheticCategories = new[] { project.mainSyntheticCategory };
 				manager.projects = manager.projects.AddArrays(new[] { project });

@@ -58,11 +58,11 @@ namespace Host {
 		}
 
 		private static void Send(string rest) {
-			string[] p = rest.Split(new[] { ' ' }, 3);
-			var target = GameObject.Find(p[0]);
-			if (target == null) { Console.WriteLine("! no object " + p[0]); return; }
-			if (p.Length > 2) target.SendMessage(p[1], p[2]);
-			else target.SendMessage(p[1]);
+			string[] words = rest.Split(new[] { ' ' }, 3);
+			var target = GameObject.Find(words[0]);
+			if (target == null) { Console.WriteLine("! no object " + words[0]); return; }
+			if (words.Length > 2) target.SendMessage(words[1], words[2]);
+			else target.SendMessage(words[1]);
 			Frames(1);
 		}
 
@@ -83,11 +83,11 @@ namespace Host {
 		/// follow camera's pose when the scene holds one.</summary>
 		public static string Camera() {
 			if (!k.cameraManager) return "camera: no camera manager";
-			kCameraControl c = k.cameraManager.GetCurrentCamera();
-			if (!c) return "camera: none";
+			kCameraControl current = k.cameraManager.GetCurrentCamera();
+			if (!current) return "camera: none";
 			var follow = (FollowControllableCamera)UnityEngine.Object.FindObjectOfType(typeof(FollowControllableCamera));
-			return string.Format(CultureInfo.InvariantCulture, "camera {0} {1} {2} fov {3:0.0}{4}{5}", k.cameraManager.GetCurrentCameraIndex(), c.name, Pose(c.transform),
-				c.GetComponent<UnityEngine.Camera>().fieldOfView, k.cameraManager.IsFlying() ? " flying" : "", k.cameraManager.IsFading() ? " fading" : "")
+			return string.Format(CultureInfo.InvariantCulture, "camera {0} {1} {2} fov {3:0.0}{4}{5}", k.cameraManager.GetCurrentCameraIndex(), current.name, Pose(current.transform),
+				current.GetComponent<UnityEngine.Camera>().fieldOfView, k.cameraManager.IsFlying() ? " flying" : "", k.cameraManager.IsFading() ? " fading" : "")
 				+ (follow ? "\nfollow " + follow.name + " " + Pose(follow.transform) : "");
 		}
 

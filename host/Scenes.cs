@@ -43,11 +43,16 @@ namespace Host {
 			PrefabRegistry.Register("sample_langtext", () => new GameObject("sample_langtext"));
 			PrefabRegistry.Register("3dmenu", BuildMenu3DScene);
 			PrefabRegistry.Register("3dmenu_langtext", () => new GameObject("3dmenu_langtext"));
+			RegisterNarrations("sample");
+			RegisterAbc();
+		}
+
+		/// <summary>The project's narration bundles' prefabs, one a language: each holds its bundle's files as internal data.</summary>
+		static void RegisterNarrations(string project) {
 			foreach (string lang in new[] { "hu", "en" }) {
-				string name = "sample_langnarr_" + lang;
+				string name = project + kConstants.BUNDLE_LANGNARRS + lang;
 				PrefabRegistry.Register(name, () => { var go = new GameObject(name); BundleData(go, LoadedBundle(name)); return go; });
 			}
-			RegisterAbc();
 		}
 
 		/// <summary>A main bundle's service scene: its data source reads (as internal data) the files of the main
