@@ -71,8 +71,8 @@ namespace UnityEngine {
 			float w = longest * size * 0.5f, h = lines.Length * size * 1.2f * lineSpacing;
 			Vector3 pos = transform.position;
 			float x = pos.x * sw + pixelOffset.x, y = pos.y * sh + pixelOffset.y;
-			int a = (int)anchor;
-			int column = a % 3, row = a / 3;
+			int anchorIndex = (int)anchor;
+			int column = anchorIndex % 3, row = anchorIndex / 3;
 			x -= column * w * 0.5f;
 			y -= (2 - row) * h * 0.5f;
 			return new Rect(x, y, w, h);
