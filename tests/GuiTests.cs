@@ -12,12 +12,12 @@ namespace Tests {
 		public List<string> events = new List<string>();
 		void Add(string name, object[] p) { events.Add(name + " " + (p != null && p.Length > 0 ? Id(p[0]) : "")); }
 		static string Id(object o) {
-			if (o is ToolButtonStruct) return ((ToolButtonStruct)o).id;
-			if (o is ControlButtonStruct) return ((ControlButtonStruct)o).id;
-			if (o is ControlIconStruct) return ((ControlIconStruct)o).id;
-			if (o is PopupMenuItemStruct) return ((PopupMenuItemStruct)o).id;
-			if (o is kText2D) return ((kText2D)o).GetRawText();
-			if (o is ThumbnailStruct) return ((ThumbnailStruct)o).parent.id;
+			if (o is ToolButtonStruct toolButton) return toolButton.id;
+			if (o is ControlButtonStruct controlButton) return controlButton.id;
+			if (o is ControlIconStruct controlIcon) return controlIcon.id;
+			if (o is PopupMenuItemStruct menuItem) return menuItem.id;
+			if (o is kText2D text) return text.GetRawText();
+			if (o is ThumbnailStruct thumbnail) return thumbnail.parent.id;
 			return o == null ? "null" : o.ToString();
 		}
 		void OnToolButtonClick(object[] p) { Add("OnToolButtonClick", p); }
@@ -37,7 +37,7 @@ namespace Tests {
 		void Update() { if (action != null) action(); action = null; Destroy(gameObject); }
 	}
 
-	/// <summary>The service's on-screen parts on the sample project: bars, menus, pages, windows, dialogs and texts (issues 5 and 6).</summary>
+	/// <summary>The service's on-screen parts on the sample project: bars, menus, pages, windows, dialogs and texts.</summary>
 	public class GuiTests {
 
 		List<string> calls;
@@ -62,7 +62,7 @@ namespace Tests {
 		/// <summary>Clicks the menu button (the 48 px button above the control bar) that opens the popup menu.</summary>
 		static void MenuButton() { Host.Gestures.Click(GUI.drawn.Last(d => d.kind == "button" && d.rect.width == 48).rect.center); }
 
-		// ---- issue 5: bars and menus ----
+		// ---- bars and menus ----
 
 		[Fact]
 		public void ToolBarShowsTheServiceButtonsAndAClickRunsTheirAction() {
@@ -156,7 +156,7 @@ namespace Tests {
 			Assert.False(k.contrastBar.enabled);
 		}
 
-		// ---- issue 6: pages, windows, dialogs and texts ----
+		// ---- pages, windows, dialogs and texts ----
 
 		[Fact]
 		public void PagesFromTheToolBarAndPopupMenuOpenOneAtATimeSlideInAndCloseWithTheirButton() {
@@ -345,7 +345,7 @@ namespace Tests {
 			Assert.False(kGlobals.textToSpeech);
 		}
 
-		// ---- rules the jobs rest on ----
+		// ---- settings, pages and scrolling ----
 
 		[Fact]
 		public void StereoSettingsExcludeEachOtherAndTheContrastSliderAndPerformanceTogglesApply() {

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests {
 
-	/// <summary>Scene behaviours (issue 15): view fading, following, footsteps, vertex colours, the timer and the text settings.</summary>
+	/// <summary>Scene behaviours: view fading, following, footsteps, vertex colours, the timer and the text settings.</summary>
 	public class SceneBehaviourTests {
 
 		static GameObject Find(string name) { return GameObject.Find(name); }
@@ -15,27 +15,27 @@ namespace Tests {
 			World.Ready();
 			var camera = k.cameraManager.GetCurrentCamera();
 			Assert.Equal("Main Camera", camera.name);
-			GameObject a = Find("viewA"), b = Find("viewB");
+			GameObject viewA = Find("viewA"), viewB = Find("viewB");
 			var door = Find("Door").GetComponent<Animation>();
 			Assert.Equal(-1, camera.camera.cullingMask);
-			Assert.True(a.renderer.enabled);
-			Assert.False(b.renderer.enabled);
+			Assert.True(viewA.renderer.enabled);
+			Assert.False(viewB.renderer.enabled);
 			Host.Program.Run("send Views FadeView B");
 			World.Frames(2);
 			Assert.Equal(-1, camera.camera.cullingMask);
-			Assert.True(a.renderer.material.color.a < 1f);
+			Assert.True(viewA.renderer.material.color.a < 1f);
 			World.Frames(30);
 			Assert.Equal(~(1 << 12), camera.camera.cullingMask);
-			Assert.False(a.renderer.enabled);
-			Assert.True(b.renderer.enabled);
-			Color red = b.renderer.material.color;
+			Assert.False(viewA.renderer.enabled);
+			Assert.True(viewB.renderer.enabled);
+			Color red = viewB.renderer.material.color;
 			Assert.True(red.r > 0.99f && red.g < 0.01f && red.a > 0.99f);
 			Assert.True(door.IsPlaying("open"));
 			Assert.Equal(1f, door["open"].speed);
 			Host.Program.Run("send Views FadeView A");
 			World.Frames(30);
 			Assert.Equal(-1, camera.camera.cullingMask);
-			Assert.True(a.renderer.enabled && a.renderer.material.color.a > 0.99f);
+			Assert.True(viewA.renderer.enabled && viewA.renderer.material.color.a > 0.99f);
 			Assert.Equal(-1f, door["open"].speed);
 			Host.Program.Run("send MAIN_CAMERA Match Chem Camera");
 			World.Until(() => k.cameraManager.GetCurrentTransition() == null);
