@@ -346,7 +346,7 @@ public class ChemGame : MonoBehaviour
             Ray ray = activeCamera.ScreenPointToRay(Input.mousePosition);
             RaycastHit hit = new RaycastHit();
             RaycastHit[] hits = Physics.RaycastAll(ray, float.PositiveInfinity);
-            bool hitted = false;
+            bool anyHit = false;
             int cursorIndex = -1;
             int selectIndex = -1;
             if (hits.Length > 0)
@@ -383,9 +383,9 @@ public class ChemGame : MonoBehaviour
                 {
                     hit = hits[selectIndex];
                 }
-                hitted = true;
+                anyHit = true;
             }
-            if (hitted && commonClickHandler.leftButton.click)
+            if (anyHit && commonClickHandler.leftButton.click)
             {
                 clickedObject = hit.collider.gameObject;
                 // An object name is looked up among atoms first and among bonds second; names must
@@ -450,7 +450,7 @@ public class ChemGame : MonoBehaviour
             bool onAtomPosition = default(bool);
             if (onMouseBlink && isPlaying)
             {
-                if (hitted)
+                if (anyHit)
                 {
                     object atomEntry = nameTable[hit.collider.gameObject.name];
 
@@ -502,27 +502,27 @@ public class ChemGame : MonoBehaviour
                         }
                         // The cursor sits cursorDistance (0.025 by default) in front of the hit
                         // point, toward the camera.
-                        Vector3 epos = Quaternion.LookRotation(gameCamera.transform.position - hit.point) * new Vector3(0, 0, cursorDistance) + hit.point;
+                        Vector3 cursorPosition = Quaternion.LookRotation(gameCamera.transform.position - hit.point) * new Vector3(0, 0, cursorDistance) + hit.point;
                         // The cursor glides only while it is visible (alpha at least 0.5) and on
                         // screen; otherwise it jumps straight to the hit so it never slides in
                         // from a stale place.
                         if (!(((cursorObj.GetComponentsInChildren(typeof(Renderer)))[0] as Renderer).material.color.a < 0.5f) && CursorObjOnScreen())
                         {
-                            cursorObj.transform.position = Vector3.Lerp(cursorObj.transform.position, epos, Time.deltaTime * 20);
+                            cursorObj.transform.position = Vector3.Lerp(cursorObj.transform.position, cursorPosition, Time.deltaTime * 20);
                         }
                         else
                         {
-                            cursorObj.transform.position = epos;
+                            cursorObj.transform.position = cursorPosition;
                         }
                         // Over an atom the cursor faces the atom centre; over a bond it faces the
                         // hit point.
-                        cursorObj.transform.rotation = Quaternion.LookRotation(epos - (!onAtomPosition ? hit.point : hit.collider.transform.position));
+                        cursorObj.transform.rotation = Quaternion.LookRotation(cursorPosition - (!onAtomPosition ? hit.point : hit.collider.transform.position));
                     }
                     if (selectIndex > -1)
                     {
                         if (clickedObjectAtomContainer != null)
                         {
-                            if (hitted && !RuntimeServices.EqualityOperator(clickedObjectAtomContainer, animatedAtom))
+                            if (anyHit && !RuntimeServices.EqualityOperator(clickedObjectAtomContainer, animatedAtom))
                             {
                                 // The hover preview tints and half-fills the atom under the
                                 // cursor, but not while the mouse is over the menu window.
@@ -683,13 +683,13 @@ public class ChemGame : MonoBehaviour
             }
             // The menu is at least 125 units (scaled by skin size) wide, or the widest label plus
             // the horizontal margin.
-            float mw = Mathf.Max(125 * kGlobals.skinSize, maxtextWidth + menuHandler.horizontalMargin * kGlobals.skinSize);
+            float menuWidth = Mathf.Max(125 * kGlobals.skinSize, maxtextWidth + menuHandler.horizontalMargin * kGlobals.skinSize);
             Rect headerInset = menuHandler.header.pixelInset;
             Rect footerInset = menuHandler.footer.pixelInset;
             bodyInset = menuHandler.body.pixelInset;
-            headerInset.width = (mw);
-            footerInset.width = (mw);
-            bodyInset.width = (mw);
+            headerInset.width = (menuWidth);
+            footerInset.width = (menuWidth);
+            bodyInset.width = (menuWidth);
             lastVerticalOffset = verticalOffsetScaled;
             headerInset.x = ((menuHandler.horizontalOffset * kGlobals.skinSize));
             headerInset.y = (((verticalOffsetScaled * -1) - headerInset.height));
@@ -709,11 +709,11 @@ public class ChemGame : MonoBehaviour
                     icon.pixelInset = iconInset;
                 }
             }
-            float iconHeight = menuHandler.header.pixelInset.height + menuHandler.body.pixelInset.height + menuHandler.footer.pixelInset.height;
+            float menuHeight = menuHandler.header.pixelInset.height + menuHandler.body.pixelInset.height + menuHandler.footer.pixelInset.height;
             // windowRect is in screen coordinates with a bottom-left origin, matching
             // Input.mousePosition, and is used to freeze the camera and block hover previews over
             // the menu.
-            windowRect = new Rect((menuHandler.horizontalOffset * kGlobals.skinSize), (Screen.height - iconHeight - menuHandler.verticalOffset), (menuHandler.header.pixelInset.width), (iconHeight));
+            windowRect = new Rect((menuHandler.horizontalOffset * kGlobals.skinSize), (Screen.height - menuHeight - menuHandler.verticalOffset), (menuHandler.header.pixelInset.width), (menuHeight));
             windowRect.x = (windowRect.x - windowRectBorder);
             windowRect.y = (windowRect.y - windowRectBorder);
             windowRect.width = (windowRect.width + windowRectBorder * 2);
@@ -790,10 +790,10 @@ public class ChemGame : MonoBehaviour
                 GUIStyle evaluateWrongStyle = GUI.skin.FindStyle("Quiz Game Score Icon Wrong");
                 if (!menuHandler.icon)
                 {
-                    GameObject o = new GameObject("ChemGameIcon");
-                    o.transform.parent = menuHandler.header.transform.parent;
-                    o.transform.position = menuHandler.header.transform.position;
-                    menuHandler.icon = ((GUITexture)(o.AddComponent(typeof(GUITexture))));
+                    GameObject iconObject = new GameObject("ChemGameIcon");
+                    iconObject.transform.parent = menuHandler.header.transform.parent;
+                    iconObject.transform.position = menuHandler.header.transform.position;
+                    menuHandler.icon = ((GUITexture)(iconObject.AddComponent(typeof(GUITexture))));
                 }
                 if (iconStyle != null && menuHandler.icon)
                 {
@@ -829,17 +829,17 @@ public class ChemGame : MonoBehaviour
                 {
                     if (!menuHandler.window)
                     {
-                        GameObject o = new GameObject("ChemGameWindow");
-                        o.transform.parent = menuHandler.header.transform.parent;
-                        o.transform.position = menuHandler.header.transform.position;
-                        menuHandler.window = ((GUITexture)(o.AddComponent(typeof(GUITexture))));
+                        GameObject windowObject = new GameObject("ChemGameWindow");
+                        windowObject.transform.parent = menuHandler.header.transform.parent;
+                        windowObject.transform.position = menuHandler.header.transform.position;
+                        menuHandler.window = ((GUITexture)(windowObject.AddComponent(typeof(GUITexture))));
                     }
                     if (windowStyle.normal.background)
                     {
                         menuHandler.window.texture = (windowStyle.normal.background);
                     }
-                    RectOffset r = new RectOffset(windowStyle.border.left, windowStyle.border.right, windowStyle.border.top, windowStyle.border.bottom);
-                    menuHandler.window.border = (r);
+                    RectOffset border = new RectOffset(windowStyle.border.left, windowStyle.border.right, windowStyle.border.top, windowStyle.border.bottom);
+                    menuHandler.window.border = (border);
                     Rect windowInset = menuHandler.window.pixelInset;
                     windowInset.x = (menuHandler.footer.pixelInset.x);
                     windowInset.y = (menuHandler.footer.pixelInset.y);
@@ -890,7 +890,7 @@ public class ChemGame : MonoBehaviour
 
     public virtual void Update()
     {
-        AtomContainerClass clickedAtomContainer = null;
+        AtomContainerClass newAtom = null;
         if (Application.isPlaying)
         {
             if (kData.language.dataXML != null)
@@ -1039,21 +1039,21 @@ public class ChemGame : MonoBehaviour
                     // The atom list is emptied first, so a rebuild replaces rather than appends to
                     // earlier results.
                     gameData[cti].atoms = new AtomContainerClass[]{};
-                    for (int block = 0; block < children.Length; block++)
+                    for (int childIndex = 0; childIndex < children.Length; childIndex++)
                     {
-                        if (children[block].parent == atomsParent.transform && children[block].name.IndexOf(gameData[cti].name, 0) != -1)
+                        if (children[childIndex].parent == atomsParent.transform && children[childIndex].name.IndexOf(gameData[cti].name, 0) != -1)
                         {
-                            clickedAtomContainer = new AtomContainerClass();
-                            clickedAtomContainer.typeID = cti;
-                            clickedAtomContainer.atomObj = children[block].gameObject;
-                            Transform[] atomParts = (Transform[])children[block].gameObject.GetComponentsInChildren(typeof(Transform));
+                            newAtom = new AtomContainerClass();
+                            newAtom.typeID = cti;
+                            newAtom.atomObj = children[childIndex].gameObject;
+                            Transform[] atomParts = (Transform[])children[childIndex].gameObject.GetComponentsInChildren(typeof(Transform));
                             for (int i = 0; i < atomParts.Length; i++)
                             {
                                 // Only the first direct child of an atom object is taken as its
                                 // bond (rod); further children are ignored.
-                                if (atomParts[i].parent == children[block] && !clickedAtomContainer.rodObj)
+                                if (atomParts[i].parent == children[childIndex] && !newAtom.rodObj)
                                 {
-                                    clickedAtomContainer.rodObj = atomParts[i].gameObject;
+                                    newAtom.rodObj = atomParts[i].gameObject;
                                 }
                             }
                             Transform[] texts = (Transform[])textsParent.GetComponentsInChildren(typeof(Transform));
@@ -1064,17 +1064,17 @@ public class ChemGame : MonoBehaviour
                                     // A label belongs to an atom when it lies closer than the
                                     // atom's rendered height; if several qualify, the last one
                                     // found wins.
-                                    if (!(Vector3.Distance(texts[i].position, clickedAtomContainer.atomObj.transform.position) >= clickedAtomContainer.atomObj.renderer.bounds.size.y))
+                                    if (!(Vector3.Distance(texts[i].position, newAtom.atomObj.transform.position) >= newAtom.atomObj.renderer.bounds.size.y))
                                     {
-                                        clickedAtomContainer.textObj = texts[i].gameObject;
+                                        newAtom.textObj = texts[i].gameObject;
                                     }
                                 }
                             }
-                            gameData[cti].atoms = ((AtomContainerClass[])(RuntimeServices.AddArrays(typeof(AtomContainerClass), gameData[cti].atoms, new AtomContainerClass[]{clickedAtomContainer})));
+                            gameData[cti].atoms = ((AtomContainerClass[])(RuntimeServices.AddArrays(typeof(AtomContainerClass), gameData[cti].atoms, new AtomContainerClass[]{newAtom})));
                             // The type colour is taken from the shared material of the last
                             // matching atom, so all atoms of a type are expected to share one
                             // colour.
-                            gameData[cti].color = clickedAtomContainer.atomObj.renderer.sharedMaterial.color;
+                            gameData[cti].color = newAtom.atomObj.renderer.sharedMaterial.color;
                         }
                     }
                     gameData[cti].iconHandler.color = gameData[cti].color;
@@ -1095,7 +1095,7 @@ public class ChemGame : MonoBehaviour
                 Component[] cameras = gameCamera.gameObject.GetComponentsInChildren(typeof(Camera));
                 int i = 0;
 
-                for (int block = cameras.Length; i < block; ++i)
+                for (int count = cameras.Length; i < count; ++i)
                 {
                     // The cursor camera is the first camera under the game camera other than the
                     // game camera itself; its field of view is kept in step so the cursor lines up
