@@ -107,8 +107,8 @@ public class ExternalAudio : MonoBehaviour {
 		if ( GetComponent<AudioSource>() && !kGlobals.runsWithoutExternalData ) {
 			
 			// A cached clip for the current language skips loading altogether.
-			ExternalAudioLanguageData tempLanguageData = GetLanguageData( kData.language.id );
-			if ( tempLanguageData == null || !tempLanguageData.available ) {
+			ExternalAudioLanguageData cachedLanguageData = GetLanguageData( kData.language.id );
+			if ( cachedLanguageData == null || !cachedLanguageData.available ) {
 				loaded = false;
 				completed = false;
 				DataAccessMode accessMode = k.dataSource.accessMode;
@@ -162,7 +162,7 @@ public class ExternalAudio : MonoBehaviour {
 				}
 			} else {
 				loaded = true;
-				SetAudioClip( tempLanguageData.clip );
+				SetAudioClip( cachedLanguageData.clip );
 			}
 		}
 	}
@@ -254,10 +254,10 @@ public class ExternalAudio : MonoBehaviour {
 	/// parameters[0] holds the url and parameters[3] the file; notices for other urls are ignored.
 	/// </summary>
 	public virtual void OnExternalLoaded( object[] parameters ) {
-		string u = parameters[0] as string;
+		string reportedUrl = parameters[0] as string;
 		var file = parameters[3] as ExternalFileStruct;
 
-		if ( kUtils.StringsEqual( url, u, true ) ) {
+		if ( kUtils.StringsEqual( url, reportedUrl, true ) ) {
 			SetAudioClip( file.audioClip );
 			// Caches the clip for the current language so a later Load can skip the download.
 			GetLanguageData( kData.language.id ).SetClip( file.audioClip );
@@ -273,10 +273,10 @@ public class ExternalAudio : MonoBehaviour {
 	}
 	
 	public virtual void OnExternalLoadError( object[] parameters ) {
-		string u = parameters[0] as string;
+		string reportedUrl = parameters[0] as string;
 		// After one fallback attempt, categoryMusic blocks further fallbacks, so a failed category
 		// load never loops.
-		if ( kUtils.StringsEqual( url, u, true ) && !categoryMusic ) {
+		if ( kUtils.StringsEqual( url, reportedUrl, true ) && !categoryMusic ) {
 			SetAudioClip( null );
 			loaded = false;
 			completed = true;
