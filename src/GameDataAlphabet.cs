@@ -289,19 +289,19 @@ public class GameDataAlphabet : MonoBehaviour
 			}
 			
 			for (int i = 0; i<lettersInOrder.Length; i++){
-				int[] wordsInCurrentWord = new int[0];
+				int[] wordsWithLetter = new int[0];
 				
 				for (int j = 0; j<letters[lettersInOrder[i]].wordList.Length; j++){
 					
 					for (int k = 0; letters[lettersInOrder[i]].wordList[j] != null && k<letters[lettersInOrder[i]].wordList[j].wordIndexes.Length; k++){
 						
-						wordsInCurrentWord = AddToArray(wordsInCurrentWord, letters[lettersInOrder[i]].wordList[j].wordIndexes[k]);
+						wordsWithLetter = AddToArray(wordsWithLetter, letters[lettersInOrder[i]].wordList[j].wordIndexes[k]);
 					}
 				}
 				
 				// Only letters with at least one position slot add a candidate list of words.
 				if(letters[lettersInOrder[i]].wordList.Length>0){
-					possibleWords.Add(wordsInCurrentWord);
+					possibleWords.Add(wordsWithLetter);
 				}
 				
 			}
@@ -311,20 +311,20 @@ public class GameDataAlphabet : MonoBehaviour
 				restriction.wordIndexes = new int[0];
 				
 				for (int i = 0; i<possibleWords.Count; i++){
-					bool canAdd = false;
+					bool rejected = false;
 					int[] currentWords = (int[])possibleWords[i];
 					for (int j = 0; j<currentWords.Length; j++){
-						canAdd = false;
+						rejected = false;
 						
-						// canAdd turns true when the word has a letter outside the restriction,
+						// rejected turns true when the word has a letter outside the restriction,
 						// which means the word is rejected.
 						for (int k = 0; k<words[currentWords[j]].letterObjects.Length; k++){
 							if(InArray(restriction.letters, words[currentWords[j]].letterObjects[k]) == -1){
-								canAdd = true;
+								rejected = true;
 								break;
 							}
 						}
-						if(canAdd == false){
+						if(rejected == false){
 							// A word is found once per letter it contains, so restrictionIndexes
 							// keeps only its first occurrence.
 							if(!restrictionIndexes.Contains(currentWords[j])){
