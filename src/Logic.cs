@@ -161,7 +161,7 @@ public class Logic : MonoBehaviour
     /// <summary>
     /// Equals compares the boxed int, so only elements stored as int match.
     /// </summary>
-    public virtual bool IsIntInArray(int _int, global::UnityScript.Lang.Array _array)
+    public virtual bool IsIntInArray(int _int, UnityScript.Lang.Array _array)
     {
         bool result = false;
         for (int i = 0; i < _array.length; i++)
@@ -368,21 +368,21 @@ public class Logic : MonoBehaviour
     public virtual void UpdatePendingCameraSwitch()
     {
         PendingLogicCameraSwitchStruct[] copy = new PendingLogicCameraSwitchStruct[0];
-        bool nameValid = false;
+        bool duplicate = false;
         // make a copy of the switchs array to discard duplicates
         for (int i = 0; i < pendingSwitchs.Length; i++)
         {
-            nameValid = false;
+            duplicate = false;
             for (int j = 0; j < copy.Length; j++)
             {
                 if (copy[j].cameraName == pendingSwitchs[i].cameraName)
                 {
-                    nameValid = true;
+                    duplicate = true;
                     break;
                 }
             }
 
-            if (!nameValid) copy = copy.Concat(new PendingLogicCameraSwitchStruct[] { pendingSwitchs[i] }).ToArray();
+            if (!duplicate) copy = copy.Concat(new PendingLogicCameraSwitchStruct[] { pendingSwitchs[i] }).ToArray();
         }
         pendingSwitchs = copy;
 
@@ -538,17 +538,17 @@ public class Logic : MonoBehaviour
         else
         {
             // get the number of not passed questions
-            int k = 0;
+            int unpassedCount = 0;
             for (i = 0; i < randomQuestions.Length; i++)
             {
-                if (!randomQuestions[i].passed) k++;
+                if (!randomQuestions[i].passed) unpassedCount++;
             }
             // renew N old answered questions if not passed is less than answered
-            if (askedQuestionCount > k)
+            if (askedQuestionCount > unpassedCount)
             {
-                int m = askedQuestionCount - k;
+                int renewCount = askedQuestionCount - unpassedCount;
                 // The cap of 99 bounds the renew loop.
-                for (int j = 0; j < m && j < 99; j++)
+                for (int j = 0; j < renewCount && j < 99; j++)
                 {
                     RenewOldestQuestion();
                 }
