@@ -72,7 +72,7 @@ public class LogicDragAndDrop : Logic
 		if (!dragAndDropHierarchy)
 			dragAndDropHierarchy = (DragAndDropHierarchy) FindObjectOfType (typeof(DragAndDropHierarchy));
 
-		commonClickHandler = new CommonClickHandler (10, (float) 25 / 1000);
+		commonClickHandler = new CommonClickHandler (10, 0.025f);
 		
 		CreateReferences ();
 	}
@@ -442,11 +442,11 @@ public class LogicDragAndDrop : Logic
 		if (k.screen) center.y = kScreen.rect.top + kScreen.rect.height * 0.5f;
 
 		float currentDistance = Vector2.Distance (center, Input.mousePosition);
-		float deltaDistance = Vector2.Distance (center, lastMousePosition);
+		float lastDistance = Vector2.Distance (center, lastMousePosition);
 
 		// Equal distances count as moving toward the edges, so a still cursor in the border keeps
 		// panning.
-		return currentDistance < deltaDistance ? false : true;
+		return currentDistance >= lastDistance;
 	}
 
 	public virtual void UpdateItemCorrectDistance()
@@ -560,7 +560,7 @@ public class LogicDragAndDrop : Logic
 	{
 		randomItems = new DragAndDropClick[0];
 		
-		int dumb = 0;
+		int attempts = 0;
 		// The item count follows the score's maximum question count whenever a logic control
 		// exists.
 		if (logicControl)
@@ -572,12 +572,12 @@ public class LogicDragAndDrop : Logic
 		// Draws random distinct items until itemCount is reached. The 100-attempt cap ends the
 		// loop even when there are fewer items than itemCount, so randomItems can end up shorter
 		// than the question count.
-		while (randomItems.Length < settings.itemCount && dumb < 100) {
-			int a = Random.Range (0, items.Length);
-			if (!IsClickInArray (items[a], randomItems))
-				randomItems = randomItems.Concat (new DragAndDropClick[] {items[a]}).ToArray ();
+		while (randomItems.Length < settings.itemCount && attempts < 100) {
+			int randomIndex = Random.Range (0, items.Length);
+			if (!IsClickInArray (items[randomIndex], randomItems))
+				randomItems = randomItems.Concat (new DragAndDropClick[] {items[randomIndex]}).ToArray ();
 			
-			dumb ++;
+			attempts ++;
 		}
 		
 		float [] boundsVolume = new float[0];
@@ -593,30 +593,30 @@ public class LogicDragAndDrop : Logic
 		for (int i = 0; i < settings.bounds.Length; i++) {
 			// Each bound gets a share of the items in proportion to its scale volume. For example,
 			// volumes 2 and 1 with 6 items give round(4.0)=4 and round(2.0)=2.
-			int count = (int) (Mathf.Round (boundsVolume [i] / sumVolume * (randomItems.Length + 0)));
+			int count = (int) (Mathf.Round (boundsVolume [i] / sumVolume * randomItems.Length));
 			
 			itemsPerBounds = itemsPerBounds.Concat (new int[] {count}).ToArray ();
 		}
 		
-		int j = 0;
+		int boundIndex = 0;
 		DragAndDropClick [] boundItems = new DragAndDropClick[0];
-		int k = 0;
+		int boundItemCount = 0;
 		// Items are gathered in order and handed to the current bound once its quota is reached,
 		// then the next bound starts collecting; the last bound takes whatever is left, and the
 		// last item goes to the bound that is collecting, as rounded quotas need not add up.
 		for (int i = 0; i < randomItems.Length; i++) {
 			boundItems = boundItems.Concat (new DragAndDropClick[] {randomItems[i]}).ToArray ();
-			k++;
+			boundItemCount++;
 
-			// A bound whose quota rounds to zero still receives the first item it sees, because k
-			// is at least 1 here.
-			if (i == randomItems.Length - 1 || (j < settings.bounds.Length - 1 && k >= itemsPerBounds[j]))
+			// A bound whose quota rounds to zero still receives the first item it sees, because
+			// boundItemCount is at least 1 here.
+			if (i == randomItems.Length - 1 || (boundIndex < settings.bounds.Length - 1 && boundItemCount >= itemsPerBounds[boundIndex]))
 			{
-				settings.bounds[j].AddItems (boundItems);
+				settings.bounds[boundIndex].AddItems (boundItems);
 				boundItems = new DragAndDropClick[0];
 				
-				j++;
-				k = 0;
+				boundIndex++;
+				boundItemCount = 0;
 			}
 		}
 
@@ -774,8 +774,8 @@ public class LogicDragAndDrop : Logic
 	public virtual void DoShowScore ()
 	{
 		if (windowQuiz)
-			windowQuiz.SetScores ((int) logicControl.scores.scoreRight,
-			                      (int) logicControl.scores.scoreWrong,
+			windowQuiz.SetScores (logicControl.scores.scoreRight,
+			                      logicControl.scores.scoreWrong,
 			                      logicControl.scores.current, logicControl.scores.maxQuestion);
 	}
 	
