@@ -67,8 +67,6 @@ public class LogicDragAndDropAlphabet : Logic {
 	}
 	
 	public override void DoEnterLogic (bool needReset) {
-		bool bIsPressed = true;
-		
 		windowQuizAlphabet.Hide();
 		
 		// Data index 0 is the menu; only the other entries start a word round, and only while the
@@ -81,7 +79,7 @@ public class LogicDragAndDropAlphabet : Logic {
 		} else {
 			
 			for (int i=0; i<kControlButtons.buttons.Length; i++) {
-				if ((kControlButtons.buttons[i].id == "Feladat") && (kControlButtons.buttons[i].state == bIsPressed)) {
+				if ((kControlButtons.buttons[i].id == "Feladat") && kControlButtons.buttons[i].state) {
 					
 					base.DoEnterLogic(true);
 					
@@ -207,9 +205,9 @@ public class LogicDragAndDropAlphabet : Logic {
 	}
 	
 	public virtual void SetImageName() {
-		string giveName = randomQuestionWords[questionIndex].name;
+		string wordName = randomQuestionWords[questionIndex].name;
 		windowQuizAlphabet.GetAllExternalAudio();
-		windowQuizAlphabet.LoadCurrentQuestionImage(giveName);
+		windowQuizAlphabet.LoadCurrentQuestionImage(wordName);
 	}
 	
 	/// <summary>
@@ -452,7 +450,7 @@ public class LogicDragAndDropAlphabet : Logic {
 		dragAndDropHierarchy.meshParent = meshParent;
 		
 		int i = 0;
-		float scale;
+		float height;
 		Vector3 localPosition;
 		
 		for (i = 0; i < currentQuestionCubes.Length; i++) {
@@ -461,16 +459,16 @@ public class LogicDragAndDropAlphabet : Logic {
 			gameCube.transform.parent = meshParent.transform;
 			
 			// Only the height is taken from the source cube; x and z keep the instantiated values.
-			scale = currentQuestionCubes[i].transform.localPosition.y;
+			height = currentQuestionCubes[i].transform.localPosition.y;
 			localPosition = gameCube.transform.localPosition;
-			localPosition.y = scale;
+			localPosition.y = height;
 			gameCube.transform.localPosition = localPosition;
 			
 			gameCube.name = currentQuestionCubes[i].name;
 		}
 		
-		Component[] components1 = dragAndDropHierarchy.meshParent.GetComponentsInChildren(typeof(Transform));
-		foreach (Component component in components1)
+		Component[] meshTransforms = dragAndDropHierarchy.meshParent.GetComponentsInChildren(typeof(Transform));
+		foreach (Component component in meshTransforms)
 			Destroy(component.collider);
 		
 		GameObject clickParent = new GameObject("clickParent");
@@ -482,16 +480,16 @@ public class LogicDragAndDropAlphabet : Logic {
 			GameObject gameCube = (GameObject) Instantiate(currentQuestionCubes[i]);
 			gameCube.transform.parent = clickParent.transform;
 			
-			scale = currentQuestionCubes[i].transform.localPosition.y;
+			height = currentQuestionCubes[i].transform.localPosition.y;
 			localPosition = gameCube.transform.localPosition;
-			localPosition.y = scale;
+			localPosition.y = height;
 			gameCube.transform.localPosition = localPosition;
 			
 			gameCube.name = currentQuestionCubes[i].name;
 		}
 		
-		Component[] components = dragAndDropHierarchy.clickParent.GetComponentsInChildren(typeof(Transform));
-		foreach (Component component in components)
+		Component[] clickTransforms = dragAndDropHierarchy.clickParent.GetComponentsInChildren(typeof(Transform));
+		foreach (Component component in clickTransforms)
 			DeactivateChildren(component.gameObject.renderer);
 		
 		// CreateReferences runs only after both parents are filled, since it reads from them.
@@ -516,13 +514,13 @@ public class LogicDragAndDropAlphabet : Logic {
 		// = 1: (3 + 0.2) * 0.5 - 0.5 = 1.1, giving trays at -1.1, 0 and 1.1.
 		float firstCubeSpace = (thisCubePoolObjects.Length*tray.renderer.bounds.size.x + (thisCubePoolObjects.Length-1)*(tray.renderer.bounds.size.x*0.1f))*0.5f - tray.renderer.bounds.size.x*0.5f;
 
-		for (int gameCube = 0; gameCube < thisCubePoolObjects.Length; gameCube++) {
+		for (int trayIndex = 0; trayIndex < thisCubePoolObjects.Length; trayIndex++) {
 			
 			GameObject tempTray = (GameObject) Instantiate(tray);
 			
 			tempTray.transform.parent = trayContainer.transform;
 			tempTray.transform.localPosition = tray.transform.localPosition + new Vector3 (0 - firstCubeSpace + cubeSpace, 0, 0);
-			tempTray.name = tray.name + (gameCube+1);
+			tempTray.name = tray.name + (trayIndex+1);
 			tempTray.SetActive(true);
 			
 			trayContainerElements = (GameObject[])RuntimeServices.AddArrays(typeof(GameObject), trayContainerElements, new GameObject[] {tempTray});
@@ -540,10 +538,9 @@ public class LogicDragAndDropAlphabet : Logic {
 				if (dragAndDropHierarchy.clickObjects[i].transform.parent.name == j + thisCubePoolObjects[j].name + "_p") {
 					dragAndDropHierarchy.clickObjects[i].transform.parent.position = trayContainerElements[j].transform.position;
 					
-					float rotation = 0;
 					// Writes 0 straight into the quaternion's y component, not an Euler angle.
 					Quaternion tempRotation = dragAndDropHierarchy.clickObjects[i].transform.parent.rotation;
-					tempRotation.y = rotation;
+					tempRotation.y = 0;
 					dragAndDropHierarchy.clickObjects[i].transform.parent.rotation = tempRotation;
 				}
 			}
