@@ -59,7 +59,7 @@ public class FloorHandlerAlakzatokKirakasa : MonoBehaviour
         if (!clicked)
             return;
 
-        float dragDistance = Vector2.Distance((Vector2)Input.mousePosition, lastMousePosition);
+        float dragDistance = Vector2.Distance(Input.mousePosition, lastMousePosition);
         // Moving the pointer distance pixels or more turns the press into a drag and cancels it.
         if (dragDistance >= distance)
         {

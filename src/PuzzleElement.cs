@@ -271,8 +271,8 @@ public class PuzzleElement : MonoBehaviour {
 			// while lastUpdatePosition is zero.
 			if (Time.time > stillnessCheckTime) {
 				if (logic && rigidbody && lastUpdatePosition != Vector3.zero && !rigidbody.isKinematic && rigidbody.useGravity) {
-					float vector = Mathf.Abs((transform.position - lastUpdatePosition).sqrMagnitude);
-					if (vector < stillnessMaxMagnitude) logic.SetupRigidbody(rigidbody, logic.referenceDynamicRigidBody);
+					float squaredDistance = Mathf.Abs((transform.position - lastUpdatePosition).sqrMagnitude);
+					if (squaredDistance < stillnessMaxMagnitude) logic.SetupRigidbody(rigidbody, logic.referenceDynamicRigidBody);
 				}
 				stillnessCheckTime = Time.time + stillnessCheckInterval;
 				lastUpdatePosition = transform.position;
@@ -336,7 +336,7 @@ public class PuzzleElement : MonoBehaviour {
 															logic.selectionSettings.stableSound.Play();
 														}
 														logic.clickHandler.selectedElement = null;
-														teleport = stick ? false : true;
+														teleport = !stick;
 														lastPosition = desiredPosition;
 														inPlace = false;
 														logic.CheckInPlace();

@@ -90,8 +90,8 @@ public class WindowQuizAlphabet : WindowQuiz
             audios = externalSzavak[gameDataManager.gameDataIndex].GetComponentsInChildren(typeof(ExternalAudio));
             foreach (UnityEngine.Component comp in audios)
             {
-                ExternalAudio tempAA = (ExternalAudio)comp;
-                allExternalAudio = Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(ExternalAudio), allExternalAudio, new ExternalAudio[]{tempAA}) as ExternalAudio[];
+                ExternalAudio found = (ExternalAudio)comp;
+                allExternalAudio = Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(ExternalAudio), allExternalAudio, new ExternalAudio[]{found}) as ExternalAudio[];
             }
             // Later calls keep this cached list until AwakeEditor runs again.
             gameDataIsReady = false;
