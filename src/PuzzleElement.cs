@@ -72,8 +72,8 @@ public class PuzzleElement : MonoBehaviour {
 		}
 	}
 
-	public virtual void SetLogic (ShadowPuzzleLogic l) {
-		this.logic = l;
+	public virtual void SetLogic (ShadowPuzzleLogic _logic) {
+		this.logic = _logic;
 	}
 
 	public virtual void OnEnable () {
@@ -562,7 +562,7 @@ public class PuzzleElement : MonoBehaviour {
 			}else{
 				Ray r = new Ray();
 				RaycastHit hit;
-				bool ray;
+				bool rayHit;
 
 				float distance = 0.2f;
 				Vector3[] directions = new Vector3[] {
@@ -576,23 +576,23 @@ public class PuzzleElement : MonoBehaviour {
 				// x and z, to pass through nothing on the game layer except the selected piece.
 				// That way a piece being dragged never blocks its own target.
 				for (int j=0;j<surfaces.upper.Length;j++) {
-					int up = 0;
+					int freeRays = 0;
 					for (int i=0;i<directions.Length;i++) {
 						r.origin = directions[i] + transform.position + GetRotatedVector(surfaces.upper[j]) - (Vector3.up * 0.25f);
 						r.direction = Vector3.up;
-						ray = Physics.Raycast(r, out hit, Mathf.Infinity, 1 << (logic.gameLayer));
+						rayHit = Physics.Raycast(r, out hit, Mathf.Infinity, 1 << (logic.gameLayer));
 						
-						if (ray) {
+						if (rayHit) {
 							if (logic.clickHandler.selectedElement) {
-								if (hit.collider.gameObject == logic.clickHandler.selectedElement) up++;
+								if (hit.collider.gameObject == logic.clickHandler.selectedElement) freeRays++;
 							}
 						}else{
-							up ++;
+							freeRays ++;
 						}
 					}
 					// upperIsUsed was sized in Awake, so surfaces added later are skipped here.
 					if (j < surfaces.upperIsUsed.Length) {
-						if (up >= directions.Length) surfaces.upperIsUsed[j] = false;
+						if (freeRays >= directions.Length) surfaces.upperIsUsed[j] = false;
 						else surfaces.upperIsUsed[j] = true;
 					}
 				}
