@@ -490,7 +490,7 @@ public class LogicDragAndDropAlphabet : Logic {
 		
 		Component[] clickTransforms = dragAndDropHierarchy.clickParent.GetComponentsInChildren(typeof(Transform));
 		foreach (Component component in clickTransforms)
-			DeactivateChildren(component.gameObject.renderer);
+			DisableRenderer(component.gameObject.renderer);
 		
 		// CreateReferences runs only after both parents are filled, since it reads from them.
 		if (dragAndDropHierarchy)
@@ -500,9 +500,9 @@ public class LogicDragAndDropAlphabet : Logic {
 	}
 	
 	
-	public virtual void DeactivateChildren(Renderer g) {
-		if (g)
-			g.enabled = false;
+	public virtual void DisableRenderer(Renderer target) {
+		if (target)
+			target.enabled = false;
 	}
 	
 	public virtual void CreateTray() {
