@@ -152,7 +152,7 @@ public class GameDataAlphabet : MonoBehaviour
 			
 			for (int i = 0; i<letters.Length; i++){
 				letters[i] = new GameDataAlphabetLetterClass();
-				letters[i].name = objects[i].name.Substring(0,objects[i].name.Length); 
+				letters[i].name = objects[i].name; 
 				letters[i].@object = objects[i];
 				
 				
@@ -172,7 +172,7 @@ public class GameDataAlphabet : MonoBehaviour
 								letters[i].wordList[k] = new GameDataAlphabetWordListClass();
 								// The name carries one underscore per earlier position, so a
 								// letter "a" in third place gives "__a".
-								letters[i].wordList[k].name = wordAbbr + words[j].letterObjects[k].name.Substring(0,words[j].letterObjects[k].name.Length); 
+								letters[i].wordList[k].name = wordAbbr + words[j].letterObjects[k].name; 
 								letters[i].wordList[k].words = new GameDataAlphabetWordClass[1];
 								letters[i].wordList[k].words[0] = words[j];
 								
