@@ -132,12 +132,12 @@ public class MultiLanguageLoaderAlphabet : UnityEngine.MonoBehaviour
             if (szoHangokSplits[i].Trim().Length == 0)
                 continue;
             szoHangNameSplits = szoHangokSplits[i].Split(new [] {Convert.ToChar(".")} as char[]);
-            var tempObj = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(soundProto);
-            tempObj.transform.parent = soundProto.transform.parent;
-            tempObj.transform.position = UnityEngine.Vector3.zero;
-            tempObj.transform.localScale = soundProto.transform.localScale;
-            tempObj.name = szoHangNameSplits[0];
-            extAudioComponent = (ExternalAudio)tempObj.GetComponent(typeof(ExternalAudio));
+            var soundObject = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(soundProto);
+            soundObject.transform.parent = soundProto.transform.parent;
+            soundObject.transform.position = UnityEngine.Vector3.zero;
+            soundObject.transform.localScale = soundProto.transform.localScale;
+            soundObject.name = szoHangNameSplits[0];
+            extAudioComponent = (ExternalAudio)soundObject.GetComponent(typeof(ExternalAudio));
             extAudioComponent.fileName = "szavak/" + szoHangNameSplits[0];
             // AddArrays returns a new array, so this copies the whole list on every line.
             soundNames = Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(string), soundNames, new [] {szoHangNameSplits[0]} as string[]) as string[];

@@ -692,13 +692,13 @@ public class WindowQuiz : kWindow {
 			textureWrong = Resources.Load(prefix + kConstants.QUIZ_BUTTON_TEXTURE_WRONG + rtlPostfix) as Texture2D;
 			textureRestart = Resources.Load(prefix + kConstants.QUIZ_BUTTON_TEXTURE_RESTART + rtlPostfix) as Texture2D;
 		} else if (kSkinManager.skin != null) {
-			SkinStruct asset = kSkinManager.skin;
-			string prefix = asset.prefix + kConstants.QUIZ_BUTTON_TEXTURE_PREFIX + " ";
-			textureCorrect = asset.LoadAsset(prefix + kConstants.QUIZ_BUTTON_TEXTURE_CORRECT + rtlPostfix, typeof(Texture2D)) as Texture2D;
-			textureNext = asset.LoadAsset(prefix + kConstants.QUIZ_BUTTON_TEXTURE_NEXT + rtlPostfix, typeof(Texture2D)) as Texture2D;
-			textureWaiting = asset.LoadAsset(prefix + kConstants.QUIZ_BUTTON_TEXTURE_WAITING + rtlPostfix, typeof(Texture2D)) as Texture2D;
-			textureWrong = asset.LoadAsset(prefix + kConstants.QUIZ_BUTTON_TEXTURE_WRONG + rtlPostfix, typeof(Texture2D)) as Texture2D;
-			textureRestart = asset.LoadAsset(prefix + kConstants.QUIZ_BUTTON_TEXTURE_RESTART + rtlPostfix, typeof(Texture2D)) as Texture2D;
+			SkinStruct skin = kSkinManager.skin;
+			string prefix = skin.prefix + kConstants.QUIZ_BUTTON_TEXTURE_PREFIX + " ";
+			textureCorrect = skin.LoadAsset(prefix + kConstants.QUIZ_BUTTON_TEXTURE_CORRECT + rtlPostfix, typeof(Texture2D)) as Texture2D;
+			textureNext = skin.LoadAsset(prefix + kConstants.QUIZ_BUTTON_TEXTURE_NEXT + rtlPostfix, typeof(Texture2D)) as Texture2D;
+			textureWaiting = skin.LoadAsset(prefix + kConstants.QUIZ_BUTTON_TEXTURE_WAITING + rtlPostfix, typeof(Texture2D)) as Texture2D;
+			textureWrong = skin.LoadAsset(prefix + kConstants.QUIZ_BUTTON_TEXTURE_WRONG + rtlPostfix, typeof(Texture2D)) as Texture2D;
+			textureRestart = skin.LoadAsset(prefix + kConstants.QUIZ_BUTTON_TEXTURE_RESTART + rtlPostfix, typeof(Texture2D)) as Texture2D;
 		}
 	}
 
