@@ -142,11 +142,11 @@ public class kCameraFirstPerson : kCameraControl {
 						// Distance to the floor along a slant that makes the toggle angle with the
 						// horizontal; the icon sits where the view crosses the floor at that
 						// pitch.
-						float floorDistance2 = controllerHit.distance / Mathf.Sin(toggleMoveAngle*Mathf.PI/180);
+						float slantDistance = controllerHit.distance / Mathf.Sin(toggleMoveAngle*Mathf.PI/180);
 						// Size is a fifth of the horizontal reach at the toggle angle. Example:
 						// floor 1.6 below, angle 70, slant 1.70, reach about 0.58, size about
 						// 0.12.
-						orbSize = 0.2f * Mathf.Sqrt(Mathf.Pow(floorDistance2, 2) - Mathf.Pow(controllerHit.distance, 2));
+						orbSize = 0.2f * Mathf.Sqrt(Mathf.Pow(slantDistance, 2) - Mathf.Pow(controllerHit.distance, 2));
 						autoWalkIconObject.transform.position = new Vector3(transform.position.x, transform.position.y-controllerHit.distance, transform.position.z);
 					} else {
 						autoWalkIconObject.transform.localPosition = new Vector3(0, controller.center.y - controller.height/2f, 0);
@@ -423,7 +423,7 @@ public class kCameraFirstPerson : kCameraControl {
 					
 					if (grounded) {
 						if (externalControlled)
-							moveDirection = new Vector3(0 , 0, (externalMove != 0 ? externalMove : 0));
+							moveDirection = new Vector3(0 , 0, externalMove);
 						else
 							moveDirection = new Vector3(Input.GetAxis("Horizontal"), 0, Input.GetAxis("Vertical"));
 
@@ -716,7 +716,7 @@ public class kCameraFirstPerson : kCameraControl {
 	 * @internal
 	 */
 	public virtual void OnCameraChanged(object[] @params) {
-		kCameraControl on = @params[0] as kCameraControl;
+		kCameraControl from = @params[0] as kCameraControl;
 		kCameraControl to = @params[1] as kCameraControl;
 		
 		if (to == this) {
@@ -734,10 +734,10 @@ public class kCameraFirstPerson : kCameraControl {
 	 * @internal
 	 */
 	public virtual void OnBeforeCameraChange(object[] @params) {
-		kCameraControl to = @params[0] as kCameraControl;
-		kCameraControl fr = @params[1] as kCameraControl;
+		kCameraControl from = @params[0] as kCameraControl;
+		kCameraControl to = @params[1] as kCameraControl;
 		
-		if (to == this) {
+		if (from == this) {
 			if (kGlobals.split)
 				clickSettings.enabled = true;
 
@@ -754,12 +754,12 @@ public class kCameraFirstPerson : kCameraControl {
 	public override void OnSetAnaglyph(object[] @params) {
 		base.OnSetAnaglyph(@params);
 
-		bool en = Convert.ToBoolean(@params[0]);
+		bool anaglyph = Convert.ToBoolean(@params[0]);
 
 		if (SystemInfo.supportsGyroscope) {
 			// While the headset mode is active the fixed VR field of view is used; turning it off
 			// restores the permanent original.
-			originals.fieldOfView = !en ? permanentOriginals.fieldOfView : kConstants.CAMERA_VR_FOV; 
+			originals.fieldOfView = !anaglyph ? permanentOriginals.fieldOfView : kConstants.CAMERA_VR_FOV; 
 			this.GetComponent<Camera>().fieldOfView = originals.fieldOfView;
 			// Click walking is off only while both headset mode and split are active.
 			clickSettings.enabled = !(k.anaglyph.activated && kGlobals.split);
