@@ -143,10 +143,10 @@ public class kCameraFreeview : kCameraControl
                     // through rotationDirection.
                     rotationSpeed = Mathf.Clamp(rotationSpeed, 0, rotationSpeed);
 
-                    float s = rotationSpeed * (rotationDirection == RotationDirection.Clockwise ? 1 : -1);
+                    float targetSpeed = rotationSpeed * (rotationDirection == RotationDirection.Clockwise ? 1 : -1);
                     // The speed eases toward its target each frame, so starting, stopping or
                     // reversing ramps up instead of jumping.
-                    appliedRotationSpeed = Mathf.Lerp(appliedRotationSpeed, s, Time.deltaTime);
+                    appliedRotationSpeed = Mathf.Lerp(appliedRotationSpeed, targetSpeed, Time.deltaTime);
 
                     if(rotating)
                     {
@@ -346,13 +346,13 @@ public class kCameraFreeview : kCameraControl
     {
         base.OnSetAnaglyph(_params);
 
-        bool status = System.Convert.ToBoolean(_params[0]);
+        bool anaglyph = System.Convert.ToBoolean(_params[0]);
 
         if(SystemInfo.supportsGyroscope)
         {
             // The wider VR field of view applies only while anaglyph is on; otherwise the
             // permanent original value is restored.
-            originals.fieldOfView = !status ? permanentOriginals.fieldOfView : kConstants.CAMERA_VR_FOV;
+            originals.fieldOfView = !anaglyph ? permanentOriginals.fieldOfView : kConstants.CAMERA_VR_FOV;
             GetComponent<Camera>().fieldOfView = originals.fieldOfView;
         }
     }

@@ -305,7 +305,7 @@ public class kCameraOrbit : kCameraControl
 				}
 			}
 
-			if (SystemInfo.supportsGyroscope && !(target == null))
+			if (SystemInfo.supportsGyroscope && target != null)
 			{
 				Transform cameraTransform = this.transform;
 				Cardboard.SDK.UpdateState();
@@ -383,14 +383,14 @@ public class kCameraOrbit : kCameraControl
 							// point in the orbit range that matches the normalised zoom distance.
 							// Near the minimum zoom it sits at absOrbitMinimum, and near the
 							// maximum at absOrbitMaximum.
-							float desiredX = absOrbitMinimumX + (absOrbitMaximumX - absOrbitMinimumX) * lerpFactor;
-							this.desiredX = Mathf.Lerp(this.desiredX, desiredX, 0.5f);
+							float zoomedX = absOrbitMinimumX + (absOrbitMaximumX - absOrbitMinimumX) * lerpFactor;
+							desiredX = Mathf.Lerp(desiredX, zoomedX, 0.5f);
 						}
 						
 						if (orbitZoom.y && !freeOrbitOnY) 
 						{
-							float desiredY = absOrbitMinimumY + (absOrbitMaximumY - absOrbitMinimumY) * lerpFactor;
-							this.desiredY = Mathf.Lerp(this.desiredY, desiredY, 0.5f);
+							float zoomedY = absOrbitMinimumY + (absOrbitMaximumY - absOrbitMinimumY) * lerpFactor;
+							desiredY = Mathf.Lerp(desiredY, zoomedY, 0.5f);
 						}
 					}
 				}
@@ -403,11 +403,11 @@ public class kCameraOrbit : kCameraControl
 			if (rotating && kGlobals.rotatingVisible && kGlobals.sceneStarted) desiredX += appliedRotationSpeed * Time.deltaTime * (rotationDirection != RotationDirection.AntiClockwise ? -1 : 1);
 			if (!freeOrbitOnX)
 			{
-				float desiredClamp = desiredX;
+				float unclampedX = desiredX;
 				desiredX = Mathf.Clamp(desiredX, absOrbitMinimumX, absOrbitMaximumX);
 				// When the clamp changes the value, the X limit has been reached, so auto-rotation
 				// reverses. SwitchRotationDirection also resets the speed so it ramps up again.
-				if (desiredX != desiredClamp) SwitchRotationDirection();
+				if (desiredX != unclampedX) SwitchRotationDirection();
 			}
 			if (!freeOrbitOnY) desiredY = Mathf.Clamp(desiredY, absOrbitMinimumY, absOrbitMaximumY);
 
@@ -870,17 +870,17 @@ public class kCameraOrbit : kCameraControl
 				// Moving yAxis by a whole zoomBarTrackSize covers the full zoom range. The
 				// multiplier is ignored, and results outside the limits are clamped later in
 				// LateUpdate and GetCurrentZoomValues.
-				desiredDistance -= ((yAxis + 0) / zoomBarTrackSize) * limitRange;
+				desiredDistance -= (yAxis / zoomBarTrackSize) * limitRange;
 			break;
 
 			case ZoomMethod.FieldOfView:
 				limitRange = (zoomFieldOfViewMaximum - zoomFieldOfViewMinimum);
-				desiredFieldOfView -= ((yAxis + 0) / zoomBarTrackSize) * limitRange;
+				desiredFieldOfView -= (yAxis / zoomBarTrackSize) * limitRange;
 			break;
 
 			case ZoomMethod.Orthographic:
 				limitRange = (zoomOrthographicMaximum - zoomOrthographicMinimum);
-				desiredOrthographicSize -= ((yAxis + 0) / zoomBarTrackSize) * limitRange;
+				desiredOrthographicSize -= (yAxis / zoomBarTrackSize) * limitRange;
 			break;
 		}
 	}
