@@ -355,9 +355,7 @@ public class kCameraControl : kModifiedInput {
 	/// Start this instance.
 	/// </summary>
 	public override void Start() {
-		// A typeof expression is never null, so this test depends only on whether the anaglyph
-		// service exists.
-		if (typeof(kService) != null && kService.anaglyph) {
+		if (kService.anaglyph) {
 			this.anaglyphMaterial = kService.anaglyph.GetMaterial();
 			this.contrastMaterial = kService.contrast.GetMaterial();
 			// The clear-alpha material is created only when the anaglyph service exists; without
@@ -382,7 +380,7 @@ public class kCameraControl : kModifiedInput {
 		// originals, so a reset returns to the pre-flight view.
 		if (!this.isFlying) {
 			if (this.lastFieldOfView != GetComponent<Camera>().fieldOfView) {
-				if (typeof(k) != null && k.anaglyph && k.anaglyph.activated && k.anaglyph.GetReferenceCamera() == this) {
+				if (k.anaglyph && k.anaglyph.activated && k.anaglyph.GetReferenceCamera() == this) {
 					k.anaglyph.GetLeftCamera().fieldOfView = GetComponent<Camera>().fieldOfView;
 					k.anaglyph.GetRightCamera().fieldOfView = GetComponent<Camera>().fieldOfView;
 				}
@@ -405,7 +403,7 @@ public class kCameraControl : kModifiedInput {
 			}
 
 			if (this.lastCullingMask != GetComponent<Camera>().cullingMask) {
-				if (typeof(k) != null && k.anaglyph && k.anaglyph.activated && k.anaglyph.GetReferenceCamera() == this) {
+				if (k.anaglyph && k.anaglyph.activated && k.anaglyph.GetReferenceCamera() == this) {
 					k.anaglyph.GetLeftCamera().cullingMask = GetComponent<Camera>().cullingMask;
 					k.anaglyph.GetRightCamera().cullingMask = GetComponent<Camera>().cullingMask;
 				}
@@ -419,7 +417,7 @@ public class kCameraControl : kModifiedInput {
 		// Compared against renderingPath, while Awake seeded this from actualRenderingPath; the
 		// two can differ, which triggers one early propagation.
 		if (this.lastRenderingPath != GetComponent<Camera>().renderingPath) {
-			if (typeof(k) != null && k.anaglyph && k.anaglyph.activated && k.anaglyph.GetReferenceCamera() == this) {
+			if (k.anaglyph && k.anaglyph.activated && k.anaglyph.GetReferenceCamera() == this) {
 				k.anaglyph.GetLeftCamera().renderingPath = GetComponent<Camera>().renderingPath;
 				k.anaglyph.GetRightCamera().renderingPath = GetComponent<Camera>().renderingPath;
 			}
@@ -428,7 +426,7 @@ public class kCameraControl : kModifiedInput {
 		}
 
 		if (this.lastBackgroundTexture != this.backgroundTexture) {
-			if (typeof(k) != null && k.anaglyph && k.anaglyph.activated && k.anaglyph.GetReferenceCamera() == this) {
+			if (k.anaglyph && k.anaglyph.activated && k.anaglyph.GetReferenceCamera() == this) {
 				k.anaglyph.SetBackgroundTexture(this.backgroundTexture);
 			}
 			
@@ -478,7 +476,7 @@ public class kCameraControl : kModifiedInput {
 		GetComponent<Camera>().enabled = _enabled;
 
 		if (this.enabled) {
-			if (typeof(kService) != null && kService.anaglyph && kService.anaglyph.activated) {
+			if (kService.anaglyph && kService.anaglyph.activated) {
 				kService.anaglyph.AttachToCamera(this, true);
 			}
 
@@ -486,7 +484,7 @@ public class kCameraControl : kModifiedInput {
 			// distance.
 			SetShadowDistance(this.shadowDistance);
 		} else {
-			if (typeof(kService) != null &&  kService.anaglyph && kService.anaglyph.activated) {
+			if (kService.anaglyph && kService.anaglyph.activated) {
 				kService.anaglyph.DetachFromCamera(true);
 			}
 
@@ -786,7 +784,6 @@ public class kCameraControl : kModifiedInput {
 			tempFlags = remainingFlags.ToArray();
 		}
 
-		this.flags = new CameraFlag[0];
 		this.flags = tempFlags;
 	}
 
@@ -797,14 +794,14 @@ public class kCameraControl : kModifiedInput {
 	protected virtual void SetShadowDistance(float shadowDistance) {
 		// Example for 300: Low gives ceil(300/10)=30, Medium ceil(300/3)=100, High 300; without a
 		// performance service nothing is changed.
-		if (typeof(kService) != null && kService.performance) {
-			PerformanceLevel lvl = kService.performance.level;
+		if (kService.performance) {
+			PerformanceLevel level = kService.performance.level;
 			
-			if (lvl == PerformanceLevel.Low) {
+			if (level == PerformanceLevel.Low) {
 				QualitySettings.shadowDistance = Mathf.Ceil(shadowDistance / 10);
-			} else if (lvl == PerformanceLevel.Medium) {
+			} else if (level == PerformanceLevel.Medium) {
 				QualitySettings.shadowDistance = Mathf.Ceil(shadowDistance / 3);
-			} else if (lvl == PerformanceLevel.High) {
+			} else if (level == PerformanceLevel.High) {
 				QualitySettings.shadowDistance = shadowDistance;
 			}
 		}
@@ -860,11 +857,11 @@ public class kCameraControl : kModifiedInput {
 	/// Raised when the anaglyph is trigerred.
 	/// </summary>
 	/// <param name="params">Extra parameter sent</param>
-	public virtual void OnSetAnaglyph(object[] params_) {
-		if (typeof(kService) != null && kService.anaglyph) {
+	public virtual void OnSetAnaglyph(object[] @params) {
+		if (kService.anaglyph) {
 			// Only a boxed true attaches; any other first value detaches. An empty array throws
 			// here.
-			if (true.Equals(params_[0])) {
+			if (true.Equals(@params[0])) {
 				kService.anaglyph.AttachToCamera(this);
 			} else {
 				kService.anaglyph.DetachFromCamera();
@@ -876,7 +873,7 @@ public class kCameraControl : kModifiedInput {
 	/// Raised when the performance level is changed.
 	/// </summary>
 	/// <param name="params">Extra parameter sent</param>
-	public virtual void OnPerformanceLevelChanged(object[] params_) {
+	public virtual void OnPerformanceLevelChanged(object[] @params) {
 		SetShadowDistance(this.shadowDistance);
 	}
 	
