@@ -73,7 +73,7 @@ public class kFps : kAsset
 				{
                     // This is the mean of the per-frame rates, not frames divided by time. For
                     // example, frames of 0.02 s and 0.03 s give (50 + 33.3) / 2 = 41.7.
-                    fps = accum / (float)frames;
+                    fps = accum / frames;
 					// If the result is NaN, the previous average is shown instead.
 					if (float.IsNaN(fps)) fps = fpsAverage;
 					
@@ -81,7 +81,7 @@ public class kFps : kAsset
 					if (fpsAverage == 0)
 						fpsAverage = fps;
 					else
-						fpsAverage = Mathf.Lerp(fps, fpsAverage, 1.0f * (intervalsCount - 1f) / intervalsCount * 1f);
+						fpsAverage = Mathf.Lerp(fps, fpsAverage, (intervalsCount - 1f) / intervalsCount);
 				}
 
 				timeLeft = updateInterval;

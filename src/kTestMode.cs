@@ -383,7 +383,7 @@ public class kTestMode : kModifiedInput
 						if (Event.current.type != EventType.Layout
 						&& Event.current.type != EventType.Repaint)
 						{
-							_canScroll = (Event.current.type == EventType.Used) ? false : true;
+							_canScroll = Event.current.type != EventType.Used;
 						}
 					}
 					else
