@@ -248,12 +248,9 @@ public class kCameraOrbit : kCameraControl
 		{
 			if (kGlobals.sceneStarted)
 			{
-				Boolean buttonIsDown = false;
-				Boolean inputIsMouseFreeState = false;
-				
-				buttonIsDown = Input.GetButton("Fire1") || Input.GetButton("Fire2") || Input.GetButton("Fire3");
+				Boolean buttonIsDown = Input.GetButton("Fire1") || Input.GetButton("Fire2") || Input.GetButton("Fire3");
 			
-				inputIsMouseFreeState = (k.input.IsMouseFree(FreeExclude.GUIElement, FreeExclude.Text2D, FreeExclude.Text3D) && !k.input.IsMouseOverGUI());
+				Boolean inputIsMouseFreeState = (k.input.IsMouseFree(FreeExclude.GUIElement, FreeExclude.Text2D, FreeExclude.Text3D) && !k.input.IsMouseOverGUI());
 				clickFreeInput = buttonIsDown && inputIsMouseFreeState;
 
 				// dragFreeInput is set only on the frame the press begins over free screen space.
@@ -947,12 +944,10 @@ public class kCameraOrbit : kCameraControl
 
 	protected virtual Vector3 ClampPanningField(Vector3 vector)
 	{
-		Vector3 minV = new Vector3();
-		Vector3 maxV = new Vector3();
 		// The panning field is a cube of side 2*panRadius around the target's permanent original
 		// position.
-		minV = permanentOriginals.targetTransform.position - Vector3.one * panRadius;
-		maxV = permanentOriginals.targetTransform.position + Vector3.one * panRadius;
+		Vector3 minV = permanentOriginals.targetTransform.position - Vector3.one * panRadius;
+		Vector3 maxV = permanentOriginals.targetTransform.position + Vector3.one * panRadius;
 		return ClampVector3(vector, minV, maxV);
 	}
 
