@@ -343,8 +343,8 @@ public class kPage : kGUIBase
 		{
 			var prefix = GetPageStylePrefix();
 			var pageStyle = GetPageStyle();
-			var contentStyle = currentSkin.GetStyle(RuntimeServices.op_Addition(prefix,  " Content"));
-			var sliderStyle = currentSkin.GetStyle(RuntimeServices.op_Addition(prefix,  " Scrollbar"));
+			var contentStyle = currentSkin.GetStyle(prefix + " Content");
+			var sliderStyle = currentSkin.GetStyle(prefix + " Scrollbar");
 
 			// Content width is the page width minus the page padding, the scrollbar width with its
 			// padding and margins, the content padding, and 5 more units; for example
@@ -390,9 +390,7 @@ public class kPage : kGUIBase
 			}
 			catch (Exception)
 			{
-				UnityEngine.Debug.LogError (RuntimeServices.op_Addition(
-					RuntimeServices.op_Addition(
-						RuntimeServices.op_Addition(kLogMessages.ERR_DATA_MISSINGKEY_DBINIT_LANG,  " - pages/"), id),  "/title"));
+				UnityEngine.Debug.LogError (kLogMessages.ERR_DATA_MISSINGKEY_DBINIT_LANG + " - pages/" + id + "/title");
 			}
 		}
 

@@ -246,7 +246,7 @@ public class kToolBar : kAsset
 		case TitleShowElements.TitleAndButton:
 			// Only the display string is reversed for RTL. The raw string always puts the title
 			// first.
-			_text = (!isRaw && kService.data.IsRightToLeft() ? Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(buttonText, " "), kConstants.TITLE_TEXT_SEPARATOR), " "), titleText) : Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(titleText, " "), kConstants.TITLE_TEXT_SEPARATOR), " "), buttonText));
+			_text = (!isRaw && kService.data.IsRightToLeft() ? buttonText + " " + kConstants.TITLE_TEXT_SEPARATOR + " " + titleText : titleText + " " + kConstants.TITLE_TEXT_SEPARATOR + " " + buttonText);
 			break;
 		}
 		// Newlines are stripped, including those restored from "\n" escapes when the title was
@@ -769,19 +769,19 @@ public class ToolButtonStruct
 			// the LTR ones.
 			if (kService.skinManager.developmentSkin)
 			{
-				basePath = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(kConstants.SKIN_GUI_TOOL_BUTTON_ICONS, "/"), kService.skinManager.developmentSkinPrefix), kConstants.TB_IMAGE_PREFIX), " "), id);
-				iconDisabled = (Texture2D)Resources.Load(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(basePath, " "), kConstants.DISABLED), typeof(Texture2D));
-				iconEnabled = (Texture2D)Resources.Load(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(basePath, " "), kConstants.ENABLED), typeof(Texture2D));
-				iconDisabledRTL = (Texture2D)Resources.Load(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(basePath, " "), kConstants.DISABLED), " "), kConstants.TB_IMAGE_POSTFIX_RTL), typeof(Texture2D));
-				iconEnabledRTL = (Texture2D)Resources.Load(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(basePath, " "), kConstants.ENABLED), " "), kConstants.TB_IMAGE_POSTFIX_RTL), typeof(Texture2D));
+				basePath = kConstants.SKIN_GUI_TOOL_BUTTON_ICONS + "/" + kService.skinManager.developmentSkinPrefix + kConstants.TB_IMAGE_PREFIX + " " + id;
+				iconDisabled = (Texture2D)Resources.Load(basePath + " " + kConstants.DISABLED, typeof(Texture2D));
+				iconEnabled = (Texture2D)Resources.Load(basePath + " " + kConstants.ENABLED, typeof(Texture2D));
+				iconDisabledRTL = (Texture2D)Resources.Load(basePath + " " + kConstants.DISABLED + " " + kConstants.TB_IMAGE_POSTFIX_RTL, typeof(Texture2D));
+				iconEnabledRTL = (Texture2D)Resources.Load(basePath + " " + kConstants.ENABLED + " " + kConstants.TB_IMAGE_POSTFIX_RTL, typeof(Texture2D));
 			}
 			else
 			{
-				basePath = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(_skin.prefix, kConstants.TB_IMAGE_PREFIX), " "), id);
-				iconDisabled = (k.skinManager.LoadAsset(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(basePath, " "), kConstants.DISABLED), typeof(Texture2D)) as Texture2D);
-				iconEnabled = (k.skinManager.LoadAsset(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(basePath, " "), kConstants.ENABLED), typeof(Texture2D)) as Texture2D);
-				iconDisabledRTL = (k.skinManager.LoadAsset(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(basePath, " "), kConstants.DISABLED), " "), kConstants.TB_IMAGE_POSTFIX_RTL), typeof(Texture2D)) as Texture2D);
-				iconEnabledRTL = (k.skinManager.LoadAsset(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(basePath, " "), kConstants.ENABLED), " "), kConstants.TB_IMAGE_POSTFIX_RTL), typeof(Texture2D)) as Texture2D);
+				basePath = _skin.prefix + kConstants.TB_IMAGE_PREFIX + " " + id;
+				iconDisabled = (k.skinManager.LoadAsset(basePath + " " + kConstants.DISABLED, typeof(Texture2D)) as Texture2D);
+				iconEnabled = (k.skinManager.LoadAsset(basePath + " " + kConstants.ENABLED, typeof(Texture2D)) as Texture2D);
+				iconDisabledRTL = (k.skinManager.LoadAsset(basePath + " " + kConstants.DISABLED + " " + kConstants.TB_IMAGE_POSTFIX_RTL, typeof(Texture2D)) as Texture2D);
+				iconEnabledRTL = (k.skinManager.LoadAsset(basePath + " " + kConstants.ENABLED + " " + kConstants.TB_IMAGE_POSTFIX_RTL, typeof(Texture2D)) as Texture2D);
 			}
 		}
 		catch (Exception)

@@ -1,5 +1,5 @@
 // Stand-in for Boo.Lang.Runtime.RuntimeServices from the Boo runtime library (Boo.Lang.dll): the dynamic helpers
-// that UnityScript-compiled (and decompiled) code calls for array growth, casts, equality, truthiness and "+".
+// that UnityScript-compiled code calls for array growth, casts, equality and truthiness.
 using System;
 using System.Reflection;
 
@@ -85,26 +85,6 @@ namespace Boo.Lang.Runtime {
 
 		public static float UnboxSingle(object value) {
 			return Convert.ToSingle(value, System.Globalization.CultureInfo.InvariantCulture);
-		}
-
-		/// "+" on a string: concatenation.
-		public static string op_Addition(string lhs, string rhs) { return lhs + rhs; }
-		public static string op_Addition(string lhs, object rhs) { return lhs + rhs; }
-		public static string op_Addition(object lhs, string rhs) { return lhs + rhs; }
-
-		/// "+" on untyped values: concatenation when either is a string, else numeric addition.
-		public static object op_Addition(object lhs, object rhs) {
-			if (lhs is string || rhs is string) return string.Concat(lhs, rhs);
-			if (IsNumeric(lhs) && IsNumeric(rhs)) {
-				if (lhs is double || rhs is double || lhs is decimal || rhs is decimal) return Convert.ToDouble(lhs) + Convert.ToDouble(rhs);
-				if (lhs is float || rhs is float) return Convert.ToSingle(lhs) + Convert.ToSingle(rhs);
-				if (lhs is long || rhs is long || lhs is ulong || rhs is ulong || lhs is uint || rhs is uint) return Convert.ToInt64(lhs) + Convert.ToInt64(rhs);
-				return Convert.ToInt32(lhs) + Convert.ToInt32(rhs);
-			}
-			if (lhs == null || rhs == null) return string.Concat(lhs, rhs);
-			MethodInfo op = lhs.GetType().GetMethod("op_Addition", new Type[] { lhs.GetType(), rhs.GetType() });
-			if (op != null) return op.Invoke(null, new object[] { lhs, rhs });
-			throw new InvalidOperationException("Operator '+' cannot be used with '" + lhs.GetType() + "' and '" + rhs.GetType() + "'.");
 		}
 	}
 }
