@@ -122,7 +122,7 @@ public class GameDataAlphabet : MonoBehaviour
 						
 						// nolang_word is a comma list of letter names; each entry is trimmed and
 						// matched as "klikk_" plus the child object's name.
-						string[] splitArray = dataNode.children[j].attributes["nolang_word"].Split(","[0]);
+						string[] splitArray = dataNode.children[j].attributes["nolang_word"].Split(',');
 						
 						words[j].letterObjects = new GameObject[splitArray.Length];
 						

@@ -96,7 +96,7 @@ public class LanguageData: kAsset {
 	public static string GetUppercaseLanguageId(string langId) {
 		// Only the first two underscore parts are kept. For example, "pt_br" becomes "pt_BR", and
 		// "a_b_c" becomes "a_B". An id without an underscore is returned unchanged.
-		string[] splitLang = langId.Split("_"[0]);
+		string[] splitLang = langId.Split('_');
 		if (splitLang.Length>1)
 			langId = splitLang[0] + "_" + splitLang[1].ToUpper();
 		return langId;

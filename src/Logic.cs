@@ -309,7 +309,7 @@ public class Logic : MonoBehaviour
                 if (allNodes.children[i].HasAttribute("nolang_helyes"))
                 {
                     // set correct answer index
-                    quizItem.correctAnswer = string.Empty + (TryParseInt(allNodes.children[i].attributes["nolang_helyes"].Split(","[0])[0]) - 1);
+                    quizItem.correctAnswer = string.Empty + (TryParseInt(allNodes.children[i].attributes["nolang_helyes"].Split(',')[0]) - 1);
                     // valaszokat keresni, amig letezik
                     for (int j = 1; j <= 99; j++)
                     {

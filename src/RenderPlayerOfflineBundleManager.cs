@@ -132,7 +132,7 @@ public class RenderPlayerOfflineBundleManager : MonoBehaviour {
 			if (logOfflineList) Debug.Log(PlayerPrefs.GetString(OFFLINE_BUNDLE_LIST));
 			
 			// Carriage returns are removed because AppendLine may write "\r\n" on some platforms.
-			string[] offlineBundleList = PlayerPrefs.GetString(OFFLINE_BUNDLE_LIST).Replace("\r", string.Empty).Split("\n"[0]);
+			string[] offlineBundleList = PlayerPrefs.GetString(OFFLINE_BUNDLE_LIST).Replace("\r", string.Empty).Split('\n');
 			
 			if (offlineBundleList.Length > 0) {
 				offlineList = new RenderPlayerOfflineBundleStruct[0];

@@ -137,7 +137,7 @@ public class RenderPlayerBundleVersionData{
 			// Removing "\r" first lets CRLF files split cleanly. Example: "12\r\n3456" gives
 			// version 12 and crc 3456. Fewer than two lines, or non-numeric lines, throw and end
 			// in null.
-			string[] lines	=bundleVersionText.Replace("\r", string.Empty).Split("\n"[0]);
+			string[] lines	=bundleVersionText.Replace("\r", string.Empty).Split('\n');
 			
 			int _version	=int.Parse(lines[0]);
 			
