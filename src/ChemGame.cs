@@ -391,16 +391,10 @@ public class ChemGame : MonoBehaviour
                 // An object name is looked up among atoms first and among bonds second; names must
                 // therefore be unique across both tables, as ResetGame's Hashtable.Add throws on
                 // duplicates.
-                object atomEntry = nameTable[hit.collider.gameObject.name];
-
-                if (!(atomEntry is AtomContainerClass)) atomEntry = RuntimeServices.Coerce(atomEntry, typeof(AtomContainerClass));
-                clickedObjectAtomContainer = (AtomContainerClass)atomEntry;
-                if (RuntimeServices.EqualityOperator(clickedObjectAtomContainer, null))
+                clickedObjectAtomContainer = (AtomContainerClass)nameTable[hit.collider.gameObject.name];
+                if (clickedObjectAtomContainer == null)
                 {
-                    object rodEntry = rodNameTable[hit.collider.gameObject.name];
-
-                    if (!(rodEntry is AtomContainerClass)) rodEntry = RuntimeServices.Coerce(rodEntry, typeof(AtomContainerClass));
-                    clickedObjectAtomContainer = (AtomContainerClass)rodEntry;
+                    clickedObjectAtomContainer = (AtomContainerClass)rodNameTable[hit.collider.gameObject.name];
                 }
                 if (clickedObjectAtomContainer != null && !clickedObjectAtomContainer.revealed)
                 {
@@ -452,16 +446,10 @@ public class ChemGame : MonoBehaviour
             {
                 if (anyHit)
                 {
-                    object atomEntry = nameTable[hit.collider.gameObject.name];
-
-                    if (!(atomEntry is AtomContainerClass)) atomEntry = RuntimeServices.Coerce(atomEntry, typeof(AtomContainerClass));
-                    clickedObjectAtomContainer = (AtomContainerClass)atomEntry;
-                    if (RuntimeServices.EqualityOperator(clickedObjectAtomContainer, null))
+                    clickedObjectAtomContainer = (AtomContainerClass)nameTable[hit.collider.gameObject.name];
+                    if (clickedObjectAtomContainer == null)
                     {
-                        object rodEntry = rodNameTable[hit.collider.gameObject.name];
-
-                        if (!(rodEntry is AtomContainerClass)) rodEntry = RuntimeServices.Coerce(rodEntry, typeof(AtomContainerClass));
-                        clickedObjectAtomContainer = (AtomContainerClass)rodEntry;
+                        clickedObjectAtomContainer = (AtomContainerClass)rodNameTable[hit.collider.gameObject.name];
                         onAtomPosition = false;
                     }
                     else
@@ -522,7 +510,7 @@ public class ChemGame : MonoBehaviour
                     {
                         if (clickedObjectAtomContainer != null)
                         {
-                            if (anyHit && !RuntimeServices.EqualityOperator(clickedObjectAtomContainer, animatedAtom))
+                            if (anyHit && clickedObjectAtomContainer != animatedAtom)
                             {
                                 // The hover preview tints and half-fills the atom under the
                                 // cursor, but not while the mouse is over the menu window.
@@ -546,7 +534,7 @@ public class ChemGame : MonoBehaviour
                                         // All other unrevealed atoms fade back toward empty,
                                         // slower (factor 1) than the hovered one fills (factor
                                         // 10).
-                                        if (!gameData[cti].atoms[i].revealed && !RuntimeServices.EqualityOperator(gameData[cti].atoms[i], clickedObjectAtomContainer))
+                                        if (!gameData[cti].atoms[i].revealed && gameData[cti].atoms[i] != clickedObjectAtomContainer)
                                         {
                                             if (gameData[cti].atoms[i].rodObj)
                                             {

@@ -782,7 +782,7 @@ public class kControlBar : kGUIBase
 								clickedButton = button;
 								HideThumbnail();
 							}
-							else if(e.type == EventType.MouseUp && e.button == 0 && RuntimeServices.EqualityOperator(clickedButton, button))
+							else if(e.type == EventType.MouseUp && e.button == 0 && clickedButton == button)
 							{
 								lastButton = kService.controlButtons.GetCurrentButton();
 								clickedButton = null;
@@ -885,7 +885,7 @@ public class kControlBar : kGUIBase
 				{
 					clickedIcon = icon;
 				}
-				else if(e.type == EventType.MouseUp && e.button == 0 && RuntimeServices.EqualityOperator(clickedIcon, icon) && icon.rect.Contains(e.mousePosition))
+				else if(e.type == EventType.MouseUp && e.button == 0 && clickedIcon == icon && icon.rect.Contains(e.mousePosition))
 				{
 					clickedIcon = null;
 					kService.events.DoControlIconClick(icon);

@@ -553,7 +553,7 @@ public class kToolBar : kAsset
 				{
 					clickedButton = button;
 				}
-				else if (_event.type == EventType.MouseUp && _event.button == 0 && Boo.Lang.Runtime.RuntimeServices.EqualityOperator(clickedButton, button) && button.rect.Contains(_event.mousePosition))
+				else if (_event.type == EventType.MouseUp && _event.button == 0 && clickedButton == button && button.rect.Contains(_event.mousePosition))
 				{
 					k.events.DoToolButtonClick(button);
 					clickedButton = null;

@@ -171,7 +171,7 @@ public class kToolButtons : kGUIBase {
 			PendingButtonVisibilityStruct[] pending = new PendingButtonVisibilityStruct[0];
 			for (int i = 0; i < pendingButtonVisibility.Length; i++) {
 				button = GetButton(pendingButtonVisibility[i].id);
-				if (!(RuntimeServices.EqualityOperator(button, null))) button.SetVisible(pendingButtonVisibility[i].visibility); else pending = (PendingButtonVisibilityStruct[])RuntimeServices.AddArrays(typeof(PendingButtonVisibilityStruct), pending, new PendingButtonVisibilityStruct[]{ pendingButtonVisibility[i]});
+				if (button != null) button.SetVisible(pendingButtonVisibility[i].visibility); else pending = (PendingButtonVisibilityStruct[])RuntimeServices.AddArrays(typeof(PendingButtonVisibilityStruct), pending, new PendingButtonVisibilityStruct[]{ pendingButtonVisibility[i]});
 			}
 			// Replay here does not call UpdateRects, unlike a direct SetVisible call.
 			pendingButtonVisibility = pending;
@@ -182,7 +182,7 @@ public class kToolButtons : kGUIBase {
 			PendingButtonStateStruct[] pending = new PendingButtonStateStruct[0];
 			for (int i = 0; i < pendingButtonState.Length; i++) {
 				button = GetButton(pendingButtonState[i].id);
-				if (!(RuntimeServices.EqualityOperator(button, null))) button.SetState(pendingButtonState[i].state); else pending = (PendingButtonStateStruct[])RuntimeServices.AddArrays(typeof(PendingButtonStateStruct), pending, new PendingButtonStateStruct[]{ pendingButtonState[i]});
+				if (button != null) button.SetState(pendingButtonState[i].state); else pending = (PendingButtonStateStruct[])RuntimeServices.AddArrays(typeof(PendingButtonStateStruct), pending, new PendingButtonStateStruct[]{ pendingButtonState[i]});
 			}
 			pendingButtonState = pending;
 		}

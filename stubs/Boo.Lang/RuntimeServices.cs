@@ -1,5 +1,5 @@
 // Stand-in for Boo.Lang.Runtime.RuntimeServices from the Boo runtime library (Boo.Lang.dll): the dynamic helpers
-// that UnityScript-compiled code calls for array growth, casts, equality and truthiness.
+// that UnityScript-compiled code calls for array growth, casts and truthiness.
 using System;
 using System.Reflection;
 
@@ -37,25 +37,6 @@ namespace Boo.Lang.Runtime {
 				if (ps.Length == 1 && ps[0].ParameterType.IsAssignableFrom(from) && to.IsAssignableFrom(m.ReturnType)) return m;
 			}
 			return null;
-		}
-
-		/// Boo's "==": reference or value equality, numbers compared by value whatever their type; an engine object
-		/// that was destroyed equals null.
-		public static bool EqualityOperator(object lhs, object rhs) {
-			if (ReferenceEquals(lhs, rhs)) return true;
-			if (lhs == null) return IsNullLike(rhs);
-			if (rhs == null) return IsNullLike(lhs);
-			if (IsNumeric(lhs) && IsNumeric(rhs)) {
-				if (lhs is decimal || rhs is decimal) return Convert.ToDecimal(lhs) == Convert.ToDecimal(rhs);
-				return Convert.ToDouble(lhs) == Convert.ToDouble(rhs);
-			}
-			if (lhs is UnityEngine.Object && rhs is UnityEngine.Object) return (UnityEngine.Object)lhs == (UnityEngine.Object)rhs;
-			return lhs.Equals(rhs);
-		}
-
-		static bool IsNullLike(object o) {
-			if (o is UnityEngine.Object) return (UnityEngine.Object)o == null;
-			return o.Equals(null);
 		}
 
 		static bool IsNumeric(object o) {
