@@ -441,7 +441,7 @@ public class ChemGame : MonoBehaviour
                     ShowAnswer();
                 }
             }
-            bool onAtomPosition = default(bool);
+            bool onAtomPosition = false;
             if (onMouseBlink && isPlaying)
             {
                 if (anyHit)
@@ -592,7 +592,7 @@ public class ChemGame : MonoBehaviour
             // margin, all scaled by the skin size.
             bodyInset.height = (menuHandler.items.Length * menuHandler.iconSpace * kGlobals.skinSize + menuHandler.items.Length * menuHandler.labelHeight * kGlobals.skinSize + menuHandler.verticalMargin * kGlobals.skinSize);
             menuHandler.body.pixelInset = bodyInset;
-            float verticalOffsetScaled = default(float);
+            float verticalOffsetScaled = 0f;
             if (menuHandler.verticalAlignToCenter)
             {
                 // Centering puts equal space above and below the menu's body, header and footer.
@@ -622,7 +622,7 @@ public class ChemGame : MonoBehaviour
                 menuHandler.evaluate.enabled = menuHandler.visible;
             }
             float maxtextWidth = 0;
-            float measureSize = default(float);
+            float measureSize = 0f;
             int i = 0;
 
             while (i < menuHandler.items.Length)
@@ -944,7 +944,7 @@ public class ChemGame : MonoBehaviour
             if (animatedAtom != null && animatedAtom.atomObj && animatedAtom.textObj)
             {
                 float threshold = 0.001f;
-                float speed = default(float);
+                float speed = 0f;
                 AnimationCurve curve = null;
                 if (animatedAtom.revealed)
                 {

@@ -1024,7 +1024,7 @@ public class WindowQuizIdospiral : WindowQuiz
 					DoAnswerClick(i);
 
 			// Label
-			var labelX = default(float);
+			float labelX = 0f;
 			
 			if (isRTL)
 				labelX = xPoints - buttonMaxWidth - letterStyleWidth;
@@ -1037,7 +1037,7 @@ public class WindowQuizIdospiral : WindowQuiz
 		
 			 // Seznam - pismeno
 			var letterText = !isLatin ? kConverter.TextToRTL(String.Empty + (i + 1)) : String.Empty + kConstants.QUIZ_ABC_LETTERS[i];		
-			var letterX = default(float);
+			float letterX = 0f;
 			
 			if (isRTL)
 				letterX = (xPoints - letterStyleWidth) + letterStyle.margin.left;

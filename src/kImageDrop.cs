@@ -574,7 +574,7 @@ public class kImageDrop : kAsset
                 }
             }
 
-            var randomIndex = default(int);
+            int randomIndex = 0;
 
             // Removes random pairs until 3 are left, never the pair that matches the current hint.
             while (hints.Length > desiredAnswerCount)
@@ -714,7 +714,7 @@ public class kImageDrop : kAsset
 
             var staticGaps = 0;
             var gapNumber = 0;
-            var randomGap = default(int);
+            int randomGap = 0;
 
             var incremental = true;
 
@@ -818,7 +818,7 @@ public class kImageDrop : kAsset
         var resultHint = null as string;
         var resultQuiz = null as string;
 
-        var exerciseCount = default(int);
+        int exerciseCount = 0;
 
         var hints = new string[] { };
         var hintedTexts = new string[] { };

@@ -416,7 +416,7 @@ public class kService : kAsset {
 	}
 
 	public virtual void OnRequestForFullScreen(int state) {
-		var fullScreen = default(bool);
+		bool fullScreen = false;
 		// Only 0 means windowed, and any other value turns full screen on.
 		if (state == 0) fullScreen = false; else fullScreen = true;
 		control.SetFullScreen(fullScreen);
