@@ -237,7 +237,7 @@ public class StartupHelp : MonoBehaviour {
                 childElements[i].gameObject.layer  =   this.gameObject.layer;
         }
 
-        if (Application.isPlaying && typeof(k) != null && k.events)
+        if (Application.isPlaying && k.events)
             k.events.AddToReceivers(this.gameObject, MessageSendingMethod.Broadcast, false);
 
         centerHelpScript				=	centerHelp.GetComponent<StartupHelpGuiTexturePositioner>();
