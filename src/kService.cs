@@ -416,9 +416,8 @@ public class kService : kAsset {
 	}
 
 	public virtual void OnRequestForFullScreen(int state) {
-		bool fullScreen = false;
 		// Only 0 means windowed, and any other value turns full screen on.
-		if (state == 0) fullScreen = false; else fullScreen = true;
+		bool fullScreen = state != 0;
 		control.SetFullScreen(fullScreen);
 		// The second argument is passed as false for requests that come from the host.
 		events.DoFullScreen(fullScreen, false);
