@@ -244,8 +244,9 @@ public class kWindow : kCustomWindow
         if (draggable && Event.current.type != EventType.Repaint && Event.current.type != EventType.Layout)
         {
             // Only the header strip starts a drag, so controls in the content area stay clickable.
+            // The press marks the window moved before the first drag step, and the flag holds while it is dragged.
             Rect dragRect = new Rect(0f, 0f, windowRect.width, headerStyle.fixedHeight);
-            isDragged = (Event.current.type == EventType.MouseDrag);
+            isDragged = (Event.current.type == EventType.MouseDown || Event.current.type == EventType.MouseDrag);
             kService.input.SetGUIDragging(isDragged);
             GUI.DragWindow(dragRect);
         }

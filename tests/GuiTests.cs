@@ -255,11 +255,17 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void NavigateToMenu3DDialogYesRaisesTheMenuAndTheLoadFailedDialogQuits() {
+		public void NavigateToMenu3DDialogDragsByItsTitleYesRaisesTheMenuAndTheLoadFailedDialogQuits() {
 			Ready();
 			InFrame.Run(() => k.windowDialogManager.ShowNavigateToMenu3DDialog());
 			World.Frames(20);
 			Assert.Contains("Visszalép a 3D menübe?", World.Screen());
+			// A centred dialog follows the whole drag, its first step included.
+			Vector2 title = At("Vissza a menübe");
+			Host.Program.Run(string.Format("drag {0} {1} {2} {3}", title.x, title.y, title.x - 200, title.y - 130));
+			World.Frames(10);
+			Assert.Equal(title.x - 200, At("Vissza a menübe").x, 0);
+			Assert.Equal(title.y - 130, At("Vissza a menübe").y, 0);
 			World.Click("Nem");
 			World.Frames(20);
 			Assert.DoesNotContain("Visszalép a 3D menübe?", World.Screen());
